@@ -1,0 +1,47 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ItemIcon : MonoBehaviour
+{
+
+
+
+    /// <summary>
+    /// Builds an icon from BackPackManager's prefab under _parent. The prefab needs a Num Text
+    /// child and an IconImage Image child.
+    /// </summary>
+    public void Instance(uint _ItemId, uint _ItemNum, GameObject _parent)
+    {
+        //プレハブ経由で作成
+        GameObject _icon = BackPackManager.I.DiveItemIconRsc;
+        GameObject _obj = Instantiate(_icon, _parent.transform, false);
+
+        Text _text = (_obj.transform.Find("Num")).GetComponent<Text>();
+        Image _image = (_obj.transform.Find("IconImage")).GetComponent<Image>();
+
+
+        // Counts of 0 or 1 show no number.
+        if (_ItemNum <= 1)
+        {
+            _text.text = string.Empty;
+        }
+        else
+        {
+            _text.text = _ItemNum.ToString();
+        }
+
+        string FilePath = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.ITEM_ICON) + MasterData.I.GetItemParamFromId(_ItemId).IconFileName;
+
+        //動的ロード
+        Sprite _Tex = LoadResource.LoadAt<Sprite>(FilePath);
+        // A missing sprite logs an error and keeps the prefab's image.
+        if (_Tex)
+        {
+            _image.sprite = _Tex;
+        }
+        else
+        {
+            Debug.LogError("Iconテクスチャが存在しません:" + FilePath);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// ベース画面メモリーの状態をランプで知らせる
+/// </summary>
+public class MemoryLampGroup : MonoBehaviour
+{
+	[SerializeField] private Image[] m_LampImage;
+
+	/// <summary>
+	/// 現在の水色の数を設定
+	/// </summary>
+	public void SetLamp(int _num)
+    {
+		// At most four lamps light. With more images, the rest stay gray.
+		_num = Mathf.Clamp(_num, 0, 4);
+
+		for(int i = 0; i < m_LampImage.Length; i++)
+        {
+			if(i < _num)
+			{
+				m_LampImage[i].color = Color.green;
+            }
+            else
+            {
+				m_LampImage[i].color = Color.gray;
+			}
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DeepleData;
+
+public class RecommendDeepleButton : MonoBehaviour
+{
+    [SerializeField] private Text m_NameText = default;
+    [SerializeField] private Image m_BackPackImage = default;
+    [SerializeField] private Image[] m_looksImages = new Image[4];
+    [SerializeField] private Text[] m_Talent = new Text[5];
+    public void SetRecommmendDeepleInfo(DeepleParamater _param)
+    {
+        // なまえ
+        m_NameText.text = _param.m_Name;
+        // 見た目
+        for (int num = 0; num < System.Enum.GetValues(typeof(DEEPLE_LOOKS_ELEMENT)).Length; num++)
+        {
+            m_looksImages[num].sprite = LoadResource.LoadAt<Sprite>(ResourcePath.GetDeepleLooksSpritePath((DEEPLE_LOOKS_ELEMENT)num,_param.m_LooksArray[num]));
+        }
+        // バックパック
+        if(m_BackPackImage)
+        {
+            // m_BackPackColor is used as an index into m_GroundColors.
+            m_BackPackImage.color = GameArchive.I.m_GroundColors[_param.m_BackPackColor].m_Color;
+        }
+        // 才能
+        for (int num = 0; num < m_Talent.Length; num++)
+        {
+            if(num >= _param.m_TalentList.Count)
+            {
+                m_Talent[num].gameObject.SetActive(false);
+                continue;
+            }
+            Entity_TalentParam.Param talentParam = MasterData.I.GetTalentParamFromId(_param.m_TalentList[num]);
+            // Japanese names are used only for the Japanese region. Every other region gets the
+            // English name.
+            if (GameArchive.I.RegionCode == REGION.JAPANESE)
+            {
+                m_Talent[num].text = talentParam.NameJp;
+            }
+            else
+            {
+                m_Talent[num].text = talentParam.NameEn;
+            }
+            m_Talent[num].gameObject.SetActive(true);
+        }
+
+    }
+}

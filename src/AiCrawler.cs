@@ -68,3 +68,27 @@ public class AiCrawler : StateObjectBase<AiCrawler, CrawlerState>
     public Transform HisTransform { get { return m_Transform; } }
     public float MoveSpeed          { get { return m_MoveSpeed; } }
 }
+
+public class CrawlerMove : State<AiCrawler>
+{
+    public CrawlerMove(AiCrawler owner) : base(owner)
+    {
+    }
+
+    public override void Enter()
+    {
+    }
+
+
+    public override void Execute()
+    {
+        // Uses local space, so the heading follows the object's rotation. No difficulty scaling is
+        // applied here.
+        Owner.HisTransform.Translate(0, Owner.MoveSpeed * SelnobexTime.GetWorldSpeed(), 0);
+    }
+
+    public override void Exit()
+    {
+
+    }
+}

@@ -400,7 +400,7 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
 
             CommonDialog.I.AddText( telop, 7.0f );
 
-            LocalDataMgr.I.m_LostAndDeathData.m_EnemyNoKillWho = EnemyKind.NONE;
+            LocalDataMgr.I.m_LostAndDeathData.m_EnemyNoKillWho = (int)EnemyNo.NONE;
             LocalDataMgr.I.m_LostAndDeathData.m_DeathDeepleName = string.Empty;
             LocalDataMgr.I.Save( LOCAL_DATA.LOST_AND_DEATH_DATA );
         }
@@ -609,7 +609,7 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
                     }
                     else
                     {
-                        if( GameArchive.I.GetSelectedDeepleParam().m_MyDifficulty == DIFFICULTY.NONE )
+                        if( GameArchive.I.GetSelectedDeepleParam().m_MyDifficulty == DIFFICULTY.None )
                         {
                             ChangeState( State.SelectDifficulty );
                         }

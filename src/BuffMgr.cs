@@ -212,9 +212,9 @@ public class BuffMgr : MonoBehaviour
             {
                 if (m_BuffList[i].Timer > 0)
                 {
-                    // Timers tick by TaknTime.GetWorldSpeed() each frame, not by elapsed seconds,
+                    // Timers tick by SelnobexTime.GetWorldSpeed() each frame, not by elapsed seconds,
                     // so _time is counted in those units.
-                    m_BuffList[i].Timer -= TaknTime.GetWorldSpeed();
+                    m_BuffList[i].Timer -= SelnobexTime.GetWorldSpeed();
                     if (m_BuffList[i].Timer <= 0)
                     {
                         TimeOutBuffDebuff(i);

@@ -72,7 +72,7 @@ public class DeepleMemoryObj : MonoBehaviour
 		{
 			// The face renderer keeps its current sprite. m_LooksSprite must be at least as long
 			// as LooksList.
-			if ( i == (int)DEEPLE_LOOKS_ELEMENT.FACE )
+			if ( i == (int)DEEPLE_LOOKS_ELEMENT.Body )
 			{
 				// 顔は読み込めないので
 				continue;

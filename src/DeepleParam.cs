@@ -53,7 +53,7 @@ public class DeepleParamater
 	public int[] m_ParamUpLevelNum = new int[System.Enum.GetValues(typeof(PARAMATER_UP_TYPE)).Length];
 
 	public bool m_IsEndlessDive = false;
-	public int[,] m_EndlessMap = new int[DeepleDefine.WIEND_MAX,DeepleDefine.DEEPLE_ENDLESS_MAX];
+	public int[,] m_EndlessMap = null;
 	public int m_CurrentEndlessStage = 0;		// エンドレスの今の戦場　この値が-1以下になったら　死ぬ
 	public int m_PreStageArrayXNo = 0;			// 前回選んだエリア
 	public bool m_LookedMap = false;			// ボスに会ったかどうか

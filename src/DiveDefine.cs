@@ -331,7 +331,7 @@ public static class DiveDefine
 
     public static void SaveDeepleTtempHp(DeepleNo _deepleNo, int _hp)
     {
-        if (_deepleNo == DeepleNo.Player)
+        if (_deepleNo == DeepleNo.NONE)
         {
             return;     //プレイヤーにはテンポラリHPがない
         }
@@ -358,7 +358,7 @@ public static class DiveDefine
     {
         int trueHp = 1;
 
-        if (_deepleNo == DeepleNo.Player)
+        if (_deepleNo == DeepleNo.NONE)
         {
             return trueHp;       //プレイヤーは対象外
         }

@@ -422,7 +422,7 @@ public class DiveManager : MonoBehaviour
 
             for (int i = 0; i < stageEnemyList.Count; i++)
             {
-                if (stageEnemyList[i] == (uint)EnemyNo.CountrySlime_Boss)
+                if (stageEnemyList[i] == (uint)EnemyNo.TheHole)
                 { continue; }
 
                 m_EnemyList[i] = stageEnemyList[i];
@@ -430,7 +430,7 @@ public class DiveManager : MonoBehaviour
 
             for (int i = 0; i < defaultEnemyList.Count; i++)
             {
-                if (i == (int)EnemyNo.CountrySlime_Boss)
+                if (i == (int)EnemyNo.TheHole)
                 { continue; }
 
                 m_EnemyList[i + stageEnemyList.Count] = defaultEnemyList[i];
@@ -445,7 +445,7 @@ public class DiveManager : MonoBehaviour
 
             for (int i = 1; i <= enumNum; i++)//enemyNoは１オリジンな上に、enum0はNONE
             {
-                if (i == (int)EnemyNo.CountrySlime_Boss)
+                if (i == (int)EnemyNo.TheHole)
                 { continue; }
 
                 m_EnemyList[i - 1] = (uint)i;
@@ -498,13 +498,13 @@ public class DiveManager : MonoBehaviour
         DeepleNo selectNo = GameArchive.I.m_SelectedDeepleNo;
         switch (selectNo)
         {
-            case DeepleNo.DEEPLEMAX_01:
+            case DeepleNo.DEEPLE_01:
                 m_DivingPlayerParam = LocalDataMgr.I.m_Deeple01;
                 break;
-            case DeepleNo.DEEPLEMAX_02:
+            case DeepleNo.DEEPLE_02:
                 m_DivingPlayerParam = LocalDataMgr.I.m_Deeple02;
                 break;
-            case DeepleNo.DEEPLEMAX_03:
+            case DeepleNo.DEEPLE_03:
                 m_DivingPlayerParam = LocalDataMgr.I.m_Deeple03;
                 break;
             default:
@@ -769,7 +769,7 @@ public class DiveManager : MonoBehaviour
                     break;
                 case PASSIVE_TYPE.SixSense:
                     {
-                        BuffMgr.I.GetBuff(BUFF_TYPE.SeeEnemy, BUFF_DEBUFF.Buff, passiveEffectValue);
+                        BuffMgr.I.GetBuff(BUFF_TYPE.SeeEnemy, BUFF_DEBUFF.Buff, passiveEffectValue, 0f);
                     }
                     break;
                 case PASSIVE_TYPE.WideLight:
@@ -1971,7 +1971,7 @@ public class DiveManager : MonoBehaviour
         DivingPlayerParam.m_EnemyIdKillHim = m_EnemyNoKillHim;
 
         //未帰還リスト用に残ったディープルの体力記録をとる
-        DiveDefine.SaveDeepleTtempHp(GameArchive.I.m_SelectedDeepleNo);
+        DiveDefine.SaveDeepleTtempHp(GameArchive.I.m_SelectedDeepleNo, m_NowParam.Hp);
 
         // とりあえずスタミナUIだけここで消しとく
         m_Ui.m_UiStaminaBar.VisibleStaminaBar(false);
@@ -2054,7 +2054,7 @@ public class DiveManager : MonoBehaviour
         PlayerController.I.RcvEscape();
 
         m_DivingPlayerParam.m_ChallengeStageArrayNo = -1;
-        DiveDefine.SaveDeepleTtempHp(GameArchive.I.m_SelectedDeepleNo);
+        DiveDefine.SaveDeepleTtempHp(GameArchive.I.m_SelectedDeepleNo, m_NowParam.Hp);
 
 
         // An escape undoes this dive's HP changes by restoring the HP held before the dive. A
@@ -2080,7 +2080,7 @@ public class DiveManager : MonoBehaviour
         DeepleLight.I.LightOpenOrClose(true);
 
         //エスケープと同期した処理、体力がわからなくなるので戻す
-        DiveDefine.SaveDeepleTtempHp(GameArchive.I.m_SelectedDeepleNo);
+        DiveDefine.SaveDeepleTtempHp(GameArchive.I.m_SelectedDeepleNo, m_NowParam.Hp);
         DivingPlayerParam.m_NowHp = m_NowParam.Hp;
         SaveInEndDive();
 

@@ -94,7 +94,7 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
     public void Start()
     {
         Application.targetFrameRate = 30;
-        TaknTime.SetTimeScale(1.0f);
+        SelnobexTime.SetTimeScale(1.0f);
 
         //このシーンに入ったら、DeepleParamaterのDiveSimulatorでは無いようにしておく
         GameArchive.I.m_IsDivingSimulator = false;
@@ -798,7 +798,7 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
             if (intType == (int)DiveStageType.DangerDive && Random.Range(0f, 100f) <= DANGER_MUTATE_DEATH_RATE)
             {
                 //死線
-                intType = (int)DiveStageType.Death;
+                intType = (int)DiveStageType.NightmareDive;
                 //隠し扉
                 intType += 100;
 
@@ -1107,7 +1107,7 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
 
         //危険(深淵)ステージに
         StageIcon stageIconCrt = m_LastDiveRect.GetComponent<StageIcon>();
-        stageIconCrt.SetStageIcon(DiveStageType.DangerDive, m_Mapdata.GetLength(0) - 1, 0);
+        stageIconCrt.SetStageIcon(DiveStageType.DangerDive, m_Mapdata.GetLength(0) - 1, 0, m_TypeSprite[(int)DiveStageType.DangerDive]);
 
 
         for (int retu = 0; retu < m_Mapdata.GetLength(1); retu++)

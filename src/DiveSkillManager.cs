@@ -97,13 +97,13 @@ public class DiveSkillManager : MonoBehaviour
 
                 // 装備スキルがセットするスキルの場合
                 bool isRandomSkill = false;
-                if (param.SkillType == (int)SKILL_TYPE.PASSIVE)
+                if (param.SkillType == (int)SKILL_TYPE.Passive)
                 {
                     // ランダム発動
-                    if (param.EffectTypePassive == (int)PASSIVE_SKILL_TYPE.RANDOM_ACTIVE_SKILL_SET)
+                    if (param.EffectTypePassive == (int)PASSIVE_TYPE.RandomSkill)
                     {
                         // ランダム再設定に必要な情報を記録
-                        int activeNum = (int) SKILL_TYPE.ACTIVE;
+                        int activeNum = (int) SKILL_TYPE.Active;
                         m_RandomSkillIndex = i;
 
                         // Every active skill in the master data is a candidate, and the roll below
@@ -419,7 +419,7 @@ public class DiveSkillManager : MonoBehaviour
             {
                 // Each frame the timer drains by world speed times both cooldown rates, so larger
                 // rates recover sooner.
-                m_SkillTimer[i] -= TaknTime.GetWorldSpeed() * DiveManager.I.m_RateBerserkerCT * DiveManager.I.m_RateCT;
+                m_SkillTimer[i] -= SelnobexTime.GetWorldSpeed() * DiveManager.I.m_RateBerserkerCT * DiveManager.I.m_RateCT;
                 if (m_SkillTimer[i] <= 0)
                 {
                     m_SkillTimer[i] = 0; // 使用可能

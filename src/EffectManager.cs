@@ -139,7 +139,7 @@ public class EffectManager : MonoBehaviour
 
 
         // SEの設定がされていれば
-        if (m_EffectDataArray[index].m_EffectSe != SeType.Non)
+        if (m_EffectDataArray[index].m_EffectSe != SeType.None)
         {
             // Se再生
             float randomPitch = Random.Range(0.8f, 1.2f);

@@ -14,13 +14,13 @@ public class EnemyCommonParam : MonoBehaviour
 
     private SIDE m_MySide;              // エネミーが出現している向き
 
-    public EnemyNo m_EnumyNo = EnemyNo.None;
+    public EnemyNo m_EnumyNo = EnemyNo.NONE;
 
     public uint m_haveItemId;
 
     // 倒した後にしばらく残るエフェクト
     [SerializeField]
-    private DIVE_EFFECT m_DeadEffect = DIVE_EFFECT.None;
+    private DIVE_EFFECT m_DeadEffect = DIVE_EFFECT.EnemyDeadCommon;
 
     [SerializeField]
     [Header("死亡時にエフェクト出す場所")]

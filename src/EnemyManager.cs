@@ -169,7 +169,7 @@ public class EnemyManager : MonoBehaviour
         {
             // This runs before the empty-list check, so the cycle keeps shrinking even with no
             // planned enemies.
-            m_TimeRealSpawnCycle -= m_ReduceTimePer1Second * TaknTime.GetWorldSpeed();
+            m_TimeRealSpawnCycle -= m_ReduceTimePer1Second * SelnobexTime.GetWorldSpeed();
 
             if (m_SpawnEnemyList.Count <= 0)
             {
@@ -547,7 +547,7 @@ public class EnemyManager : MonoBehaviour
                 default:
                     // Free and unknown kinds take y from the DISTANCE point and a uniform x within
                     // plus or minus EnemySpawnVectMaxX.
-                    spawnPos.y = m_SpawnPoses[(int)SPAWN_POS.DISTANCE].position.y;
+                    spawnPos.y = m_SpawnPoses[(int)SPAWN_POS.FREE].position.y;
 
                     float MaxRndpos = EnemyDefine.EnemySpawnVectMaxX;
                     spawnPos.x = UnityEngine.Random.Range(-MaxRndpos, MaxRndpos);
@@ -557,12 +557,12 @@ public class EnemyManager : MonoBehaviour
                     int lr = UnityEngine.Random.Range(0, 2);
                     if (lr == 0)
                     {
-                        spawnPos = m_SpawnPoses[(int)SPAWN_POS.RIGHT].position;
+                        spawnPos = m_SpawnPoses[(int)SPAWN_POS.WALL_RIGHT].position;
                         side = SIDE.RIGHT;
                     }
                     else
                     {
-                        spawnPos = m_SpawnPoses[(int)SPAWN_POS.LEFT].position;
+                        spawnPos = m_SpawnPoses[(int)SPAWN_POS.WALL_LEFT].position;
                         side = SIDE.LEFT;
                     }
 

@@ -50,7 +50,7 @@ public class GameArchive : MonoBehaviour
     public bool m_QuickClear = false;
 
     public bool m_IsDivingSimulator = false;
-    public SIMULATOR_MODE m_CurrentSimulatorMode = SIMULATOR_MODE.ENEMY_ZAKO;
+    public SIMULATOR_MODE m_CurrentSimulatorMode = SIMULATOR_MODE.None;
     //------------ シミュレータモード用 ------------//
     private int m_SimulatorDepStock = 0;
     //----------------------------------------------//

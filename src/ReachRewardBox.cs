@@ -47,8 +47,6 @@ public class ReachRewardBox : MonoBehaviour
         // by SetValueText. Skill uses the skill frame, and Rescue ignores _sprite.
         switch (_rewardType)
         {
-            case REACH_REWARD.Cash:
-            case REACH_REWARD.Heart:
             default:
                 m_RewardIconImage.sprite = _sprite;
                 m_RewardIconImage.gameObject.SetActive(true);

@@ -3,7 +3,7 @@ using UnityEngine;
 public class SePlayer : MonoBehaviour
 {
     [SerializeField]
-    private SeType m_SeType = SeType.NONE;
+    private SeType m_SeType = SeType.None;
 
     [SerializeField]
     private bool m_RandmoPitch = false;
@@ -14,7 +14,7 @@ public class SePlayer : MonoBehaviour
     public void PlaySe()
     {
         // NONE plays nothing.
-        if (m_SeType == SeType.NONE) return;
+        if (m_SeType == SeType.None) return;
         var volume = 1.0f;
         var pitch = 1.0f;
         // Volume is random between 0.6 and 1.0, and pitch between 0.8 and 1.2.

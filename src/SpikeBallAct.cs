@@ -43,6 +43,6 @@ public class SpikeBallAct : MonoBehaviour
         }
 
         //回転させる
-        m_RotateTrans.Rotate(m_RotateSpeed * TaknTime.GetWorldSpeed());
+        m_RotateTrans.Rotate(m_RotateSpeed * SelnobexTime.GetWorldSpeed());
     }
 }

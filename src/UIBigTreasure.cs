@@ -314,7 +314,7 @@ public class UiBigTreasure : StateObjectBase<UiBigTreasure, UiBigTreasure.State>
         if (isNewSkill)
         {
             // スキルを新規追加
-            skillList.Add(new SkillStruct(m_ResultSkillId));
+            skillList.Add(new SkillStruct(m_ResultSkillId, 1));
             skillList.Sort((SkillStruct a, SkillStruct b) => a.id - b.id); // ソート
         }
 

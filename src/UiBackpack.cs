@@ -45,7 +45,7 @@ public class UiBackpack : MonoBehaviour
             if (!_button) break;
 
             uint _itemid = _backpack.m_ItemList[i].ItemId;
-            int _itemnum = _backpack.m_ItemList[i].Num;
+            uint _itemnum = _backpack.m_ItemList[i].Num;
             // Each button gets its index in the backpack list along with the item id and count.
             _button.SetItemButton(i, _itemid, _itemnum); //表示させる
 

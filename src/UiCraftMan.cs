@@ -253,7 +253,7 @@ public class UiCraftman: StateObjectBase<UiCraftman, UiCraftman.State> {
 		GameArchive.I.AddDep(-data.m_Value);
 		// The bought entry is removed before saving, so it is not offered again after a reload.
 		LocalDataMgr.I.m_BaseCampData.m_SellArmorList.RemoveAt(m_CurrentListNo);
-		LocalDataMgr.I.SaveDeepleData(GameArchive.I.m_SelectedDeepleNo, saveArmor: true);
+		LocalDataMgr.I.SaveDeepleData(GameArchive.I.m_SelectedDeepleNo, true, false);
 		LocalDataMgr.I.Save(LOCAL_DATA.GAME_DATA);
 		LocalDataMgr.I.Save(LOCAL_DATA.BASECAMP_DATA);
 		// UIのボタンも更新 (見た目、ボタンのアイコン

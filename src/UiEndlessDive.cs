@@ -171,7 +171,7 @@ public class UiEndlessDive : StateObjectBase<UiEndlessDive, UiEndlessDive.State>
 		GameArchive.I.GetSelectedDeepleParam().m_IsEndlessDive = true;
 		GameArchive.I.GetSelectedDeepleParam().m_MyDifficulty = DIFFICULTY.Hard;
 		LocalDataMgr.I.Save(LOCAL_DATA.BASECAMP_DATA);
-		LocalDataMgr.I.SaveDeepleData(GameArchive.I.m_SelectedDeepleNo, changeIsDive: true, saveStat: true);
+		LocalDataMgr.I.SaveDeepleData(GameArchive.I.m_SelectedDeepleNo, true, false);
 		BaseMainFlow.I.ChangeState(BaseMainFlow.State.dive);
 	}
 

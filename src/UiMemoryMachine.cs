@@ -34,7 +34,7 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
     int[] m_AddedMemory = new int[3];
 
     /// <summary>
-    /// Character slot to rebuild. When no character is dead this is DeepleNo.None and the lever
+    /// Character slot to rebuild. When no character is dead this is DeepleNo.NONE and the lever
     /// object is hidden.
     /// </summary>
     DeepleNo m_GetDeepleNo;
@@ -172,7 +172,7 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
 
         // If this is None, the lever object is hidden.
         m_GetDeepleNo = GameArchive.I.GetDeadDeepleNoFirst();
-        if (m_GetDeepleNo == DeepleNo.None)
+        if (m_GetDeepleNo == DeepleNo.NONE)
         {
             m_LeverObj.SetActive(false);
         }else
@@ -325,7 +325,7 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
         if (!IsCurrentState(State.Wait)) return;
         // A pull needs at least one talent unit. Otherwise nothing happens and the lever stays
         // where it was dragged.
-        if (m_AddedMemory[(int)MEMORY_CONTENT.TALENT] <= 0)
+        if (m_AddedMemory[(int)DiveMemoryType.Talent] <= 0)
         {
             return;
         }
@@ -362,7 +362,7 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
         //ランダムでデープルを生成
         newParamater = BaseHireFlow.I.GetRandomDeepleParam(getHireType, true);
         // A rebuilt character always gets the robot body, whatever looks were rolled.
-        newParamater.m_LooksArray[(int)DEEPLE_LOOKS_ELEMENT.BODY] = DeepleDefine.RobotBodyNo;
+        newParamater.m_LooksArray[(int)DEEPLE_LOOKS_ELEMENT.Body] = DeepleDefine.RobotBodyNo;
 
 
 
@@ -387,7 +387,7 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
             }
 
         }
-        for (int i = 0; i < m_AddedMemory[(int)MEMORY_CONTENT.SKILL]; i++)
+        for (int i = 0; i < m_AddedMemory[(int)DiveMemoryType.Skill]; i++)
         {
             if (getAbleSkillList.Count > 0)
             {
@@ -423,10 +423,10 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
         // Key items and expendables are left out of the pool.
         for (uint i = 1; i < MasterData.I.GetAllItemParam().param.Count; i++)
         {
-            if (MasterData.I.GetItemParamFromId(i).ItemType == (int)ITEM_TYPE.KEYITEM)
+            if (MasterData.I.GetItemParamFromId(i).ItemType == (int)ITEM_TYPE.BackPack)
             {
                 continue;
-            }else if(MasterData.I.GetItemParamFromId(i).ItemType == (int)ITEM_TYPE.EXPENDABLE)
+            }else if(MasterData.I.GetItemParamFromId(i).ItemType == (int)ITEM_TYPE.ConsumeDive)
             {
                 continue;
             }
@@ -434,7 +434,7 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
             
         }
         // One item is drawn per item unit. Draws can repeat, so the same item may appear twice.
-        for (int i = 0; i < m_AddedMemory[(int)MEMORY_CONTENT.ITEM]; i++)
+        for (int i = 0; i < m_AddedMemory[(int)DiveMemoryType.Item]; i++)
         {
             uint randomItemNo = getableItemList[Random.Range(0, getableItemList.Count)];
 
@@ -445,9 +445,9 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
         //============================================
 
 
-        LocalDataMgr.I.m_GameData.m_MemoryTalent = m_TempMemory[(int)MEMORY_CONTENT.TALENT];
-        LocalDataMgr.I.m_GameData.m_MemorySkill = m_TempMemory[(int)MEMORY_CONTENT.SKILL];
-        LocalDataMgr.I.m_GameData.m_MemoryItem = m_TempMemory[(int)MEMORY_CONTENT.ITEM];
+        LocalDataMgr.I.m_GameData.m_MemoryTalent = m_TempMemory[(int)DiveMemoryType.Talent];
+        LocalDataMgr.I.m_GameData.m_MemorySkill = m_TempMemory[(int)DiveMemoryType.Skill];
+        LocalDataMgr.I.m_GameData.m_MemoryItem = m_TempMemory[(int)DiveMemoryType.Item];
 
         // The balances above and the character data here are stored and saved only after every
         // roll is done.

@@ -750,7 +750,7 @@ public partial class UiReachReward : StateObjectBase<UiReachReward, UiReachRewar
             // after their scene has been watched once (flag 1). Otherwise, including any other
             // type, the watched flag is saved and the boss animation plays.
             BossActType type = DiveDefine.GetBossActType(DiveManager.I.GetDeepLayer());
-            if(type == BossActType.Battle || type == BossActType.Narration)
+            if(type == BossActType.Battle || type == BossActType.LookAtYou)
             {
                 SceneSelecter.I.ChangeScene(SCENE.BASE_CAMP);
                 return;

@@ -19,7 +19,7 @@ public class UiRewardTv : StateObjectBase<UiRewardTv, UiRewardTv.State>
 
     [SerializeField][Header("0がDEP、1がクリスタル")] Sprite[] m_RewardSprites = null;
 
-    REWARD_FROM_TV m_CurrentRewardType = REWARD_FROM_TV.NONE;
+    REWARD_FROM_TV m_CurrentRewardType = REWARD_FROM_TV.RANDOM;
     int m_CurrentRewardValue = 0;
 
     string m_RewardTypeFromTvKey = "REWARD_FROM_TV";
@@ -74,7 +74,7 @@ public class UiRewardTv : StateObjectBase<UiRewardTv, UiRewardTv.State>
 
         // A new reward is rolled after one was claimed, or when nothing usable is stored (type
         // NONE or value 0).
-        bool shouldUpdate = LocalDataMgr.I.m_GameData.m_WillUpdateRewardTv || m_CurrentRewardType == REWARD_FROM_TV.NONE || m_CurrentRewardValue == 0;
+        bool shouldUpdate = LocalDataMgr.I.m_GameData.m_WillUpdateRewardTv || m_CurrentRewardType == REWARD_FROM_TV.RANDOM || m_CurrentRewardValue == 0;
 
         // The rate is a percentage. A rate of 10 gives a crystal on about 10% of rolls and DEP on
         // the rest.

@@ -411,7 +411,7 @@ public class UiTreasure : StateObjectBase<UiTreasure, UiTreasure.State>
         {
             Entity_TalentParam.Param currentParam = MasterData.I.GetTalentParamFromId(currentDeeple.m_TalentList[i]);
 
-            if (currentParam.Type == (int)TALENT_REWORK_TYPE.NEGATIVE)
+            if (currentParam.Type == (int)TALENT_TYPE.Bad)
             {
                 exist = true;
                 m_ResultDelTalentId = (uint)currentParam.Id;
@@ -455,7 +455,7 @@ public class UiTreasure : StateObjectBase<UiTreasure, UiTreasure.State>
                 Entity_TalentParam.Param currentParam = MasterData.I.GetTalentParamFromId((uint)int_id);
 
                 // マイナス系はここで抽選させない
-                if (currentParam.Type == (int)TALENT_REWORK_TYPE.NEGATIVE)
+                if (currentParam.Type == (int)TALENT_TYPE.Bad)
                 {
                     continue;
                 }

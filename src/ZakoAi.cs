@@ -1,42 +1,67 @@
 using UnityEngine;
+using DG.Tweening;
 
 //攻撃しないクローラーですよ
-public class ZakoAi : StateObjectBase<ZakoAi, ZakoAi.State>
+public class ZakoAi : StateObjectBase<ZakoAi, ZakoState>
 {
-	public enum State
-	{
-		None,
-		Move,
-	}
+    // Transform
+    [SerializeField] private Transform m_Transform;
+    public Transform HisTransform
+    {
+        get { return m_Transform; }
+    }
 
-	[SerializeField]
-	float m_movingSpeed;
+    [SerializeField] private SpriteRenderer m_SpriteR;
 
-	public Transform HisTransform
-	{
-		get
-		{
-			return m_transform;
-		}
-	}
+    // 上昇速度
+    [SerializeField, Header("上昇Speed")] private float m_MoveSpeed = 2.0f;
+    public float MoveSpeed
+    {
+        get { return m_MoveSpeed; }
+    }
 
-	public float MoveSpeed
-	{
-		get
-		{
-			return m_movingSpeed;
-		}
-	}
+    /// <summary>
+    /// stateListに各ZakoStateのState<ZakoAi>を登録
+    /// </summary>
+    public void Start()
+    {
+        float randomRate = 1;
 
-	void Start()
-	{
-		stateList.Add(new NoneState(this));
-		stateList.Add(new ZakoMove(this));
-		stateMachine = new StateMachine<ZakoAi>();
-		// Starts in None, which does nothing, so it stays still until something changes the state
-		// to Move.
-		ChangeState(State.None);
-	}
+        // Easy scales speed to 0.9 and Hard to a random 1.1 to 1.2. Other difficulties keep 1, so
+        // the default 2.0 becomes 1.8 on Easy.
+        switch(DiveManager.I.DivingPlayerParam.m_MyDifficulty)
+        {
+            case DIFFICULTY.Easy:
+                {
+                    randomRate = 0.9f;
+                }
+                break;
+            case DIFFICULTY.Hard:
+                {
+                    randomRate = Random.Range(1.1f, 1.2f);
+                }
+                break;
+        }
+
+        m_MoveSpeed *= randomRate;
+
+        // Entries go in ZakoState order, so the list index matches the enum value. Only Move has
+        // real behaviour; Idle, Attack and Death hold NoneState.
+        stateList.Add(new NoneState(this));
+        stateList.Add(new ZakoMove(this));
+        stateList.Add(new NoneState(this));
+        stateList.Add(new NoneState(this));
+
+        stateMachine = new StateMachine<ZakoAi>();
+
+        // Pulses alpha 1 to 0.5, one second per step, looping forever.
+        var seq = DOTween.Sequence();
+        seq.Append(m_SpriteR.DOFade(1.0f, 1.0f));
+        seq.Append(m_SpriteR.DOFade(0.5f, 1.0f));
+        seq.Play().SetLoops(-1);
+
+        ChangeState(ZakoState.Move);
+    }
 }
 
 public class NoneState : State<ZakoAi>
@@ -55,7 +80,7 @@ public class ZakoMove : State<ZakoAi>
 	public override void Enter(){}
 	public override void Execute()
 	{
-		// Same movement as the crawler: along local up at m_movingSpeed, scaled by world speed.
+		// Same movement as the crawler: along local up at m_MoveSpeed, scaled by world speed.
 		Owner.HisTransform.Translate(0, Owner.MoveSpeed * SelnobexTime.GetWorldSpeed(), 0);
 	}
 	public override void Exit(){}

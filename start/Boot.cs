@@ -18,6 +18,8 @@ public static class Boot
         archive.AddComponent<MasterData>();
         archive.AddComponent<LocalDataMgr>();
         archive.AddComponent<SoundMgr>();
+        archive.AddComponent<BackPackManager>();
+        archive.AddComponent<StorageMgr>();
         archive.AddComponent<AdMobReward>();
         archive.AddComponent<AdMobInterstitial>();
         var dialog = archive.AddComponent<CommonDialog>();

@@ -13,7 +13,6 @@ public static class Program
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("== scene: " + scene.name);
         Engine.RegisterScene(Boot.FirstScene, Boot.BuildGameStart);
         Engine.StartScene(Boot.FirstScene);
-        Console.WriteLine("== scene: " + SceneManager.GetActiveScene().name);
         bool reached = Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Scene_Opening", 600);
         Console.WriteLine(reached ? "== title reached" : "== title not reached");
         return reached ? 0 : 1;

@@ -77,8 +77,8 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
 
         stateList.Add(new StateMapNone(this));
         stateList.Add(new StateMapWait(this));
-        stateList.Add(new StateMapAction(this));
         stateList.Add(new StateMapPrepare(this));
+        stateList.Add(new StateMapAction(this));
         stateList.Add(new StateMapSkill(this));
         stateList.Add(new StateMapStats(this));
 

@@ -1,0 +1,210 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+public class MapTests
+{
+    [Fact]
+    public void J29_the_map_is_generated_and_saved_and_a_tapped_dive_stage_loads_Scene_Dive()
+    {
+        var diver = MapKit.Diver(1);
+        var map = MapKit.Open();
+
+        int[,] saved = LocalDataMgr.I.m_MapDataList.m_MapDataList[1];
+        Assert.Equal(4, saved.GetLength(0));    // layer 1 has 3 levels: start row, 2 rows, the deep row
+        Assert.Equal(6, saved.GetLength(1));
+        Assert.True(diver.m_LookedMap);
+
+        var icon = MapKit.Icons().First(i => i.m_LevelNo == 1);
+        Assert.True(icon.GetComponent<Button>().interactable);
+        icon.PushedThisButton();
+        Assert.IsType<StateMapPrepare>(MapKit.Current(map));
+        map.PushedCancelButton();    // ignored while the diver moves
+
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Dive", 600));
+        Assert.Equal(DIVE_TYPE.NORMAL, GameArchive.I.m_CurrentDiveType);
+        Assert.Empty(Engine.Exceptions);
+
+        MapKit.Reboot();
+        Assert.Equal(icon.m_ArrayXNo, LocalDataMgr.I.m_Deeple01.m_ChallengeStageArrayNo);
+        Assert.Equal(1u, LocalDataMgr.I.m_Deeple01.m_CurrentStage);
+        Assert.Equal(saved, LocalDataMgr.I.m_MapDataList.m_MapDataList[1]);
+    }
+
+    [Fact]
+    public void Map_a_tapped_secret_stage_is_revealed_and_saved_and_a_boss_is_rolled_only_below_layer_5()
+    {
+        foreach (var (stage, layer, boss) in new[] { (17u, 6, true), (2u, 1, false) })
+        {
+            var diver = MapKit.Diver(stage);
+            diver.m_PreStageArrayXNo = 2;
+            MapKit.SavedMap(layer, diver, (2, 2, 101), (2, 3, 4));
+            var map = MapKit.Open();
+            var icon = MapKit.Icons().Single(i => i.m_LevelNo == 2 && i.m_ArrayXNo == 2);
+            Assert.Equal(2, MapKit.Icons().Count(i => i.GetComponent<Button>().interactable));
+
+            MapKit.LowRoll();
+            icon.PushedThisButton();
+            Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Dive", 600));
+            Assert.Empty(Engine.Exceptions);
+
+            MapKit.Reboot();
+            Assert.Equal(1, LocalDataMgr.I.m_MapDataList.m_MapDataList[layer][2, 2]);
+            Assert.Equal(boss, LocalDataMgr.I.m_Deeple01.m_BossIsCommin);
+            Assert.Equal(2, LocalDataMgr.I.m_Deeple01.m_ChallengeStageArrayNo);
+        }
+    }
+
+    [Fact]
+    public void Map_a_stage_chosen_before_is_entered_at_once_and_nightmare_and_deep_stages_set_their_dive_type()
+    {
+        foreach (var (stage, type) in new[] { (2u, DIVE_TYPE.NIGHTMARE), (3u, DIVE_TYPE.DANGER) })
+        {
+            var diver = MapKit.Diver(stage);
+            diver.m_PreStageArrayXNo = 2;
+            diver.m_ChallengeStageArrayNo = 3;
+            MapKit.SavedMap(1, diver, (2, 3, (int)DiveStageType.NightmareDive));
+            MapKit.Open(toWait: false);
+            Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Dive", 600));
+            Assert.Equal(type, GameArchive.I.m_CurrentDiveType);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void Map_an_endless_map_is_kept_with_the_diver_and_cancel_goes_back_to_base()
+    {
+        var diver = MapKit.Diver(1);
+        diver.m_IsEndlessDive = true;
+        diver.m_MyDifficulty = DIFFICULTY.Hard;
+        var map = MapKit.Open();
+        Assert.Equal(1, diver.m_CurrentEndlessStage);
+        Assert.Equal(11, diver.m_EndlessMap.GetLength(0));    // 10 endless levels and the start row
+        Assert.DoesNotContain(MapKit.Icons(), i => i.m_LevelNo > 1 && i.GetComponent<Button>().interactable);
+
+        map.PushedCancelButton();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 600));
+        Assert.Empty(Engine.Exceptions);
+        var endless = diver.m_EndlessMap;
+        MapKit.Reboot();
+        Assert.Equal(endless, LocalDataMgr.I.m_Deeple01.m_EndlessMap);
+        Assert.Empty(LocalDataMgr.I.m_MapDataList.m_MapDataList[1]);
+    }
+}
+
+/// <summary>The persistent objects after boot with a diver picked in the base, and Scene_DiveMap as the scene file builds it.</summary>
+static class MapKit
+{
+    public static DeepleParamater Diver(uint stage, bool mapTutorialDone = true)
+    {
+        Kit.NewGame();
+        Kit.Boot_ToTitle();
+        GameArchive.I.m_GroundColors = Enumerable.Range(0, 8).Select(_ => new GroundColors()).ToArray();
+        GameArchive.I.gameObject.AddComponent<BackPackManager>();
+        var diver = LocalDataMgr.I.m_Deeple01;
+        diver.IsDead = false;
+        diver.m_CurrentStage = stage;
+        diver.m_MyDifficulty = DIFFICULTY.Normal;
+        LocalDataMgr.I.m_TutorialData.m_Map = mapTutorialDone;
+        GameArchive.I.m_SelectedDeepleNo = DeepleNo.DEEPLE_01;    // what BaseMainFlow.PushedDeeple does
+        BackPackManager.I.SetCurrentBackPack();
+        return diver;
+    }
+
+    /// <summary>A saved map for the layer (row 1 column 2 a dive; cells given as row, column, type), the diver having looked at it.</summary>
+    public static void SavedMap(int layer, DeepleParamater diver, params (int row, int col, int type)[] cells)
+    {
+        var map = new int[4, 6];
+        map[1, 2] = 1;
+        foreach (var (row, col, type) in cells) map[row, col] = type;
+        LocalDataMgr.I.m_MapDataList.m_MapDataList[layer] = map;
+        diver.m_LookedMap = true;
+    }
+
+    /// <summary>Seeds Random so that its next Range(0, 100) is within the boss rate.</summary>
+    public static void LowRoll()
+    {
+        int seed = 0;
+        do Random.InitState(++seed); while (Random.Range(0f, 100f) > CommonDefine.RateComeBoss);
+        Random.InitState(seed);
+    }
+
+    public static void Reboot()
+    {
+        Kit.Restart();
+        Kit.Boot_ToTitle();
+    }
+
+    /// <summary>Loads Scene_DiveMap and steps until the map waits (or shows its tutorial).</summary>
+    public static DiveMapUi Open(bool toWait = true)
+    {
+        Engine.RegisterScene("Scene_DiveMap", Build);
+        Engine.RegisterScene("Scene_Dive", () => { });
+        Engine.RegisterScene("Scene_BaseCamp", () => { });
+        SceneSelecter.I.ChangeScene(SCENE.DiveMap);
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap" && DiveMapUi.I != null && Current(DiveMapUi.I) != null, 600));
+        Engine.Steps(2);
+        if (toWait) Assert.True(DiveMapUi.I.IsCurrentState(DiveMapUi.State.Wait));
+        return DiveMapUi.I;
+    }
+
+    public static object Current(object flow) => ((dynamic)Kit.Get(flow, "stateMachine"))?.CurrentState;
+
+    public static StageIcon[] Icons() => ((Transform)Kit.Get(DiveMapUi.I, "m_IconParent")).Cast<Transform>().Select(t => t.GetComponent<StageIcon>()).Where(i => i != null).ToArray();
+
+    static void Build()
+    {
+        var binder = Make<MapBinder>(b =>
+        {
+            b.m_InMapShopFlow = Make<InMapShopFlow>(s =>
+            {
+                Kit.Set(s, "m_SellItemImages", Many<Image>(5));
+                Kit.Set(s, "m_SellItemValues", Many<Text>(5));
+                Kit.Set(s, "m_SoldItemImage", Many<Image>(5).Select(i => i.gameObject).ToArray());
+                var icon = Engine.CreatePrefab("SellIcon");
+                Kit.Fill(icon.AddComponent<SellItemIcon>());
+                Kit.Set(s, "m_PrefabSellIcon", icon);
+            });
+            b.m_UiCamp = Make<UiCamp>(c => Kit.Set(c, "m_CardOpener", Cards(2)));
+            b.m_UiTreasure = Make<UiTreasure>(c => Kit.Set(c, "m_CardOpener", Cards(3)));
+            b.m_UiBigTreasure = Make<UiBigTreasure>(c => Kit.Set(c, "m_CardOpener", Cards(2)));
+        });
+        Kit.Make<MapTutorial>();
+        Make<DiveMapUi>(m =>
+        {
+            var icon = Engine.CreatePrefab("StageIcon");
+            Kit.Fill(icon.AddComponent<StageIcon>());
+            icon.AddComponent<Button>().interactable = false;
+            Kit.Set(m, "m_PrefabStageIcon", icon);
+            Kit.Set(m, "m_IconParent", new GameObject("Icons").transform);
+            var last = new GameObject("LastDive").AddComponent<StageIcon>();
+            Kit.Fill(last);
+            last.gameObject.AddComponent<Button>().interactable = false;
+            Kit.Set(m, "m_LastDiveRect", last.transform);
+            Kit.Set(m, "m_StageIconPosX", Enumerable.Range(0, 6).Select(i => i * 100f - 250f).ToArray());
+            Kit.Set(m, "m_StageIconPosY", Enumerable.Range(0, 11).Select(i => i * -200f).ToArray());
+        });
+    }
+
+    /// <summary>A new object holding T: the fields set first, the rest filled as Kit.Make does, then activated.</summary>
+    static T Make<T>(Action<T> first) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        first(c);
+        Kit.Fill(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    static T[] Many<T>(int n) where T : Component => Enumerable.Range(0, n).Select(i => new GameObject(typeof(T).Name + i).AddComponent<T>()).ToArray();
+
+    static CardOpener[] Cards(int n) => Enumerable.Range(0, n).Select(_ =>
+    {
+        var card = Kit.Make<CardOpener>();
+        card.gameObject.AddComponent<Button>();
+        return card;
+    }).ToArray();
+}

@@ -91,6 +91,74 @@ public class MapTests
         Assert.Equal(endless, LocalDataMgr.I.m_Deeple01.m_EndlessMap);
         Assert.Empty(LocalDataMgr.I.m_MapDataList.m_MapDataList[1]);
     }
+
+    [Fact]
+    public void J30_the_merchant_sells_an_item_for_Dep_and_buys_back_within_the_allowance_then_the_map_goes_on()
+    {
+        var diver = MapKit.Diver(2);
+        LocalDataMgr.I.m_BackPack01.m_ItemList.AddRange(new[] { new BackpackElement(2, 1), new BackpackElement(2, 1) });
+        MapKit.Enter(diver, DiveStageType.Merchant, () => InMapShopFlow.I.IsCurrentState(InMapShopFlow.State.Wait));
+        var shop = InMapShopFlow.I;
+        Assert.True(DiveMapUi.I.IsCurrentState(DiveMapUi.State.Action));
+        Assert.Equal(3u, diver.m_CurrentStage);
+
+        uint item = ((uint[])Kit.Get(shop, "m_BuyItemArray"))[0];
+        int price = MasterData.I.GetItemParamFromId(item).BuyValue;
+        shop.PushedBuyItemButton(0);
+        Assert.True(shop.IsCurrentState(InMapShopFlow.State.Wcalling_BuyItem));
+        shop.PushedBuyItemForBp();
+        Assert.Equal(500 - price, LocalDataMgr.I.m_GameData.Dep);
+
+        shop.PushedSellButton();
+        var icons = (List<SellItemIcon>)Kit.Get(shop, "m_ItemIconList");
+        foreach (var icon in icons) icon.PushedButton();    // one purchase allows two sales: the third is refused
+        Assert.Equal(2, icons.Count(i => i.m_SellorStay == SELL_OR_STAY.Sell));
+        shop.PushedDisideSellButton();
+        int sold = icons.Where(i => i.m_SellorStay == SELL_OR_STAY.Sell).Sum(i => i.m_SellValue);
+
+        shop.CloseShpping();
+        Engine.Step();
+        Assert.True(DiveMapUi.I.IsCurrentState(DiveMapUi.State.Wait));
+        Assert.True(((RectTransform)Kit.Get(DiveMapUi.I, "m_LastDiveRect")).GetComponent<Button>().interactable);
+        Assert.Empty(Engine.Exceptions);
+
+        MapKit.Reboot();
+        Assert.Equal(500 - price + sold, LocalDataMgr.I.m_GameData.Dep);
+        Assert.Equal(3u, LocalDataMgr.I.m_Deeple01.m_CurrentStage);
+        Assert.Single(LocalDataMgr.I.m_BackPack01.m_ItemList);
+    }
+
+    [Fact]
+    public void Merchant_refuses_a_purchase_without_Dep_a_sale_over_the_allowance_and_closing_during_a_purchase()
+    {
+        var diver = MapKit.Diver(2);
+        LocalDataMgr.I.m_BackPack01.m_ItemList.AddRange(new[] { new BackpackElement(1, 1), new BackpackElement(3, 1) });
+        LocalDataMgr.I.m_GameData.Dep = 50;
+        MapKit.Enter(diver, DiveStageType.Merchant, () => InMapShopFlow.I.IsCurrentState(InMapShopFlow.State.Wait));
+        var shop = InMapShopFlow.I;
+
+        shop.PushedBuyItemButton(0);
+        Assert.True(shop.IsCurrentState(InMapShopFlow.State.Wait));
+
+        shop.PushedSellButton();
+        var icons = (List<SellItemIcon>)Kit.Get(shop, "m_ItemIconList");
+        icons[0].PushedButton();
+        icons[1].PushedButton();
+        Assert.Equal(SELL_OR_STAY.Stay, icons[1].m_SellorStay);
+        shop.PushedCanselSellSelect();
+        Assert.Equal(1, shop.m_DummyCanSellItem);
+
+        LocalDataMgr.I.m_GameData.Dep = 5000;
+        shop.PushedBuyItemButton(0);
+        shop.CloseShpping();
+        Assert.True(shop.IsCurrentState(InMapShopFlow.State.Wcalling_BuyItem));
+        shop.PushCanselWcallItem();
+        shop.CloseShpping();
+        Assert.True(DiveMapUi.I.IsCurrentState(DiveMapUi.State.Wait));
+        Assert.Equal(5000, LocalDataMgr.I.m_GameData.Dep);
+        Assert.Equal(2, LocalDataMgr.I.m_BackPack01.m_ItemList.Count);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
 
 /// <summary>The persistent objects after boot with a diver picked in the base, and Scene_DiveMap as the scene file builds it.</summary>
@@ -120,6 +188,16 @@ static class MapKit
         foreach (var (row, col, type) in cells) map[row, col] = type;
         LocalDataMgr.I.m_MapDataList.m_MapDataList[layer] = map;
         diver.m_LookedMap = true;
+    }
+
+    /// <summary>Opens the map with the diver on level 2 of layer 1, taps the stage of the type and steps until its panel is ready.</summary>
+    public static void Enter(DeepleParamater diver, DiveStageType type, Func<bool> ready)
+    {
+        diver.m_PreStageArrayXNo = 2;
+        SavedMap(1, diver, (2, 2, (int)type));
+        Open();
+        Icons().Single(i => i.m_LevelNo == 2 && i.m_ArrayXNo == 2).PushedThisButton();
+        Assert.True(Engine.RunUntil(ready, 600));
     }
 
     /// <summary>Seeds Random so that its next Range(0, 100) is within the boss rate.</summary>

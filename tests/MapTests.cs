@@ -159,6 +159,48 @@ public class MapTests
         Assert.Equal(2, LocalDataMgr.I.m_BackPack01.m_ItemList.Count);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J31_the_camp_heals_30_percent_of_base_HP_and_the_OK_button_returns_to_the_map_one_stage_on()
+    {
+        var diver = MapKit.Diver(2);
+        diver.m_NowHp = 5;
+        var camp = MapKit.Enter(diver, DiveStageType.Camp, () => MapBinder.I.m_UiCamp.IsCurrentState(UiCamp.State.Wait)).m_UiCamp;
+
+        camp.SelectedCard(0);
+        camp.SelectedCard(1);    // one card only
+        var ok = (Button)Kit.Get(camp, "m_OkButton");
+        Assert.True(Engine.RunUntil(() => ok.interactable, 600));
+        DiveMapUi.I.PushedOkInCamp();
+        Assert.True(DiveMapUi.I.IsCurrentState(DiveMapUi.State.Wait));
+        Assert.True(camp.IsCurrentState(UiCamp.State.None));
+        Assert.Empty(Engine.Exceptions);
+
+        MapKit.Reboot();
+        Assert.Equal(5 + 3, LocalDataMgr.I.m_Deeple01.m_NowHp);    // base HP 10
+        Assert.Equal(0, LocalDataMgr.I.m_Deeple01.m_ArmorData.m_Durability);
+        Assert.Equal(3u, LocalDataMgr.I.m_Deeple01.m_CurrentStage);
+    }
+
+    [Fact]
+    public void Camp_repairs_armour_by_one_within_its_caps_and_heals_no_higher_than_base_HP()
+    {
+        var diver = MapKit.Diver(2);
+        diver.m_NowHp = 9;
+        diver.m_ArmorData = new ArmorData { m_Durability = 2, m_DurabilityMax = 3, m_ProtectionRatio = CommonDefine.ARMOR_PROTECTION_MAX };
+        var camp = MapKit.Enter(diver, DiveStageType.Camp, () => MapBinder.I.m_UiCamp.IsCurrentState(UiCamp.State.Wait)).m_UiCamp;
+        camp.SelectedCard(1);
+        Assert.Equal(3, diver.m_ArmorData.m_Durability);
+        Assert.Equal(CommonDefine.ARMOR_PROTECTION_MAX, diver.m_ArmorData.m_ProtectionRatio);
+        Assert.Equal(9, diver.m_NowHp);
+
+        diver = MapKit.Diver(2);
+        diver.m_NowHp = 9;
+        camp = MapKit.Enter(diver, DiveStageType.Camp, () => MapBinder.I.m_UiCamp.IsCurrentState(UiCamp.State.Wait)).m_UiCamp;
+        camp.SelectedCard(0);
+        Assert.Equal(10, diver.m_NowHp);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
 
 /// <summary>The persistent objects after boot with a diver picked in the base, and Scene_DiveMap as the scene file builds it.</summary>
@@ -191,13 +233,14 @@ static class MapKit
     }
 
     /// <summary>Opens the map with the diver on level 2 of layer 1, taps the stage of the type and steps until its panel is ready.</summary>
-    public static void Enter(DeepleParamater diver, DiveStageType type, Func<bool> ready)
+    public static MapBinder Enter(DeepleParamater diver, DiveStageType type, Func<bool> ready)
     {
         diver.m_PreStageArrayXNo = 2;
         SavedMap(1, diver, (2, 2, (int)type));
         Open();
         Icons().Single(i => i.m_LevelNo == 2 && i.m_ArrayXNo == 2).PushedThisButton();
         Assert.True(Engine.RunUntil(ready, 600));
+        return MapBinder.I;
     }
 
     /// <summary>Seeds Random so that its next Range(0, 100) is within the boss rate.</summary>

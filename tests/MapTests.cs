@@ -201,6 +201,49 @@ public class MapTests
         Assert.Equal(10, diver.m_NowHp);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J32_a_treasure_skill_card_teaches_the_diver_the_skill_and_OK_returns_to_the_map_one_stage_on()
+    {
+        var diver = MapKit.Diver(2);
+        var treasure = MapKit.Enter(diver, DiveStageType.Treasure, () => MapBinder.I.m_UiTreasure.IsCurrentState(UiTreasure.State.Wait)).m_UiTreasure;
+
+        treasure.SelectedCard(0);
+        treasure.SelectedCard(1);    // one card only
+        var ok = (Button)Kit.Get(treasure, "m_OkButton");
+        Assert.True(Engine.RunUntil(() => ok.interactable, 600));
+        DiveMapUi.I.PushedOkInTreasure();
+        Assert.True(DiveMapUi.I.IsCurrentState(DiveMapUi.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+
+        MapKit.Reboot();
+        var skill = Assert.Single(LocalDataMgr.I.m_Deeple01.m_LearnedSkillList);
+        Assert.Equal((1, 1), (skill.id, skill.level));    // the skill master's first skill
+        Assert.Equal(0, LocalDataMgr.I.m_Deeple01.m_ParamUpLevelNum.Sum());
+        Assert.Equal(3u, LocalDataMgr.I.m_Deeple01.m_CurrentStage);
+    }
+
+    [Fact]
+    public void Treasure_raises_a_stat_and_a_successful_meditation_removes_a_bad_talent()
+    {
+        var diver = MapKit.Diver(2);
+        MapKit.Enter(diver, DiveStageType.Treasure, () => MapBinder.I.m_UiTreasure.IsCurrentState(UiTreasure.State.Wait)).m_UiTreasure.SelectedCard(1);
+        Assert.Empty(Engine.Exceptions);
+        MapKit.Reboot();
+        Assert.Equal(1, LocalDataMgr.I.m_Deeple01.m_ParamUpLevelNum.Sum());
+        Assert.Empty(LocalDataMgr.I.m_Deeple01.m_LearnedSkillList);
+
+        diver = MapKit.Diver(2);
+        diver.m_TalentList.AddRange(new uint[] { 1, 11 });
+        var treasure = MapKit.Enter(diver, DiveStageType.Treasure, () => MapBinder.I.m_UiTreasure.IsCurrentState(UiTreasure.State.Wait)).m_UiTreasure;
+        while (!(bool)Kit.Get(treasure, "m_ResultTalentSuccess")) treasure.SetAndStart();    // the chest again until the roll succeeds
+        Engine.RunSeconds(0.5f);
+        treasure.SelectedCard(2);
+        Assert.Empty(Engine.Exceptions);
+        MapKit.Reboot();
+        Assert.Equal(new uint[] { 1 }, LocalDataMgr.I.m_Deeple01.m_TalentList);
+        Assert.Equal(DeepleDefine.DEFAULT_HP + 2, LocalDataMgr.I.m_Deeple01.BaseParam.Hp);    // Frail's -2 undone
+    }
 }
 
 /// <summary>The persistent objects after boot with a diver picked in the base, and Scene_DiveMap as the scene file builds it.</summary>

@@ -244,6 +244,53 @@ public class MapTests
         Assert.Equal(new uint[] { 1 }, LocalDataMgr.I.m_Deeple01.m_TalentList);
         Assert.Equal(DeepleDefine.DEFAULT_HP + 2, LocalDataMgr.I.m_Deeple01.BaseParam.Hp);    // Frail's -2 undone
     }
+
+    [Fact]
+    public void J33_a_big_treasure_skill_card_gives_the_skill_to_every_future_hire_and_leaves_a_small_treasure_on_the_map()
+    {
+        var diver = MapKit.Diver(2);
+        var big = MapKit.Enter(diver, DiveStageType.BigTreasure, () => MapBinder.I.m_UiBigTreasure.IsCurrentState(UiBigTreasure.State.Wait)).m_UiBigTreasure;
+
+        big.SelectedCard(0);
+        big.SelectedCard(1);    // one card only
+        var ok = (Button)Kit.Get(big, "m_OkButton");
+        Assert.True(Engine.RunUntil(() => ok.interactable, 600));
+        DiveMapUi.I.PushedOkInBigTreasure();
+        Assert.True(DiveMapUi.I.IsCurrentState(DiveMapUi.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+
+        MapKit.Reboot();
+        var skill = Assert.Single(LocalDataMgr.I.m_GameData.m_PersistentLearnedSkill);
+        Assert.Equal((1, 1), (skill.id, skill.level));
+        Assert.Equal(0, LocalDataMgr.I.m_GameData.m_PersistentParamUpLevelNum.Sum());
+        Assert.Empty(LocalDataMgr.I.m_Deeple01.m_LearnedSkillList);
+        Assert.Equal((int)DiveStageType.Treasure, LocalDataMgr.I.m_MapDataList.m_MapDataList[1][2, 2]);
+        Assert.Equal(3u, LocalDataMgr.I.m_Deeple01.m_CurrentStage);
+    }
+
+    [Fact]
+    public void Big_treasure_raises_a_stat_for_all_is_a_small_treasure_on_Easy_and_offers_nothing_when_all_is_learned()
+    {
+        var diver = MapKit.Diver(2);
+        MapKit.Enter(diver, DiveStageType.BigTreasure, () => MapBinder.I.m_UiBigTreasure.IsCurrentState(UiBigTreasure.State.Wait)).m_UiBigTreasure.SelectedCard(1);
+        Assert.Equal(1, LocalDataMgr.I.m_GameData.m_PersistentParamUpLevelNum.Sum());
+
+        diver = MapKit.Diver(2);
+        diver.m_MyDifficulty = DIFFICULTY.Easy;
+        MapKit.Enter(diver, DiveStageType.BigTreasure, () => MapBinder.I.m_UiTreasure.IsCurrentState(UiTreasure.State.Wait));
+        Assert.True(MapBinder.I.m_UiBigTreasure.IsCurrentState(UiBigTreasure.State.None));
+
+        diver = MapKit.Diver(2);
+        var data = LocalDataMgr.I.m_GameData;
+        data.m_PersistentLearnedSkill.Add(new SkillStruct(1, MasterData.I.GetSkillMaxLvFromId(1)));
+        Array.Fill(data.m_PersistentParamUpLevelNum, DeepleDefine.PARAM_UP_LEVEL_MAX);
+        MapKit.Enter(diver, DiveStageType.BigTreasure, () => MapBinder.I.m_UiBigTreasure.IsCurrentState(UiBigTreasure.State.Open));
+        Assert.Equal(3u, diver.m_CurrentStage);
+        DiveMapUi.I.PushedOkInBigTreasure();
+        Assert.True(DiveMapUi.I.IsCurrentState(DiveMapUi.State.Wait));
+        Assert.Equal(DeepleDefine.PARAM_UP_LEVEL_MAX, data.m_PersistentParamUpLevelNum.Max());
+        Assert.Empty(Engine.Exceptions);
+    }
 }
 
 /// <summary>The persistent objects after boot with a diver picked in the base, and Scene_DiveMap as the scene file builds it.</summary>

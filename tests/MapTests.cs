@@ -291,6 +291,26 @@ public class MapTests
         Assert.Equal(DeepleDefine.PARAM_UP_LEVEL_MAX, data.m_PersistentParamUpLevelNum.Max());
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J27_the_map_tutorial_shows_first_and_its_OK_saves_it_as_done_and_hands_the_map_over()
+    {
+        MapKit.Diver(1, mapTutorialDone: false);
+        var map = MapKit.Open(toWait: false);
+        Assert.True(map.IsCurrentState(DiveMapUi.State.MapTutorial));
+        Assert.True(MapTutorial.I.m_MapTutoarilObj.activeSelf);
+        MapKit.Icons().First(i => i.m_LevelNo == 1).PushedThisButton();    // ignored under the tutorial
+        Assert.True(map.IsCurrentState(DiveMapUi.State.MapTutorial));
+
+        MapTutorial.I.PushedOkButton();
+        Engine.RunSeconds(0.5f);
+        Assert.True(map.IsCurrentState(DiveMapUi.State.Wait));
+        Assert.False(MapTutorial.I.m_MapTutoarilObj.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+
+        MapKit.Reboot();
+        Assert.True(LocalDataMgr.I.m_TutorialData.m_Map);
+    }
 }
 
 /// <summary>The persistent objects after boot with a diver picked in the base, and Scene_DiveMap as the scene file builds it.</summary>
@@ -381,7 +401,7 @@ static class MapKit
             b.m_UiTreasure = Make<UiTreasure>(c => Kit.Set(c, "m_CardOpener", Cards(3)));
             b.m_UiBigTreasure = Make<UiBigTreasure>(c => Kit.Set(c, "m_CardOpener", Cards(2)));
         });
-        Kit.Make<MapTutorial>();
+        Kit.Make<MapTutorial>(t => t.m_MapTutoarilObj.SetActive(false));
         Make<DiveMapUi>(m =>
         {
             var icon = Engine.CreatePrefab("StageIcon");

@@ -1,0 +1,77 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene_BaseCamp as its scene file builds it, and the way into it from the title.
+/// </summary>
+static class Camp
+{
+    public static BaseMainFlow Flow => BaseMainFlow.I;
+
+    public static void Build()
+    {
+        // GameArchive's scene-set ground colours (Scene_GameStart)
+        GameArchive.I.m_GroundColors = Enumerable.Range(0, 12).Select(i => new GroundColors { m_Color = new Color(i / 12f, 0.5f, 0.25f) }).ToArray();
+        Kit.Make<BackPackManager>();
+        Kit.Make<StorageMgr>();
+        Kit.Make<BaseTutorial>();
+        Kit.Make<UiPleaseReview>();
+        Kit.Make<PopUpState>();
+        Kit.Make<UiSelectDifficulty>();
+        Kit.Make<UiWcallDiveIn>();
+        Kit.Make<BaseMainFlow>(f =>
+        {
+            foreach (var b in f.BaseUi.m_DeepleButton)
+                Kit.Set(b, "m_DeepleLooksImage", Enumerable.Range(0, 4).Select(i => Boot.Child<UnityEngine.UI.Image>(b.gameObject, "Looks" + i)).ToArray());
+            foreach (var d in f.BaseUi.BaseDeeples) ((Collider2D)Kit.Get(d, "m_Coll")).tag = "Player";
+        }, 4, 3);
+    }
+
+    /// <summary>A new game with a living diver in slot 1 and the tutorials done; `setup` changes the
+    /// saved data; then the title sends the player to BASE_CAMP.</summary>
+    public static BaseMainFlow Enter(Action<LocalDataMgr> setup = null)
+    {
+        Kit.NewGame();
+        Engine.RegisterScene("Scene_BaseCamp", Build);
+        Kit.Boot_ToTitle();
+        var data = LocalDataMgr.I;
+        data.m_Deeple01 = new DeepleParamater { IsDead = false, m_Name = "Ann" };
+        data.m_TutorialData.m_Base = data.m_TutorialData.m_CtrlDeepleInBase = data.m_TutorialData.m_RescueDeeple = true;
+        setup?.Invoke(data);
+        for (int i = 0; i < (int)LOCAL_DATA.NUM; i++) data.Save((LOCAL_DATA)i);
+        SceneSelecter.I.ChangeScene(SCENE.BASE_CAMP);
+        Assert.True(Engine.RunUntil(() => Flow != null && !Flow.IsCurrentState(BaseMainFlow.State.NONE) && !Flow.IsCurrentState(BaseMainFlow.State.SetBase), 300));
+        return Flow;
+    }
+
+    /// <summary>The program started again and booted; the saved data as loaded.</summary>
+    public static LocalDataMgr Reload()
+    {
+        Kit.Restart();
+        Kit.Boot_ToTitle();
+        return LocalDataMgr.I;
+    }
+}
+
+public class BaseCampTests
+{
+    [Fact]
+    public void J03_entering_the_base_camp_applies_pending_deaths_sets_up_the_camp_and_waits()
+    {
+        var flow = Camp.Enter(d =>
+        {
+            d.m_Deeple02 = new DeepleParamater { IsDead = false, IsLost = true, m_Name = "Bob", m_EnemyIdKillHim = 2 };
+            d.m_LostAndDeathData.m_ForceDeathFromLostData = true;
+            d.m_GameData.m_BaseCrystalPoint = 2;
+        });
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Equal(DeepleNo.DEEPLE_01, GameArchive.I.m_SelectedDeepleNo);
+        Assert.Equal(2, ((GameObject)Kit.Get(flow, "m_CrystralParent")).transform.childCount);
+        Assert.True(flow.BaseUi.BaseDeeples[0].gameObject.activeSelf);
+        Assert.False(flow.BaseUi.BaseDeeples[1].gameObject.activeSelf);
+        Assert.Contains("Bob", ((UnityEngine.UI.Text)Kit.Get(CommonDialog.I, "m_dialogText")).text);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.True(saved.m_Deeple02.IsDead);
+        Assert.Equal(0, saved.m_LostAndDeathData.m_EnemyNoKillWho);
+    }
+}

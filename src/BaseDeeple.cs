@@ -47,6 +47,8 @@ public class BaseDeeple : MonoBehaviour
     {
         m_SelectedObj.SetActive(true);
         m_Coll.enabled = true;
+        // 施設のポップアップアイコンは選択中のディープルについていく
+        BaseUiBinder.I.m_PopUpIconFollow.SetTarget(transform);
     }
 
     public void RcvNoSelect()

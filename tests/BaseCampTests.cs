@@ -20,6 +20,7 @@ static class Camp
         Kit.Make<UiWcallDiveIn>();
         Kit.Make<BaseMainFlow>(f =>
         {
+            for (int i = 0; i < f.BaseUi.m_DeepleButton.Length; i++) Kit.Set(f.BaseUi.m_DeepleButton[i], "m_No", i);
             foreach (var b in f.BaseUi.m_DeepleButton)
                 Kit.Set(b, "m_DeepleLooksImage", Enumerable.Range(0, 4).Select(i => Boot.Child<UnityEngine.UI.Image>(b.gameObject, "Looks" + i)).ToArray());
             foreach (var d in f.BaseUi.BaseDeeples) ((Collider2D)Kit.Get(d, "m_Coll")).tag = "Player";
@@ -41,6 +42,14 @@ static class Camp
         SceneSelecter.I.ChangeScene(SCENE.BASE_CAMP);
         Assert.True(Engine.RunUntil(() => Flow != null && !Flow.IsCurrentState(BaseMainFlow.State.NONE) && !Flow.IsCurrentState(BaseMainFlow.State.SetBase), 300));
         return Flow;
+    }
+
+    /// <summary>A facility's trigger (BaseObjTrigger) that the selected diver walks into.</summary>
+    public static BaseObjTrigger Touch(PopUpState.State facility)
+    {
+        var trigger = Kit.Make<BaseObjTrigger>(t => t.m_TriggerState = facility);
+        Kit.Call(trigger, "OnTriggerEnter2D", Kit.Get(Flow.BaseUi.BaseDeeples[Flow.SelectedDeepleButtonNo], "m_Coll"));
+        return trigger;
     }
 
     /// <summary>The program started again and booted; the saved data as loaded.</summary>
@@ -73,5 +82,57 @@ public class BaseCampTests
         var saved = Camp.Reload();
         Assert.True(saved.m_Deeple02.IsDead);
         Assert.Equal(0, saved.m_LostAndDeathData.m_EnemyNoKillWho);
+    }
+
+    [Fact]
+    public void J04_selecting_a_diver_and_walking_it_into_a_facility_then_tapping_opens_that_facility()
+    {
+        var flow = Camp.Enter(d => d.m_Deeple02 = new DeepleParamater { IsDead = false, m_Name = "Bob" });
+        flow.BaseUi.m_DeepleButton[1].pushed();
+        var bob = flow.BaseUi.BaseDeeples[1];
+        Assert.Equal(DeepleNo.DEEPLE_02, GameArchive.I.m_SelectedDeepleNo);
+        Assert.Same(LocalDataMgr.I.m_BackPack02, BackPackManager.I.m_CurrentBackPack);
+        Assert.Equal("Bob", ((UnityEngine.UI.Text)Kit.Get(flow.BaseUi.BaseDeepleInfo, "m_NameText")).text);
+        Assert.Same(bob.transform, ((FollowPos)Kit.Get(flow, "m_CameraFollow")).m_TargetTransf);
+        Assert.True(((Collider2D)Kit.Get(bob, "m_Coll")).enabled);
+        Assert.False(((Collider2D)Kit.Get(flow.BaseUi.BaseDeeples[0], "m_Coll")).enabled);
+
+        // a drag walks the selected diver
+        Engine.SetMouse(true, new Vector3(100, 100));
+        Engine.Step();
+        Engine.SetMouse(true, new Vector3(200, 100));
+        Engine.Steps(30);
+        Engine.SetMouse(false, Vector3.zero);
+        Assert.True(bob.transform.position.x > 1f);
+
+        var trigger = Camp.Touch(PopUpState.State.PopMoveBase);
+        Assert.Equal(PopUpState.State.PopMoveBase, PopUpState.I.m_NowState);
+        Engine.Step();
+        Assert.Same(bob.transform, Kit.Get(flow.BaseUi.m_PopUpIconFollow, "m_TargetTransform"));
+        flow.RcvTap();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.MoveBase));
+        Kit.Call(trigger, "OnTriggerExit2D", Kit.Get(bob, "m_Coll"));
+        Assert.Equal(PopUpState.State.None, PopUpState.I.m_NowState);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void A_diver_away_from_camp_is_selected_but_not_walked_and_only_the_last_touched_facility_leaves_its_icon()
+    {
+        var flow = Camp.Enter(d => d.m_Deeple02 = new DeepleParamater { IsDead = false, m_CurrentStage = 2 });
+        var camera = (FollowPos)Kit.Get(flow, "m_CameraFollow");
+        flow.BaseUi.m_DeepleButton[1].pushed();
+        Assert.Equal(DeepleNo.DEEPLE_02, GameArchive.I.m_SelectedDeepleNo);
+        Assert.True(flow.m_DeepleController.m_IsLostDeeple);
+        Assert.False(flow.BaseUi.BaseDeeples[1].gameObject.activeSelf);
+        Assert.Same(flow.BaseUi.BaseDeeples[0].transform, camera.m_TargetTransf);
+
+        flow.BaseUi.m_DeepleButton[0].pushed();
+        Assert.False(flow.m_DeepleController.m_IsLostDeeple);
+        var shop = Camp.Touch(PopUpState.State.PopShopping);
+        Camp.Touch(PopUpState.State.PopMoveBase);
+        Kit.Call(shop, "OnTriggerExit2D", Kit.Get(flow.BaseUi.BaseDeeples[0], "m_Coll"));
+        Assert.Equal(PopUpState.State.PopMoveBase, PopUpState.I.m_NowState);
+        Assert.Empty(Engine.Exceptions);
     }
 }

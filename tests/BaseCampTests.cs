@@ -135,4 +135,41 @@ public class BaseCampTests
         Assert.Equal(PopUpState.State.PopMoveBase, PopUpState.I.m_NowState);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J05_a_new_diver_chooses_a_difficulty_at_the_dive_entrance_and_goes_to_the_dive_map()
+    {
+        var flow = Camp.Enter();
+        Camp.Touch(PopUpState.State.PopDive);
+        flow.RcvTap();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.SelectDifficulty));
+        UiSelectDifficulty.I.PushedDifficultyButton();
+        UiSelectDifficulty.I.PushedDiveButton();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.END));
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal(DIFFICULTY.Hard, saved.m_Deeple01.m_MyDifficulty);
+        Assert.Equal((int)DIFFICULTY.Hard, PlayerPrefs.GetInt("DIFFICULTY"));
+    }
+
+    [Fact]
+    public void A_diver_with_a_difficulty_confirms_or_cancels_and_one_who_cleared_the_main_dive_is_refused()
+    {
+        var flow = Camp.Enter(d => d.m_Deeple01.m_MyDifficulty = DIFFICULTY.Easy);
+        Camp.Touch(PopUpState.State.PopDive);
+        flow.RcvTap();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.WcallDiveIn));
+        UiWcallDiveIn.I.CloseMainPanel();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        flow.RcvTap();
+        UiWcallDiveIn.I.PushedDiveButton();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
+
+        flow = Camp.Enter(d => d.m_Deeple01.m_ClearedMainDive = true);
+        Camp.Touch(PopUpState.State.PopDive);
+        flow.RcvTap();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -42,7 +42,7 @@ public class UiDeeplePopUp : MonoBehaviour {
 			m_EscapeButtonObj.SetActive(false);
 		} else if (stageParam.Level != 1 || param.m_IsEndlessDive || param.m_ChallengeStageArrayNo > -1 || param.m_LookedMap) {
 			m_ContinueDiveButtonObj.SetActive(true);
-			m_EscapeButtonObj.SetActive(false);
+			m_EscapeButtonObj.SetActive(true);
 		} else {
 			m_ContinueDiveButtonObj.SetActive(false);
 			m_EscapeButtonObj.SetActive(false);

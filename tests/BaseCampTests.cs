@@ -172,4 +172,48 @@ public class BaseCampTests
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J08_moving_a_diver_at_camp_to_a_reached_layer_puts_it_on_that_layers_base()
+    {
+        var flow = Camp.Enter(d => d.m_GameData.ReachLayer = 3);
+        Camp.Touch(PopUpState.State.PopMoveBase);
+        flow.RcvTap();
+        Kit.Make<MoveLayerButton>().PushedButton(3);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(7u, Camp.Reload().m_Deeple01.m_CurrentStage);
+    }
+
+    [Fact]
+    public void A_diver_in_mid_dive_escapes_to_a_base_only_after_confirming_and_loses_its_backpack()
+    {
+        var flow = Camp.Enter(d =>
+        {
+            d.m_GameData.ReachLayer = 3;
+            d.m_Deeple01.m_CurrentStage = 2;
+            d.m_BackPack01.m_ItemList.Add(new BackpackElement(1, 1));
+        });
+        var popUp = flow.BaseUi.m_UiDeeplePopUp;
+        Assert.True(((GameObject)Kit.Get(popUp, "m_EscapeButtonObj")).activeSelf);
+        flow.RcvMoveBase();
+        var layers = Enumerable.Range(0, 4).Select(i => Boot.Child<UnityEngine.UI.Button>((GameObject)Kit.Get(flow.BaseUi.m_UiMoveToBase, "m_ButtonsParent"), "Layer" + i)).ToArray();
+        Kit.Set(flow.BaseUi.m_UiMoveToBase, "m_SelectBaseButton", new UnityEngine.UI.Button[0]);
+        flow.BaseUi.m_UiMoveToBase.SetLayerToggles();
+        Assert.Equal(new[] { false, true, true, false }, layers.Select(b => b.gameObject.activeSelf));
+        var button = Kit.Make<MoveLayerButton>();
+        button.PushedButton(2);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.MoveBaseWcalling));
+        flow.PushedCanselEscape();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.MoveBase));
+        Assert.Equal(2u, LocalDataMgr.I.m_Deeple01.m_CurrentStage);
+        button.PushedButton(2);
+        flow.PushedEscape();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.False(flow.m_DeepleController.m_IsLostDeeple);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal(4u, saved.m_Deeple01.m_CurrentStage);
+        Assert.Empty(saved.m_BackPack01.m_ItemList);
+    }
 }

@@ -137,12 +137,12 @@ public class LevelUpShopMaster : MonoBehaviour
 		m_IsTuto = false;
 		m_UnlockTutoCanvas.DOFade(0.0f, 0.3f).SetUpdate(true).OnComplete(() =>
 			{
-				// The flag is saved only after the fade-out completes.
+				// The flag is saved only after the fade-out completes, and the panel closes then.
 				LocalDataMgr.I.m_TutorialData.m_UnlockSystem = true;
 				LocalDataMgr.I.Save(LOCAL_DATA.TUTORIAL_DATA);
 				m_UnlockTutoObj.SetActive(false);
+				CloseLevelUpPanel();
 			});
-		CloseLevelUpPanel();
 	}
 
 }

@@ -216,4 +216,58 @@ public class BaseCampTests
         Assert.Equal(4u, saved.m_Deeple01.m_CurrentStage);
         Assert.Empty(saved.m_BackPack01.m_ItemList);
     }
+
+    [Fact]
+    public void J15_unlocking_the_next_shop_item_pays_crystals_raises_the_shop_level_and_teaches_the_unlock_once()
+    {
+        var flow = Camp.Enter(d => d.m_GameData.m_HaveCrystal = 3);
+        Camp.Touch(PopUpState.State.UnlockItem);
+        flow.RcvTap();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.UnlockItem));
+        flow.BaseUi.m_ItemUnlockUi.CloseLevelUpPanel();
+        var tutorial = (GameObject)Kit.Get(flow.BaseUi.m_ItemUnlockUi, "m_UnlockTutoObj");
+        Assert.True(tutorial.activeSelf);
+        Kit.Make<UiUnlockTutorial>().CloseUnlockTuto();
+        Engine.RunSeconds(1);
+        Assert.False(tutorial.activeSelf);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal(5, saved.m_BaseCampData.m_LevelShopMaster);
+        Assert.Equal(2, saved.m_GameData.m_HaveCrystal);
+        Assert.True(saved.m_TutorialData.m_UnlockSystem);
+    }
+
+    [Fact]
+    public void An_unlock_is_refused_short_of_crystals_and_the_last_item_and_skill_unlocks_set_the_all_unlocked_flag()
+    {
+        var flow = Camp.Enter(d =>
+        {
+            d.m_GameData.m_HaveCrystal = 9;
+            d.m_BaseCampData.m_LevelShopMaster = 40;
+            d.m_BaseCampData.m_LevelSkillMaster = 42;
+            d.m_TutorialData.m_UnlockSystem = true;
+        });
+        Camp.Touch(PopUpState.State.UnlockItem);
+        flow.RcvTap();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Camp.Touch(PopUpState.State.UnlockSkill);
+        flow.RcvTap();
+        flow.BaseUi.m_SkillUnlockUi.CloseLevelUpPanel();
+        Engine.RunSeconds(1);
+        Assert.False(((Collider2D)Kit.Get(flow, "m_UnlockSkillColl")).enabled);
+        Assert.False(LocalDataMgr.I.m_GameData.m_UnlockAll);
+
+        LocalDataMgr.I.m_GameData.m_HaveCrystal = 10;
+        Camp.Touch(PopUpState.State.UnlockItem);
+        flow.RcvTap();
+        flow.BaseUi.m_ItemUnlockUi.CloseLevelUpPanel();
+        Engine.RunSeconds(1);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.False(((Collider2D)Kit.Get(flow, "m_UnlockItemColl")).enabled);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal((41, 43, 0), (saved.m_BaseCampData.m_LevelShopMaster, saved.m_BaseCampData.m_LevelSkillMaster, saved.m_GameData.m_HaveCrystal));
+        Assert.True(saved.m_GameData.m_UnlockAll);
+    }
 }

@@ -23,6 +23,9 @@ static class Camp
             for (int i = 0; i < f.BaseUi.m_DeepleButton.Length; i++) Kit.Set(f.BaseUi.m_DeepleButton[i], "m_No", i);
             foreach (var b in f.BaseUi.m_DeepleButton)
                 Kit.Set(b, "m_DeepleLooksImage", Enumerable.Range(0, 4).Select(i => Boot.Child<UnityEngine.UI.Image>(b.gameObject, "Looks" + i)).ToArray());
+            var crystal = Engine.CreatePrefab("Crystal");
+            crystal.AddComponent<BaseObjTrigger>().m_TriggerState = PopUpState.State.Crystal;
+            Kit.Set(f, "m_CrystalPrefab", crystal);
             foreach (var d in f.BaseUi.BaseDeeples) ((Collider2D)Kit.Get(d, "m_Coll")).tag = "Player";
         }, 4, 3);
     }
@@ -45,9 +48,10 @@ static class Camp
     }
 
     /// <summary>A facility's trigger (BaseObjTrigger) that the selected diver walks into.</summary>
-    public static BaseObjTrigger Touch(PopUpState.State facility)
+    public static BaseObjTrigger Touch(PopUpState.State facility) => Touch(Kit.Make<BaseObjTrigger>(t => t.m_TriggerState = facility));
+
+    public static BaseObjTrigger Touch(BaseObjTrigger trigger)
     {
-        var trigger = Kit.Make<BaseObjTrigger>(t => t.m_TriggerState = facility);
         Kit.Call(trigger, "OnTriggerEnter2D", Kit.Get(Flow.BaseUi.BaseDeeples[Flow.SelectedDeepleButtonNo], "m_Coll"));
         return trigger;
     }
@@ -269,5 +273,29 @@ public class BaseCampTests
         var saved = Camp.Reload();
         Assert.Equal((41, 43, 0), (saved.m_BaseCampData.m_LevelShopMaster, saved.m_BaseCampData.m_LevelSkillMaster, saved.m_GameData.m_HaveCrystal));
         Assert.True(saved.m_GameData.m_UnlockAll);
+    }
+
+    [Fact]
+    public void J16_mining_a_crystal_adds_one_up_to_999_uses_up_a_crystal_point_and_removes_the_crystal_after_a_second()
+    {
+        var flow = Camp.Enter(d => d.m_GameData.m_BaseCrystalPoint = 2);
+        var crystals = ((GameObject)Kit.Get(flow, "m_CrystralParent")).transform;
+        var first = crystals.GetChild(0).GetComponent<BaseObjTrigger>();
+        Camp.Touch(first);
+        flow.RcvTap();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.MineCrystal));
+        Engine.RunSeconds(1.1f);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.True(first == null);
+        Assert.Equal((2, 1), (LocalDataMgr.I.m_GameData.m_HaveCrystal, LocalDataMgr.I.m_GameData.m_BaseCrystalPoint));
+
+        LocalDataMgr.I.m_GameData.m_HaveCrystal = 999;
+        Camp.Touch(crystals.GetChild(0).GetComponent<BaseObjTrigger>());
+        flow.RcvTap();
+        Engine.RunSeconds(1.1f);
+        Assert.Equal(0, crystals.childCount);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal((999, 0), (saved.m_GameData.m_HaveCrystal, saved.m_GameData.m_BaseCrystalPoint));
     }
 }

@@ -1,0 +1,179 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Scene_Dive as the engine would load it: the dive singletons and the UI binder with their
+/// serialized fields filled, a diver in slot 1 selected, and the scene's own values set.
+/// </summary>
+static class Dive
+{
+    public static DeepleParamater Diver;
+    public static PlayerController Player;
+
+    /// <summary>Boot to the title, then diver 1 alive on the stage, ready to dive.</summary>
+    public static void Boot(uint _stage = 1, bool _tutorialSeen = true)
+    {
+        Kit.NewGame();
+        Kit.Boot_ToTitle();
+        GameArchive.I.m_GroundColors = Enumerable.Range(0, 12).Select(i => new GroundColors()).ToArray();
+        GameArchive.I.m_SelectedDeepleNo = DeepleNo.DEEPLE_01;
+        GameArchive.I.m_CurrentDiveType = DIVE_TYPE.NORMAL;
+        Diver = LocalDataMgr.I.m_Deeple01;
+        Diver.IsDead = false;
+        Diver.m_SetSkillList = new List<int> { 0, 0, 0, 0 };
+        Diver.m_CurrentStage = _stage;
+        Diver.m_MyDifficulty = DIFFICULTY.Normal;
+        LocalDataMgr.I.m_TutorialData.m_Dive = _tutorialSeen;
+        Engine.RegisterScene("Scene_Dive", Build);
+    }
+
+    /// <summary>Scene_Dive loaded: Start runs INIT and INTRO; the intro animation's end event brings DIVING.</summary>
+    public static void Start(bool _endIntro = true)
+    {
+        Engine.StartScene("Scene_Dive");
+        Engine.Step();
+        if (_endIntro) DiveMainFlow.I.DiveUi.DiveIntro.AnimEnd();
+    }
+
+    static void Build()
+    {
+        var icons = Enumerable.Range(0, 3).Select(i => new GameObject("Icon" + i).AddComponent<Image>().gameObject).ToArray();
+        var getIcon = Add<GetItemIcon>(c => Kit.Set(c, "m_IconObj", icons));
+        var ui = Add<UiClassBinder>(c => Kit.Set(c, "m_GetItemIcon", getIcon));
+        Player = Add<PlayerController>(c => Kit.Set(c, "m_DownSpeed", 30f));
+        var stage = Add<StageManager>(c =>
+        {
+            Kit.Set(c, "m_BackGroundPatternMaterial", new[] { Mat(), Mat() });
+            Kit.Set(c, "m_BgPatMesh", Painted<MeshRenderer>());
+            Kit.Set(c, "m_ChangeColorTextures", new Renderer[] { Painted<MeshRenderer>() });
+        });
+        var flow = Add<DiveMainFlow>(c => Kit.Set(c, "m_Ui", ui));
+        Add<DiveManager>(c =>
+        {
+            Kit.Set(c, "m_stageMgr", stage);
+            Kit.Set(c, "m_DiveMainFlow", flow);
+            Kit.Set(c, "m_Ui", ui);
+            Kit.Set(c, "m_PlayerTransf", Player.transform);
+        });
+        Add<TouchController>(c => Kit.Set(c, "m_PlayerController", Player));
+        Add<BuffMgr>(c =>
+        {
+            Kit.Set(c, "m_BombPunchMaterial", Mat());
+            Kit.Set(c, "m_DefaultPunchMaterial", Mat());
+        });
+        Add<EffectManager>(c => Kit.Set(c, "m_EffectDataArray", new EffectData[Enum.GetValues(typeof(DIVE_EFFECT)).Length]));
+        Add<EnemyManager>();
+        Add<SkillAndItemActivater>();
+        Add<DiveSkillManager>();
+        Add<BackPackManager>();
+        Add<DeepleLight>();
+        Add<DiveTutorialUi>();
+        Add<UiRewardEscape>();
+        Add<UiSimulator>();
+    }
+
+    /// <summary>Layer 1's enemy prefabs, each an EnemyCommonParam with a Zako AI and a weak-point collider.</summary>
+    public static void Enemies()
+    {
+        foreach (uint id in new uint[] { 1, 2, 3, 4 })
+        {
+            string name = MasterData.I.GetEnemyParamFromId(id).PrefabName;
+            Engine.AddResource("Prefab/Enemy/" + name, Prefab<ZakoAi>(name, z => Kit.Set(z, "m_Transform", z.transform)).gameObject);
+        }
+    }
+
+    /// <summary>A prefab asset holding EnemyCommonParam, T and a child weak-point collider.</summary>
+    public static T Prefab<T>(string _name, Action<T> _set = null) where T : Component
+    {
+        var p = Engine.CreatePrefab(_name);
+        Kit.Fill(p.AddComponent<EnemyCommonParam>(), 1, 0);
+        var c = p.AddComponent<T>();
+        _set?.Invoke(c);
+        Kit.Fill(c, 2, 0);
+        var weak = new GameObject("Weak");
+        weak.tag = "EnemyWeak";
+        weak.AddComponent<BoxCollider2D>();
+        weak.transform.SetParent(p.transform, false);
+        return c;
+    }
+
+    /// <summary>The engine's trigger call: _coll enters _target's trigger.</summary>
+    public static void Touch(Component _target, Component _coll) => Kit.Call(_target, "OnTriggerEnter2D", _coll.GetComponentInChildren<Collider2D>());
+
+    static Material Mat() => new Material((Shader)null);
+
+    static T Painted<T>() where T : Renderer
+    {
+        var r = new GameObject(typeof(T).Name).AddComponent<T>();
+        r.sharedMaterial = Mat();
+        return r;
+    }
+
+    /// <summary>A scene object holding T: preset fields first, then every other object field filled.</summary>
+    public static T Add<T>(Action<T> _set = null) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        _set?.Invoke(c);
+        Kit.Fill(c, 4, 1);
+        // Arrays the class sizes itself hold nulls; a scene assigns each element.
+        foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            if (!(f.GetValue(c) is Array a) || !typeof(Object).IsAssignableFrom(f.FieldType.GetElementType())) continue;
+            var t = f.FieldType.GetElementType();
+            for (int i = 0; i < a.Length; i++)
+                if (a.GetValue(i) == null)
+                {
+                    var child = new GameObject(f.Name + i);
+                    a.SetValue(t == typeof(GameObject) ? child : child.AddComponent(t), i);
+                }
+        }
+        go.SetActive(true);
+        return c;
+    }
+}
+
+public class DiveTests
+{
+    [Fact]
+    public void J34_diving_a_stage_builds_it_moves_the_player_and_the_goal_saves_the_next_stage()
+    {
+        Dive.Boot();
+        Dive.Enemies();
+        Engine.AddResource("Prefab/Dive/StageItemPoint", Engine.CreatePrefab("StageItemPoint").AddComponent<StageItemPoint>().gameObject);
+        Dive.Diver.m_Exp = 45;
+        Dive.Start();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+        Assert.InRange(StageManager.I.GetComponentsInChildren<StageItemPoint>().Length, 2, 4);
+
+        // Holding the rope keeps the diver in place; a short touch released is a punch.
+        Engine.SetMouse(true, new Vector3(100, 100));
+        Engine.Step();
+        float held = Dive.Player.transform.position.y;
+        Engine.Steps(30);
+        Assert.Equal(held, Dive.Player.transform.position.y);
+        Engine.SetMouse(false, new Vector3(105, 100));
+        Engine.Step();
+        Assert.True(((BoxCollider2D)Kit.Get(DiveManager.I.DiveUi.m_PunchRange, "m_AttackRangeColl2D")).enabled);
+
+        // Released, the diver sinks; enemies spawn below and the first one is punched dead.
+        Assert.True(Engine.RunUntil(() => EnemyManager.I.GetEnemyTransfList().Count > 0, 300));
+        Assert.True(DiveManager.I.GetNowRealDeep() < 0);
+        Dive.Touch(DiveManager.I.DiveUi.m_PunchRange, EnemyManager.I.GetEnemyTransfList()[0].m_Transf);
+        Assert.Equal(1u, Dive.Diver.m_KillEnemy);
+
+        Assert.True(Engine.RunUntil(() => DiveMainFlow.I.IsCurrentState(DiveFlowState.RESULT), 600));
+        Assert.True(DiveManager.I.GetNowDeepInStage() <= -120);
+        Assert.True(((Transform)Kit.Get(StageManager.I, "m_BlockParentTransf")).childCount > 2);
+        Assert.Empty(Engine.Exceptions);
+        Kit.Restart();
+        var saved = LocalDataMgr.I.m_Deeple01;
+        Assert.Equal(2u, saved.m_CurrentStage);
+        Assert.Equal((2, 50, 1u), (saved.m_Level, saved.m_Exp, saved.m_KillEnemy));
+        Assert.Equal(1, LocalDataMgr.I.m_GameData.m_CountDiveForInterStitial);
+        Assert.Equal(1u, LocalDataMgr.I.m_RankingData.m_KillTop);
+    }
+}

@@ -578,7 +578,7 @@ public class StateDiveGoal : State<DiveMainFlow>
     public override void Enter()
     {
         // 敵全滅
-        EnemyManager.I.SpawnCycle(true);
+        EnemyManager.I.SpawnCycle(false);
 
         // ライトオン
         DeepleLight.I.LightOpenOrClose(true);

@@ -16,6 +16,7 @@ static class Dive
     public static void Boot(uint _stage = 1, bool _tutorialSeen = true)
     {
         Kit.NewGame();
+        UnityEngine.Random.InitState(7);
         Kit.Boot_ToTitle();
         GameArchive.I.m_GroundColors = Enumerable.Range(0, 12).Select(i => new GroundColors()).ToArray();
         GameArchive.I.m_SelectedDeepleNo = DeepleNo.DEEPLE_01;
@@ -41,8 +42,21 @@ static class Dive
     {
         var icons = Enumerable.Range(0, 3).Select(i => new GameObject("Icon" + i).AddComponent<Image>().gameObject).ToArray();
         var getIcon = Add<GetItemIcon>(c => Kit.Set(c, "m_IconObj", icons));
-        var ui = Add<UiClassBinder>(c => Kit.Set(c, "m_GetItemIcon", getIcon));
-        Player = Add<PlayerController>(c => Kit.Set(c, "m_DownSpeed", 30f));
+        var punch = new GameObject("Punch");
+        Kit.Set(punch.AddComponent<AttackRange>(), "m_AttackRangeColl2D", punch.AddComponent<BoxCollider2D>());
+        var ui = Add<UiClassBinder>(c =>
+        {
+            Kit.Set(c, "m_GetItemIcon", getIcon);
+            Kit.Set(c, "m_PunchRange", punch.GetComponent<AttackRange>());
+        });
+        Player = Add<PlayerController>(c =>
+        {
+            Kit.Set(c, "m_DownSpeed", 30f);
+            c.gameObject.tag = "Player";
+            c.gameObject.AddComponent<BoxCollider2D>();
+            Kit.Fill(c, 4, 0);
+            ((SpriteRenderer)Kit.Get(c, "m_SpikeSpriteR")).enabled = false;  // shown only while a spike back is on
+        });
         var stage = Add<StageManager>(c =>
         {
             Kit.Set(c, "m_BackGroundPatternMaterial", new[] { Mat(), Mat() });
@@ -83,6 +97,19 @@ static class Dive
             Engine.AddResource("Prefab/Enemy/" + name, Prefab<ZakoAi>(name, z => Kit.Set(z, "m_Transform", z.transform)).gameObject);
         }
     }
+
+    /// <summary>A prefab asset at the path holding T, tagged so a test finds its copies.</summary>
+    public static T Asset<T>(string _path, int _arrays = 4) where T : Component
+    {
+        var p = Engine.CreatePrefab(_path.Substring(_path.LastIndexOf('/') + 1));
+        p.tag = typeof(T).Name;
+        var c = p.AddComponent<T>();
+        Kit.Fill(c, _arrays, 1);
+        Engine.AddResource(_path, p);
+        return c;
+    }
+
+    public static T Found<T>() where T : Component => GameObject.FindGameObjectsWithTag(typeof(T).Name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c);
 
     /// <summary>A prefab asset holding EnemyCommonParam, T and a child weak-point collider.</summary>
     public static T Prefab<T>(string _name, Action<T> _set = null) where T : Component
@@ -143,7 +170,7 @@ public class DiveTests
     {
         Dive.Boot();
         Dive.Enemies();
-        Engine.AddResource("Prefab/Dive/StageItemPoint", Engine.CreatePrefab("StageItemPoint").AddComponent<StageItemPoint>().gameObject);
+        Dive.Asset<StageItemPoint>("Prefab/Dive/StageItemPoint");
         Dive.Diver.m_Exp = 45;
         Dive.Start();
         Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
@@ -168,6 +195,7 @@ public class DiveTests
         Assert.True(Engine.RunUntil(() => DiveMainFlow.I.IsCurrentState(DiveFlowState.RESULT), 600));
         Assert.True(DiveManager.I.GetNowDeepInStage() <= -120);
         Assert.True(((Transform)Kit.Get(StageManager.I, "m_BlockParentTransf")).childCount > 2);
+        Assert.Null(Kit.Get(EnemyManager.I, "m_SpawnCoroutine"));  // spawning stops at the goal
         Assert.Empty(Engine.Exceptions);
         Kit.Restart();
         var saved = LocalDataMgr.I.m_Deeple01;
@@ -175,5 +203,71 @@ public class DiveTests
         Assert.Equal((2, 50, 1u), (saved.m_Level, saved.m_Exp, saved.m_KillEnemy));
         Assert.Equal(1, LocalDataMgr.I.m_GameData.m_CountDiveForInterStitial);
         Assert.Equal(1u, LocalDataMgr.I.m_RankingData.m_KillTop);
+    }
+
+    [Fact]
+    public void J34_coins_item_points_wonders_and_fallen_divers_memories_pay_out_when_touched()
+    {
+        Dive.Boot(20);
+        Dive.Asset<StageItemPoint>("Prefab/Dive/StageItemPoint");
+        Dive.Asset<StageWonderPoint>("Prefab/Dive/StageWonderPoint");
+        Dive.Asset<DeepleMemoryObj>("Prefab/Dive/DeepleMemory");
+        var block = Dive.Asset<GroundColorChanger>("Prefab/StageBlock/Block/Block_1");
+        var coins = (GameObject)Kit.Get(block, "m_CoinGroup");
+        coins.AddComponent<StageCoin>();
+        coins.SetActive(false);
+        for (int i = 2; i <= 21; i++) Engine.AddResource("Prefab/StageBlock/Block/Block_" + i, block.gameObject);
+        var fallen = new DeepleMemoryData { StageId = 19, DeepleName = "Old", MemoryTalent = 3, MemorySkill = 2, MemoryItem = 1 };
+        LocalDataMgr.I.m_LostAndDeathData.m_DeathData.Add(fallen);
+        var game = LocalDataMgr.I.m_GameData;
+        int dep = game.Dep, talent = game.m_MemoryTalent;
+        Dive.Start();
+
+        // A punched item point puts its item in the backpack.
+        Dive.Touch(Dive.Found<StageItemPoint>(), DiveManager.I.DiveUi.m_PunchRange);
+        Assert.Single(BackPackManager.I.m_CurrentBackPack.m_ItemList);
+
+        // The fallen diver's memory adds to the memories and leaves the saved list.
+        Dive.Touch(Dive.Found<DeepleMemoryObj>(), Dive.Player);
+        Assert.Equal(talent + 3, game.m_MemoryTalent);
+
+        // A coin in a block pays one Dep.
+        StageCoin coin = null;
+        Assert.True(Engine.RunUntil(() => coin = GameObject.FindGameObjectsWithTag("GroundColorChanger").Select(g => g.GetComponentInChildren<StageCoin>()).FirstOrDefault(c => c), 300));
+        Dive.Touch(coin, Dive.Player);
+        Assert.Equal(dep + 1, game.Dep);
+
+        // A bomb breaks a wonder point: HP is full, so it repairs armour, pays Dep or gives memories.
+        var bomb = new GameObject("Bomb").AddComponent<WeaponRange>();
+        bomb.m_AttackType = ATTACK_TYPE.Bomb;
+        bomb.gameObject.AddComponent<BoxCollider2D>();
+        var before = (game.Dep, game.m_MemoryItem, Dive.Diver.m_ArmorData.m_Durability);
+        Dive.Touch(Dive.Found<StageWonderPoint>(), bomb);
+        Assert.NotEqual(before, (game.Dep, game.m_MemoryItem, Dive.Diver.m_ArmorData.m_Durability));
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        Assert.Empty(LocalDataMgr.I.m_LostAndDeathData.m_DeathData);
+    }
+
+    [Fact]
+    public void J34_the_goal_of_a_layers_last_level_reaches_the_next_base_with_full_hp_and_crystals()
+    {
+        Dive.Boot(3);
+        Dive.Diver.m_NowHp = 3;
+        LocalDataMgr.I.m_GameData.m_CanGetRewardTv = false;
+        Dive.Start();
+        Assert.Equal(3, DiveManager.I.m_NowParam.Hp);
+        Assert.True(Engine.RunUntil(() => DiveMainFlow.I.IsCurrentState(DiveFlowState.RESULT), 600));
+        Assert.True(DiveManager.I.m_ReachedBase);
+        Assert.Equal("Set a camp on\nlayer 2", ((Text)Kit.Get(DiveManager.I.DiveUi.m_UiDiveResult, "m_LevelInfoText")).text);
+        int crystals = CommonDefine.GetAddCrystal(2);
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        var saved = LocalDataMgr.I.m_Deeple01;
+        Assert.Equal((4u, saved.BaseParam.Hp), (saved.m_CurrentStage, saved.m_NowHp));
+        var game = LocalDataMgr.I.m_GameData;
+        Assert.Equal((2, 2, crystals, true), (game.ReachLayer, game.m_LastReachLayer, game.m_BaseCrystalPoint, game.m_CanGetRewardTv));
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,7 +15,7 @@ public static class Boot
     {
         var archive = new GameObject("GameArchive");
         archive.SetActive(false);
-        archive.AddComponent<GameArchive>();
+        archive.AddComponent<GameArchive>().m_GroundColors = GroundColors();
         archive.AddComponent<MasterData>();
         archive.AddComponent<LocalDataMgr>();
         archive.AddComponent<SoundMgr>();
@@ -33,6 +34,14 @@ public static class Boot
         archive.SetActive(true);
 
         new GameObject("GameStart").AddComponent<GameStart>();
+    }
+
+    /// <summary>The scene's ground colours, one for each GROUND_COLOR.</summary>
+    static GroundColors[] GroundColors()
+    {
+        var colors = new[] { Color.clear, Color.black, Color.white, Color.red, Color.blue, Color.green, Color.yellow,
+            new Color(1f, 0.5f, 0f), new Color(0.5f, 0f, 0.5f), Color.gray, new Color(0.5f, 0.3f, 0.1f), new Color(1f, 0.6f, 0.7f) };
+        return colors.Select(c => new GroundColors { m_Color = c }).ToArray();
     }
 
     /// <summary>A child object of the parent holding one component of T.</summary>

@@ -3,6 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -21,6 +22,7 @@ public static class Kit
         Engine.Reset();
         Engine.PlayerPrefsFolder = Directory.CreateTempSubdirectory("prefs").FullName;
         Engine.SystemLanguage = SystemLanguage.English;
+        Random.InitState(1);
         Engine.RegisterScene(Boot.FirstScene, Boot.BuildGameStart);
     }
 

@@ -298,4 +298,41 @@ public class BaseCampTests
         var saved = Camp.Reload();
         Assert.Equal((999, 0), (saved.m_GameData.m_HaveCrystal, saved.m_GameData.m_BaseCrystalPoint));
     }
+
+    [Fact]
+    public void J17_expanding_the_storage_pays_three_crystals_for_five_more_slots()
+    {
+        var flow = Camp.Enter(d => d.m_GameData.m_HaveCrystal = 4);
+        Camp.Touch(PopUpState.State.AddStorage);
+        flow.RcvTap();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.AddStorage));
+        flow.BaseUi.m_UiAddStorage.PushedAddStorage();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal((25u, 1), (saved.m_Storage.m_MaxNum, saved.m_GameData.m_HaveCrystal));
+    }
+
+    [Fact]
+    public void The_storage_is_not_expanded_short_of_crystals_and_stops_at_100_slots()
+    {
+        var flow = Camp.Enter(d => { d.m_GameData.m_HaveCrystal = 2; d.m_Storage.m_MaxNum = 98; });
+        var ui = flow.BaseUi.m_UiAddStorage;
+        Camp.Touch(PopUpState.State.AddStorage);
+        flow.RcvTap();
+        ui.PushedAddStorage();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.AddStorage));
+        Assert.Equal(98u, StorageMgr.I.MyStaroge.m_MaxNum);
+        ui.ClosePanel();
+
+        LocalDataMgr.I.m_GameData.m_HaveCrystal = 6;
+        flow.RcvTap();
+        ui.PushedAddStorage();
+        Assert.Equal(100u, StorageMgr.I.MyStaroge.m_MaxNum);
+        flow.RcvTap();
+        Assert.Equal("Max", ((UnityEngine.UI.Text)Kit.Get(ui, "m_PreStrgSize")).text);
+        ui.PushedAddStorage();
+        Assert.Equal(3, LocalDataMgr.I.m_GameData.m_HaveCrystal);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -335,4 +335,25 @@ public class BaseCampTests
         Assert.Equal(3, LocalDataMgr.I.m_GameData.m_HaveCrystal);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J20_the_present_box_shows_at_arrival_and_tapping_it_pays_the_first_present()
+    {
+        var flow = Camp.Enter(d =>
+        {
+            d.m_BaseCampData.m_PresentList.Add(new RewardData(REACH_REWARD.Dep, 2500));
+            d.m_BaseCampData.m_PresentList.Add(new RewardData(REACH_REWARD.Dep, 100));
+        });
+        var box = flow.BaseUi.m_PresentBox;
+        var sprites = (SpriteRenderer[])Kit.Get(box, "m_SpriteR");
+        Assert.True(sprites[0].enabled);
+        box.SetColl();
+        Camp.Touch(PopUpState.State.PresentBox);
+        flow.RcvTap();
+        Assert.False(sprites[0].enabled);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal(3000, saved.m_GameData.Dep);
+        Assert.Equal(100, Assert.Single(saved.m_BaseCampData.m_PresentList).m_RewardValue);
+    }
 }

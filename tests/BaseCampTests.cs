@@ -42,8 +42,15 @@ static class Camp
         data.m_TutorialData.m_Base = data.m_TutorialData.m_CtrlDeepleInBase = data.m_TutorialData.m_RescueDeeple = true;
         setup?.Invoke(data);
         for (int i = 0; i < (int)LOCAL_DATA.NUM; i++) data.Save((LOCAL_DATA)i);
+        return Arrive();
+    }
+
+    /// <summary>BASE_CAMP loaded; frames until the flow has left SetBase.</summary>
+    public static BaseMainFlow Arrive()
+    {
+        var old = Flow;
         SceneSelecter.I.ChangeScene(SCENE.BASE_CAMP);
-        Assert.True(Engine.RunUntil(() => Flow != null && !Flow.IsCurrentState(BaseMainFlow.State.NONE) && !Flow.IsCurrentState(BaseMainFlow.State.SetBase), 300));
+        Assert.True(Engine.RunUntil(() => !ReferenceEquals(Flow, old) && Flow != null && !Flow.IsCurrentState(BaseMainFlow.State.NONE) && !Flow.IsCurrentState(BaseMainFlow.State.SetBase), 300));
         return Flow;
     }
 
@@ -355,5 +362,36 @@ public class BaseCampTests
         var saved = Camp.Reload();
         Assert.Equal(3000, saved.m_GameData.Dep);
         Assert.Equal(100, Assert.Single(saved.m_BaseCampData.m_PresentList).m_RewardValue);
+    }
+
+    [Fact]
+    public void J25_the_review_prompt_opens_at_arrival_and_review_opens_the_store_and_never_asks_again()
+    {
+        var flow = Camp.Enter(d => GameArchive.I.m_IsPleaseReview = true);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.PleaseReview));
+        UiPleaseReview.I.PushReview();
+        Assert.Equal(CommonDefine.STORE_URL_ANDROID, Assert.Single(Engine.OpenedUrls));
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Equal(DeepleNo.DEEPLE_01, GameArchive.I.m_SelectedDeepleNo);
+        Assert.Empty(Engine.Exceptions);
+        Camp.Reload();
+        Assert.Equal(REVIEW_STATE.Never, GameArchive.I.NowReviewState);
+        GameArchive.I.m_IsPleaseReview = true;
+        Assert.True(Camp.Arrive().IsCurrentState(BaseMainFlow.State.Wait));
+    }
+
+    [Fact]
+    public void Later_asks_again_after_a_later_dive_and_never_does_not()
+    {
+        Camp.Enter(d => GameArchive.I.m_IsPleaseReview = true);
+        UiPleaseReview.I.PushLater();
+        Assert.False(GameArchive.I.m_IsPleaseReview);
+        GameArchive.I.m_IsPleaseReview = true;
+        Assert.True(Camp.Arrive().IsCurrentState(BaseMainFlow.State.PleaseReview));
+        UiPleaseReview.I.PushNever();
+        Assert.Empty(Engine.OpenedUrls);
+        GameArchive.I.m_IsPleaseReview = true;
+        Assert.True(Camp.Arrive().IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -394,4 +394,45 @@ public class BaseCampTests
         Assert.True(Camp.Arrive().IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J27_the_base_tutorials_show_on_the_first_arrival_and_with_the_first_diver_and_are_saved_as_seen()
+    {
+        var flow = Camp.Enter(d => { d.m_Deeple01 = new DeepleParamater(); d.m_TutorialData = new TutorialData(); });
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Tutorial));
+        Assert.True(BaseTutorial.I.IsCurrentState(BaseTutorial.State.GameStart));
+        BaseTutorial.I.PushedOkButton();
+        Engine.RunSeconds(0.5f);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.False(BaseTutorial.I.m_BaseTutoarilObj.activeSelf);
+
+        LocalDataMgr.I.m_Deeple01 = new DeepleParamater { IsDead = false };
+        flow = Camp.Arrive();
+        Assert.True(BaseTutorial.I.IsCurrentState(BaseTutorial.State.DeepleCtrl));
+        BaseTutorial.I.PushedOkButton();
+        Engine.RunSeconds(0.5f);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Equal(DeepleNo.DEEPLE_01, GameArchive.I.m_SelectedDeepleNo);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload().m_TutorialData;
+        Assert.True(saved.m_Base && saved.m_CtrlDeepleInBase && !saved.m_RescueDeeple);
+    }
+
+    [Fact]
+    public void With_only_a_lost_diver_the_rescue_tutorial_shows_and_the_control_tutorial_waits()
+    {
+        var flow = Camp.Enter(d =>
+        {
+            d.m_Deeple01.IsLost = true;
+            d.m_TutorialData.m_CtrlDeepleInBase = d.m_TutorialData.m_RescueDeeple = false;
+        });
+        Assert.True(BaseTutorial.I.IsCurrentState(BaseTutorial.State.RescueDeeple));
+        BaseTutorial.I.PushedOkButton();
+        Engine.RunSeconds(0.5f);
+        BaseTutorial.I.PushedOkButton();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload().m_TutorialData;
+        Assert.True(saved.m_RescueDeeple && !saved.m_CtrlDeepleInBase);
+    }
 }

@@ -435,4 +435,48 @@ public class BaseCampTests
         var saved = Camp.Reload().m_TutorialData;
         Assert.True(saved.m_RescueDeeple && !saved.m_CtrlDeepleInBase);
     }
+
+    [Fact]
+    public void J28_the_debug_panel_adds_money_crystals_memories_skills_and_layers_and_saves_them()
+    {
+        var flow = Camp.Enter(d => d.m_GameData.m_HaveCrystal = 0);
+        var debug = Kit.Make<DebugManager>();
+        var panel = (GameObject)Kit.Get(debug, "m_Panel");
+        panel.SetActive(false);
+        ((GameObject)Kit.Get(debug, "m_BackFilter")).SetActive(false);
+        debug.ActiveDebugPanel();
+        Assert.True(panel.activeSelf);
+        debug.PushedInfiniteDep();
+        debug.SetCrystalMax();
+        debug.SetMemoryMax();
+        debug.PushedLearnAllSkill();
+        LocalDataMgr.I.m_GameData.m_WillUpdateSkillLesson = false;
+        debug.PushedUpdateShop();
+        Assert.True(LocalDataMgr.I.m_GameData.m_WillUpdateShop);
+        debug.SetClearNextLayer();
+        Engine.PressKey(KeyCode.Comma);
+        Engine.Step();
+        Assert.Equal(Time.deltaTime / 2, SelnobexTime.GetWorldSpeed(), 5);
+        Engine.PressKey(KeyCode.Period);
+        Engine.Step();
+        Assert.Equal(Time.deltaTime, SelnobexTime.GetWorldSpeed(), 5);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal((2500, 20, 99, 2), (saved.m_GameData.Dep, saved.m_GameData.m_HaveCrystal, saved.m_GameData.m_MemorySkill, saved.m_GameData.ReachLayer));
+        Assert.Equal(MasterData.I.GetAllSkillParam().param.Count - 1, saved.m_Deeple01.m_LearnedSkillList.Count);
+    }
+
+    [Fact]
+    public void J28_deleting_the_data_from_the_debug_panel_wipes_it_and_restarts_at_the_game_start()
+    {
+        Camp.Enter(d => d.m_GameData.Dep = 900);
+        Kit.Make<DebugManager>().PushedDeleteData();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Opening", 600));
+        Assert.True(LocalDataMgr.I.m_Deeple01.IsDead);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal(500, saved.m_GameData.Dep);
+        Assert.True(saved.m_Deeple01.IsDead);
+        Assert.False(saved.m_TutorialData.m_Base);
+    }
 }

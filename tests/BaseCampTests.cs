@@ -82,6 +82,7 @@ public class BaseCampTests
             d.m_Deeple02 = new DeepleParamater { IsDead = false, IsLost = true, m_Name = "Bob", m_EnemyIdKillHim = 2 };
             d.m_LostAndDeathData.m_ForceDeathFromLostData = true;
             d.m_GameData.m_BaseCrystalPoint = 2;
+            PlayerPrefs.SetInt("HP_DEEPLE_1", 3);
         });
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Equal(DeepleNo.DEEPLE_01, GameArchive.I.m_SelectedDeepleNo);
@@ -93,6 +94,7 @@ public class BaseCampTests
         var saved = Camp.Reload();
         Assert.True(saved.m_Deeple02.IsDead);
         Assert.Equal(0, saved.m_LostAndDeathData.m_EnemyNoKillWho);
+        Assert.Equal(3, saved.m_Deeple01.m_NowHp);
     }
 
     [Fact]
@@ -165,7 +167,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void A_diver_with_a_difficulty_confirms_or_cancels_and_one_who_cleared_the_main_dive_is_refused()
+    public void A_diver_with_a_difficulty_confirms_or_cancels_one_who_cleared_the_main_dive_is_refused_and_one_in_mid_dive_continues()
     {
         var flow = Camp.Enter(d => d.m_Deeple01.m_MyDifficulty = DIFFICULTY.Easy);
         Camp.Touch(PopUpState.State.PopDive);
@@ -181,6 +183,11 @@ public class BaseCampTests
         Camp.Touch(PopUpState.State.PopDive);
         flow.RcvTap();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+
+        flow = Camp.Enter(d => { d.m_Deeple01.m_CurrentStage = 2; d.m_Deeple01.m_MyDifficulty = DIFFICULTY.Easy; });
+        Assert.True(((GameObject)Kit.Get(flow.BaseUi.m_UiDeeplePopUp, "m_ContinueDiveButtonObj")).activeSelf);
+        flow.TriggerPrepare();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -18,11 +18,15 @@ static class Camp
         Kit.Make<PopUpState>();
         Kit.Make<UiSelectDifficulty>();
         Kit.Make<UiWcallDiveIn>();
+        // made last: its Start (SetBase) opens the tutorial or review panels, whose states are registered in their Start
         Kit.Make<BaseMainFlow>(f =>
         {
-            for (int i = 0; i < f.BaseUi.m_DeepleButton.Length; i++) Kit.Set(f.BaseUi.m_DeepleButton[i], "m_No", i);
-            foreach (var b in f.BaseUi.m_DeepleButton)
-                Kit.Set(b, "m_DeepleLooksImage", Enumerable.Range(0, 4).Select(i => Boot.Child<UnityEngine.UI.Image>(b.gameObject, "Looks" + i)).ToArray());
+            for (int i = 0; i < f.BaseUi.m_DeepleButton.Length; i++)
+            {
+                var b = f.BaseUi.m_DeepleButton[i];
+                Kit.Set(b, "m_No", i);
+                Kit.Set(b, "m_DeepleLooksImage", Enumerable.Range(0, 4).Select(n => Boot.Child<UnityEngine.UI.Image>(b.gameObject, "Looks" + n)).ToArray());
+            }
             var crystal = Engine.CreatePrefab("Crystal");
             crystal.AddComponent<BaseObjTrigger>().m_TriggerState = PopUpState.State.Crystal;
             Kit.Set(f, "m_CrystalPrefab", crystal);

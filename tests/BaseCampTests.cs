@@ -18,11 +18,15 @@ static class Camp
         Kit.Make<PopUpState>();
         Kit.Make<UiSelectDifficulty>();
         Kit.Make<UiWcallDiveIn>();
+        // made last: its Start (SetBase) opens the tutorial or review panels, whose states are registered in their Start
         Kit.Make<BaseMainFlow>(f =>
         {
-            for (int i = 0; i < f.BaseUi.m_DeepleButton.Length; i++) Kit.Set(f.BaseUi.m_DeepleButton[i], "m_No", i);
-            foreach (var b in f.BaseUi.m_DeepleButton)
-                Kit.Set(b, "m_DeepleLooksImage", Enumerable.Range(0, 4).Select(i => Boot.Child<UnityEngine.UI.Image>(b.gameObject, "Looks" + i)).ToArray());
+            for (int i = 0; i < f.BaseUi.m_DeepleButton.Length; i++)
+            {
+                var b = f.BaseUi.m_DeepleButton[i];
+                Kit.Set(b, "m_No", i);
+                Kit.Set(b, "m_DeepleLooksImage", Enumerable.Range(0, 4).Select(n => Boot.Child<UnityEngine.UI.Image>(b.gameObject, "Looks" + n)).ToArray());
+            }
             var crystal = Engine.CreatePrefab("Crystal");
             crystal.AddComponent<BaseObjTrigger>().m_TriggerState = PopUpState.State.Crystal;
             Kit.Set(f, "m_CrystalPrefab", crystal);
@@ -42,8 +46,15 @@ static class Camp
         data.m_TutorialData.m_Base = data.m_TutorialData.m_CtrlDeepleInBase = data.m_TutorialData.m_RescueDeeple = true;
         setup?.Invoke(data);
         for (int i = 0; i < (int)LOCAL_DATA.NUM; i++) data.Save((LOCAL_DATA)i);
+        return Arrive();
+    }
+
+    /// <summary>BASE_CAMP loaded; frames until the flow has left SetBase.</summary>
+    public static BaseMainFlow Arrive()
+    {
+        var old = Flow;
         SceneSelecter.I.ChangeScene(SCENE.BASE_CAMP);
-        Assert.True(Engine.RunUntil(() => Flow != null && !Flow.IsCurrentState(BaseMainFlow.State.NONE) && !Flow.IsCurrentState(BaseMainFlow.State.SetBase), 300));
+        Assert.True(Engine.RunUntil(() => !ReferenceEquals(Flow, old) && Flow != null && !Flow.IsCurrentState(BaseMainFlow.State.NONE) && !Flow.IsCurrentState(BaseMainFlow.State.SetBase), 300));
         return Flow;
     }
 
@@ -75,6 +86,7 @@ public class BaseCampTests
             d.m_Deeple02 = new DeepleParamater { IsDead = false, IsLost = true, m_Name = "Bob", m_EnemyIdKillHim = 2 };
             d.m_LostAndDeathData.m_ForceDeathFromLostData = true;
             d.m_GameData.m_BaseCrystalPoint = 2;
+            PlayerPrefs.SetInt("HP_DEEPLE_1", 3);
         });
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Equal(DeepleNo.DEEPLE_01, GameArchive.I.m_SelectedDeepleNo);
@@ -86,6 +98,7 @@ public class BaseCampTests
         var saved = Camp.Reload();
         Assert.True(saved.m_Deeple02.IsDead);
         Assert.Equal(0, saved.m_LostAndDeathData.m_EnemyNoKillWho);
+        Assert.Equal(3, saved.m_Deeple01.m_NowHp);
     }
 
     [Fact]
@@ -158,7 +171,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void A_diver_with_a_difficulty_confirms_or_cancels_and_one_who_cleared_the_main_dive_is_refused()
+    public void A_diver_with_a_difficulty_confirms_or_cancels_one_who_cleared_the_main_dive_is_refused_and_one_in_mid_dive_continues()
     {
         var flow = Camp.Enter(d => d.m_Deeple01.m_MyDifficulty = DIFFICULTY.Easy);
         Camp.Touch(PopUpState.State.PopDive);
@@ -174,6 +187,11 @@ public class BaseCampTests
         Camp.Touch(PopUpState.State.PopDive);
         flow.RcvTap();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+
+        flow = Camp.Enter(d => { d.m_Deeple01.m_CurrentStage = 2; d.m_Deeple01.m_MyDifficulty = DIFFICULTY.Easy; });
+        Assert.True(((GameObject)Kit.Get(flow.BaseUi.m_UiDeeplePopUp, "m_ContinueDiveButtonObj")).activeSelf);
+        flow.TriggerPrepare();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -297,5 +315,179 @@ public class BaseCampTests
         Assert.Empty(Engine.Exceptions);
         var saved = Camp.Reload();
         Assert.Equal((999, 0), (saved.m_GameData.m_HaveCrystal, saved.m_GameData.m_BaseCrystalPoint));
+    }
+
+    [Fact]
+    public void J17_expanding_the_storage_pays_three_crystals_for_five_more_slots()
+    {
+        var flow = Camp.Enter(d => d.m_GameData.m_HaveCrystal = 4);
+        Camp.Touch(PopUpState.State.AddStorage);
+        flow.RcvTap();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.AddStorage));
+        flow.BaseUi.m_UiAddStorage.PushedAddStorage();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal((25u, 1), (saved.m_Storage.m_MaxNum, saved.m_GameData.m_HaveCrystal));
+    }
+
+    [Fact]
+    public void The_storage_is_not_expanded_short_of_crystals_and_stops_at_100_slots()
+    {
+        var flow = Camp.Enter(d => { d.m_GameData.m_HaveCrystal = 2; d.m_Storage.m_MaxNum = 98; });
+        var ui = flow.BaseUi.m_UiAddStorage;
+        Camp.Touch(PopUpState.State.AddStorage);
+        flow.RcvTap();
+        ui.PushedAddStorage();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.AddStorage));
+        Assert.Equal(98u, StorageMgr.I.MyStaroge.m_MaxNum);
+        ui.ClosePanel();
+
+        LocalDataMgr.I.m_GameData.m_HaveCrystal = 6;
+        flow.RcvTap();
+        ui.PushedAddStorage();
+        Assert.Equal(100u, StorageMgr.I.MyStaroge.m_MaxNum);
+        flow.RcvTap();
+        Assert.Equal("Max", ((UnityEngine.UI.Text)Kit.Get(ui, "m_PreStrgSize")).text);
+        ui.PushedAddStorage();
+        Assert.Equal(3, LocalDataMgr.I.m_GameData.m_HaveCrystal);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J20_the_present_box_shows_at_arrival_and_tapping_it_pays_the_first_present()
+    {
+        var flow = Camp.Enter(d =>
+        {
+            d.m_BaseCampData.m_PresentList.Add(new RewardData(REACH_REWARD.Dep, 2500));
+            d.m_BaseCampData.m_PresentList.Add(new RewardData(REACH_REWARD.Dep, 100));
+        });
+        var box = flow.BaseUi.m_PresentBox;
+        var sprites = (SpriteRenderer[])Kit.Get(box, "m_SpriteR");
+        Assert.True(sprites[0].enabled);
+        box.SetColl();
+        Camp.Touch(PopUpState.State.PresentBox);
+        flow.RcvTap();
+        Assert.False(sprites[0].enabled);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal(3000, saved.m_GameData.Dep);
+        Assert.Equal(100, Assert.Single(saved.m_BaseCampData.m_PresentList).m_RewardValue);
+    }
+
+    [Fact]
+    public void J25_the_review_prompt_opens_at_arrival_and_review_opens_the_store_and_never_asks_again()
+    {
+        var flow = Camp.Enter(d => GameArchive.I.m_IsPleaseReview = true);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.PleaseReview));
+        UiPleaseReview.I.PushReview();
+        Assert.Equal(CommonDefine.STORE_URL_ANDROID, Assert.Single(Engine.OpenedUrls));
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Equal(DeepleNo.DEEPLE_01, GameArchive.I.m_SelectedDeepleNo);
+        Assert.Empty(Engine.Exceptions);
+        Camp.Reload();
+        Assert.Equal(REVIEW_STATE.Never, GameArchive.I.NowReviewState);
+        GameArchive.I.m_IsPleaseReview = true;
+        Assert.True(Camp.Arrive().IsCurrentState(BaseMainFlow.State.Wait));
+    }
+
+    [Fact]
+    public void Later_asks_again_after_a_later_dive_and_never_does_not()
+    {
+        Camp.Enter(d => GameArchive.I.m_IsPleaseReview = true);
+        UiPleaseReview.I.PushLater();
+        Assert.False(GameArchive.I.m_IsPleaseReview);
+        GameArchive.I.m_IsPleaseReview = true;
+        Assert.True(Camp.Arrive().IsCurrentState(BaseMainFlow.State.PleaseReview));
+        UiPleaseReview.I.PushNever();
+        Assert.Empty(Engine.OpenedUrls);
+        GameArchive.I.m_IsPleaseReview = true;
+        Assert.True(Camp.Arrive().IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J27_the_base_tutorials_show_on_the_first_arrival_and_with_the_first_diver_and_are_saved_as_seen()
+    {
+        var flow = Camp.Enter(d => { d.m_Deeple01 = new DeepleParamater(); d.m_TutorialData = new TutorialData(); });
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Tutorial));
+        Assert.True(BaseTutorial.I.IsCurrentState(BaseTutorial.State.GameStart));
+        BaseTutorial.I.PushedOkButton();
+        Engine.RunSeconds(0.5f);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.False(BaseTutorial.I.m_BaseTutoarilObj.activeSelf);
+
+        LocalDataMgr.I.m_Deeple01 = new DeepleParamater { IsDead = false };
+        flow = Camp.Arrive();
+        Assert.True(BaseTutorial.I.IsCurrentState(BaseTutorial.State.DeepleCtrl));
+        BaseTutorial.I.PushedOkButton();
+        Engine.RunSeconds(0.5f);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Equal(DeepleNo.DEEPLE_01, GameArchive.I.m_SelectedDeepleNo);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload().m_TutorialData;
+        Assert.True(saved.m_Base && saved.m_CtrlDeepleInBase && !saved.m_RescueDeeple);
+    }
+
+    [Fact]
+    public void With_only_a_lost_diver_the_rescue_tutorial_shows_and_the_control_tutorial_waits()
+    {
+        var flow = Camp.Enter(d =>
+        {
+            d.m_Deeple01.IsLost = true;
+            d.m_TutorialData.m_CtrlDeepleInBase = d.m_TutorialData.m_RescueDeeple = false;
+        });
+        Assert.True(BaseTutorial.I.IsCurrentState(BaseTutorial.State.RescueDeeple));
+        BaseTutorial.I.PushedOkButton();
+        Engine.RunSeconds(0.5f);
+        BaseTutorial.I.PushedOkButton();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload().m_TutorialData;
+        Assert.True(saved.m_RescueDeeple && !saved.m_CtrlDeepleInBase);
+    }
+
+    [Fact]
+    public void J28_the_debug_panel_adds_money_crystals_memories_skills_and_layers_and_saves_them()
+    {
+        var flow = Camp.Enter(d => d.m_GameData.m_HaveCrystal = 0);
+        var debug = Kit.Make<DebugManager>();
+        var panel = (GameObject)Kit.Get(debug, "m_Panel");
+        panel.SetActive(false);
+        ((GameObject)Kit.Get(debug, "m_BackFilter")).SetActive(false);
+        debug.ActiveDebugPanel();
+        Assert.True(panel.activeSelf);
+        debug.PushedInfiniteDep();
+        debug.SetCrystalMax();
+        debug.SetMemoryMax();
+        debug.PushedLearnAllSkill();
+        LocalDataMgr.I.m_GameData.m_WillUpdateSkillLesson = false;
+        debug.PushedUpdateShop();
+        Assert.True(LocalDataMgr.I.m_GameData.m_WillUpdateShop);
+        debug.SetClearNextLayer();
+        Engine.PressKey(KeyCode.Comma);
+        Engine.Step();
+        Assert.Equal(Time.deltaTime / 2, SelnobexTime.GetWorldSpeed(), 5);
+        Engine.PressKey(KeyCode.Period);
+        Engine.Step();
+        Assert.Equal(Time.deltaTime, SelnobexTime.GetWorldSpeed(), 5);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal((2500, 20, 99, 2), (saved.m_GameData.Dep, saved.m_GameData.m_HaveCrystal, saved.m_GameData.m_MemorySkill, saved.m_GameData.ReachLayer));
+        Assert.Equal(MasterData.I.GetAllSkillParam().param.Count - 1, saved.m_Deeple01.m_LearnedSkillList.Count);
+    }
+
+    [Fact]
+    public void J28_deleting_the_data_from_the_debug_panel_wipes_it_and_restarts_at_the_game_start()
+    {
+        Camp.Enter(d => d.m_GameData.Dep = 900);
+        Kit.Make<DebugManager>().PushedDeleteData();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Opening", 600));
+        Assert.True(LocalDataMgr.I.m_Deeple01.IsDead);
+        Assert.Empty(Engine.Exceptions);
+        var saved = Camp.Reload();
+        Assert.Equal(500, saved.m_GameData.Dep);
+        Assert.True(saved.m_Deeple01.IsDead);
+        Assert.False(saved.m_TutorialData.m_Base);
     }
 }

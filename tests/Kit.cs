@@ -16,13 +16,15 @@ public static class Kit
 {
     public static string ActiveScene => SceneManager.GetActiveScene().name;
 
-    /// <summary>A new install: nothing saved, no objects.</summary>
+    /// <summary>A new install: nothing saved, no objects, every scene but the first empty until a test builds it.</summary>
     public static void NewGame()
     {
         Engine.Reset();
         Engine.PlayerPrefsFolder = Directory.CreateTempSubdirectory("prefs").FullName;
         Engine.SystemLanguage = SystemLanguage.English;
         Random.InitState(1);
+        foreach (var scene in new[] { "Scene_Opening", "Scene_BaseCamp", "Scene_DiveMap", "Scene_Dive", "Scene_Ending" })
+            Engine.RegisterScene(scene, () => { });
         Engine.RegisterScene(Boot.FirstScene, Boot.BuildGameStart);
     }
 

@@ -43,7 +43,7 @@ public class ReachRewardBox : MonoBehaviour
             m_LockImage.enabled = true;
         }
 
-        // Cash, Heart and any unlisted type show only the icon. Dep also shows the count text set
+        // Any unlisted type shows only the icon. Dep also shows the count text set
         // by SetValueText. Skill uses the skill frame, and Rescue ignores _sprite.
         switch (_rewardType)
         {

@@ -746,7 +746,7 @@ public partial class UiReachReward : StateObjectBase<UiReachReward, UiReachRewar
             }
 
 
-            // Battle and Narration always return to base. ShoutAndStep and FindTheHole return only
+            // Battle and LookAtYou always return to base. ShoutAndStep and FindTheHole return only
             // after their scene has been watched once (flag 1). Otherwise, including any other
             // type, the watched flag is saved and the boss animation plays.
             BossActType type = DiveDefine.GetBossActType(DiveManager.I.GetDeepLayer());

@@ -64,6 +64,70 @@ public class AfterDiveTests
         Assert.Equal("Scene_BaseCamp", Kit.ActiveScene);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J39_base_arrival_pays_its_rewards_the_ad_unlocks_more_and_the_first_boss_scene_plays()
+    {
+        Rig.ToDive(stage: 3);
+        Rig.Ads();
+        var result = Rig.ReachGoal();
+        Assert.True(DiveManager.I.m_ReachedBase);
+        Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiDiveResult.State.SelectButton), 120));
+        var before = Rig.Wealth();
+        result.PushedGoBaseButton();
+        var reward = UiReachReward.I;
+        var rolled = (List<RewardData>)Kit.Get(reward, "m_ResultRewardData");
+        Assert.Equal(3, rolled.Count);
+        Assert.True(Engine.RunUntil(() => reward.IsCurrentState(UiReachReward.State.Open), 600));
+
+        reward.PushedOpenReward();
+        reward.PushedWatchButton();
+        Assert.True(Engine.RunUntil(() => reward.IsCurrentState(UiReachReward.State.Open), 10));
+        reward.PushedOpenReward();
+        reward.PushedOpenReward();
+        reward.PushedOpenReward();
+        Assert.Equal("BossAct_StepAndShout", ((Animator)Kit.Get(UiBossAnim.I, "m_BossAnim")).PlayedState);
+        UiBossAnim.I.EndAnim();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
+        Assert.Empty(Engine.Exceptions);
+
+        Rig.Reload();
+        Rig.AssertPaid(before, rolled);
+        Assert.Equal(1, GameArchive.I.m_WatchedBossStep);
+        Assert.Equal(4u, LocalDataMgr.I.m_Deeple01.m_CurrentStage);
+    }
+
+    [Fact]
+    public void J39_a_failed_ad_pays_nothing_more_full_storage_sells_items_and_a_seen_boss_scene_is_skipped()
+    {
+        Rig.ToDive(stage: 3);
+        Rig.Ads();
+        AdStandIn.FailNextLoad = true;
+        AdMobReward.I.AdRequestAndLoad();
+        GameArchive.I.m_WatchedBossStep = 1;
+        var storage = LocalDataMgr.I.m_Storage;
+        while (storage.m_ItemList.Count < storage.m_MaxNum) storage.m_ItemList.Add(new BackpackElement(1, 1));
+        var result = Rig.ReachGoal();
+        Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiDiveResult.State.SelectButton), 120));
+        var before = Rig.Wealth();
+        result.PushedGoBaseButton();
+        var reward = UiReachReward.I;
+        var rolled = (List<RewardData>)Kit.Get(reward, "m_ResultRewardData");
+        Assert.True(Engine.RunUntil(() => reward.IsCurrentState(UiReachReward.State.Open), 600));
+
+        reward.PushedWatchButton();
+        Assert.True(Engine.RunUntil(() => Rig.Said("Could not receive the additional rewards."), 10));
+        Assert.True(reward.IsCurrentState(UiReachReward.State.Open));
+        Assert.True(((GameObject)Kit.Get(reward, "m_WatchButton")).activeSelf);
+        reward.PushedOpenReward();
+        reward.PushedOpenReward();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
+        Assert.Null(((Animator)Kit.Get(UiBossAnim.I, "m_BossAnim")).PlayedState);
+        Assert.Empty(Engine.Exceptions);
+
+        Rig.Reload();
+        Rig.AssertPaid(before, rolled.Take(1), storageFull: true);
+    }
 }
 
 /// <summary>Plays the engine's and the dive scene's part for these tests.</summary>
@@ -98,6 +162,45 @@ static class Rig
         return DiveMainFlow.I.DiveUi.m_UiDiveResult;
     }
 
+    /// <summary>
+    /// The ad SDK as a new process finds it: AdMobReward's "handlers set" flag and the SDK's one video object are
+    /// process-wide, so the restarts before this one left them bound to dead objects. Both ad units get an id.
+    /// </summary>
+    public static void Ads()
+    {
+        typeof(AdMobReward).GetField("rewardBasedEventHandlersSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        foreach (var f in typeof(RewardBasedVideoAd).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            f.SetValue(RewardBasedVideoAd.Instance, null);
+        Kit.Set(AdMobReward.I, "m_RewardAdUnitId", "reward-unit");
+        AdMobReward.I.AdRequestAndLoad();
+        Kit.Set(AdMobInterstitial.I, "m_InterstitialAdUnitId", "interstitial-unit");
+    }
+
+    public static (int items, int dep, int crystal, uint storage) Wealth() =>
+        (LocalDataMgr.I.m_Storage.m_ItemList.Count, LocalDataMgr.I.m_GameData.Dep, LocalDataMgr.I.m_GameData.m_HaveCrystal,
+         LocalDataMgr.I.m_Storage.m_MaxNum);
+
+    /// <summary>Each rolled reward is found in the (reloaded) saved data; into a full storage items are sold.</summary>
+    public static void AssertPaid((int items, int dep, int crystal, uint storage) before, IEnumerable<RewardData> rolled, bool storageFull = false)
+    {
+        var d = LocalDataMgr.I;
+        var items = rolled.Where(r => r.m_RewardType <= REACH_REWARD.CommonItem).ToList();
+        int dep = rolled.Where(r => r.m_RewardType == REACH_REWARD.Dep).Sum(r => r.m_RewardValue)
+            + (storageFull ? items.Sum(r => MasterData.I.GetItemParamFromId((uint)r.m_RewardValue).SellValue) : 0);
+        if (!storageFull)
+            foreach (var r in items) Assert.Contains(d.m_Storage.m_ItemList, e => e.ItemId == (uint)r.m_RewardValue);
+        foreach (var r in rolled.Where(r => r.m_RewardType == REACH_REWARD.Skill))
+            Assert.Contains(d.m_Deeple01.m_LearnedSkillList, s => s.id == r.m_RewardValue);
+        Assert.Equal(before.items + (storageFull ? 0 : items.Count), d.m_Storage.m_ItemList.Count);
+        Assert.Equal(before.dep + dep, d.m_GameData.Dep);
+        Assert.Equal(before.crystal + rolled.Count(r => r.m_RewardType == REACH_REWARD.Crystal), d.m_GameData.m_HaveCrystal);
+        Assert.Equal(before.storage + (uint)rolled.Count(r => r.m_RewardType == REACH_REWARD.StorageSizeUp), d.m_Storage.m_MaxNum);
+    }
+
+    /// <summary>The message is shown or queued by CommonDialog.</summary>
+    public static bool Said(string text) =>
+        ((System.Collections.IList)Kit.Get(CommonDialog.I, "m_Logs")).Cast<object>().Any(l => (string)Kit.Get(l, "m_Log") == text);
+
     /// <summary>The program started again: the saved data as LocalDataMgr loads it.</summary>
     public static LocalDataMgr Reload()
     {
@@ -130,7 +233,8 @@ static class Rig
         Kit.Make<UiSimulator>();
         Kit.Make<UiResultSimulator>();
         Kit.Make<UiSimulatorPause>();
-        Kit.Make<UiReachReward>();
+        var box = Kit.Make<ReachRewardBox>(null, 3, 1);
+        Kit.Make<UiReachReward>(u => Kit.Set(u, "m_BoxBase", box.gameObject));
         Kit.Make<UiBossAnim>();
         Kit.Make<DiveTutorialUi>();
         var flow = Kit.Make<DiveMainFlow>(f =>

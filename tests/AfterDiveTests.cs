@@ -128,13 +128,45 @@ public class AfterDiveTests
         Rig.Reload();
         Rig.AssertPaid(before, rolled.Take(1), storageFull: true);
     }
+
+    [Fact]
+    public void J40_every_fourth_dive_shows_an_interstitial_and_the_reset_count_is_saved()
+    {
+        Rig.ToDive(stage: 1, dives: 3);
+        Rig.Ads();
+        Assert.True(DiveManager.I.m_ViewAd);
+        var result = Rig.ReachGoal();
+        Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiDiveResult.State.SelectButton), 120));
+        result.PushedGoDiveButton();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
+        Assert.Empty(Engine.Exceptions);
+
+        Assert.Equal(0, Rig.Reload().m_GameData.m_CountDiveForInterStitial);
+    }
+
+    [Fact]
+    public void J40_earlier_dives_only_count_and_a_game_over_with_an_ad_due_goes_to_base_even_when_no_ad_loads()
+    {
+        Rig.ToDive(stage: 1, dives: 1);
+        Assert.False(DiveManager.I.m_ViewAd);
+        Assert.Equal(2, Rig.Reload().m_GameData.m_CountDiveForInterStitial);
+
+        Rig.ToDive(stage: 1, dives: 3);
+        Rig.Ads();
+        AdStandIn.FailNextLoad = true;
+        Kit.Call(AdMobInterstitial.I, "RequestAdAndLoad");
+        DiveMainFlow.I.StartGameOver();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 1500));
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(0, Rig.Reload().m_GameData.m_CountDiveForInterStitial);
+    }
 }
 
 /// <summary>Plays the engine's and the dive scene's part for these tests.</summary>
 static class Rig
 {
     /// <summary>New game booted to the title, diver 1 alive and selected at the stage, Scene_Dive loaded and its intro ended.</summary>
-    public static void ToDive(uint stage, int exp = 0, int level = 1)
+    public static void ToDive(uint stage, int exp = 0, int level = 1, int dives = 0)
     {
         Kit.NewGame();
         Kit.Boot_ToTitle();
@@ -144,6 +176,7 @@ static class Rig
         d.m_CurrentStage = stage;
         d.m_Exp = exp;
         d.m_Level = level;
+        LocalDataMgr.I.m_GameData.m_CountDiveForInterStitial = dives;
         LocalDataMgr.I.m_TutorialData.m_Dive = true;
         LocalDataMgr.I.m_GameData.m_AlreadyGetFirstClearBox = true;
         GameArchive.I.m_SelectedDeepleNo = DeepleNo.DEEPLE_01;

@@ -160,6 +160,59 @@ public class AfterDiveTests
         Assert.Empty(Engine.Exceptions);
         Assert.Equal(0, Rig.Reload().m_GameData.m_CountDiveForInterStitial);
     }
+
+    [Fact]
+    public void J41_clearing_the_last_stage_saves_the_clear_and_the_ending_skips_to_the_base_camp()
+    {
+        Rig.ToDive(stage: 30);
+        LocalDataMgr.I.m_Deeple01.m_MyDifficulty = DIFFICULTY.Normal;
+        EndingController ending = null;
+        Fireworks fireworks = null;
+        Engine.RegisterScene("Scene_Ending", () =>
+        {
+            ending = Kit.Make<EndingController>(null, 4, 1);
+            fireworks = Kit.Make<Fireworks>(null, 4);
+        });
+        Assert.True(DiveManager.I.IsBossBattle);
+        Kit.Call(DiveManager.I, "GoalFunc");
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Ending", 300));
+
+        Engine.RunSeconds(1.5f);
+        Assert.All((ParticleSystem[])Kit.Get(fireworks, "m_Fireworks"), p => Assert.True(p.isPlaying));
+        ending.PlayBgm(BgmType.Base);
+        ending.PlayEnv(EnvSoundType.Camp);
+        ending.PlaySe(SeType.CreakRope);
+        ending.PlayDeepleAnim(EndingController.DeepleAnim.Walk);
+        Assert.Equal("BaseDplWalk", ((Animator)Kit.Get(ending, "m_DeepleAnim")).PlayedState);
+        var skip = (CanvasGroup)Kit.Get(ending, "m_SkipButtonCanvas");
+        Assert.False(skip.interactable);
+        ending.RcvTap();
+        ending.RcvTap();
+        Assert.False(skip.interactable);
+        ending.RcvTap();
+        Assert.True(skip.interactable);
+        ending.PushedSkipButton();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
+        Assert.Empty(Engine.Exceptions);
+
+        var data = Rig.Reload().m_GameData;
+        Assert.True(data.m_CleardMainDIve && data.m_EasyClear && data.m_NormalClear);
+        Assert.False(data.m_HardClear);
+        Assert.Equal(10, data.ReachLayer);
+        Assert.True(LocalDataMgr.I.m_Deeple01.m_ClearedMainDive);
+        Assert.Equal(28u, LocalDataMgr.I.m_Deeple01.m_CurrentStage);
+    }
+
+    [Fact]
+    public void J41_a_hard_clear_also_marks_the_easier_clears()
+    {
+        Rig.ToDive(stage: 30);
+        LocalDataMgr.I.m_Deeple01.m_MyDifficulty = DIFFICULTY.Hard;
+        Kit.Call(DiveManager.I, "GoalFunc");
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Ending", 300));
+        var data = Rig.Reload().m_GameData;
+        Assert.True(data.m_EasyClear && data.m_NormalClear && data.m_HardClear);
+    }
 }
 
 /// <summary>Plays the engine's and the dive scene's part for these tests.</summary>

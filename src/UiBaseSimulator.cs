@@ -46,6 +46,7 @@ public class UiBaseSimulator : StateObjectBase<UiBaseSimulator, UiBaseSimulator.
         stateList.Add(new StateBaseSimNone(this));
         stateList.Add(new StateBaseSimWait(this));
         stateList.Add(new StateBaseSimClose(this));
+        stateList.Add(new StateBaseSimTuto(this));
 
         stateMachine = new StateMachine<UiBaseSimulator>();
 

@@ -213,13 +213,132 @@ public class AfterDiveTests
         var data = Rig.Reload().m_GameData;
         Assert.True(data.m_EasyClear && data.m_NormalClear && data.m_HardClear);
     }
+
+    [Fact]
+    public void J26_the_simulator_counts_coins_to_the_goal_saves_the_best_time_and_pays_the_stock_after_an_ad()
+    {
+        Rig.NewDiver(stage: 1);
+        int dep = LocalDataMgr.I.m_GameData.Dep;
+        var sim = Rig.OpenSimulator(UiBaseSimulator.State.Tutorial);
+        sim.PushedOkTutorial();
+        Assert.True(Engine.RunUntil(() => sim.IsCurrentState(UiBaseSimulator.State.Wait), 60));
+        sim.PushCoin30();
+        Rig.ToSimulatorRun();
+        Rig.Ads();
+
+        for (int i = 0; i < 30; i++)
+        {
+            Engine.Steps(6);
+            DiveManager.I.GetCoin();
+        }
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.ResultSimulator));
+        float time = Mathf.Floor(DiveManager.I.GetSimulatorTImer * 100) / 100;
+        Assert.InRange(time, 2.9f, 3.1f);
+        var result = UiResultSimulator.I;
+        Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiResultSimulator.State.Wait), 600));
+        Assert.Equal(30, GameArchive.I.StockDep);
+        result.PushWcallOpen();
+        result.PushedWatchButton();
+        Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiResultSimulator.State.Wait), 10));
+        Assert.Equal(0, GameArchive.I.StockDep);
+        result.QuitSimulator();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
+        Assert.Empty(Engine.Exceptions);
+
+        var data = Rig.Reload();
+        Assert.Equal(time, data.m_RankingData.m_SimulaterHighScoreShort);
+        Assert.Equal(dep + 30, data.m_GameData.Dep);
+        Assert.True(data.m_TutorialData.m_SimDeeple);
+    }
+
+    [Fact]
+    public void J26_pause_holds_time_resume_goes_on_retry_reloads_and_quit_shows_the_due_ad()
+    {
+        Rig.NewDiver(stage: 1, dives: 3);
+        LocalDataMgr.I.m_TutorialData.m_SimDeeple = true;
+        Rig.OpenSimulator(UiBaseSimulator.State.Wait).PushCoin50();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Dive" && DiveMainFlow.I.IsCurrentState(DiveFlowState.IntroSimulator), 600));
+        DiveMainFlow.I.PushedSimulatorPause();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.IntroSimulator));
+        Rig.ToSimulatorRun();
+        Rig.Ads();
+        Assert.Equal(50, DiveManager.I.GetSimuratorGoalCount);
+
+        DiveMainFlow.I.PushedSimulatorPause();
+        Assert.Equal(0f, Time.timeScale);
+        DiveManager.I.GetCoin();
+        Assert.Equal(0, DiveManager.I.GetCoinCount);
+        DiveMainFlow.I.PushedResume();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+        Assert.Equal(1f, Time.timeScale);
+
+        var first = DiveMainFlow.I;
+        DiveMainFlow.I.PushedSimulatorPause();
+        DiveMainFlow.I.PushedRetry();
+        Assert.True(Engine.RunUntil(() => DiveMainFlow.I != first && DiveMainFlow.I.IsCurrentState(DiveFlowState.IntroSimulator), 600));
+        Rig.ToSimulatorRun();
+        Assert.True(DiveManager.I.m_ViewAd);
+        DiveMainFlow.I.PushedSimulatorPause();
+        DiveMainFlow.I.PushedQuit();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(0, Rig.Reload().m_GameData.m_CountDiveForInterStitial);
+    }
+
+    [Fact]
+    public void J26_a_slower_time_is_not_saved_a_failed_ad_pays_nothing_and_quitting_asks_before_dropping_the_stock()
+    {
+        Rig.NewDiver(stage: 1);
+        LocalDataMgr.I.m_TutorialData.m_SimDeeple = true;
+        LocalDataMgr.I.m_RankingData.m_SimulaterHighScoreShort = 1f;
+        LocalDataMgr.I.Save(LOCAL_DATA.RANKING_DATA);
+        int dep = LocalDataMgr.I.m_GameData.Dep;
+        Rig.OpenSimulator(UiBaseSimulator.State.Wait).PushCoin30();
+        Rig.ToSimulatorRun();
+        Rig.Ads();
+        AdStandIn.FailNextLoad = true;
+        AdMobReward.I.AdRequestAndLoad();
+        for (int i = 0; i < 30; i++)
+        {
+            Engine.Steps(6);
+            DiveManager.I.GetCoin();
+        }
+        var result = UiResultSimulator.I;
+        Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiResultSimulator.State.Wait), 600));
+        result.PushWcallOpen();
+        result.PushedWatchButton();
+        Assert.True(Engine.RunUntil(() => Rig.Said("Could not receive the rewards."), 10));
+        Assert.True(result.IsCurrentState(UiResultSimulator.State.Wait));
+        Assert.Equal(30, GameArchive.I.StockDep);
+
+        result.QuitSimulator();
+        Assert.True(result.IsCurrentState(UiResultSimulator.State.WcallQuit));
+        result.PushBackWcallQuit();
+        result.QuitSimulator();
+        result.PushOkWacllQuit();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
+        Assert.Empty(Engine.Exceptions);
+
+        var data = Rig.Reload();
+        Assert.Equal(1f, data.m_RankingData.m_SimulaterHighScoreShort);
+        Assert.Equal(dep, data.m_GameData.Dep);
+    }
 }
 
 /// <summary>Plays the engine's and the dive scene's part for these tests.</summary>
 static class Rig
 {
-    /// <summary>New game booted to the title, diver 1 alive and selected at the stage, Scene_Dive loaded and its intro ended.</summary>
+    /// <summary>A new diver (below) at the stage, Scene_Dive loaded and its intro ended.</summary>
     public static void ToDive(uint stage, int exp = 0, int level = 1, int dives = 0)
+    {
+        NewDiver(stage, exp, level, dives);
+        SceneSelecter.I.ChangeScene(SCENE.DIVE);
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Dive" && DiveMainFlow.I.IsCurrentState(DiveFlowState.INTRO), 600));
+        DiveMainFlow.I.RcvEndIntroAnim();
+    }
+
+    /// <summary>New game booted to the title, diver 1 alive and selected at the stage, Scene_Dive's builder registered.</summary>
+    public static void NewDiver(uint stage, int exp = 0, int level = 1, int dives = 0)
     {
         Kit.NewGame();
         Kit.Boot_ToTitle();
@@ -235,9 +354,6 @@ static class Rig
         GameArchive.I.m_SelectedDeepleNo = DeepleNo.DEEPLE_01;
         GameArchive.I.m_GroundColors = Enumerable.Range(0, 12).Select(i => new GroundColors()).ToArray();
         Engine.RegisterScene("Scene_Dive", BuildDive);
-        SceneSelecter.I.ChangeScene(SCENE.DIVE);
-        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Dive" && DiveMainFlow.I.IsCurrentState(DiveFlowState.INTRO), 600));
-        if (!GameArchive.I.m_IsDivingSimulator) DiveMainFlow.I.RcvEndIntroAnim();
     }
 
     /// <summary>The player falls to the goal depth; the result screen's flow runs.</summary>
@@ -246,6 +362,25 @@ static class Rig
         ((Transform)Kit.Get(DiveManager.I, "m_PlayerTransf")).position = new Vector3(0, -100000);
         Engine.Step();
         return DiveMainFlow.I.DiveUi.m_UiDiveResult;
+    }
+
+    /// <summary>The base camp's simulator panel opened (PopUpState Simulator) until it shows the tutorial or waits.</summary>
+    public static UiBaseSimulator OpenSimulator(UiBaseSimulator.State shows)
+    {
+        var sim = Kit.Make<UiBaseSimulator>();
+        Engine.Step();
+        sim.OpenMainPanel();
+        Assert.True(Engine.RunUntil(() => sim.IsCurrentState(shows), 120));
+        return sim;
+    }
+
+    /// <summary>Scene_Dive loaded in simulator mode; the intro animation played and its event started the run.</summary>
+    public static void ToSimulatorRun()
+    {
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Dive" && DiveMainFlow.I.IsCurrentState(DiveFlowState.IntroSimulator), 600));
+        var intro = DiveMainFlow.I.DiveUi.m_UiSimulatorIntro;
+        Assert.True(Engine.RunUntil(() => intro.GetComponent<Animator>().PlayedState == "SimulatorIntro", 300));
+        intro.SimulatorStart();
     }
 
     /// <summary>
@@ -331,6 +466,7 @@ static class Rig
                 card.gameObject.AddComponent<Button>();
             }
             foreach (var card in (ParamUpCard[])Kit.Get(f.DiveUi.m_UiDiveResult, "m_ParamUpCard")) Kit.Fill(card);
+            f.DiveUi.m_UiSimulatorIntro.gameObject.AddComponent<Animator>();
         }, 3);
         var stage = Make<StageManager>(s => Kit.Set(s, "m_BackGroundPatternMaterial", new[] { new Material((Shader)null), new Material((Shader)null) }));
         foreach (var r in stage.GetComponentsInChildren<Renderer>(true)) r.sharedMaterial = new Material((Shader)null);

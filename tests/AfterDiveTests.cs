@@ -397,6 +397,7 @@ static class Rig
         Kit.Set(AdMobInterstitial.I, "m_InterstitialAdUnitId", "interstitial-unit");
     }
 
+    /// <summary>What the reach rewards add to: storage items, Dep, crystals, storage size.</summary>
     public static (int items, int dep, int crystal, uint storage) Wealth() =>
         (LocalDataMgr.I.m_Storage.m_ItemList.Count, LocalDataMgr.I.m_GameData.Dep, LocalDataMgr.I.m_GameData.m_HaveCrystal,
          LocalDataMgr.I.m_Storage.m_MaxNum);
@@ -475,7 +476,7 @@ static class Rig
             Kit.Set(m, "m_Ui", flow.DiveUi);
             Kit.Set(m, "m_DiveMainFlow", flow);
             Kit.Set(m, "m_stageMgr", stage);
-            Kit.Set(m, "m_DeepleSprites", Enumerable.Range(0, 20).Select(i => new GameObject().AddComponent<SpriteRenderer>()).ToArray());
+            Kit.Set(m, "m_DeepleSprites", Enum.GetValues<DEEPLE_LOOKS_ELEMENT>().Select(e => new GameObject().AddComponent<SpriteRenderer>()).ToArray());
         });
     }
 }

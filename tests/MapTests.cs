@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
 public class MapTests
@@ -203,6 +202,19 @@ public class MapTests
     }
 
     [Fact]
+    public void Map_an_event_stage_rescues_a_diver_lost_on_the_stage_the_diver_leaves()
+    {
+        var diver = MapKit.Diver(2);
+        diver.m_DummyMyDifficulty = DIFFICULTY.Normal;
+        var lost = LocalDataMgr.I.m_Deeple02;
+        (lost.IsDead, lost.IsLost, lost.m_CurrentStage, lost.m_MyDifficulty) = (false, true, 2u, DIFFICULTY.Normal);
+        MapKit.Enter(diver, DiveStageType.Camp, () => MapBinder.I.m_UiCamp.IsCurrentState(UiCamp.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+        MapKit.Reboot();
+        Assert.False(LocalDataMgr.I.m_Deeple02.IsLost);
+    }
+
+    [Fact]
     public void J32_a_treasure_skill_card_teaches_the_diver_the_skill_and_OK_returns_to_the_map_one_stage_on()
     {
         var diver = MapKit.Diver(2);
@@ -320,6 +332,7 @@ static class MapKit
     {
         Kit.NewGame();
         Kit.Boot_ToTitle();
+        // the persistent object's parts Boot leaves out: the ground colours and the backpack manager
         GameArchive.I.m_GroundColors = Enumerable.Range(0, 8).Select(_ => new GroundColors()).ToArray();
         GameArchive.I.gameObject.AddComponent<BackPackManager>();
         var diver = LocalDataMgr.I.m_Deeple01;

@@ -31,9 +31,10 @@ static class Dive
     }
 
     /// <summary>Scene_Dive loaded: Start runs INIT and INTRO; the intro animation's end event brings DIVING.</summary>
-    public static void Start(bool _endIntro = true)
+    public static void Start(bool _endIntro = true, float _downSpeed = 3f)
     {
         Engine.StartScene("Scene_Dive");
+        Kit.Set(Player, "m_DownSpeed", _downSpeed);
         Engine.Step();
         if (_endIntro) DiveMainFlow.I.DiveUi.DiveIntro.AnimEnd();
     }
@@ -51,7 +52,6 @@ static class Dive
         });
         Player = Add<PlayerController>(c =>
         {
-            Kit.Set(c, "m_DownSpeed", 30f);
             c.gameObject.tag = "Player";
             c.gameObject.AddComponent<BoxCollider2D>();
             Kit.Fill(c, 4, 0);
@@ -86,6 +86,17 @@ static class Dive
         Add<DiveTutorialUi>();
         Add<UiRewardEscape>();
         Add<UiSimulator>();
+        Add<StorageMgr>();
+    }
+
+    /// <summary>The bag's button and icon prefabs: a DiveItemButton, and an icon with its Num text and IconImage.</summary>
+    public static void BagPrefabs()
+    {
+        Asset<DiveItemButton>("Prefab/UI/Common/DiveItemButton");
+        var icon = Engine.CreatePrefab("ItemIcon");
+        new GameObject("Num").AddComponent<Text>().transform.SetParent(icon.transform, false);
+        new GameObject("IconImage").AddComponent<Image>().transform.SetParent(icon.transform, false);
+        Engine.AddResource("Prefab/UI/Common/ItemIcon", icon);
     }
 
     /// <summary>Layer 1's enemy prefabs, each an EnemyCommonParam with a Zako AI and a weak-point collider.</summary>
@@ -172,7 +183,7 @@ public class DiveTests
         Dive.Enemies();
         Dive.Asset<StageItemPoint>("Prefab/Dive/StageItemPoint");
         Dive.Diver.m_Exp = 45;
-        Dive.Start();
+        Dive.Start(_downSpeed: 30f);
         Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
         Assert.InRange(StageManager.I.GetComponentsInChildren<StageItemPoint>().Length, 2, 4);
 
@@ -256,7 +267,7 @@ public class DiveTests
         Dive.Boot(3);
         Dive.Diver.m_NowHp = 3;
         LocalDataMgr.I.m_GameData.m_CanGetRewardTv = false;
-        Dive.Start();
+        Dive.Start(_downSpeed: 30f);
         Assert.Equal(3, DiveManager.I.m_NowParam.Hp);
         Assert.True(Engine.RunUntil(() => DiveMainFlow.I.IsCurrentState(DiveFlowState.RESULT), 600));
         Assert.True(DiveManager.I.m_ReachedBase);
@@ -269,5 +280,115 @@ public class DiveTests
         Assert.Equal((4u, saved.BaseParam.Hp), (saved.m_CurrentStage, saved.m_NowHp));
         var game = LocalDataMgr.I.m_GameData;
         Assert.Equal((2, 2, crystals, true), (game.ReachLayer, game.m_LastReachLayer, game.m_BaseCrystalPoint, game.m_CanGetRewardTv));
+    }
+
+    [Fact]
+    public void J35_using_an_item_from_the_backpack_removes_one_and_runs_its_act()
+    {
+        Dive.Boot(2);
+        Dive.BagPrefabs();
+        Dive.Asset<ItemActRecoveryHp>("Prefab/ItemAct/ItemActRecvHp");
+        Dive.Diver.m_NowHp = 4;
+        LocalDataMgr.I.m_BackPack01.m_ItemList.Add(new BackpackElement(1, 2));  // two herbs
+        Dive.Start();
+
+        DiveMainFlow.I.PushedBackpackButton();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.BACKPACK));
+        Assert.Equal(0f, Time.timeScale);
+        var button = DiveManager.I.DiveUi.BackPack.GetComponentInChildren<DiveItemButton>();
+        button.PushThisButton();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.SELECT_ITEM_ACT));
+        Assert.True(((GameObject)Kit.Get(DiveManager.I.DiveUi.m_UiSelectItemAct, "m_UseButton")).activeSelf);
+        Assert.Equal("Herb", ((Text)Kit.Get(DiveManager.I.DiveUi.m_UiSelectItemAct, "m_NameText")).text);
+
+        DiveMainFlow.I.PushedUseItem();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(7, DiveManager.I.m_NowParam.Hp);
+        Assert.Equal(1u, BackPackManager.I.m_CurrentBackPack.m_ItemList[0].Num);
+        Engine.RunSeconds(1);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J35_every_usable_items_result_type_reaches_its_act()
+    {
+        Dive.Boot(2);
+        Dive.Diver.m_NowHp = 4;
+        LocalDataMgr.I.m_BackPack01.m_ItemList.Add(new BackpackElement(41, 1));
+        // Each named prefab holds the act class its name gives; names with no class of their own hold the plain template act.
+        var renamed = new Dictionary<string, Type> { ["ItemActRecvHp"] = typeof(ItemActRecoveryHp), ["ItemActRecoverySkillCt"] = typeof(ItemActRecoveryCT),
+            ["ItemActEnemySpawnTimeRate"] = typeof(ItemActEnemySpawnRate), ["ItemActSendSellItemToBase"] = typeof(ItemActDeliDep) };
+        var items = MasterData.I.GetAllItemParam().param.Where(p => p.ItemType == 1).OrderBy(p => p.ResultType == (int)RESULT_TYPE.Escape).ToList();
+        foreach (var name in items.Select(p => p.PrefabName).Where(n => n != "").Distinct())
+        {
+            var t = renamed.GetValueOrDefault(name) ?? typeof(GameArchive).Assembly.GetType(name) ?? typeof(ItemActTemplate);
+            var asset = Engine.CreatePrefab(name);
+            asset.tag = "ItemAct";
+            Kit.Fill(asset.AddComponent(t), 3, 1);
+            Engine.AddResource("Prefab/ItemAct/" + name, asset);
+        }
+        Dive.Start();
+        foreach (var item in items)
+        {
+            var type = (RESULT_TYPE)item.ResultType;
+            SkillAndItemActivater.I.UseItemOrSkill(type, item.EffectValue, item.EffectTime, item.PrefabName);
+            if (item.PrefabName != "")
+            {
+                var act = GameObject.FindGameObjectsWithTag("ItemAct").Select(g => g.GetComponent<ItemActBase>()).Last();
+                Assert.Equal(item.EffectTime, act.m_ItemEffectTimer);  // SetParam reached the base
+            }
+            Engine.RunSeconds(0.2f);
+        }
+        // The acts with no prefab of their own.
+        Assert.True(PlayerController.I.InvisibleNow);
+        Assert.Equal(2f, DiveManager.I.m_RateCT);
+        Assert.Equal(1.5f, DiveManager.I.m_NowParam.DownSpeedRate);
+        Assert.Equal(ATTACK_TYPE.Bomb, DiveManager.I.DiveUi.m_PunchRange.m_AttackType);
+        Assert.Equal(DiveDefine.ENEMY_SPRITE_ORDER_SEE_ENEMY, DiveManager.I.m_EnemySpriteOrderInLayer);
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.NONE));  // the escape balloon ended the dive
+        Engine.RunSeconds(5);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J35_the_bag_refuses_when_empty_or_sealed_and_drop_cancel_and_close_lead_back()
+    {
+        Dive.Boot();
+        Dive.BagPrefabs();
+        Dive.Start();
+        DiveMainFlow.I.PushedBackpackButton();  // empty
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+
+        var bag = BackPackManager.I.m_CurrentBackPack.m_ItemList;
+        BackPackManager.I.AddItemToBackpack(41);  // a pebble: sell-only
+        BackPackManager.I.AddItemToBackpack(46);  // a big bag: neither used nor dropped
+        BuffMgr.I.GetBuff(BUFF_TYPE.PreventItem, BUFF_DEBUFF.Debuff, 0, 5);
+        DiveMainFlow.I.PushedBackpackButton();  // sealed
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+        Engine.RunSeconds(5.1f);
+        Assert.False(DiveManager.I.m_IsPreventItem);
+
+        DiveMainFlow.I.PushedBackpackButton();
+        var buttons = DiveManager.I.DiveUi.BackPack.GetComponentsInChildren<DiveItemButton>();
+        var select = DiveManager.I.DiveUi.m_UiSelectItemAct;
+        buttons[1].PushThisButton();
+        Assert.False(((GameObject)Kit.Get(select, "m_UseButton")).activeSelf);
+        Assert.False(((GameObject)Kit.Get(select, "m_DropButtonObj")).activeSelf);
+        DiveMainFlow.I.PushedCanselInSelectItem();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.BACKPACK));
+        buttons[0].PushThisButton();
+        Assert.False(((GameObject)Kit.Get(select, "m_UseButton")).activeSelf);
+        Assert.True(((GameObject)Kit.Get(select, "m_DropButtonObj")).activeSelf);
+        DiveMainFlow.I.PushedDropItem();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+        Assert.Equal(46u, Assert.Single(bag).ItemId);
+
+        DiveMainFlow.I.PushedBackpackButton();
+        DiveMainFlow.I.PushedCloseBackpack();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+        Assert.Equal(1f, Time.timeScale);
+        Engine.RunSeconds(1);
+        Assert.Empty(Engine.Exceptions);
     }
 }

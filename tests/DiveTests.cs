@@ -391,4 +391,68 @@ public class DiveTests
         Engine.RunSeconds(1);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J36_an_active_skill_acts_when_its_cooldown_is_over_and_the_cooldown_restarts_and_ticks()
+    {
+        Dive.Boot(2);
+        Dive.Asset<ItemActRecoveryHp>("Prefab/ItemAct/ItemActRecvHp");
+        Dive.Diver.m_NowHp = 4;
+        Dive.Diver.m_LearnedSkillList.Add(new SkillStruct(1, 2));  // Heal, level 2
+        Dive.Diver.m_SetSkillList[0] = 1;
+        Dive.Start();
+        var heal = MasterData.I.GetSkillParamFromId(1);
+        var timers = (float[])Kit.Get(DiveSkillManager.I, "m_SkillTimer");
+        var mask = ((Image[])Kit.Get(DiveSkillManager.I, "m_SkillMasks"))[0];
+        Assert.Equal(heal.CoolTime2, timers[0]);  // the dive starts with the skill cooling down
+
+        DiveSkillManager.I.PushedSkillButton(0);
+        Assert.Equal(4, DiveManager.I.m_NowParam.Hp);
+        Engine.RunSeconds(heal.CoolTime2 / 2f);
+        Assert.Equal(0.5f, mask.fillAmount, 2);
+        Engine.RunSeconds(heal.CoolTime2 / 2f);
+        Assert.True(Engine.RunUntil(() => timers[0] == 0, 2));
+
+        DiveSkillManager.I.PushedSkillButton(0);
+        Assert.Equal(4 + (int)heal.Value2, DiveManager.I.m_NowParam.Hp);
+        Assert.Equal(heal.CoolTime2, timers[0]);
+        Assert.Equal(0f, mask.fillAmount);
+        Engine.RunSeconds(1);
+        Assert.Equal(heal.CoolTime2 - 1, timers[0], 1);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J36_skills_are_refused_while_sealed_or_paused_passives_apply_at_the_start_and_the_random_skill_rerolls()
+    {
+        Dive.Boot(2);
+        Dive.Diver.m_NowHp = 4;
+        Dive.Diver.m_LearnedSkillList.AddRange(new[] { new SkillStruct(1, 1), new SkillStruct(31, 1), new SkillStruct(38, 1) });
+        Dive.Diver.m_SetSkillList = new List<int> { 1, 31, 38, 0 };  // Heal, Tough Body (+2 HP), Random Skill
+        Dive.Start(_downSpeed: 0.5f);
+        Assert.Equal(Dive.Diver.BaseParam.Hp + 2, DiveManager.I.m_PassiveSkilledParam.Hp);
+        var timers = (float[])Kit.Get(DiveSkillManager.I, "m_SkillTimer");
+        var skills = (List<DiveSkillData>)Kit.Get(DiveSkillManager.I, "m_SkillData");
+        Assert.Equal(RESULT_TYPE.None, skills[1].Type);
+        Assert.NotEqual(RESULT_TYPE.None, skills[2].Type);
+
+        // Sealed, the cooldowns stand still and the buttons do nothing.
+        BuffMgr.I.GetBuff(BUFF_TYPE.PreventSkill, BUFF_DEBUFF.Debuff, 0, 40);
+        Engine.RunSeconds(35);
+        Assert.Equal(30f, timers[0]);
+        Assert.True(Engine.RunUntil(() => !DiveManager.I.m_IsPreventSkill, 400));
+        Engine.RunSeconds(30);
+
+        // Paused in the bag, the button does nothing either.
+        DiveMainFlow.I.ChangeDiveMainFlow(DiveFlowState.BACKPACK);
+        DiveSkillManager.I.PushedSkillButton(0);
+        Assert.Equal(0f, timers[0]);
+        DiveMainFlow.I.PushedCloseBackpack();
+
+        // The random skill acts, then rolls a new active skill and cools down by its time.
+        DiveSkillManager.I.PushedSkillButton(2);
+        Assert.Equal(skills[2].CT, timers[2]);
+        Assert.Contains(MasterData.I.GetAllSkillParam().param, p => p.SkillType == 1 && (RESULT_TYPE)p.EffectType == skills[2].Type && p.CoolTime1 == skills[2].CT);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -2054,7 +2054,8 @@ public class DiveManager : MonoBehaviour
         PlayerController.I.RcvEscape();
 
         m_DivingPlayerParam.m_ChallengeStageArrayNo = -1;
-        DiveDefine.SaveDeepleTtempHp(GameArchive.I.m_SelectedDeepleNo, m_NowParam.Hp);
+        // The dive ends here with the HP saved below, so the interrupted-dive HP is cleared as at the goal.
+        DiveDefine.SaveDeepleTtempHp(GameArchive.I.m_SelectedDeepleNo, -1);
 
 
         // An escape undoes this dive's HP changes by restoring the HP held before the dive. A

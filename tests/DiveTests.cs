@@ -137,6 +137,15 @@ static class Dive
         return c;
     }
 
+    /// <summary>An enemy on the scene whose attack range hits the player when touched.</summary>
+    public static EnemyAttackRange Attacker(EnemyNo _no)
+    {
+        var enemy = Add<EnemyCommonParam>(e => e.m_EnumyNo = _no);
+        var hit = new GameObject("Hit").AddComponent<EnemyAttackRange>();
+        hit.transform.SetParent(enemy.transform, false);
+        return hit;
+    }
+
     /// <summary>The engine's trigger call: _coll enters _target's trigger.</summary>
     public static void Touch(Component _target, Component _coll) => Kit.Call(_target, "OnTriggerEnter2D", _coll.GetComponentInChildren<Collider2D>());
 
@@ -454,5 +463,90 @@ public class DiveTests
         Assert.Equal(skills[2].CT, timers[2]);
         Assert.Contains(MasterData.I.GetAllSkillParam().param, p => p.SkillType == 1 && (RESULT_TYPE)p.EffectType == skills[2].Type && p.CoolTime1 == skills[2].CT);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J37_hits_break_the_armour_then_take_hp_and_at_zero_an_ad_lets_the_diver_escape_with_half_hp()
+    {
+        Dive.Boot(2);
+        Dive.Diver.m_NowHp = 2;
+        Dive.Diver.m_ArmorData = new ArmorData { m_Durability = 1, m_DurabilityMax = 1 };
+        Dive.Start();
+        var bat = Dive.Attacker(EnemyNo.Bat_00);
+        Dive.Touch(bat, Dive.Player);
+        Assert.Equal((0, 2), (Dive.Diver.m_ArmorData.m_Durability, DiveManager.I.m_NowParam.Hp));
+        Engine.RunSeconds(1.1f);
+        Dive.Touch(bat, Dive.Player);
+        Dive.Touch(bat, Dive.Player);  // still unhurt from the last hit
+        Assert.Equal(1, DiveManager.I.m_NowParam.Hp);
+        Assert.Equal(1, PlayerPrefs.GetInt("HP_DEEPLE_1"));
+        Engine.RunSeconds(1.1f);
+        Dive.Touch(bat, Dive.Player);
+
+        // At 0 HP the escape offer stops time; the loss is kept in case the game closes now.
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.RewardEscape));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(LocalDataMgr.I.m_LostAndDeathData.m_ForceDeathFromLostData);
+        Assert.Equal((int)EnemyNo.Bat_00, Dive.Diver.m_EnemyIdKillHim);
+        Engine.RunSeconds(1);
+        UiRewardEscape.I.PushedWatchVideoButton();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 600));
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        var saved = LocalDataMgr.I.m_Deeple01;
+        Assert.Equal((saved.BaseParam.Hp / 2, 1u, false, 2u), (saved.m_NowHp, saved.m_CountRewardEscape, saved.IsLost, saved.m_CurrentStage));
+        Assert.False(LocalDataMgr.I.m_LostAndDeathData.m_ForceDeathFromLostData);
+        Assert.Equal(saved.m_NowHp, DiveDefine.CompareHpNowAndTemp(DeepleNo.DEEPLE_01));  // the HP the base camp will take
+    }
+
+    [Theory]
+    [InlineData(2u)]
+    [InlineData(0u)]
+    public void J37_declining_the_escape_or_having_none_left_loses_the_diver_and_the_earlier_lost_one_dies(uint _escapes)
+    {
+        Dive.Boot(2);
+        Dive.Diver.m_NowHp = 1;
+        Dive.Diver.m_CountRewardEscape = _escapes;
+        var earlier = LocalDataMgr.I.m_Deeple02;
+        (earlier.IsDead, earlier.IsLost, earlier.m_Name) = (false, true, "Earlier");
+        LocalDataMgr.I.m_LostAndDeathData.m_LostData = new DeepleMemoryData { StageId = 1, DeepleName = "Earlier" };
+        LocalDataMgr.I.m_BackPack02.m_ItemList.Add(new BackpackElement(41, 1));
+        Dive.Start();
+        Dive.Touch(Dive.Attacker(EnemyNo.Bat_00), Dive.Player);
+        if (_escapes > 0)
+        {
+            Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.RewardEscape));
+            UiRewardEscape.I.CloseMainPanel(true);
+        }
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.GAMEOVER));
+        Assert.Equal(0.2f, Time.timeScale);
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 1600));
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        var lost = LocalDataMgr.I.m_Deeple01;
+        Assert.Equal((true, false, 0), (lost.IsLost, lost.IsDead, lost.m_NowHp));
+        Assert.Equal(lost.m_Name, LocalDataMgr.I.m_LostAndDeathData.m_LostData.DeepleName);
+        Assert.Equal((false, true), (LocalDataMgr.I.m_Deeple02.IsLost, LocalDataMgr.I.m_Deeple02.IsDead));
+        Assert.Equal("Earlier", Assert.Single(LocalDataMgr.I.m_LostAndDeathData.m_DeathData).DeepleName);
+        Assert.Empty(LocalDataMgr.I.m_BackPack02.m_ItemList);
+    }
+
+    [Theory]
+    [InlineData(DIFFICULTY.Hard, true)]
+    [InlineData(DIFFICULTY.Easy, false)]
+    public void J37_passing_the_stage_of_a_lost_diver_rescues_them_unless_the_rescuer_dives_easier(DIFFICULTY _rescuer, bool _rescued)
+    {
+        Dive.Boot(1);
+        Dive.Diver.m_DummyMyDifficulty = _rescuer;
+        var lost = LocalDataMgr.I.m_Deeple02;
+        (lost.IsDead, lost.IsLost, lost.m_NowHp, lost.m_Name, lost.m_CurrentStage, lost.m_DummyMyDifficulty) = (false, true, 0, "Lost", 1, DIFFICULTY.Normal);
+        Dive.Start(_downSpeed: 30f);
+        Assert.True(Engine.RunUntil(() => DiveMainFlow.I.IsCurrentState(DiveFlowState.RESULT), 600));
+        Assert.Equal(_rescued ? "Rescued Lost" : "", ((Text)Kit.Get(DiveManager.I.DiveUi.m_UiDiveResult, "m_RescueText")).text);
+        Kit.Restart();
+        lost = LocalDataMgr.I.m_Deeple02;
+        Assert.Equal(_rescued ? (false, lost.BaseParam.Hp / 2) : (true, 0), (lost.IsLost, lost.m_NowHp));
     }
 }

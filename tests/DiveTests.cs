@@ -31,9 +31,10 @@ static class Dive
     }
 
     /// <summary>Scene_Dive loaded: Start runs INIT and INTRO; the intro animation's end event brings DIVING.</summary>
-    public static void Start(bool _endIntro = true)
+    public static void Start(bool _endIntro = true, float _downSpeed = 3f)
     {
         Engine.StartScene("Scene_Dive");
+        Kit.Set(Player, "m_DownSpeed", _downSpeed);
         Engine.Step();
         if (_endIntro) DiveMainFlow.I.DiveUi.DiveIntro.AnimEnd();
     }
@@ -51,7 +52,6 @@ static class Dive
         });
         Player = Add<PlayerController>(c =>
         {
-            Kit.Set(c, "m_DownSpeed", 30f);
             c.gameObject.tag = "Player";
             c.gameObject.AddComponent<BoxCollider2D>();
             Kit.Fill(c, 4, 0);
@@ -86,6 +86,17 @@ static class Dive
         Add<DiveTutorialUi>();
         Add<UiRewardEscape>();
         Add<UiSimulator>();
+        Add<StorageMgr>();
+    }
+
+    /// <summary>The bag's button and icon prefabs: a DiveItemButton, and an icon with its Num text and IconImage.</summary>
+    public static void BagPrefabs()
+    {
+        Asset<DiveItemButton>("Prefab/UI/Common/DiveItemButton");
+        var icon = Engine.CreatePrefab("ItemIcon");
+        new GameObject("Num").AddComponent<Text>().transform.SetParent(icon.transform, false);
+        new GameObject("IconImage").AddComponent<Image>().transform.SetParent(icon.transform, false);
+        Engine.AddResource("Prefab/UI/Common/ItemIcon", icon);
     }
 
     /// <summary>Layer 1's enemy prefabs, each an EnemyCommonParam with a Zako AI and a weak-point collider.</summary>
@@ -124,6 +135,15 @@ static class Dive
         weak.AddComponent<BoxCollider2D>();
         weak.transform.SetParent(p.transform, false);
         return c;
+    }
+
+    /// <summary>An enemy on the scene whose attack range hits the player when touched.</summary>
+    public static EnemyAttackRange Attacker(EnemyNo _no)
+    {
+        var enemy = Add<EnemyCommonParam>(e => e.m_EnumyNo = _no);
+        var hit = new GameObject("Hit").AddComponent<EnemyAttackRange>();
+        hit.transform.SetParent(enemy.transform, false);
+        return hit;
     }
 
     /// <summary>The engine's trigger call: _coll enters _target's trigger.</summary>
@@ -172,7 +192,7 @@ public class DiveTests
         Dive.Enemies();
         Dive.Asset<StageItemPoint>("Prefab/Dive/StageItemPoint");
         Dive.Diver.m_Exp = 45;
-        Dive.Start();
+        Dive.Start(_downSpeed: 30f);
         Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
         Assert.InRange(StageManager.I.GetComponentsInChildren<StageItemPoint>().Length, 2, 4);
 
@@ -256,7 +276,7 @@ public class DiveTests
         Dive.Boot(3);
         Dive.Diver.m_NowHp = 3;
         LocalDataMgr.I.m_GameData.m_CanGetRewardTv = false;
-        Dive.Start();
+        Dive.Start(_downSpeed: 30f);
         Assert.Equal(3, DiveManager.I.m_NowParam.Hp);
         Assert.True(Engine.RunUntil(() => DiveMainFlow.I.IsCurrentState(DiveFlowState.RESULT), 600));
         Assert.True(DiveManager.I.m_ReachedBase);
@@ -269,5 +289,264 @@ public class DiveTests
         Assert.Equal((4u, saved.BaseParam.Hp), (saved.m_CurrentStage, saved.m_NowHp));
         var game = LocalDataMgr.I.m_GameData;
         Assert.Equal((2, 2, crystals, true), (game.ReachLayer, game.m_LastReachLayer, game.m_BaseCrystalPoint, game.m_CanGetRewardTv));
+    }
+
+    [Fact]
+    public void J35_using_an_item_from_the_backpack_removes_one_and_runs_its_act()
+    {
+        Dive.Boot(2);
+        Dive.BagPrefabs();
+        Dive.Asset<ItemActRecoveryHp>("Prefab/ItemAct/ItemActRecvHp");
+        Dive.Diver.m_NowHp = 4;
+        LocalDataMgr.I.m_BackPack01.m_ItemList.Add(new BackpackElement(1, 2));  // two herbs
+        Dive.Start();
+
+        DiveMainFlow.I.PushedBackpackButton();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.BACKPACK));
+        Assert.Equal(0f, Time.timeScale);
+        var button = DiveManager.I.DiveUi.BackPack.GetComponentInChildren<DiveItemButton>();
+        button.PushThisButton();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.SELECT_ITEM_ACT));
+        Assert.True(((GameObject)Kit.Get(DiveManager.I.DiveUi.m_UiSelectItemAct, "m_UseButton")).activeSelf);
+        Assert.Equal("Herb", ((Text)Kit.Get(DiveManager.I.DiveUi.m_UiSelectItemAct, "m_NameText")).text);
+
+        DiveMainFlow.I.PushedUseItem();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(7, DiveManager.I.m_NowParam.Hp);
+        Assert.Equal(1u, BackPackManager.I.m_CurrentBackPack.m_ItemList[0].Num);
+        Engine.RunSeconds(1);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J35_every_usable_items_result_type_reaches_its_act()
+    {
+        Dive.Boot(2);
+        Dive.Diver.m_NowHp = 4;
+        LocalDataMgr.I.m_BackPack01.m_ItemList.Add(new BackpackElement(41, 1));
+        // Each named prefab holds the act class its name gives; names with no class of their own hold the plain template act.
+        var renamed = new Dictionary<string, Type> { ["ItemActRecvHp"] = typeof(ItemActRecoveryHp), ["ItemActRecoverySkillCt"] = typeof(ItemActRecoveryCT),
+            ["ItemActEnemySpawnTimeRate"] = typeof(ItemActEnemySpawnRate), ["ItemActSendSellItemToBase"] = typeof(ItemActDeliDep) };
+        var items = MasterData.I.GetAllItemParam().param.Where(p => p.ItemType == 1).OrderBy(p => p.ResultType == (int)RESULT_TYPE.Escape).ToList();
+        foreach (var name in items.Select(p => p.PrefabName).Where(n => n != "").Distinct())
+        {
+            var t = renamed.GetValueOrDefault(name) ?? typeof(GameArchive).Assembly.GetType(name) ?? typeof(ItemActTemplate);
+            var asset = Engine.CreatePrefab(name);
+            asset.tag = "ItemAct";
+            Kit.Fill(asset.AddComponent(t), 3, 1);
+            Engine.AddResource("Prefab/ItemAct/" + name, asset);
+        }
+        Dive.Start();
+        foreach (var item in items)
+        {
+            var type = (RESULT_TYPE)item.ResultType;
+            SkillAndItemActivater.I.UseItemOrSkill(type, item.EffectValue, item.EffectTime, item.PrefabName);
+            if (item.PrefabName != "")
+            {
+                var act = GameObject.FindGameObjectsWithTag("ItemAct").Select(g => g.GetComponent<ItemActBase>()).Last();
+                Assert.Equal(item.EffectTime, act.m_ItemEffectTimer);  // SetParam reached the base
+            }
+            Engine.RunSeconds(0.2f);
+        }
+        // The acts with no prefab of their own.
+        Assert.True(PlayerController.I.InvisibleNow);
+        Assert.Equal(2f, DiveManager.I.m_RateCT);
+        Assert.Equal(1.5f, DiveManager.I.m_NowParam.DownSpeedRate);
+        Assert.Equal(ATTACK_TYPE.Bomb, DiveManager.I.DiveUi.m_PunchRange.m_AttackType);
+        Assert.Equal(DiveDefine.ENEMY_SPRITE_ORDER_SEE_ENEMY, DiveManager.I.m_EnemySpriteOrderInLayer);
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.NONE));  // the escape balloon ended the dive
+        Engine.RunSeconds(5);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J35_the_bag_refuses_when_empty_or_sealed_and_drop_cancel_and_close_lead_back()
+    {
+        Dive.Boot();
+        Dive.BagPrefabs();
+        Dive.Start();
+        DiveMainFlow.I.PushedBackpackButton();  // empty
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+
+        var bag = BackPackManager.I.m_CurrentBackPack.m_ItemList;
+        BackPackManager.I.AddItemToBackpack(41);  // a pebble: sell-only
+        BackPackManager.I.AddItemToBackpack(46);  // a big bag: neither used nor dropped
+        BuffMgr.I.GetBuff(BUFF_TYPE.PreventItem, BUFF_DEBUFF.Debuff, 0, 5);
+        DiveMainFlow.I.PushedBackpackButton();  // sealed
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+        Engine.RunSeconds(5.1f);
+        Assert.False(DiveManager.I.m_IsPreventItem);
+
+        DiveMainFlow.I.PushedBackpackButton();
+        var buttons = DiveManager.I.DiveUi.BackPack.GetComponentsInChildren<DiveItemButton>();
+        var select = DiveManager.I.DiveUi.m_UiSelectItemAct;
+        buttons[1].PushThisButton();
+        Assert.False(((GameObject)Kit.Get(select, "m_UseButton")).activeSelf);
+        Assert.False(((GameObject)Kit.Get(select, "m_DropButtonObj")).activeSelf);
+        DiveMainFlow.I.PushedCanselInSelectItem();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.BACKPACK));
+        buttons[0].PushThisButton();
+        Assert.False(((GameObject)Kit.Get(select, "m_UseButton")).activeSelf);
+        Assert.True(((GameObject)Kit.Get(select, "m_DropButtonObj")).activeSelf);
+        DiveMainFlow.I.PushedDropItem();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+        Assert.Equal(46u, Assert.Single(bag).ItemId);
+
+        DiveMainFlow.I.PushedBackpackButton();
+        DiveMainFlow.I.PushedCloseBackpack();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING));
+        Assert.Equal(1f, Time.timeScale);
+        Engine.RunSeconds(1);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J36_an_active_skill_acts_when_its_cooldown_is_over_and_the_cooldown_restarts_and_ticks()
+    {
+        Dive.Boot(2);
+        Dive.Asset<ItemActRecoveryHp>("Prefab/ItemAct/ItemActRecvHp");
+        Dive.Diver.m_NowHp = 4;
+        Dive.Diver.m_LearnedSkillList.Add(new SkillStruct(1, 2));  // Heal, level 2
+        Dive.Diver.m_SetSkillList[0] = 1;
+        Dive.Start();
+        var heal = MasterData.I.GetSkillParamFromId(1);
+        var timers = (float[])Kit.Get(DiveSkillManager.I, "m_SkillTimer");
+        var mask = ((Image[])Kit.Get(DiveSkillManager.I, "m_SkillMasks"))[0];
+        Assert.Equal(heal.CoolTime2, timers[0]);  // the dive starts with the skill cooling down
+
+        DiveSkillManager.I.PushedSkillButton(0);
+        Assert.Equal(4, DiveManager.I.m_NowParam.Hp);
+        Engine.RunSeconds(heal.CoolTime2 / 2f);
+        Assert.Equal(0.5f, mask.fillAmount, 2);
+        Engine.RunSeconds(heal.CoolTime2 / 2f);
+        Assert.True(Engine.RunUntil(() => timers[0] == 0, 2));
+
+        DiveSkillManager.I.PushedSkillButton(0);
+        Assert.Equal(4 + (int)heal.Value2, DiveManager.I.m_NowParam.Hp);
+        Assert.Equal(heal.CoolTime2, timers[0]);
+        Assert.Equal(0f, mask.fillAmount);
+        Engine.RunSeconds(1);
+        Assert.Equal(heal.CoolTime2 - 1, timers[0], 1);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J36_skills_are_refused_while_sealed_or_paused_passives_apply_at_the_start_and_the_random_skill_rerolls()
+    {
+        Dive.Boot(2);
+        Dive.Diver.m_NowHp = 4;
+        Dive.Diver.m_LearnedSkillList.AddRange(new[] { new SkillStruct(1, 1), new SkillStruct(31, 1), new SkillStruct(38, 1) });
+        Dive.Diver.m_SetSkillList = new List<int> { 1, 31, 38, 0 };  // Heal, Tough Body (+2 HP), Random Skill
+        Dive.Start(_downSpeed: 0.5f);
+        Assert.Equal(Dive.Diver.BaseParam.Hp + 2, DiveManager.I.m_PassiveSkilledParam.Hp);
+        var timers = (float[])Kit.Get(DiveSkillManager.I, "m_SkillTimer");
+        var skills = (List<DiveSkillData>)Kit.Get(DiveSkillManager.I, "m_SkillData");
+        Assert.Equal(RESULT_TYPE.None, skills[1].Type);
+        Assert.NotEqual(RESULT_TYPE.None, skills[2].Type);
+
+        // Sealed, the cooldowns stand still and the buttons do nothing.
+        BuffMgr.I.GetBuff(BUFF_TYPE.PreventSkill, BUFF_DEBUFF.Debuff, 0, 40);
+        Engine.RunSeconds(35);
+        Assert.Equal(30f, timers[0]);
+        Assert.True(Engine.RunUntil(() => !DiveManager.I.m_IsPreventSkill, 400));
+        Engine.RunSeconds(30);
+
+        // Paused in the bag, the button does nothing either.
+        DiveMainFlow.I.ChangeDiveMainFlow(DiveFlowState.BACKPACK);
+        DiveSkillManager.I.PushedSkillButton(0);
+        Assert.Equal(0f, timers[0]);
+        DiveMainFlow.I.PushedCloseBackpack();
+
+        // The random skill acts, then rolls a new active skill and cools down by its time.
+        DiveSkillManager.I.PushedSkillButton(2);
+        Assert.Equal(skills[2].CT, timers[2]);
+        Assert.Contains(MasterData.I.GetAllSkillParam().param, p => p.SkillType == 1 && (RESULT_TYPE)p.EffectType == skills[2].Type && p.CoolTime1 == skills[2].CT);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J37_hits_break_the_armour_then_take_hp_and_at_zero_an_ad_lets_the_diver_escape_with_half_hp()
+    {
+        Dive.Boot(2);
+        Dive.Diver.m_NowHp = 2;
+        Dive.Diver.m_ArmorData = new ArmorData { m_Durability = 1, m_DurabilityMax = 1 };
+        Dive.Start();
+        var bat = Dive.Attacker(EnemyNo.Bat_00);
+        Dive.Touch(bat, Dive.Player);
+        Assert.Equal((0, 2), (Dive.Diver.m_ArmorData.m_Durability, DiveManager.I.m_NowParam.Hp));
+        Engine.RunSeconds(1.1f);
+        Dive.Touch(bat, Dive.Player);
+        Dive.Touch(bat, Dive.Player);  // still unhurt from the last hit
+        Assert.Equal(1, DiveManager.I.m_NowParam.Hp);
+        Assert.Equal(1, PlayerPrefs.GetInt("HP_DEEPLE_1"));
+        Engine.RunSeconds(1.1f);
+        Dive.Touch(bat, Dive.Player);
+
+        // At 0 HP the escape offer stops time; the loss is kept in case the game closes now.
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.RewardEscape));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(LocalDataMgr.I.m_LostAndDeathData.m_ForceDeathFromLostData);
+        Assert.Equal((int)EnemyNo.Bat_00, Dive.Diver.m_EnemyIdKillHim);
+        Engine.RunSeconds(1);
+        UiRewardEscape.I.PushedWatchVideoButton();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 600));
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        var saved = LocalDataMgr.I.m_Deeple01;
+        Assert.Equal((saved.BaseParam.Hp / 2, 1u, false, 2u), (saved.m_NowHp, saved.m_CountRewardEscape, saved.IsLost, saved.m_CurrentStage));
+        Assert.False(LocalDataMgr.I.m_LostAndDeathData.m_ForceDeathFromLostData);
+        Assert.Equal(saved.m_NowHp, DiveDefine.CompareHpNowAndTemp(DeepleNo.DEEPLE_01));  // the HP the base camp will take
+    }
+
+    [Theory]
+    [InlineData(2u)]
+    [InlineData(0u)]
+    public void J37_declining_the_escape_or_having_none_left_loses_the_diver_and_the_earlier_lost_one_dies(uint _escapes)
+    {
+        Dive.Boot(2);
+        Dive.Diver.m_NowHp = 1;
+        Dive.Diver.m_CountRewardEscape = _escapes;
+        var earlier = LocalDataMgr.I.m_Deeple02;
+        (earlier.IsDead, earlier.IsLost, earlier.m_Name) = (false, true, "Earlier");
+        LocalDataMgr.I.m_LostAndDeathData.m_LostData = new DeepleMemoryData { StageId = 1, DeepleName = "Earlier" };
+        LocalDataMgr.I.m_BackPack02.m_ItemList.Add(new BackpackElement(41, 1));
+        Dive.Start();
+        Dive.Touch(Dive.Attacker(EnemyNo.Bat_00), Dive.Player);
+        if (_escapes > 0)
+        {
+            Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.RewardEscape));
+            UiRewardEscape.I.CloseMainPanel(true);
+        }
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.GAMEOVER));
+        Assert.Equal(0.2f, Time.timeScale);
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 1600));
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        var lost = LocalDataMgr.I.m_Deeple01;
+        Assert.Equal((true, false, 0), (lost.IsLost, lost.IsDead, lost.m_NowHp));
+        Assert.Equal(lost.m_Name, LocalDataMgr.I.m_LostAndDeathData.m_LostData.DeepleName);
+        Assert.Equal((false, true), (LocalDataMgr.I.m_Deeple02.IsLost, LocalDataMgr.I.m_Deeple02.IsDead));
+        Assert.Equal("Earlier", Assert.Single(LocalDataMgr.I.m_LostAndDeathData.m_DeathData).DeepleName);
+        Assert.Empty(LocalDataMgr.I.m_BackPack02.m_ItemList);
+    }
+
+    [Theory]
+    [InlineData(DIFFICULTY.Hard, true)]
+    [InlineData(DIFFICULTY.Easy, false)]
+    public void J37_passing_the_stage_of_a_lost_diver_rescues_them_unless_the_rescuer_dives_easier(DIFFICULTY _rescuer, bool _rescued)
+    {
+        Dive.Boot(1);
+        Dive.Diver.m_DummyMyDifficulty = _rescuer;
+        var lost = LocalDataMgr.I.m_Deeple02;
+        (lost.IsDead, lost.IsLost, lost.m_NowHp, lost.m_Name, lost.m_CurrentStage, lost.m_DummyMyDifficulty) = (false, true, 0, "Lost", 1, DIFFICULTY.Normal);
+        Dive.Start(_downSpeed: 30f);
+        Assert.True(Engine.RunUntil(() => DiveMainFlow.I.IsCurrentState(DiveFlowState.RESULT), 600));
+        Assert.Equal(_rescued ? "Rescued Lost" : "", ((Text)Kit.Get(DiveManager.I.DiveUi.m_UiDiveResult, "m_RescueText")).text);
+        Kit.Restart();
+        lost = LocalDataMgr.I.m_Deeple02;
+        Assert.Equal(_rescued ? (false, lost.BaseParam.Hp / 2) : (true, 0), (lost.IsLost, lost.m_NowHp));
     }
 }

@@ -48,15 +48,15 @@ public class AiSider : StateObjectBase<AiSider, EnemySiderState>
     public void MoveToWall()
     {
         float WallPosX = 0;
-        // m_SpawnPoses is indexed by the SIDE value, and the target X comes from m_CurrentSide as
-        // set on entering OnWall.
+        // m_SpawnPoses is indexed by SPAWN_POS; the sider crosses to the wall opposite the
+        // m_CurrentSide set on entering OnWall.
         if (m_CurrentSide == SIDE.LEFT)
         {
-            WallPosX = EnemyManager.I.m_SpawnPoses[(int)SIDE.LEFT].position.x;
+            WallPosX = EnemyManager.I.m_SpawnPoses[(int)SPAWN_POS.WALL_RIGHT].position.x;
         }
         else
         {
-            WallPosX = EnemyManager.I.m_SpawnPoses[(int)SIDE.RIGHT].position.x;
+            WallPosX = EnemyManager.I.m_SpawnPoses[(int)SPAWN_POS.WALL_LEFT].position.x;
         }
 
         // On arrival OnWall is entered again, which sets the side again from the sign of X.

@@ -78,7 +78,12 @@ static class Dive
             Kit.Set(c, "m_DefaultPunchMaterial", Mat());
         });
         Add<EffectManager>(c => Kit.Set(c, "m_EffectDataArray", new EffectData[Enum.GetValues(typeof(DIVE_EFFECT)).Length]));
-        Add<EnemyManager>();
+        Add<EnemyManager>(c =>
+        {
+            // The spawn points ride with the diver: the walls and the rope 30 below.
+            var at = new[] { new Vector3(8, -30), new Vector3(-8, -30), new Vector3(0, -30), new Vector3(0, -30) };
+            c.m_SpawnPoses = at.Select(v => { var t = new GameObject("Spawn").transform; t.SetParent(Player.transform, false); t.localPosition = v; return t; }).ToArray();
+        });
         Add<SkillAndItemActivater>();
         Add<DiveSkillManager>();
         Add<BackPackManager>();
@@ -548,5 +553,65 @@ public class DiveTests
         Kit.Restart();
         lost = LocalDataMgr.I.m_Deeple02;
         Assert.Equal(_rescued ? (false, lost.BaseParam.Hp / 2) : (true, 0), (lost.IsLost, lost.m_NowHp));
+    }
+
+    [Fact]
+    public void J43_every_enemy_ai_registers_its_states_and_acts_on_frames()
+    {
+        Dive.Boot(20);
+        var ais = new Dictionary<EnemyNo, Type>
+        {
+            [EnemyNo.Zako_Free_00] = typeof(ZakoAi), [EnemyNo.Crawler_01] = typeof(AiCrawler), [EnemyNo.Bat_00] = typeof(AiBat),
+            [EnemyNo.SpikeSlime] = typeof(AiMaimai), [EnemyNo.Sider_00] = typeof(AiSider), [EnemyNo.Frame] = typeof(AiFrame),
+            [EnemyNo.Laser] = typeof(AiLaser), [EnemyNo.Warm] = typeof(AiWarm), [EnemyNo.Faker] = typeof(AiFaker),
+            [EnemyNo.Slime_1] = typeof(AiSlime), [EnemyNo.FireGhost] = typeof(AiFireGhost), [EnemyNo.Snowman] = typeof(AiSnowMan),
+            [EnemyNo.Kuncho] = typeof(AiKuncho), [EnemyNo.Raba] = typeof(AiRaba), [EnemyNo.Rocket] = typeof(AiRocket),
+            [EnemyNo.Gentle] = typeof(AiGentle), [EnemyNo.Cloudy] = typeof(AiEnemyCloud), [EnemyNo.Cutter] = typeof(AiEnemyTemprate),
+        };
+        foreach (var (no, type) in ais)
+        {
+            string name = MasterData.I.GetEnemyParamFromId((uint)no).PrefabName;
+            var p = Engine.CreatePrefab(name);
+            Kit.Fill(p.AddComponent<EnemyCommonParam>(), 1, 0);
+            p.AddComponent<Animator>();
+            var ai = p.AddComponent(type);
+            // The prefab's own values: the moving transform is the enemy itself, a speed, two animation names.
+            foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (f.FieldType == typeof(Transform) && f.Name is "m_Transform" or "m_MyTransf" or "m_ThisTransf") f.SetValue(ai, p.transform);
+                if (f.Name == "m_MoveSpeed") f.SetValue(ai, 2f);
+                if (f.Name == "m_RotateTime") f.SetValue(ai, 0.5f);
+                if (f.FieldType == typeof(string[])) f.SetValue(ai, new[] { "A", "B" });
+            }
+            Kit.Fill(ai, 2, 1);
+            Engine.AddResource("Prefab/Enemy/" + name, p);
+        }
+        Dive.Diver.m_NowHp = 6;
+        Dive.Start(_downSpeed: 0);
+        AiKuncho kuncho = null;
+        foreach (var (no, type) in ais)
+        {
+            var go = Object.Instantiate(Resources.Load<GameObject>("Prefab/Enemy/" + MasterData.I.GetEnemyParamFromId((uint)no).PrefabName));
+            go.transform.position = new Vector3(-8, -20);
+            var ai = go.GetComponent(type);
+            Engine.Step();
+            bool fsm = type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(StateObjectBase<,>);
+            object State() => fsm && Kit.Get(ai, "stateMachine") is object m ? m.GetType().GetProperty("CurrentState").GetValue(m) : null;
+            string Snap() => State() + string.Concat(ai.GetComponentsInChildren<Transform>().Select(t => t.position + "" + t.rotation + t.localScale));
+            string before = Snap();
+            if (ai is AiFaker faker) faker.RcvSensorPlayer();  // its sensor sees the diver
+            Engine.RunSeconds(3);
+            Assert.True(!fsm || State() != null, type.Name + " has no state");
+            if (type != typeof(AiEnemyTemprate)) Assert.True(before != Snap(), type.Name + " did not act");
+            if (ai is AiSider) Assert.True(Engine.RunUntil(() => ai.transform.position.x == 8, 300), "the sider crosses to the right wall");
+            kuncho = ai as AiKuncho ?? kuncho;
+        }
+        // The eater's mouth closes on the diver: the dive ends with the HP it had, back at the base.
+        kuncho.GetPlayer();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.NONE));
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 600));
+        Assert.Empty(Engine.Exceptions);
+        Kit.Restart();
+        Assert.Equal((6, false), (LocalDataMgr.I.m_Deeple01.m_NowHp, LocalDataMgr.I.m_Deeple01.IsLost));
     }
 }

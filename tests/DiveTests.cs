@@ -64,12 +64,18 @@ static class Dive
             Kit.Set(c, "m_ChangeColorTextures", new Renderer[] { Painted<MeshRenderer>() });
         });
         var flow = Add<DiveMainFlow>(c => Kit.Set(c, "m_Ui", ui));
+        var boss = Add<TheHoleAct>(c => Kit.Set(c, "m_SlapHandColor", new[] { Color.white, Color.white }));
+        ((Component)Kit.Get(boss, "m_BossWeakCollider")).tag = "Boss";
+        foreach (var f in new[] { "m_SlappingHandTransf", "m_SlappingShadowTransf" })
+            ((Transform)Kit.Get(boss, f)).gameObject.AddComponent<SpriteRenderer>().gameObject.AddComponent<CircleCollider2D>();
         Add<DiveManager>(c =>
         {
             Kit.Set(c, "m_stageMgr", stage);
             Kit.Set(c, "m_DiveMainFlow", flow);
             Kit.Set(c, "m_Ui", ui);
             Kit.Set(c, "m_PlayerTransf", Player.transform);
+            Kit.Set(c, "m_BossObj", boss.gameObject);
+            Kit.Set(c, "m_DeepleSoul", Asset<DeepleSoul>("Prefab/Dive/DeepleSoul").gameObject);
         });
         Add<TouchController>(c => Kit.Set(c, "m_PlayerController", Player));
         Add<BuffMgr>(c =>
@@ -613,5 +619,69 @@ public class DiveTests
         Assert.Empty(Engine.Exceptions);
         Kit.Restart();
         Assert.Equal((6, false), (LocalDataMgr.I.m_Deeple01.m_NowHp, LocalDataMgr.I.m_Deeple01.IsLost));
+    }
+
+    [Fact]
+    public void J43_the_boss_of_the_last_stage_acts_is_beaten_by_the_souls_of_its_ghosts_and_the_goal_leads_to_the_ending()
+    {
+        Dive.Boot(30);
+        Dive.Enemies();
+        Dive.Start(_downSpeed: 30f);
+        var boss = TheHoleAct.I;
+        Assert.True(DiveManager.I.IsBossBattle && !boss.gameObject.activeSelf);
+        Assert.True(Engine.RunUntil(() => boss.gameObject.activeSelf, 300));  // it comes up 50 below the diver
+
+        // The intro sensor and animation events start the fight; in time the boss picks an attack.
+        Engine.Step();
+        boss.AinmComeIn();
+        boss.EndIntroStartBattle();
+        Assert.True(boss.IsCurrentState(TheHoleAct.State.Move));
+        Assert.True(Engine.RunUntil(() => !boss.IsCurrentState(TheHoleAct.State.Move), 700));
+        boss.EndAct();
+
+        // Each ghost it summons, punched, frees a soul that strikes the boss for 10.
+        for (int hp = DiveDefine.BossHP(10); hp > 0; hp -= DiveDefine.SOUL_DAMAGE)
+        {
+            boss.SpawnGhost();
+            Dive.Touch(DiveManager.I.DiveUi.m_PunchRange, EnemyManager.I.GetEnemyTransfList().Last().m_Transf);
+            Dive.Touch(GameObject.FindGameObjectsWithTag("DeepleSoul").Last().GetComponent<DeepleSoul>(), (Component)Kit.Get(boss, "m_BossWeakCollider"));
+        }
+        Assert.True(boss.IsCurrentState(TheHoleAct.State.Away));
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Ending", 600));
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        var saved = LocalDataMgr.I.m_Deeple01;
+        Assert.Equal((true, 28u, 2), (saved.m_ClearedMainDive, saved.m_CurrentStage, saved.m_Level));
+        var game = LocalDataMgr.I.m_GameData;
+        Assert.Equal((true, true, false, 10), (game.m_CleardMainDIve, game.m_NormalClear, game.m_HardClear, game.ReachLayer));
+    }
+
+    [Fact]
+    public void J43_the_spawn_cycle_brings_enemies_a_kill_counts_and_pays_its_drop_and_enemies_left_far_above_go()
+    {
+        Dive.Boot(2);
+        Dive.Enemies();
+        Dive.Start(_downSpeed: 0);
+        DiveManager.I.m_NowParam.AddDropItemRate = 100;  // every roll hits the rarest drop
+        var spawned = EnemyManager.I.GetEnemyTransfList();
+        Assert.True(Engine.RunUntil(() => spawned.Count > 0, 1900));
+        var enemy = spawned[0].m_Transf.GetComponent<EnemyCommonParam>();
+        uint drop = (uint)MasterData.I.GetEnemyParamFromId((uint)enemy.m_EnumyNo).SRareItem;
+        Assert.Equal(drop, enemy.m_haveItemId);
+        Dive.Touch(DiveManager.I.DiveUi.m_PunchRange, enemy);
+        Assert.Equal(1u, DiveManager.I.DivingPlayerParam.m_KillEnemy);
+        Assert.Equal(MasterData.I.GetStageParamFromId(2).ExpPerEnemy, Kit.Get(DiveManager.I, "m_CurrentEarnExpInStage"));
+        Assert.Equal(drop, Assert.Single(BackPackManager.I.m_CurrentBackPack.m_ItemList).ItemId);
+        Engine.Step();
+        Assert.Empty(spawned);
+
+        Assert.True(Engine.RunUntil(() => spawned.Count > 0, 1900));
+        var far = spawned[0].m_Transf;
+        far.position = new Vector3(0, 31);
+        Engine.Step();
+        Assert.Empty(spawned);
+        Assert.True(far == null);
+        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -684,4 +684,31 @@ public class DiveTests
         Assert.True(far == null);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J27_the_first_dive_shows_the_tutorial_pages_and_the_first_clear_adds_the_present()
+    {
+        Dive.Boot(1, _tutorialSeen: false);
+        Dive.Start(_downSpeed: 30f);
+        var tuto = DiveTutorialUi.I;
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.TUTORIAL) && tuto.IsCurrentState(DiveTutorialUi.State.DiveMain));
+        Assert.Equal(0f, Time.timeScale);
+        tuto.PushedOkButton();
+        Assert.True(tuto.IsCurrentState(DiveTutorialUi.State.DiveCtrl));
+        tuto.PushedOkButton();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING) && tuto.IsCurrentState(DiveTutorialUi.State.None));
+        Assert.Equal(1f, Time.timeScale);
+        tuto.PushedOkButton();  // nothing open: ignored
+
+        // At the first goal the result hands over to the first-clear page, which adds the present.
+        Assert.True(Engine.RunUntil(() => tuto.IsCurrentState(DiveTutorialUi.State.FirstClearStage), 900));
+        tuto.PushedOkButton();
+        Assert.True(DiveManager.I.DiveUi.m_UiDiveResult.IsCurrentState(UiDiveResult.State.SelectButton));
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        Assert.True(LocalDataMgr.I.m_TutorialData.m_Dive && LocalDataMgr.I.m_GameData.m_AlreadyGetFirstClearBox);
+        var present = Assert.Single(LocalDataMgr.I.m_BaseCampData.m_PresentList);
+        Assert.Equal((REACH_REWARD.Dep, 2500), (present.m_RewardType, present.m_RewardValue));
+    }
 }

@@ -31,12 +31,12 @@ static class Dive
     }
 
     /// <summary>Scene_Dive loaded: Start runs INIT and INTRO; the intro animation's end event brings DIVING.</summary>
-    public static void Start(bool _endIntro = true, float _downSpeed = 3f)
+    public static void Start(float _downSpeed = 3f)
     {
         Engine.StartScene("Scene_Dive");
         Kit.Set(Player, "m_DownSpeed", _downSpeed);
         Engine.Step();
-        if (_endIntro) DiveMainFlow.I.DiveUi.DiveIntro.AnimEnd();
+        DiveMainFlow.I.DiveUi.DiveIntro.AnimEnd();
     }
 
     static void Build()
@@ -60,8 +60,8 @@ static class Dive
         var stage = Add<StageManager>(c =>
         {
             Kit.Set(c, "m_BackGroundPatternMaterial", new[] { Mat(), Mat() });
-            Kit.Set(c, "m_BgPatMesh", Painted<MeshRenderer>());
-            Kit.Set(c, "m_ChangeColorTextures", new Renderer[] { Painted<MeshRenderer>() });
+            Kit.Set(c, "m_BgPatMesh", Painted());
+            Kit.Set(c, "m_ChangeColorTextures", new Renderer[] { Painted() });
         });
         var flow = Add<DiveMainFlow>(c => Kit.Set(c, "m_Ui", ui));
         var boss = Add<TheHoleAct>(c => Kit.Set(c, "m_SlapHandColor", new[] { Color.white, Color.white }));
@@ -121,12 +121,12 @@ static class Dive
     }
 
     /// <summary>A prefab asset at the path holding T, tagged so a test finds its copies.</summary>
-    public static T Asset<T>(string _path, int _arrays = 4) where T : Component
+    public static T Asset<T>(string _path) where T : Component
     {
         var p = Engine.CreatePrefab(_path.Substring(_path.LastIndexOf('/') + 1));
         p.tag = typeof(T).Name;
         var c = p.AddComponent<T>();
-        Kit.Fill(c, _arrays, 1);
+        Kit.Fill(c, 4, 1);
         Engine.AddResource(_path, p);
         return c;
     }
@@ -162,9 +162,9 @@ static class Dive
 
     static Material Mat() => new Material((Shader)null);
 
-    static T Painted<T>() where T : Renderer
+    static MeshRenderer Painted()
     {
-        var r = new GameObject(typeof(T).Name).AddComponent<T>();
+        var r = new GameObject("Mesh").AddComponent<MeshRenderer>();
         r.sharedMaterial = Mat();
         return r;
     }

@@ -31,12 +31,12 @@ static class Dive
     }
 
     /// <summary>Scene_Dive loaded: Start runs INIT and INTRO; the intro animation's end event brings DIVING.</summary>
-    public static void Start(bool _endIntro = true, float _downSpeed = 3f)
+    public static void Start(float _downSpeed = 3f)
     {
         Engine.StartScene("Scene_Dive");
         Kit.Set(Player, "m_DownSpeed", _downSpeed);
         Engine.Step();
-        if (_endIntro) DiveMainFlow.I.DiveUi.DiveIntro.AnimEnd();
+        DiveMainFlow.I.DiveUi.DiveIntro.AnimEnd();
     }
 
     static void Build()
@@ -60,16 +60,22 @@ static class Dive
         var stage = Add<StageManager>(c =>
         {
             Kit.Set(c, "m_BackGroundPatternMaterial", new[] { Mat(), Mat() });
-            Kit.Set(c, "m_BgPatMesh", Painted<MeshRenderer>());
-            Kit.Set(c, "m_ChangeColorTextures", new Renderer[] { Painted<MeshRenderer>() });
+            Kit.Set(c, "m_BgPatMesh", Painted());
+            Kit.Set(c, "m_ChangeColorTextures", new Renderer[] { Painted() });
         });
         var flow = Add<DiveMainFlow>(c => Kit.Set(c, "m_Ui", ui));
+        var boss = Add<TheHoleAct>(c => Kit.Set(c, "m_SlapHandColor", new[] { Color.white, Color.white }));
+        ((Component)Kit.Get(boss, "m_BossWeakCollider")).tag = "Boss";
+        foreach (var f in new[] { "m_SlappingHandTransf", "m_SlappingShadowTransf" })
+            ((Transform)Kit.Get(boss, f)).gameObject.AddComponent<SpriteRenderer>().gameObject.AddComponent<CircleCollider2D>();
         Add<DiveManager>(c =>
         {
             Kit.Set(c, "m_stageMgr", stage);
             Kit.Set(c, "m_DiveMainFlow", flow);
             Kit.Set(c, "m_Ui", ui);
             Kit.Set(c, "m_PlayerTransf", Player.transform);
+            Kit.Set(c, "m_BossObj", boss.gameObject);
+            Kit.Set(c, "m_DeepleSoul", Asset<DeepleSoul>("Prefab/Dive/DeepleSoul").gameObject);
         });
         Add<TouchController>(c => Kit.Set(c, "m_PlayerController", Player));
         Add<BuffMgr>(c =>
@@ -78,7 +84,12 @@ static class Dive
             Kit.Set(c, "m_DefaultPunchMaterial", Mat());
         });
         Add<EffectManager>(c => Kit.Set(c, "m_EffectDataArray", new EffectData[Enum.GetValues(typeof(DIVE_EFFECT)).Length]));
-        Add<EnemyManager>();
+        Add<EnemyManager>(c =>
+        {
+            // The spawn points ride with the diver: the walls and the rope 30 below.
+            var at = new[] { new Vector3(8, -30), new Vector3(-8, -30), new Vector3(0, -30), new Vector3(0, -30) };
+            c.m_SpawnPoses = at.Select(v => { var t = new GameObject("Spawn").transform; t.SetParent(Player.transform, false); t.localPosition = v; return t; }).ToArray();
+        });
         Add<SkillAndItemActivater>();
         Add<DiveSkillManager>();
         Add<BackPackManager>();
@@ -110,12 +121,12 @@ static class Dive
     }
 
     /// <summary>A prefab asset at the path holding T, tagged so a test finds its copies.</summary>
-    public static T Asset<T>(string _path, int _arrays = 4) where T : Component
+    public static T Asset<T>(string _path) where T : Component
     {
         var p = Engine.CreatePrefab(_path.Substring(_path.LastIndexOf('/') + 1));
         p.tag = typeof(T).Name;
         var c = p.AddComponent<T>();
-        Kit.Fill(c, _arrays, 1);
+        Kit.Fill(c, 4, 1);
         Engine.AddResource(_path, p);
         return c;
     }
@@ -151,9 +162,9 @@ static class Dive
 
     static Material Mat() => new Material((Shader)null);
 
-    static T Painted<T>() where T : Renderer
+    static MeshRenderer Painted()
     {
-        var r = new GameObject(typeof(T).Name).AddComponent<T>();
+        var r = new GameObject("Mesh").AddComponent<MeshRenderer>();
         r.sharedMaterial = Mat();
         return r;
     }
@@ -548,5 +559,156 @@ public class DiveTests
         Kit.Restart();
         lost = LocalDataMgr.I.m_Deeple02;
         Assert.Equal(_rescued ? (false, lost.BaseParam.Hp / 2) : (true, 0), (lost.IsLost, lost.m_NowHp));
+    }
+
+    [Fact]
+    public void J43_every_enemy_ai_registers_its_states_and_acts_on_frames()
+    {
+        Dive.Boot(20);
+        var ais = new Dictionary<EnemyNo, Type>
+        {
+            [EnemyNo.Zako_Free_00] = typeof(ZakoAi), [EnemyNo.Crawler_01] = typeof(AiCrawler), [EnemyNo.Bat_00] = typeof(AiBat),
+            [EnemyNo.SpikeSlime] = typeof(AiMaimai), [EnemyNo.Sider_00] = typeof(AiSider), [EnemyNo.Frame] = typeof(AiFrame),
+            [EnemyNo.Laser] = typeof(AiLaser), [EnemyNo.Warm] = typeof(AiWarm), [EnemyNo.Faker] = typeof(AiFaker),
+            [EnemyNo.Slime_1] = typeof(AiSlime), [EnemyNo.FireGhost] = typeof(AiFireGhost), [EnemyNo.Snowman] = typeof(AiSnowMan),
+            [EnemyNo.Kuncho] = typeof(AiKuncho), [EnemyNo.Raba] = typeof(AiRaba), [EnemyNo.Rocket] = typeof(AiRocket),
+            [EnemyNo.Gentle] = typeof(AiGentle), [EnemyNo.Cloudy] = typeof(AiEnemyCloud), [EnemyNo.Cutter] = typeof(AiEnemyTemprate),
+        };
+        foreach (var (no, type) in ais)
+        {
+            string name = MasterData.I.GetEnemyParamFromId((uint)no).PrefabName;
+            var p = Engine.CreatePrefab(name);
+            Kit.Fill(p.AddComponent<EnemyCommonParam>(), 1, 0);
+            p.AddComponent<Animator>();
+            var ai = p.AddComponent(type);
+            // The prefab's own values: the moving transform is the enemy itself, a speed, two animation names.
+            foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (f.FieldType == typeof(Transform) && f.Name is "m_Transform" or "m_MyTransf" or "m_ThisTransf") f.SetValue(ai, p.transform);
+                if (f.Name == "m_MoveSpeed") f.SetValue(ai, 2f);
+                if (f.Name == "m_RotateTime") f.SetValue(ai, 0.5f);
+                if (f.FieldType == typeof(string[])) f.SetValue(ai, new[] { "A", "B" });
+            }
+            Kit.Fill(ai, 2, 1);
+            Engine.AddResource("Prefab/Enemy/" + name, p);
+        }
+        Dive.Diver.m_NowHp = 6;
+        Dive.Start(_downSpeed: 0);
+        AiKuncho kuncho = null;
+        foreach (var (no, type) in ais)
+        {
+            var go = Object.Instantiate(Resources.Load<GameObject>("Prefab/Enemy/" + MasterData.I.GetEnemyParamFromId((uint)no).PrefabName));
+            go.transform.position = new Vector3(-8, -20);
+            var ai = go.GetComponent(type);
+            Engine.Step();
+            bool fsm = type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(StateObjectBase<,>);
+            object State() => fsm && Kit.Get(ai, "stateMachine") is object m ? m.GetType().GetProperty("CurrentState").GetValue(m) : null;
+            string Snap() => State() + string.Concat(ai.GetComponentsInChildren<Transform>().Select(t => t.position + "" + t.rotation + t.localScale));
+            string before = Snap();
+            if (ai is AiFaker faker) faker.RcvSensorPlayer();  // its sensor sees the diver
+            Engine.RunSeconds(3);
+            Assert.True(!fsm || State() != null, type.Name + " has no state");
+            if (type != typeof(AiEnemyTemprate)) Assert.True(before != Snap(), type.Name + " did not act");
+            if (ai is AiSider) Assert.True(Engine.RunUntil(() => ai.transform.position.x == 8, 300), "the sider crosses to the right wall");
+            kuncho = ai as AiKuncho ?? kuncho;
+        }
+        // The eater's mouth closes on the diver: the dive ends with the HP it had, back at the base.
+        kuncho.GetPlayer();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.NONE));
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 600));
+        Assert.Empty(Engine.Exceptions);
+        Kit.Restart();
+        Assert.Equal((6, false), (LocalDataMgr.I.m_Deeple01.m_NowHp, LocalDataMgr.I.m_Deeple01.IsLost));
+    }
+
+    [Fact]
+    public void J43_the_boss_of_the_last_stage_acts_is_beaten_by_the_souls_of_its_ghosts_and_the_goal_leads_to_the_ending()
+    {
+        Dive.Boot(30);
+        Dive.Enemies();
+        Dive.Start(_downSpeed: 30f);
+        var boss = TheHoleAct.I;
+        Assert.True(DiveManager.I.IsBossBattle && !boss.gameObject.activeSelf);
+        Assert.True(Engine.RunUntil(() => boss.gameObject.activeSelf, 300));  // it comes up 50 below the diver
+
+        // The intro sensor and animation events start the fight; in time the boss picks an attack.
+        Engine.Step();
+        boss.AinmComeIn();
+        boss.EndIntroStartBattle();
+        Assert.True(boss.IsCurrentState(TheHoleAct.State.Move));
+        Assert.True(Engine.RunUntil(() => !boss.IsCurrentState(TheHoleAct.State.Move), 700));
+        boss.EndAct();
+
+        // Each ghost it summons, punched, frees a soul that strikes the boss for 10.
+        for (int hp = DiveDefine.BossHP(10); hp > 0; hp -= DiveDefine.SOUL_DAMAGE)
+        {
+            boss.SpawnGhost();
+            Dive.Touch(DiveManager.I.DiveUi.m_PunchRange, EnemyManager.I.GetEnemyTransfList().Last().m_Transf);
+            Dive.Touch(GameObject.FindGameObjectsWithTag("DeepleSoul").Last().GetComponent<DeepleSoul>(), (Component)Kit.Get(boss, "m_BossWeakCollider"));
+        }
+        Assert.True(boss.IsCurrentState(TheHoleAct.State.Away));
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Ending", 600));
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        var saved = LocalDataMgr.I.m_Deeple01;
+        Assert.Equal((true, 28u, 2), (saved.m_ClearedMainDive, saved.m_CurrentStage, saved.m_Level));
+        var game = LocalDataMgr.I.m_GameData;
+        Assert.Equal((true, true, false, 10), (game.m_CleardMainDIve, game.m_NormalClear, game.m_HardClear, game.ReachLayer));
+    }
+
+    [Fact]
+    public void J43_the_spawn_cycle_brings_enemies_a_kill_counts_and_pays_its_drop_and_enemies_left_far_above_go()
+    {
+        Dive.Boot(2);
+        Dive.Enemies();
+        Dive.Start(_downSpeed: 0);
+        DiveManager.I.m_NowParam.AddDropItemRate = 100;  // every roll hits the rarest drop
+        var spawned = EnemyManager.I.GetEnemyTransfList();
+        Assert.True(Engine.RunUntil(() => spawned.Count > 0, 1900));
+        var enemy = spawned[0].m_Transf.GetComponent<EnemyCommonParam>();
+        uint drop = (uint)MasterData.I.GetEnemyParamFromId((uint)enemy.m_EnumyNo).SRareItem;
+        Assert.Equal(drop, enemy.m_haveItemId);
+        Dive.Touch(DiveManager.I.DiveUi.m_PunchRange, enemy);
+        Assert.Equal(1u, DiveManager.I.DivingPlayerParam.m_KillEnemy);
+        Assert.Equal(MasterData.I.GetStageParamFromId(2).ExpPerEnemy, Kit.Get(DiveManager.I, "m_CurrentEarnExpInStage"));
+        Assert.Equal(drop, Assert.Single(BackPackManager.I.m_CurrentBackPack.m_ItemList).ItemId);
+        Engine.Step();
+        Assert.Empty(spawned);
+
+        Assert.True(Engine.RunUntil(() => spawned.Count > 0, 1900));
+        var far = spawned[0].m_Transf;
+        far.position = new Vector3(0, 31);
+        Engine.Step();
+        Assert.Empty(spawned);
+        Assert.True(far == null);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J27_the_first_dive_shows_the_tutorial_pages_and_the_first_clear_adds_the_present()
+    {
+        Dive.Boot(1, _tutorialSeen: false);
+        Dive.Start(_downSpeed: 30f);
+        var tuto = DiveTutorialUi.I;
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.TUTORIAL) && tuto.IsCurrentState(DiveTutorialUi.State.DiveMain));
+        Assert.Equal(0f, Time.timeScale);
+        tuto.PushedOkButton();
+        Assert.True(tuto.IsCurrentState(DiveTutorialUi.State.DiveCtrl));
+        tuto.PushedOkButton();
+        Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.DIVING) && tuto.IsCurrentState(DiveTutorialUi.State.None));
+        Assert.Equal(1f, Time.timeScale);
+        tuto.PushedOkButton();  // nothing open: ignored
+
+        // At the first goal the result hands over to the first-clear page, which adds the present.
+        Assert.True(Engine.RunUntil(() => tuto.IsCurrentState(DiveTutorialUi.State.FirstClearStage), 900));
+        tuto.PushedOkButton();
+        Assert.True(DiveManager.I.DiveUi.m_UiDiveResult.IsCurrentState(UiDiveResult.State.SelectButton));
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        Assert.True(LocalDataMgr.I.m_TutorialData.m_Dive && LocalDataMgr.I.m_GameData.m_AlreadyGetFirstClearBox);
+        var present = Assert.Single(LocalDataMgr.I.m_BaseCampData.m_PresentList);
+        Assert.Equal((REACH_REWARD.Dep, 2500), (present.m_RewardType, present.m_RewardValue));
     }
 }

@@ -1,0 +1,120 @@
+using System.Reflection;
+using GoogleMobileAds.Api;
+using UnityEngine;
+
+public class FacilityTests
+{
+    [Fact]
+    public void J06_hiring_pays_puts_a_new_diver_in_the_first_dead_slot_saves_and_reloads_the_camp()
+    {
+        Camp.Boot();
+        var hire = OpenHire();
+        LocalDataMgr.I.m_GameData.Dep = 1000;
+        hire.RcvHireButton((int)HIRE_TYPE.Pro);
+        Assert.True(Engine.RunUntil(() => hire.m_IsEndResult));
+        hire.PushedResultBlackFilter();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp"));
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(1, MasterData.I.GetTalentParamFromId(LocalDataMgr.I.m_Deeple01.m_TalentList[0]).Type);
+
+        var saved = Camp.Saved();
+        Assert.Equal(700, saved.m_GameData.Dep);
+        var d = saved.m_Deeple01;
+        Assert.False(d.IsDead);
+        Assert.InRange(d.m_TalentList.Count, 2, 3);
+        Assert.False(string.IsNullOrEmpty(d.m_Name));
+        Assert.NotEqual(0, d.m_SetSkillList[0]);
+        Assert.True(saved.m_Deeple02.IsDead);
+        Assert.NotNull(saved.m_BackPack01);
+    }
+
+    [Fact]
+    public void J06_recommended_divers_are_rolled_when_flagged_and_hiring_one_flags_a_new_roll()
+    {
+        Camp.Boot();
+        var hire = OpenHire();
+        LocalDataMgr.I.m_GameData.Dep = 99999;
+        LocalDataMgr.I.m_Deeple01.IsDead = false;
+        hire.PushedChangeHireSystem();
+        Assert.Equal(BaseHireFlow.HireSystem.Recommend, hire.m_HireSystem);
+        Assert.False(LocalDataMgr.I.m_GameData.m_WillUpdateRecommend);
+        var pick = LocalDataMgr.I.m_BaseCampData.m_RecommendDParams[1];
+        Assert.InRange(pick.m_TalentList.Count, 3, 5);
+        Assert.True(Engine.RunUntil(() => hire.IsCurrentState(BaseHireFlow.HireState.Wait)));
+        int cost = Math.Max(500, GameArchive.I.GetCostForHire(pick.m_TalentList));
+
+        hire.RcvRecommendHireButton(1);
+        Assert.True(Engine.RunUntil(() => hire.m_IsEndResult));
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        Assert.Equal(99999 - cost, saved.m_GameData.Dep);
+        Assert.True(saved.m_GameData.m_WillUpdateRecommend);
+        Assert.Equal(pick.m_Name, saved.m_Deeple02.m_Name);
+        Assert.Equal(pick.m_TalentList, saved.m_Deeple02.m_TalentList);
+    }
+
+    [Fact]
+    public void J06_hiring_short_of_Dep_is_refused()
+    {
+        Camp.Boot();
+        var hire = OpenHire();
+        LocalDataMgr.I.m_GameData.Dep = 299;
+        hire.RcvHireButton((int)HIRE_TYPE.Pro);
+        Assert.True(hire.IsCurrentState(BaseHireFlow.HireState.Wait));
+        var saved = Camp.Saved();
+        Assert.Equal(500, saved.m_GameData.Dep);
+        Assert.True(saved.m_Deeple01.IsDead);
+    }
+
+    static BaseHireFlow OpenHire()
+    {
+        var hire = Camp.Make<BaseHireFlow>(h =>
+        {
+            Kit.Set(h, "m_TalentTextColor", new Color[2]);
+            Kit.Set(h, "m_RecommendButtons", ((RecommendDeepleButton[])Kit.Get(h, "m_RecommendButtons"))[..2]);
+            h.m_RaritySeType = new SeType[5];
+        });
+        Engine.Step();
+        hire.ChangeState(BaseHireFlow.HireState.Init); // StateBaseHire.Enter
+        Assert.True(Engine.RunUntil(() => hire.IsCurrentState(BaseHireFlow.HireState.Wait)));
+        return hire;
+    }
+}
+
+/// <summary>The scene's part shared by the facility tests.</summary>
+static class Camp
+{
+    /// <summary>A new game booted to the title, with the ground colours the camp scene sets and an empty camp scene.</summary>
+    public static void Boot()
+    {
+        Kit.NewGame();
+        Engine.RegisterScene("Scene_BaseCamp", () => { });
+        Kit.Boot_ToTitle();
+        GameArchive.I.m_GroundColors = Enumerable.Range(0, 12).Select(_ => new GroundColors()).ToArray();
+    }
+
+    /// <summary>Kit.Make, with the component arrays a class sizes itself (new Text[5]) filled as well, in it and its filled children.</summary>
+    public static T Make<T>(Action<T> before = null) where T : Component => Kit.Make<T>(c =>
+    {
+        foreach (var m in c.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (var f in m.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (f.GetValue(m) is Component[] a)
+                    for (int i = 0; i < a.Length; i++)
+                        if (a[i] == null)
+                        {
+                            var go = new GameObject(f.Name + i);
+                            go.transform.SetParent(m.transform, false);
+                            var t = f.FieldType.GetElementType();
+                            a[i] = typeof(Transform).IsAssignableFrom(t) ? go.transform : go.AddComponent(t);
+                        }
+        before?.Invoke(c);
+    });
+
+    /// <summary>The saved data as the next start of the program reads it.</summary>
+    public static LocalDataMgr Saved()
+    {
+        Kit.Restart();
+        return Kit.Make<LocalDataMgr>();
+    }
+}

@@ -67,6 +67,53 @@ public class FacilityTests
         Assert.True(saved.m_Deeple01.IsDead);
     }
 
+    [Fact]
+    public void J07_status_shows_the_selected_diver_and_dismissing_pays_200_empties_the_slot_and_reloads()
+    {
+        Camp.Boot();
+        var d = Camp.Diver(DeepleNo.DEEPLE_02, "Ann", 3, 12);
+        var ui = Camp.Make<DeepleStatusUi>(u =>
+        {
+            Kit.Set(u, "m_StatsBar", ((StatsBar[])Kit.Get(u, "m_StatsBar"))[..11]);
+            Kit.Set(u, "m_DifficultyColor", new Color[4]);
+            Kit.Set(u, "m_TalentColor", new Color[2]);
+        });
+        ui.SetDeepleAndOpen(); // StateBaseStats.Enter
+        Assert.Equal("Ann", ((UnityEngine.UI.Text)Kit.Get(ui, "m_NameText")).text);
+        Assert.Equal("2", ((UnityEngine.UI.Text)Kit.Get(ui, "m_ItemNumInBackpack")).text);
+        ui.OpenDismissPanel();
+        Assert.False((bool)Kit.Get(ui, "m_WcallingDismissNow")); // still opening
+        Engine.RunSeconds(0.4f);
+        ui.OpenDismissPanel();
+        Assert.True(((UnityEngine.UI.Button)Kit.Get(ui, "m_ButtonDismissOk")).interactable);
+        ui.PushedDismissButton();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp"));
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        Assert.Equal(300, saved.m_GameData.Dep);
+        Assert.True(saved.m_Deeple02.IsDead);
+        Assert.Empty(saved.m_BackPack02.m_ItemList);
+    }
+
+    [Fact]
+    public void J07_dismiss_is_not_offered_short_of_200_Dep()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Bob", 1);
+        LocalDataMgr.I.m_GameData.Dep = 199;
+        var ui = Camp.Make<DeepleStatusUi>(u =>
+        {
+            Kit.Set(u, "m_StatsBar", ((StatsBar[])Kit.Get(u, "m_StatsBar"))[..11]);
+            Kit.Set(u, "m_DifficultyColor", new Color[4]);
+            Kit.Set(u, "m_TalentColor", new Color[2]);
+        });
+        ui.SetDeepleAndOpen();
+        Engine.RunSeconds(0.4f);
+        ui.OpenDismissPanel();
+        Assert.False(((UnityEngine.UI.Button)Kit.Get(ui, "m_ButtonDismissOk")).interactable);
+    }
+
     static BaseHireFlow OpenHire()
     {
         var hire = Camp.Make<BaseHireFlow>(h =>
@@ -110,6 +157,18 @@ static class Camp
                         }
         before?.Invoke(c);
     });
+
+    /// <summary>A living diver in the slot, selected, with the backpack manager holding its backpack of the given items.</summary>
+    public static DeepleParamater Diver(DeepleNo no, string name, params uint[] items)
+    {
+        var d = new DeepleParamater { IsDead = false, m_Name = name, m_TalentList = { 1, 11 } };
+        GameArchive.I.SetDeepleParamater(no, d);
+        GameArchive.I.m_SelectedDeepleNo = no;
+        foreach (var id in items) GameArchive.I.GetBackPackData(no).m_ItemList.Add(new BackpackElement(id, 1));
+        if (BackPackManager.I == null) Kit.Make<BackPackManager>();
+        BackPackManager.I.SetCurrentBackPack();
+        return d;
+    }
 
     /// <summary>The saved data as the next start of the program reads it.</summary>
     public static LocalDataMgr Saved()

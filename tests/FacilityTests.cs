@@ -114,6 +114,63 @@ public class FacilityTests
         Assert.False(((UnityEngine.UI.Button)Kit.Get(ui, "m_ButtonDismissOk")).interactable);
     }
 
+    [Fact]
+    public void J09_setting_the_backpack_moves_items_between_storage_and_backpack_and_saves_both()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann", 3);
+        LocalDataMgr.I.m_Storage.m_ItemList.AddRange(new[] { new BackpackElement(7, 1), new BackpackElement(5, 1) });
+        Camp.Prefab<UiButtonStorageItem>("Prefab/Base/StorageItemButton");
+        var flow = Camp.Base();
+        var ui = flow.BaseUi.m_UiSetBackPack;
+        flow.PushedBackPackButton();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.SettingBackPack));
+        var buttons = flow.GetComponentsInChildren<UiButtonStorageItem>();
+        Assert.Equal(new uint[] { 3, 7, 5 }, buttons.Select(b => b.m_Id));
+        Assert.Equal("1", ((UnityEngine.UI.Text)Kit.Get(ui, "m_BackpackNumText")).text);
+
+        ui.PushedSaveBackpack(); // refused while the first-use tutorial shows
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.SettingBackPack));
+        ui.CloseTuto();
+        Engine.RunSeconds(0.4f);
+        Assert.True(LocalDataMgr.I.m_TutorialData.m_BackPackInBase);
+
+        buttons[1].PushedButton(); // 7 into the backpack
+        buttons[0].PushedButton(); // 3 into the storage
+        Assert.Equal("2", ((UnityEngine.UI.Text)Kit.Get(ui, "m_StorageNumText")).text);
+        ui.PushedSaveBackpack();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        Assert.Equal(new uint[] { 7 }, saved.m_BackPack01.m_ItemList.Select(e => e.ItemId));
+        Assert.Equal(new uint[] { 3, 5 }, saved.m_Storage.m_ItemList.Select(e => e.ItemId));
+        Assert.True(saved.m_TutorialData.m_BackPackInBase);
+    }
+
+    [Fact]
+    public void J09_a_full_backpack_or_storage_refuses_the_move_and_cancel_keeps_both()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann", 3);
+        LocalDataMgr.I.m_BackPack01.m_MaxSlot = 1;
+        LocalDataMgr.I.m_Storage.m_MaxNum = 1;
+        LocalDataMgr.I.m_Storage.m_ItemList.Add(new BackpackElement(5, 1));
+        LocalDataMgr.I.m_TutorialData.m_BackPackInBase = true;
+        Camp.Prefab<UiButtonStorageItem>("Prefab/Base/StorageItemButton");
+        var flow = Camp.Base();
+        flow.PushedBackPackButton();
+        var buttons = flow.GetComponentsInChildren<UiButtonStorageItem>();
+        buttons[0].PushedButton();
+        buttons[1].PushedButton();
+        Assert.True(buttons[0].m_IsOn);
+        Assert.False(buttons[1].m_IsOn);
+        flow.BaseUi.m_UiSetBackPack.PushedCancelBackpack();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Equal(3u, LocalDataMgr.I.m_BackPack01.m_ItemList.Single().ItemId);
+        Assert.Equal(5u, LocalDataMgr.I.m_Storage.m_ItemList.Single().ItemId);
+    }
+
     static BaseHireFlow OpenHire()
     {
         var hire = Camp.Make<BaseHireFlow>(h =>
@@ -142,7 +199,7 @@ static class Camp
     }
 
     /// <summary>Kit.Make, with the component arrays a class sizes itself (new Text[5]) filled as well, in it and its filled children.</summary>
-    public static T Make<T>(Action<T> before = null) where T : Component => Kit.Make<T>(c =>
+    public static T Make<T>(Action<T> before = null, int depth = 2) where T : Component => Kit.Make<T>(c =>
     {
         foreach (var m in c.GetComponentsInChildren<MonoBehaviour>(true))
             foreach (var f in m.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -156,7 +213,33 @@ static class Camp
                             a[i] = typeof(Transform).IsAssignableFrom(t) ? go.transform : go.AddComponent(t);
                         }
         before?.Invoke(c);
-    });
+    }, depth: depth);
+
+    /// <summary>The base camp loaded from the title with the first tutorials done: its BaseMainFlow in Wait.</summary>
+    public static BaseMainFlow Base()
+    {
+        var t = LocalDataMgr.I.m_TutorialData;
+        t.m_Base = t.m_CtrlDeepleInBase = t.m_RescueDeeple = true;
+        Engine.RegisterScene("Scene_BaseCamp", () =>
+        {
+            Kit.Make<StorageMgr>();
+            Kit.Make<BackPackManager>();
+            Make<BaseMainFlow>(depth: 3);
+        });
+        SceneSelecter.I.ChangeScene(SCENE.BASE_CAMP);
+        Assert.True(Engine.RunUntil(() => BaseMainFlow.I != null && BaseMainFlow.I.IsCurrentState(BaseMainFlow.State.Wait)));
+        return BaseMainFlow.I;
+    }
+
+    /// <summary>A prefab holding a filled T, put into Resources at the path.</summary>
+    public static T Prefab<T>(string path) where T : Component
+    {
+        var go = Engine.CreatePrefab(typeof(T).Name);
+        var c = go.AddComponent<T>();
+        Kit.Fill(c);
+        Engine.AddResource(path, go);
+        return c;
+    }
 
     /// <summary>A living diver in the slot, selected, with the backpack manager holding its backpack of the given items.</summary>
     public static DeepleParamater Diver(DeepleNo no, string name, params uint[] items)

@@ -171,6 +171,57 @@ public class FacilityTests
         Assert.Equal(5u, LocalDataMgr.I.m_Storage.m_ItemList.Single().ItemId);
     }
 
+    [Fact]
+    public void J10_holding_a_skill_and_dropping_it_on_a_slot_swaps_it_in_and_saves_the_diver()
+    {
+        Camp.Boot();
+        var d = Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        d.m_LearnedSkillList.AddRange(new[] { new SkillStruct(5, 1), new SkillStruct(7, 1) });
+        d.m_SetSkillList.AddRange(new[] { 5, 0, 7, 0 });
+        var flow = Camp.Base();
+        var ui = flow.BaseUi.m_UiSetSkill;
+        Kit.Set(ui, "m_SkillButtonPrefab", Camp.Prefab<UiButtonSkill>(null).gameObject);
+        Kit.Set(ui, "m_UiCam", null);
+        var slots = (UnityEngine.UI.Image[])Kit.Get(ui, "m_SettingSkillImages");
+        for (int i = 0; i < 4; i++) slots[i].transform.position = new Vector3(100 * i, 0, 0);
+
+        flow.PushedSkillButton();
+        Assert.True(ui.IsCurrentState(UiSetSkill.SetSkillState.Tutorial)); // first use
+        ui.PushedOkInTutorial();
+        var buttons = ui.m_SkillButtonParent.GetComponentsInChildren<UiButtonSkill>();
+        Assert.Equal(new[] { 5, 7 }, buttons.Select(b => b.m_SkillData.id));
+
+        buttons[0].OnPointerDown(null); // a short tap only shows the skill
+        Engine.Steps(3);
+        buttons[0].OnPointerUp(null);
+        buttons[0].PushedButton();
+        Assert.True(ui.IsCurrentState(UiSetSkill.SetSkillState.Wait));
+
+        Engine.SetMouse(true, new Vector3(10, 5, 0)); // hold 7 and drag it to slot 0
+        buttons[1].OnPointerDown(null);
+        Assert.True(Engine.RunUntil(() => ui.IsCurrentState(UiSetSkill.SetSkillState.Holding), 60));
+        Engine.Step();
+        Engine.SetMouse(false, new Vector3(10, 5, 0));
+        Engine.Step();
+        Assert.True(ui.IsCurrentState(UiSetSkill.SetSkillState.Wait));
+        Assert.Equal(new[] { 7, 0, 5, 0 }, d.m_SetSkillList);
+
+        Engine.SetMouse(true, new Vector3(150, 300, 0)); // dropped far from every slot: nothing changes
+        buttons[0].OnPointerDown(null);
+        Assert.True(Engine.RunUntil(() => ui.IsCurrentState(UiSetSkill.SetSkillState.Holding), 60));
+        Engine.SetMouse(false, new Vector3(150, 300, 0));
+        Engine.Step();
+        Assert.Equal(new[] { 7, 0, 5, 0 }, d.m_SetSkillList);
+        flow.PushedCanselSetSkill();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Engine.RunSeconds(0.4f);
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        Assert.Equal(new[] { 7, 0, 5, 0 }, saved.m_Deeple01.m_SetSkillList);
+        Assert.True(saved.m_TutorialData.m_SetSkill);
+    }
+
     static BaseHireFlow OpenHire()
     {
         var hire = Camp.Make<BaseHireFlow>(h =>
@@ -237,7 +288,7 @@ static class Camp
         var go = Engine.CreatePrefab(typeof(T).Name);
         var c = go.AddComponent<T>();
         Kit.Fill(c);
-        Engine.AddResource(path, go);
+        if (path != null) Engine.AddResource(path, go);
         return c;
     }
 

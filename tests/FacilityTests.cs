@@ -222,6 +222,71 @@ public class FacilityTests
         Assert.True(saved.m_TutorialData.m_SetSkill);
     }
 
+    [Fact]
+    public void J11_buying_puts_items_in_the_backpack_or_storage_raises_slots_and_pays()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        LocalDataMgr.I.m_GameData.Dep = 5000;
+        LocalDataMgr.I.m_GameData.m_WillUpdateShop = false;
+        LocalDataMgr.I.m_BaseCampData.m_SellItemIdList = new uint[] { 5, 2, 46, 4, 9 };
+        var shop = OpenShop();
+
+        shop.PushedBuyItemButton(0);
+        Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wcalling_BuyItem));
+        shop.PushedBuyItemForBp();
+        shop.PushedBuyItemButton(1);
+        shop.PushedBuyItemForStorage();
+        shop.PushedBuyItemButton(2); // Big Bag: one backpack level
+        shop.PushedBuyItemForBp();
+        shop.PushedBuyItemButton(2); // sold out
+        Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        Assert.Equal(5000 - 300 - 120 - 1500, saved.m_GameData.Dep);
+        Assert.Equal(new uint[] { 5 }, saved.m_BackPack01.m_ItemList.Select(e => e.ItemId));
+        Assert.Equal(new uint[] { 2 }, saved.m_Storage.m_ItemList.Select(e => e.ItemId));
+        Assert.Equal(1, saved.m_Deeple01.m_ParamUpLevelNum[(int)PARAMATER_UP_TYPE.BackPackSlot]);
+        Assert.Equal(new[] { true, true, true, false, false }, saved.m_BaseCampData.m_SoldItem);
+    }
+
+    [Fact]
+    public void J11_the_stock_is_rerolled_when_flagged_and_buying_is_refused_short_of_Dep_or_room()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann").m_CurrentStage = 2; // away from a base: nothing into the backpack
+        LocalDataMgr.I.m_GameData.Dep = 149;
+        LocalDataMgr.I.m_BaseCampData.m_SoldItem[0] = true;
+        LocalDataMgr.I.m_Storage.m_MaxNum = 0;
+        var shop = OpenShop();
+        Assert.Equal(new uint[] { 1, 3, 4, 8, 9 }, LocalDataMgr.I.m_BaseCampData.m_SellItemIdList.OrderBy(i => i));
+        Assert.DoesNotContain(true, LocalDataMgr.I.m_BaseCampData.m_SoldItem);
+        Assert.False(LocalDataMgr.I.m_GameData.m_WillUpdateShop);
+
+        int cheap = Array.IndexOf(LocalDataMgr.I.m_BaseCampData.m_SellItemIdList, 1u); // Herb, 100
+        int dear = Array.IndexOf(LocalDataMgr.I.m_BaseCampData.m_SellItemIdList, 4u); // Lantern, 150
+        shop.PushedBuyItemButton(dear);
+        Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));
+        shop.PushedBuyItemButton(cheap);
+        Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wcalling_BuyItem));
+        var wcall = shop.m_WcallBuyItem;
+        Assert.False(((UnityEngine.UI.Button)Kit.Get(wcall, "m_BuyForBackpackButton")).interactable);
+        Assert.False(((UnityEngine.UI.Button)Kit.Get(wcall, "m_BuyForStorageButton")).interactable);
+        shop.PushCanselWcallItem();
+        Assert.Equal(149, LocalDataMgr.I.m_GameData.Dep);
+    }
+
+    static UiShoppingFlow OpenShop()
+    {
+        var flow = Camp.Base();
+        var shop = Camp.Make<UiShoppingFlow>();
+        Engine.Step();
+        flow.PushedShopButton();
+        Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));
+        return shop;
+    }
+
     static BaseHireFlow OpenHire()
     {
         var hire = Camp.Make<BaseHireFlow>(h =>
@@ -254,14 +319,14 @@ static class Camp
     {
         foreach (var m in c.GetComponentsInChildren<MonoBehaviour>(true))
             foreach (var f in m.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (f.GetValue(m) is Component[] a)
+                if (f.GetValue(m) is UnityEngine.Object[] a && (a is Component[] || a is GameObject[]))
                     for (int i = 0; i < a.Length; i++)
                         if (a[i] == null)
                         {
                             var go = new GameObject(f.Name + i);
                             go.transform.SetParent(m.transform, false);
                             var t = f.FieldType.GetElementType();
-                            a[i] = typeof(Transform).IsAssignableFrom(t) ? go.transform : go.AddComponent(t);
+                            a[i] = t == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(t) ? go.transform : go.AddComponent(t);
                         }
         before?.Invoke(c);
     }, depth: depth);

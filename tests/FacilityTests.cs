@@ -277,10 +277,36 @@ public class FacilityTests
         Assert.Equal(149, LocalDataMgr.I.m_GameData.Dep);
     }
 
+    [Fact]
+    public void J12_selling_marked_items_adds_their_value_and_keeps_the_rest()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann", 5, 44);
+        LocalDataMgr.I.m_Storage.m_ItemList.AddRange(new[] { new BackpackElement(45, 1), new BackpackElement(1, 1) });
+        var shop = OpenShop();
+        shop.PushedSellButton();
+        Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Sell_Select));
+        var icons = ((GameObject)Kit.Get(shop, "m_SellIconParent")).GetComponentsInChildren<SellItemIcon>();
+        Assert.Equal(new uint[] { 5, 44, 45, 1 }, icons.Select(i => i.m_Id));
+        icons[1].PushedButton(); // Silver Ring 400
+        icons[2].PushedButton(); // Gold Idol 1000
+        icons[3].PushedButton();
+        icons[3].PushedButton(); // unmarked again
+        shop.PushedDisideSellButton();
+        Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));
+        Engine.RunSeconds(0.5f);
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        Assert.Equal(500 + 400 + 1000, saved.m_GameData.Dep);
+        Assert.Equal(new uint[] { 5 }, saved.m_BackPack01.m_ItemList.Select(e => e.ItemId));
+        Assert.Equal(new uint[] { 1 }, saved.m_Storage.m_ItemList.Select(e => e.ItemId));
+    }
+
     static UiShoppingFlow OpenShop()
     {
         var flow = Camp.Base();
-        var shop = Camp.Make<UiShoppingFlow>();
+        var shop = Camp.Make<UiShoppingFlow>(s => Kit.Set(s, "m_PrefabSellIcon", Camp.Prefab<SellItemIcon>(null).gameObject));
         Engine.Step();
         flow.PushedShopButton();
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));

@@ -303,6 +303,43 @@ public class FacilityTests
         Assert.Equal(new uint[] { 1 }, saved.m_Storage.m_ItemList.Select(e => e.ItemId));
     }
 
+    [Fact]
+    public void J13_watching_the_ad_flags_a_new_stock_and_reloads_the_camp()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        LocalDataMgr.I.m_GameData.m_WillUpdateRewardTv = false;
+        var shop = OpenShop();
+        Camp.Ads();
+        var stock = LocalDataMgr.I.m_BaseCampData.m_SellItemIdList.ToArray();
+        shop.PushedUpdateListButton();
+        shop.PushedWatchVideo();
+        Assert.True(Engine.RunUntil(() => UiShoppingFlow.I == null, 300)); // the camp reloads
+        Assert.Contains("Update goods in shop", Camp.Dialog());
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        Assert.True(saved.m_GameData.m_WillUpdateShop);
+        Assert.True(saved.m_GameData.m_WillUpdateRecommend);
+        Assert.False(saved.m_GameData.m_WillUpdateRewardTv);
+    }
+
+    [Fact]
+    public void J13_an_ad_that_did_not_load_gives_no_new_stock()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        var shop = OpenShop();
+        Camp.Ads(failLoad: true);
+        shop.PushedUpdateListButton();
+        shop.PushedWatchVideo();
+        Engine.Steps(2);
+        Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));
+        Assert.Equal(new[] { "Sorry, It can't load Ad Video now.", "Could not receive the reward." }, Camp.Dialog());
+        Assert.False(LocalDataMgr.I.m_GameData.m_WillUpdateShop);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     static UiShoppingFlow OpenShop()
     {
         var flow = Camp.Base();
@@ -372,6 +409,23 @@ static class Camp
         Assert.True(Engine.RunUntil(() => BaseMainFlow.I != null && BaseMainFlow.I.IsCurrentState(BaseMainFlow.State.Wait)));
         return BaseMainFlow.I;
     }
+
+    /// <summary>
+    /// The rewarded ad as a device build has it: a unit id, and the SDK's events wired to this run's
+    /// AdMobReward (the SDK object and the wired flag are statics that a real restart would clear).
+    /// </summary>
+    public static void Ads(bool failLoad = false)
+    {
+        typeof(AdMobReward).GetField("rewardBasedEventHandlersSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        foreach (var f in typeof(RewardBasedVideoAd).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(RewardBasedVideoAd.Instance, null);
+        Kit.Set(AdMobReward.I, "m_RewardAdUnitId", "unit");
+        AdStandIn.FailNextLoad = failLoad;
+        AdMobReward.I.AdRequestAndLoad();
+    }
+
+    /// <summary>The lines CommonDialog holds to show.</summary>
+    public static IEnumerable<string> Dialog() => ((List<DialogData>)Kit.Get(CommonDialog.I, "m_Logs")).Select(d => d.m_Log);
 
     /// <summary>A prefab holding a filled T, put into Resources at the path.</summary>
     public static T Prefab<T>(string path) where T : Component

@@ -340,6 +340,58 @@ public class FacilityTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void J14_learning_the_skill_on_sale_adds_it_to_the_diver_and_pays_Dep()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        var flow = Camp.Base();
+        var master = flow.BaseUi.m_UiSkillMasterFlow;
+        Assert.Equal(1, LocalDataMgr.I.m_BaseCampData.m_SellSkillId); // skill master level 0 sells Heal (400)
+        Camp.Tap(PopUpState.State.PopSkillMaster);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.LearnSkill));
+        Assert.True(((UnityEngine.UI.Button)Kit.Get(master.m_WcallLearnSkill, "m_LearnButton")).interactable);
+        master.PushedLearnSkillButton(false);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Camp.Tap(PopUpState.State.PopSkillMaster); // sold out
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        Assert.Equal(100, saved.m_GameData.Dep);
+        Assert.Equal(1, saved.m_Deeple01.m_LearnedSkillList.Single(k => k.id == 1).level);
+        Assert.True(saved.m_BaseCampData.m_SoldSkill);
+    }
+
+    [Fact]
+    public void J14_learning_is_refused_away_from_a_base_at_max_level_or_short_of_Dep_or_crystals()
+    {
+        Camp.Boot();
+        var d = Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        LocalDataMgr.I.m_GameData.m_HaveCrystal = 1;
+        var flow = Camp.Base();
+        var master = flow.BaseUi.m_UiSkillMasterFlow;
+        var learn = (UnityEngine.UI.Button)Kit.Get(master.m_WcallLearnSkill, "m_LearnButton");
+        var crystal = (UnityEngine.UI.Button)Kit.Get(master, "m_CrystalButton");
+        bool Offer(Action set) { set(); master.PushCanselWcallSkill(); Camp.Tap(PopUpState.State.PopSkillMaster); return learn.interactable; }
+
+        Assert.False(Offer(() => LocalDataMgr.I.m_GameData.Dep = 399));
+        Assert.False(Offer(() => { LocalDataMgr.I.m_GameData.Dep = 400; d.m_CurrentStage = 2; }));
+        Assert.False(Offer(() => { d.m_CurrentStage = 1; d.m_LearnedSkillList.Add(new SkillStruct(1, 3)); }));
+        Assert.True(Offer(() => d.m_LearnedSkillList.Clear()));
+        Assert.False(crystal.interactable); // Heal costs 2 crystals
+        master.PushedLearnSkillButton(true);
+        Assert.Empty(d.m_LearnedSkillList);
+
+        LocalDataMgr.I.m_GameData.m_HaveCrystal = 3;
+        master.PushCanselWcallSkill();
+        Camp.Tap(PopUpState.State.PopSkillMaster);
+        master.PushedLearnSkillButton(true);
+        Assert.Equal(1, LocalDataMgr.I.m_GameData.m_HaveCrystal);
+        Assert.Equal(400, LocalDataMgr.I.m_GameData.Dep);
+        Assert.Single(d.m_LearnedSkillList);
+    }
+
     static UiShoppingFlow OpenShop()
     {
         var flow = Camp.Base();
@@ -426,6 +478,18 @@ static class Camp
 
     /// <summary>The lines CommonDialog holds to show.</summary>
     public static IEnumerable<string> Dialog() => ((List<DialogData>)Kit.Get(CommonDialog.I, "m_Logs")).Select(d => d.m_Log);
+
+    /// <summary>A tap on the facility the selected diver stands at (BaseObjTrigger has popped its icon up).</summary>
+    public static void Tap(PopUpState.State at)
+    {
+        if (PopUpState.I == null)
+        {
+            Kit.Make<PopUpState>();
+            Engine.Step();
+        }
+        PopUpState.I.ChangeState(at);
+        BaseMainFlow.I.RcvTap();
+    }
 
     /// <summary>A prefab holding a filled T, put into Resources at the path.</summary>
     public static T Prefab<T>(string path) where T : Component

@@ -392,6 +392,73 @@ public class FacilityTests
         Assert.Single(d.m_LearnedSkillList);
     }
 
+    [Fact]
+    public void J18_pulling_the_lever_builds_a_robot_diver_in_the_dead_slot_from_the_memories_spent()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        var g = LocalDataMgr.I.m_GameData;
+        g.m_MemoryTalent = g.m_MemorySkill = g.m_MemoryItem = 10;
+        var flow = Camp.Base();
+        MakeHire();
+        var mm = flow.BaseUi.m_UiMemoryMachine;
+        Kit.Set(mm, "m_UiCam", null);
+        Kit.Set(mm, "m_LeverDownMaxPos", -100f);
+        Camp.Tap(PopUpState.State.PopMemoryMachine);
+        Assert.True(Engine.RunUntil(() => mm.IsCurrentState(UiMemoryMachine.State.Tutorial), 60));
+        mm.CloseTuto();
+        for (int i = 0; i < 3; i++) mm.PushedAddMemoryButton(0); // the third is short of memory
+        mm.PushedAddMemoryButton(1);
+        mm.PushedAddMemoryButton(2);
+        mm.PushedAddMemoryButton(2);
+        mm.PushedMinusMemoryButton(2);
+
+        Engine.SetMouse(true, new Vector3(0, -50, 0));
+        mm.OnDrag(); // half way: nothing yet
+        Assert.True(mm.IsCurrentState(UiMemoryMachine.State.Wait));
+        Engine.SetMouse(true, new Vector3(0, -95, 0));
+        mm.OnDrag();
+        Assert.True(Engine.RunUntil(() => mm.IsCurrentState(UiMemoryMachine.State.end), 300));
+        mm.EndMachine();
+        Assert.True(Engine.RunUntil(() => flow.IsCurrentState(BaseMainFlow.State.Wait), 60));
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        var d = saved.m_Deeple02;
+        Assert.False(d.IsDead);
+        Assert.Equal(DeepleDefine.RobotBodyNo, d.m_LooksArray[(int)DEEPLE_LOOKS_ELEMENT.Body]);
+        Assert.NotEmpty(d.m_TalentList);
+        Assert.Equal(1, d.m_LearnedSkillList.Single().id); // the skill master's only skill
+        Assert.Single(saved.m_BackPack02.m_ItemList);
+        Assert.Equal((0, 5, 5), (saved.m_GameData.m_MemoryTalent, saved.m_GameData.m_MemorySkill, saved.m_GameData.m_MemoryItem));
+        Assert.True(saved.m_TutorialData.m_MemoryMachine);
+    }
+
+    [Fact]
+    public void J18_the_lever_needs_talent_memory_and_shows_only_with_a_dead_slot()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        LocalDataMgr.I.m_TutorialData.m_MemoryMachine = true;
+        var flow = Camp.Base();
+        MakeHire();
+        var mm = flow.BaseUi.m_UiMemoryMachine;
+        Camp.Tap(PopUpState.State.PopMemoryMachine);
+        Assert.True(Engine.RunUntil(() => mm.IsCurrentState(UiMemoryMachine.State.Wait), 60));
+        Assert.True(((GameObject)Kit.Get(mm, "m_LeverObj")).activeSelf);
+        mm.PushedAddMemoryButton(1);
+        mm.PulledLever();
+        Assert.True(mm.IsCurrentState(UiMemoryMachine.State.Wait));
+        Assert.True(LocalDataMgr.I.m_Deeple02.IsDead);
+        mm.EndMachine();
+        Engine.RunSeconds(0.4f);
+        Assert.Equal(5, LocalDataMgr.I.m_GameData.m_MemorySkill); // nothing spent without a pull
+
+        LocalDataMgr.I.m_Deeple02.IsDead = LocalDataMgr.I.m_Deeple03.IsDead = false;
+        Camp.Tap(PopUpState.State.PopMemoryMachine);
+        Assert.False(((GameObject)Kit.Get(mm, "m_LeverObj")).activeSelf);
+    }
+
     static UiShoppingFlow OpenShop()
     {
         var flow = Camp.Base();
@@ -402,14 +469,16 @@ public class FacilityTests
         return shop;
     }
 
+    static BaseHireFlow MakeHire() => Camp.Make<BaseHireFlow>(h =>
+    {
+        Kit.Set(h, "m_TalentTextColor", new Color[2]);
+        Kit.Set(h, "m_RecommendButtons", ((RecommendDeepleButton[])Kit.Get(h, "m_RecommendButtons"))[..2]);
+        h.m_RaritySeType = new SeType[5];
+    });
+
     static BaseHireFlow OpenHire()
     {
-        var hire = Camp.Make<BaseHireFlow>(h =>
-        {
-            Kit.Set(h, "m_TalentTextColor", new Color[2]);
-            Kit.Set(h, "m_RecommendButtons", ((RecommendDeepleButton[])Kit.Get(h, "m_RecommendButtons"))[..2]);
-            h.m_RaritySeType = new SeType[5];
-        });
+        var hire = MakeHire();
         Engine.Step();
         hire.ChangeState(BaseHireFlow.HireState.Init); // StateBaseHire.Enter
         Assert.True(Engine.RunUntil(() => hire.IsCurrentState(BaseHireFlow.HireState.Wait)));
@@ -442,6 +511,7 @@ static class Camp
                             go.transform.SetParent(m.transform, false);
                             var t = f.FieldType.GetElementType();
                             a[i] = t == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(t) ? go.transform : go.AddComponent(t);
+                            if (a[i] is MonoBehaviour b) Kit.Fill(b, depth: 0);
                         }
         before?.Invoke(c);
     }, depth: depth);

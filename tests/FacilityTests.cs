@@ -459,6 +459,70 @@ public class FacilityTests
         Assert.False(((GameObject)Kit.Get(mm, "m_LeverObj")).activeSelf);
     }
 
+    [Fact]
+    public void J19_buying_an_armour_from_the_craftman_dresses_the_diver_and_pays()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        LocalDataMgr.I.m_GameData.Dep = 99999;
+        var flow = Camp.Base();
+        var craft = OpenCraftman(flow);
+        Assert.True(craft.IsCurrentState(UiCraftman.State.Tutorial)); // first visit
+        craft.PushedBuyButton();
+        craft.PushedOkTutorial();
+        var stock = LocalDataMgr.I.m_BaseCampData.m_SellArmorList.ToList();
+        Assert.Equal(5, stock.Count);
+        craft.PushedNextButton();
+        craft.PushedNextButton();
+        craft.PushedPreButton();
+        craft.PushedBuyButton();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Engine.RunSeconds(0.4f);
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        var d = saved.m_Deeple01;
+        Assert.Equal(stock[1].m_DurabilityMax, d.m_ArmorData.m_DurabilityMax);
+        Assert.Equal(stock[1].m_ProtectionRatio, d.m_ArmorData.m_ProtectionRatio);
+        Assert.Equal(stock[1].m_BodyImageNo, d.m_LooksArray[(int)DEEPLE_LOOKS_ELEMENT.Body]);
+        Assert.Equal(99999 - stock[1].m_Value, saved.m_GameData.Dep);
+        Assert.Equal(4, saved.m_BaseCampData.m_SellArmorList.Count);
+        Assert.True(saved.m_TutorialData.m_Armor);
+    }
+
+    [Fact]
+    public void J19_the_stock_is_kept_until_flagged_and_a_short_purse_buys_nothing()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        LocalDataMgr.I.m_TutorialData.m_Armor = true;
+        var flow = Camp.Base();
+        var craft = OpenCraftman(flow);
+        var stock = LocalDataMgr.I.m_BaseCampData.m_SellArmorList;
+        LocalDataMgr.I.m_GameData.Dep = stock[0].m_Value - 1;
+        craft.PushedBuyButton();
+        Assert.True(craft.IsCurrentState(UiCraftman.State.Wait));
+        Assert.Equal(5, stock.Count);
+        craft.CloseCraftman();
+        Camp.Tap(PopUpState.State.PopCraftMan);
+        Assert.Same(stock, LocalDataMgr.I.m_BaseCampData.m_SellArmorList);
+        craft.CloseCraftman();
+        LocalDataMgr.I.m_GameData.m_WillUpdateCraftman = true;
+        Camp.Tap(PopUpState.State.PopCraftMan);
+        Assert.NotSame(stock, LocalDataMgr.I.m_BaseCampData.m_SellArmorList);
+        Assert.False(LocalDataMgr.I.m_GameData.m_WillUpdateCraftman);
+    }
+
+    static UiCraftman OpenCraftman(BaseMainFlow flow)
+    {
+        var craft = flow.BaseUi.m_UiCraftman;
+        Kit.Set(craft, "m_UpOrDownImage", ((UnityEngine.UI.Image[])Kit.Get(craft, "m_UpOrDownImage"))[..2]);
+        Kit.Set(craft, "m_UpOrDownColor", new Color[2]);
+        Camp.Tap(PopUpState.State.PopCraftMan);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.CraftMan));
+        return craft;
+    }
+
     static UiShoppingFlow OpenShop()
     {
         var flow = Camp.Base();

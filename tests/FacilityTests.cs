@@ -523,6 +523,57 @@ public class FacilityTests
         return craft;
     }
 
+    [Fact]
+    public void J21_the_reward_TV_pays_its_rolled_reward_after_the_ad_and_hides_itself()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        var flow = Camp.Base();
+        var tv = Camp.Make<UiRewardTv>();
+        Engine.Step();
+        var type = (REWARD_FROM_TV)Kit.Get(tv, "m_CurrentRewardType");
+        int value = (int)Kit.Get(tv, "m_CurrentRewardValue");
+        Assert.Contains(value, type == REWARD_FROM_TV.DEP ? new[] { 200, 300, 400, 500 } : new[] { 1 });
+        Camp.Ads();
+        Camp.Tap(PopUpState.State.RewardTV);
+        Assert.True(tv.IsCurrentState(UiRewardTv.State.Wait));
+        tv.PushedWatchButton();
+        Engine.Steps(2);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.False(((GameObject)Kit.Get(flow, "m_RewardTv")).activeSelf);
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        Assert.Equal(500 + (type == REWARD_FROM_TV.DEP ? value : 0), saved.m_GameData.Dep);
+        Assert.Equal(1 + (type == REWARD_FROM_TV.CRYSTAL ? 1 : 0), saved.m_GameData.m_HaveCrystal);
+        Assert.False(saved.m_GameData.m_CanGetRewardTv);
+        Assert.True(saved.m_GameData.m_WillUpdateRewardTv);
+    }
+
+    [Fact]
+    public void J21_an_ad_that_did_not_load_pays_nothing_and_the_reward_waits_across_a_restart()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        var flow = Camp.Base();
+        var tv = Camp.Make<UiRewardTv>();
+        Engine.Step();
+        var reward = (Kit.Get(tv, "m_CurrentRewardType"), Kit.Get(tv, "m_CurrentRewardValue"));
+        Camp.Ads(failLoad: true);
+        Camp.Tap(PopUpState.State.RewardTV);
+        tv.PushedWatchButton();
+        Engine.Steps(2);
+        Assert.Contains("Could not receive the reward.", Camp.Dialog());
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Equal(500, LocalDataMgr.I.m_GameData.Dep);
+        Assert.True(LocalDataMgr.I.m_GameData.m_CanGetRewardTv);
+
+        Camp.Saved();
+        tv = Camp.Make<UiRewardTv>();
+        Engine.Step();
+        Assert.Equal(reward, (Kit.Get(tv, "m_CurrentRewardType"), Kit.Get(tv, "m_CurrentRewardValue")));
+    }
+
     static UiShoppingFlow OpenShop()
     {
         var flow = Camp.Base();

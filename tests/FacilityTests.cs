@@ -574,6 +574,62 @@ public class FacilityTests
         Assert.Equal(reward, (Kit.Get(tv, "m_CurrentRewardType"), Kit.Get(tv, "m_CurrentRewardValue")));
     }
 
+    [Fact]
+    public void J22_after_the_elders_talk_the_diver_goes_on_an_endless_hard_dive_to_the_dive_map()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_02, "Ann");
+        var flow = Camp.Base();
+        var ui = Elder(flow);
+        Engine.RegisterScene("Scene_DiveMap", () => { });
+        Camp.Tap(PopUpState.State.EndlessDive);
+        Assert.Equal("e0", Camp.Text(ui, "m_LogText"));
+        Assert.False(ui.m_DiveButton.interactable); // not live before the last line
+        ui.NextLog();
+        Assert.True(ui.m_DiveButton.interactable);
+        ui.PushedDIveButton();
+        Assert.Equal("a0", Camp.Text(ui, "m_LogText"));
+        ui.NextLog();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
+        Assert.Empty(Engine.Exceptions);
+
+        var saved = Camp.Saved();
+        Assert.True(saved.m_Deeple02.m_IsEndlessDive);
+        Assert.Equal(DIFFICULTY.Hard, saved.m_Deeple02.m_MyDifficulty);
+        Assert.True(saved.m_BaseCampData.m_AlreadyEldersTalk);
+    }
+
+    [Fact]
+    public void J22_after_a_first_talk_the_dive_button_skips_the_talk_and_closing_goes_back()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        LocalDataMgr.I.m_BaseCampData.m_AlreadyEldersTalk = true;
+        var flow = Camp.Base();
+        var ui = Elder(flow);
+        Engine.RegisterScene("Scene_DiveMap", () => { });
+        Camp.Tap(PopUpState.State.EndlessDive);
+        ui.CloseMainPanel();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.False(LocalDataMgr.I.m_Deeple01.m_IsEndlessDive);
+        Camp.Tap(PopUpState.State.EndlessDive);
+        Assert.True(ui.m_DiveButton.interactable);
+        ui.PushedDIveButton();
+        Assert.Equal("skip", Camp.Text(ui, "m_LogText"));
+        Assert.True(LocalDataMgr.I.m_Deeple01.m_IsEndlessDive);
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
+    }
+
+    static UiEndlessDive Elder(BaseMainFlow flow)
+    {
+        var ui = flow.BaseUi.m_UiEndlessDive;
+        Kit.Set(ui, "m_ElderLogEn", new[] { "e0", "e1" });
+        Kit.Set(ui, "m_AfterLogEn", new[] { "a0" });
+        Kit.Set(ui, "m_SkipLogEn", "skip");
+        ui.m_DiveButton.interactable = false;
+        return ui;
+    }
+
     static UiShoppingFlow OpenShop()
     {
         var flow = Camp.Base();
@@ -675,6 +731,8 @@ static class Camp
         PopUpState.I.ChangeState(at);
         BaseMainFlow.I.RcvTap();
     }
+
+    public static string Text(Component c, string field) => ((UnityEngine.UI.Text)Kit.Get(c, field)).text;
 
     /// <summary>A prefab holding a filled T, put into Resources at the path.</summary>
     public static T Prefab<T>(string path) where T : Component

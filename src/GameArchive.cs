@@ -871,17 +871,17 @@ public class GameArchive : MonoBehaviour
                 _newList.Add(_param);
                 _newRankNum = i + 1;
                 _IsAdd = true;
-
-                //リストの最後だったら、かつ、ギリのランキングに食い込んだ場合
-                if (i == _currentParamList.Count - 1 && i != CommonDefine.RANKING_DEEPLE_MAX)
-                {
-                    _newList.Add(_currentParamList[i]);
-                }
             }
             else  //スコアが、現在のランカーに負けてたら次に行く
             {
                 _newList.Add(_currentParamList[i]);
             }
+        }
+
+        //ランキングに空きがあれば、押し出された最後のランカーも残す
+        if (_IsAdd && _currentParamList.Count < CommonDefine.RANKING_DEEPLE_MAX)
+        {
+            _newList.Add(_currentParamList[_currentParamList.Count - 1]);
         }
 
         //新スコアを追加していない場合

@@ -72,12 +72,7 @@ public class FacilityTests
     {
         Camp.Boot();
         var d = Camp.Diver(DeepleNo.DEEPLE_02, "Ann", 3, 12);
-        var ui = Camp.Make<DeepleStatusUi>(u =>
-        {
-            Kit.Set(u, "m_StatsBar", ((StatsBar[])Kit.Get(u, "m_StatsBar"))[..11]);
-            Kit.Set(u, "m_DifficultyColor", new Color[4]);
-            Kit.Set(u, "m_TalentColor", new Color[2]);
-        });
+        var ui = Camp.Make<DeepleStatusUi>(Status);
         ui.SetDeepleAndOpen(); // StateBaseStats.Enter
         Assert.Equal("Ann", ((UnityEngine.UI.Text)Kit.Get(ui, "m_NameText")).text);
         Assert.Equal("2", ((UnityEngine.UI.Text)Kit.Get(ui, "m_ItemNumInBackpack")).text);
@@ -102,12 +97,7 @@ public class FacilityTests
         Camp.Boot();
         Camp.Diver(DeepleNo.DEEPLE_01, "Bob", 1);
         LocalDataMgr.I.m_GameData.Dep = 199;
-        var ui = Camp.Make<DeepleStatusUi>(u =>
-        {
-            Kit.Set(u, "m_StatsBar", ((StatsBar[])Kit.Get(u, "m_StatsBar"))[..11]);
-            Kit.Set(u, "m_DifficultyColor", new Color[4]);
-            Kit.Set(u, "m_TalentColor", new Color[2]);
-        });
+        var ui = Camp.Make<DeepleStatusUi>(Status);
         ui.SetDeepleAndOpen();
         Engine.RunSeconds(0.4f);
         ui.OpenDismissPanel();
@@ -628,6 +618,71 @@ public class FacilityTests
         Kit.Set(ui, "m_SkipLogEn", "skip");
         ui.m_DiveButton.interactable = false;
         return ui;
+    }
+
+    [Fact]
+    public void J23_the_ranking_shows_the_local_top_divers_and_reports_scores_and_achievements()
+    {
+        Camp.Boot();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        var r = LocalDataMgr.I.m_RankingData;
+        r.m_KillTop = 250;
+        r.m_RankerDeepleParam.Add(new DeepleParamater { m_Name = "Cid", m_DeepScore = 300, m_TalentList = { 2 } });
+        r.m_RankerDeepleParam.Add(new DeepleParamater { m_Name = "Dee", m_DeepScore = 120 });
+        var flow = Camp.Base(); // entering the camp reports the achievements
+        Status(flow.BaseUi.m_DeepleStatusUi);
+        var ui = flow.BaseUi.m_UiRanking;
+        Camp.Tap(PopUpState.State.Ranking);
+        var rows = (RankSet[])Kit.Get(ui, "m_RankSet");
+        Assert.Equal(("Cid", "300 m"), (Camp.Text(rows[0], "m_NameText"), Camp.Text(rows[0], "m_DeepScoreText")));
+        Assert.Equal("Dee", Camp.Text(rows[1], "m_NameText"));
+        Assert.Equal("------", Camp.Text(rows[2], "m_NameText"));
+
+        ui.PushedStatsButton(2); // nobody there
+        Assert.True(ui.IsCurrentState(UiRanking.State.Wait));
+        ui.PushedStatsButton(1);
+        Assert.True(ui.IsCurrentState(UiRanking.State.Detail));
+        Assert.Equal("Dee", Camp.Text(flow.BaseUi.m_DeepleStatusUi, "m_NameText"));
+        Assert.False(((GameObject)Kit.Get(flow.BaseUi.m_DeepleStatusUi, "m_DismissButton")).activeSelf);
+        flow.PushedCanselStats();
+        Assert.True(ui.IsCurrentState(UiRanking.State.Wait));
+
+        ui.PushedSendHighScore();
+        Assert.Equal("ALREADY\nSENT", Camp.Text(ui, "m_SendScoreText"));
+        ui.PushedShowLeaderboard();
+        ui.ClosePanel();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.Empty(Engine.Exceptions);
+
+        long Best(string board) { long v = 0; Social.LoadScores(board, s => v = s[0].value); return v; }
+        Assert.Equal(300, Best(GPGSIds.leaderboard_depth_of_reach__death_cave));
+        Assert.Equal(250, Best(GPGSIds.leaderboard_kill_monsters));
+        var progress = new Dictionary<string, double>();
+        Social.LoadAchievements(a => { foreach (var x in a) progress[x.id] = x.percentCompleted; });
+        Assert.Equal(50, progress[GPGSIds.achievement_kill_500_monsters]);
+        Assert.Equal(25, progress[GPGSIds.achievement_kill_1000_monsters]);
+        Assert.False(progress.ContainsKey(GPGSIds.achievement_clear_easy_cave));
+    }
+
+    [Fact]
+    public void J23_a_ranked_diver_takes_its_place_in_the_top_five()
+    {
+        Camp.Boot();
+        void Rank(params uint[] scores) { foreach (var v in scores) GameArchive.I.SetRankDeepleParam(new DeepleParamater { m_DeepScore = v }); }
+        uint[] Scores() => LocalDataMgr.I.m_RankingData.m_RankerDeepleParam.Select(d => d.m_DeepScore).ToArray();
+        Rank(90, 50, 70, 80);
+        Assert.Equal(new uint[] { 90, 80, 70, 50 }, Scores());
+        Rank(10);
+        Assert.Equal(new uint[] { 90, 80, 70, 50, 10 }, Scores());
+        Rank(20, 5);
+        Assert.Equal(new uint[] { 90, 80, 70, 50, 20 }, Camp.Saved().m_RankingData.m_RankerDeepleParam.Select(d => d.m_DeepScore));
+    }
+
+    static void Status(DeepleStatusUi u)
+    {
+        Kit.Set(u, "m_StatsBar", ((StatsBar[])Kit.Get(u, "m_StatsBar"))[..11]);
+        Kit.Set(u, "m_DifficultyColor", new Color[4]);
+        Kit.Set(u, "m_TalentColor", new Color[2]);
     }
 
     static UiShoppingFlow OpenShop()

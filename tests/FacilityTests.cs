@@ -678,6 +678,78 @@ public class FacilityTests
         Assert.Equal(new uint[] { 90, 80, 70, 50, 20 }, Camp.Saved().m_RankingData.m_RankerDeepleParam.Select(d => d.m_DeepScore));
     }
 
+    [Fact]
+    public void J24_settings_save_the_volumes_and_the_post_process_choice()
+    {
+        Camp.Boot();
+        var flow = Camp.Base();
+        var ui = flow.BaseUi.m_SettingUi;
+        flow.PushedSettingButton();
+        Assert.True(ui.IsCurrentState(SettingUI.State.Wait));
+        Slider(ui, "m_BgmSlider").value = 0.5f;
+        ui.ChangedBgmVolByUser();
+        Slider(ui, "m_SeSlider").value = 0.256f;
+        ui.ChangedSeVolByUser();
+        Slider(ui, "m_EnvSlider").value = 0f;
+        ui.ChangedEnvVolByUser();
+        ui.PushedQualityButton();
+        Assert.Equal("Quality-Low", Camp.Text(ui, "m_QualityButtonText"));
+        ui.OpenCredit();
+        ui.SaveSettingData(); // not while the credits show
+        Assert.True(ui.IsCurrentState(SettingUI.State.Credit));
+        ui.CloseCredit();
+        ui.PushedAchievementButton();
+        ui.SaveSettingData();
+        Assert.True(Engine.RunUntil(() => flow.IsCurrentState(BaseMainFlow.State.Wait), 60));
+        Assert.Empty(Engine.Exceptions);
+
+        Kit.Restart();
+        var sound = Kit.Make<SoundMgr>();
+        Assert.Equal((50, 25, 0), (sound.m_BgmUserVol, sound.m_SeUserVol, sound.m_EnvUserVol));
+        Assert.Equal(0, PlayerPrefs.GetInt("POSTPROCESS", 1));
+    }
+
+    [Fact]
+    public void J24_cancel_restores_the_volumes_and_a_new_language_restarts_the_game()
+    {
+        Camp.Boot();
+        var flow = Camp.Base();
+        var ui = flow.BaseUi.m_SettingUi;
+        flow.PushedSettingButton();
+        Slider(ui, "m_BgmSlider").value = 0.1f;
+        ui.ChangedBgmVolByUser();
+        ui.PushedLanguageButton();
+        Assert.Equal(REGION.JAPANESE, GameArchive.I.RegionCode);
+        Assert.Equal("Japanese", Camp.Text(ui, "m_LanguageButtonText"));
+        ui.CancelSetting();
+        Assert.Equal(100, SoundMgr.I.m_BgmUserVol);
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_GameStart", 300));
+        Assert.Empty(Engine.Exceptions);
+        Kit.Restart();
+        Assert.Equal((int)REGION.JAPANESE, PlayerPrefs.GetInt("LANGUAGE_KEY", -1));
+    }
+
+    [Fact]
+    public void J24_a_tutorial_reset_deletes_the_tutorial_data_and_restarts_the_game()
+    {
+        Camp.Boot();
+        LocalDataMgr.I.m_TutorialData.m_SetSkill = true;
+        LocalDataMgr.I.Save(LOCAL_DATA.TUTORIAL_DATA);
+        var flow = Camp.Base();
+        var ui = flow.BaseUi.m_SettingUi;
+        flow.PushedSettingButton();
+        ui.PushedTutorialAgain();
+        ui.PushedTutorialAgain(); // undone
+        ui.PushedTutorialAgain();
+        ui.SaveSettingData();
+        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_GameStart", 300));
+        Assert.Empty(Engine.Exceptions);
+        var t = Camp.Saved().m_TutorialData;
+        Assert.False(t.m_Base || t.m_SetSkill);
+    }
+
+    static UnityEngine.UI.Slider Slider(SettingUI ui, string field) => (UnityEngine.UI.Slider)Kit.Get(ui, field);
+
     static void Status(DeepleStatusUi u)
     {
         Kit.Set(u, "m_StatsBar", ((StatsBar[])Kit.Get(u, "m_StatsBar"))[..11]);

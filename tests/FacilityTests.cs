@@ -748,6 +748,30 @@ public class FacilityTests
         Assert.False(t.m_Base || t.m_SetSkill);
     }
 
+    [Fact]
+    public void J44_a_long_tap_on_an_item_shows_its_name_value_detail_and_icon()
+    {
+        Camp.Boot();
+        var detail = Camp.Make<CommonItemDetail>();
+        Engine.Step();
+        var sell = Camp.Make<SellItemIcon>();
+        sell.SetItemIcon(ITEM_INSIDE.Storage, 44);
+        sell.RcvLongTap();
+        var item = MasterData.I.GetItemParamFromId(44);
+        Assert.Equal((item.NameEn, "400", item.DetailEn), (Camp.Text(detail, "m_ItemNameText"), Camp.Text(detail, "m_SellValueText"), Camp.Text(detail, "m_DetailText")));
+        Assert.NotNull(((UnityEngine.UI.Image)Kit.Get(detail, "m_ItemIconImage")).sprite);
+
+        var stored = Camp.Make<UiButtonStorageItem>();
+        stored.SetStorageButton(5, 1, false);
+        stored.RcvLongTap(); // ignored while the detail shows
+        Assert.Equal(item.NameEn, Camp.Text(detail, "m_ItemNameText"));
+        detail.ClosePanel();
+        Engine.RunSeconds(0.4f);
+        stored.RcvLongTap();
+        Assert.Equal(MasterData.I.GetItemParamFromId(5).NameEn, Camp.Text(detail, "m_ItemNameText"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     static UnityEngine.UI.Slider Slider(SettingUI ui, string field) => (UnityEngine.UI.Slider)Kit.Get(ui, field);
 
     static void Status(DeepleStatusUi u)

@@ -55,34 +55,45 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J06_hiring_short_of_Dep_is_refused()
+    public void J06_hiring_short_of_Dep_is_refused_and_closing_goes_back_to_the_camp()
     {
         Camp.Boot();
-        var hire = OpenHire();
+        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
         LocalDataMgr.I.m_GameData.Dep = 299;
+        var flow = Camp.Base();
+        var hire = MakeHire();
+        Engine.Step();
+        Camp.Tap(PopUpState.State.PopHire);
+        Assert.True(Engine.RunUntil(() => hire.IsCurrentState(BaseHireFlow.HireState.Wait)));
         hire.RcvHireButton((int)HIRE_TYPE.Pro);
         Assert.True(hire.IsCurrentState(BaseHireFlow.HireState.Wait));
+        hire.PushedCloseButton();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+        Assert.True(hire.IsCurrentState(BaseHireFlow.HireState.None));
         var saved = Camp.Saved();
-        Assert.Equal(500, saved.m_GameData.Dep);
-        Assert.True(saved.m_Deeple01.IsDead);
+        Assert.Equal(299, saved.m_GameData.Dep);
+        Assert.True(saved.m_Deeple02.IsDead);
     }
 
     [Fact]
     public void J07_status_shows_the_selected_diver_and_dismissing_pays_200_empties_the_slot_and_reloads()
     {
         Camp.Boot();
-        var d = Camp.Diver(DeepleNo.DEEPLE_02, "Ann", 3, 12);
-        var ui = Camp.Make<DeepleStatusUi>(Status);
-        ui.SetDeepleAndOpen(); // StateBaseStats.Enter
-        Assert.Equal("Ann", ((UnityEngine.UI.Text)Kit.Get(ui, "m_NameText")).text);
-        Assert.Equal("2", ((UnityEngine.UI.Text)Kit.Get(ui, "m_ItemNumInBackpack")).text);
+        Camp.Diver(DeepleNo.DEEPLE_02, "Ann", 3, 12);
+        var flow = Camp.Base();
+        var ui = flow.BaseUi.m_DeepleStatusUi;
+        Status(ui);
+        flow.PushedStats();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Stats));
+        Assert.Equal("Ann", Camp.Text(ui, "m_NameText"));
+        Assert.Equal("2", Camp.Text(ui, "m_ItemNumInBackpack"));
         ui.OpenDismissPanel();
         Assert.False((bool)Kit.Get(ui, "m_WcallingDismissNow")); // still opening
         Engine.RunSeconds(0.4f);
         ui.OpenDismissPanel();
         Assert.True(((UnityEngine.UI.Button)Kit.Get(ui, "m_ButtonDismissOk")).interactable);
         ui.PushedDismissButton();
-        Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp"));
+        Assert.True(Engine.RunUntil(() => BaseMainFlow.I != flow && BaseMainFlow.I != null, 300)); // the camp reloads
         Assert.Empty(Engine.Exceptions);
 
         var saved = Camp.Saved();
@@ -97,11 +108,14 @@ public class FacilityTests
         Camp.Boot();
         Camp.Diver(DeepleNo.DEEPLE_01, "Bob", 1);
         LocalDataMgr.I.m_GameData.Dep = 199;
-        var ui = Camp.Make<DeepleStatusUi>(Status);
-        ui.SetDeepleAndOpen();
+        var flow = Camp.Base();
+        Status(flow.BaseUi.m_DeepleStatusUi);
+        flow.PushedStats();
         Engine.RunSeconds(0.4f);
-        ui.OpenDismissPanel();
-        Assert.False(((UnityEngine.UI.Button)Kit.Get(ui, "m_ButtonDismissOk")).interactable);
+        flow.BaseUi.m_DeepleStatusUi.OpenDismissPanel();
+        Assert.False(((UnityEngine.UI.Button)Kit.Get(flow.BaseUi.m_DeepleStatusUi, "m_ButtonDismissOk")).interactable);
+        flow.PushedCanselStats();
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
     }
 
     [Fact]

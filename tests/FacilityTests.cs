@@ -1,15 +1,19 @@
 using System.Reflection;
 using GoogleMobileAds.Api;
 using UnityEngine;
+using UnityEngine.UI;
 
 public class FacilityTests
 {
+    static GameData Game => LocalDataMgr.I.m_GameData;
+    static BaseCampData CampData => LocalDataMgr.I.m_BaseCampData;
+
     [Fact]
     public void J06_hiring_pays_puts_a_new_diver_in_the_first_dead_slot_saves_and_reloads_the_camp()
     {
         Camp.Boot();
         var hire = OpenHire();
-        LocalDataMgr.I.m_GameData.Dep = 1000;
+        Game.Dep = 1000;
         hire.RcvHireButton((int)HIRE_TYPE.Pro);
         Assert.True(Engine.RunUntil(() => hire.m_IsEndResult));
         hire.PushedResultBlackFilter();
@@ -33,12 +37,12 @@ public class FacilityTests
     {
         Camp.Boot();
         var hire = OpenHire();
-        LocalDataMgr.I.m_GameData.Dep = 99999;
+        Game.Dep = 99999;
         LocalDataMgr.I.m_Deeple01.IsDead = false;
         hire.PushedChangeHireSystem();
         Assert.Equal(BaseHireFlow.HireSystem.Recommend, hire.m_HireSystem);
-        Assert.False(LocalDataMgr.I.m_GameData.m_WillUpdateRecommend);
-        var pick = LocalDataMgr.I.m_BaseCampData.m_RecommendDParams[1];
+        Assert.False(Game.m_WillUpdateRecommend);
+        var pick = CampData.m_RecommendDParams[1];
         Assert.InRange(pick.m_TalentList.Count, 3, 5);
         Assert.True(Engine.RunUntil(() => hire.IsCurrentState(BaseHireFlow.HireState.Wait)));
         int cost = Math.Max(500, GameArchive.I.GetCostForHire(pick.m_TalentList));
@@ -58,8 +62,8 @@ public class FacilityTests
     public void J06_hiring_short_of_Dep_is_refused_and_closing_goes_back_to_the_camp()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
-        LocalDataMgr.I.m_GameData.Dep = 299;
+        Camp.Diver();
+        Game.Dep = 299;
         var flow = Camp.Base();
         var hire = MakeHire();
         Engine.Step();
@@ -88,10 +92,10 @@ public class FacilityTests
         Assert.Equal("Ann", Camp.Text(ui, "m_NameText"));
         Assert.Equal("2", Camp.Text(ui, "m_ItemNumInBackpack"));
         ui.OpenDismissPanel();
-        Assert.False((bool)Kit.Get(ui, "m_WcallingDismissNow")); // still opening
+        Assert.False(Camp.Get<bool>(ui, "m_WcallingDismissNow")); // still opening
         Engine.RunSeconds(0.4f);
         ui.OpenDismissPanel();
-        Assert.True(((UnityEngine.UI.Button)Kit.Get(ui, "m_ButtonDismissOk")).interactable);
+        Assert.True(Camp.Get<Button>(ui, "m_ButtonDismissOk").interactable);
         ui.PushedDismissButton();
         Assert.True(Engine.RunUntil(() => BaseMainFlow.I != flow && BaseMainFlow.I != null, 300)); // the camp reloads
         Assert.Empty(Engine.Exceptions);
@@ -107,13 +111,13 @@ public class FacilityTests
     {
         Camp.Boot();
         Camp.Diver(DeepleNo.DEEPLE_01, "Bob", 1);
-        LocalDataMgr.I.m_GameData.Dep = 199;
+        Game.Dep = 199;
         var flow = Camp.Base();
         Status(flow.BaseUi.m_DeepleStatusUi);
         flow.PushedStats();
         Engine.RunSeconds(0.4f);
         flow.BaseUi.m_DeepleStatusUi.OpenDismissPanel();
-        Assert.False(((UnityEngine.UI.Button)Kit.Get(flow.BaseUi.m_DeepleStatusUi, "m_ButtonDismissOk")).interactable);
+        Assert.False(Camp.Get<Button>(flow.BaseUi.m_DeepleStatusUi, "m_ButtonDismissOk").interactable);
         flow.PushedCanselStats();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
     }
@@ -131,7 +135,7 @@ public class FacilityTests
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.SettingBackPack));
         var buttons = flow.GetComponentsInChildren<UiButtonStorageItem>();
         Assert.Equal(new uint[] { 3, 7, 5 }, buttons.Select(b => b.m_Id));
-        Assert.Equal("1", ((UnityEngine.UI.Text)Kit.Get(ui, "m_BackpackNumText")).text);
+        Assert.Equal("1", Camp.Get<Text>(ui, "m_BackpackNumText").text);
 
         ui.PushedSaveBackpack(); // refused while the first-use tutorial shows
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.SettingBackPack));
@@ -141,7 +145,7 @@ public class FacilityTests
 
         buttons[1].PushedButton(); // 7 into the backpack
         buttons[0].PushedButton(); // 3 into the storage
-        Assert.Equal("2", ((UnityEngine.UI.Text)Kit.Get(ui, "m_StorageNumText")).text);
+        Assert.Equal("2", Camp.Get<Text>(ui, "m_StorageNumText").text);
         ui.PushedSaveBackpack();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);
@@ -179,14 +183,14 @@ public class FacilityTests
     public void J10_holding_a_skill_and_dropping_it_on_a_slot_swaps_it_in_and_saves_the_diver()
     {
         Camp.Boot();
-        var d = Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        var d = Camp.Diver();
         d.m_LearnedSkillList.AddRange(new[] { new SkillStruct(5, 1), new SkillStruct(7, 1) });
         d.m_SetSkillList.AddRange(new[] { 5, 0, 7, 0 });
         var flow = Camp.Base();
         var ui = flow.BaseUi.m_UiSetSkill;
         Kit.Set(ui, "m_SkillButtonPrefab", Camp.Prefab<UiButtonSkill>(null).gameObject);
         Kit.Set(ui, "m_UiCam", null);
-        var slots = (UnityEngine.UI.Image[])Kit.Get(ui, "m_SettingSkillImages");
+        var slots = Camp.Get<Image[]>(ui, "m_SettingSkillImages");
         for (int i = 0; i < 4; i++) slots[i].transform.position = new Vector3(100 * i, 0, 0);
 
         flow.PushedSkillButton();
@@ -230,10 +234,10 @@ public class FacilityTests
     public void J11_buying_puts_items_in_the_backpack_or_storage_raises_slots_and_pays()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
-        LocalDataMgr.I.m_GameData.Dep = 5000;
-        LocalDataMgr.I.m_GameData.m_WillUpdateShop = false;
-        LocalDataMgr.I.m_BaseCampData.m_SellItemIdList = new uint[] { 5, 2, 46, 4, 9 };
+        Camp.Diver();
+        Game.Dep = 5000;
+        Game.m_WillUpdateShop = false;
+        CampData.m_SellItemIdList = new uint[] { 5, 2, 46, 4, 9 };
         var shop = OpenShop();
 
         shop.PushedBuyItemButton(0);
@@ -259,26 +263,26 @@ public class FacilityTests
     public void J11_the_stock_is_rerolled_when_flagged_and_buying_is_refused_short_of_Dep_or_room()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann").m_CurrentStage = 2; // away from a base: nothing into the backpack
-        LocalDataMgr.I.m_GameData.Dep = 149;
-        LocalDataMgr.I.m_BaseCampData.m_SoldItem[0] = true;
+        Camp.Diver().m_CurrentStage = 2; // away from a base: nothing into the backpack
+        Game.Dep = 149;
+        CampData.m_SoldItem[0] = true;
         LocalDataMgr.I.m_Storage.m_MaxNum = 0;
         var shop = OpenShop();
-        Assert.Equal(new uint[] { 1, 3, 4, 8, 9 }, LocalDataMgr.I.m_BaseCampData.m_SellItemIdList.OrderBy(i => i));
-        Assert.DoesNotContain(true, LocalDataMgr.I.m_BaseCampData.m_SoldItem);
-        Assert.False(LocalDataMgr.I.m_GameData.m_WillUpdateShop);
+        Assert.Equal(new uint[] { 1, 3, 4, 8, 9 }, CampData.m_SellItemIdList.OrderBy(i => i));
+        Assert.DoesNotContain(true, CampData.m_SoldItem);
+        Assert.False(Game.m_WillUpdateShop);
 
-        int cheap = Array.IndexOf(LocalDataMgr.I.m_BaseCampData.m_SellItemIdList, 1u); // Herb, 100
-        int dear = Array.IndexOf(LocalDataMgr.I.m_BaseCampData.m_SellItemIdList, 4u); // Lantern, 150
+        int cheap = Array.IndexOf(CampData.m_SellItemIdList, 1u); // Herb, 100
+        int dear = Array.IndexOf(CampData.m_SellItemIdList, 4u); // Lantern, 150
         shop.PushedBuyItemButton(dear);
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));
         shop.PushedBuyItemButton(cheap);
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wcalling_BuyItem));
         var wcall = shop.m_WcallBuyItem;
-        Assert.False(((UnityEngine.UI.Button)Kit.Get(wcall, "m_BuyForBackpackButton")).interactable);
-        Assert.False(((UnityEngine.UI.Button)Kit.Get(wcall, "m_BuyForStorageButton")).interactable);
+        Assert.False(Camp.Get<Button>(wcall, "m_BuyForBackpackButton").interactable);
+        Assert.False(Camp.Get<Button>(wcall, "m_BuyForStorageButton").interactable);
         shop.PushCanselWcallItem();
-        Assert.Equal(149, LocalDataMgr.I.m_GameData.Dep);
+        Assert.Equal(149, Game.Dep);
     }
 
     [Fact]
@@ -290,7 +294,7 @@ public class FacilityTests
         var shop = OpenShop();
         shop.PushedSellButton();
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Sell_Select));
-        var icons = ((GameObject)Kit.Get(shop, "m_SellIconParent")).GetComponentsInChildren<SellItemIcon>();
+        var icons = Camp.Get<GameObject>(shop, "m_SellIconParent").GetComponentsInChildren<SellItemIcon>();
         Assert.Equal(new uint[] { 5, 44, 45, 1 }, icons.Select(i => i.m_Id));
         icons[1].PushedButton(); // Silver Ring 400
         icons[2].PushedButton(); // Gold Idol 1000
@@ -311,11 +315,11 @@ public class FacilityTests
     public void J13_watching_the_ad_flags_a_new_stock_and_reloads_the_camp()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
-        LocalDataMgr.I.m_GameData.m_WillUpdateRewardTv = false;
+        Camp.Diver();
+        Game.m_WillUpdateRewardTv = false;
         var shop = OpenShop();
         Camp.Ads();
-        var stock = LocalDataMgr.I.m_BaseCampData.m_SellItemIdList.ToArray();
+        var stock = CampData.m_SellItemIdList.ToArray();
         shop.PushedUpdateListButton();
         shop.PushedWatchVideo();
         Assert.True(Engine.RunUntil(() => UiShoppingFlow.I == null, 300)); // the camp reloads
@@ -332,7 +336,7 @@ public class FacilityTests
     public void J13_an_ad_that_did_not_load_gives_no_new_stock()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        Camp.Diver();
         var shop = OpenShop();
         Camp.Ads(failLoad: true);
         shop.PushedUpdateListButton();
@@ -340,7 +344,7 @@ public class FacilityTests
         Engine.Steps(2);
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));
         Assert.Equal(new[] { "Sorry, It can't load Ad Video now.", "Could not receive the reward." }, Camp.Dialog());
-        Assert.False(LocalDataMgr.I.m_GameData.m_WillUpdateShop);
+        Assert.False(Game.m_WillUpdateShop);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -348,13 +352,13 @@ public class FacilityTests
     public void J14_learning_the_skill_on_sale_adds_it_to_the_diver_and_pays_Dep()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        Camp.Diver();
         var flow = Camp.Base();
         var master = flow.BaseUi.m_UiSkillMasterFlow;
-        Assert.Equal(1, LocalDataMgr.I.m_BaseCampData.m_SellSkillId); // skill master level 0 sells Heal (400)
+        Assert.Equal(1, CampData.m_SellSkillId); // skill master level 0 sells Heal (400)
         Camp.Tap(PopUpState.State.PopSkillMaster);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.LearnSkill));
-        Assert.True(((UnityEngine.UI.Button)Kit.Get(master.m_WcallLearnSkill, "m_LearnButton")).interactable);
+        Assert.True(Camp.Get<Button>(master.m_WcallLearnSkill, "m_LearnButton").interactable);
         master.PushedLearnSkillButton(false);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Camp.Tap(PopUpState.State.PopSkillMaster); // sold out
@@ -371,28 +375,28 @@ public class FacilityTests
     public void J14_learning_is_refused_away_from_a_base_at_max_level_or_short_of_Dep_or_crystals()
     {
         Camp.Boot();
-        var d = Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
-        LocalDataMgr.I.m_GameData.m_HaveCrystal = 1;
+        var d = Camp.Diver();
+        Game.m_HaveCrystal = 1;
         var flow = Camp.Base();
         var master = flow.BaseUi.m_UiSkillMasterFlow;
-        var learn = (UnityEngine.UI.Button)Kit.Get(master.m_WcallLearnSkill, "m_LearnButton");
-        var crystal = (UnityEngine.UI.Button)Kit.Get(master, "m_CrystalButton");
+        var learn = Camp.Get<Button>(master.m_WcallLearnSkill, "m_LearnButton");
+        var crystal = Camp.Get<Button>(master, "m_CrystalButton");
         bool Offer(Action set) { set(); master.PushCanselWcallSkill(); Camp.Tap(PopUpState.State.PopSkillMaster); return learn.interactable; }
 
-        Assert.False(Offer(() => LocalDataMgr.I.m_GameData.Dep = 399));
-        Assert.False(Offer(() => { LocalDataMgr.I.m_GameData.Dep = 400; d.m_CurrentStage = 2; }));
+        Assert.False(Offer(() => Game.Dep = 399));
+        Assert.False(Offer(() => { Game.Dep = 400; d.m_CurrentStage = 2; }));
         Assert.False(Offer(() => { d.m_CurrentStage = 1; d.m_LearnedSkillList.Add(new SkillStruct(1, 3)); }));
         Assert.True(Offer(() => d.m_LearnedSkillList.Clear()));
         Assert.False(crystal.interactable); // Heal costs 2 crystals
         master.PushedLearnSkillButton(true);
         Assert.Empty(d.m_LearnedSkillList);
 
-        LocalDataMgr.I.m_GameData.m_HaveCrystal = 3;
+        Game.m_HaveCrystal = 3;
         master.PushCanselWcallSkill();
         Camp.Tap(PopUpState.State.PopSkillMaster);
         master.PushedLearnSkillButton(true);
-        Assert.Equal(1, LocalDataMgr.I.m_GameData.m_HaveCrystal);
-        Assert.Equal(400, LocalDataMgr.I.m_GameData.Dep);
+        Assert.Equal(1, Game.m_HaveCrystal);
+        Assert.Equal(400, Game.Dep);
         Assert.Single(d.m_LearnedSkillList);
     }
 
@@ -400,9 +404,8 @@ public class FacilityTests
     public void J18_pulling_the_lever_builds_a_robot_diver_in_the_dead_slot_from_the_memories_spent()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
-        var g = LocalDataMgr.I.m_GameData;
-        g.m_MemoryTalent = g.m_MemorySkill = g.m_MemoryItem = 10;
+        Camp.Diver();
+        Game.m_MemoryTalent = Game.m_MemorySkill = Game.m_MemoryItem = 10;
         var flow = Camp.Base();
         MakeHire();
         var mm = flow.BaseUi.m_UiMemoryMachine;
@@ -442,39 +445,39 @@ public class FacilityTests
     public void J18_the_lever_needs_talent_memory_and_shows_only_with_a_dead_slot()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        Camp.Diver();
         LocalDataMgr.I.m_TutorialData.m_MemoryMachine = true;
         var flow = Camp.Base();
         MakeHire();
         var mm = flow.BaseUi.m_UiMemoryMachine;
         Camp.Tap(PopUpState.State.PopMemoryMachine);
         Assert.True(Engine.RunUntil(() => mm.IsCurrentState(UiMemoryMachine.State.Wait), 60));
-        Assert.True(((GameObject)Kit.Get(mm, "m_LeverObj")).activeSelf);
+        Assert.True(Camp.Get<GameObject>(mm, "m_LeverObj").activeSelf);
         mm.PushedAddMemoryButton(1);
         mm.PulledLever();
         Assert.True(mm.IsCurrentState(UiMemoryMachine.State.Wait));
         Assert.True(LocalDataMgr.I.m_Deeple02.IsDead);
         mm.EndMachine();
         Engine.RunSeconds(0.4f);
-        Assert.Equal(5, LocalDataMgr.I.m_GameData.m_MemorySkill); // nothing spent without a pull
+        Assert.Equal(5, Game.m_MemorySkill); // nothing spent without a pull
 
         LocalDataMgr.I.m_Deeple02.IsDead = LocalDataMgr.I.m_Deeple03.IsDead = false;
         Camp.Tap(PopUpState.State.PopMemoryMachine);
-        Assert.False(((GameObject)Kit.Get(mm, "m_LeverObj")).activeSelf);
+        Assert.False(Camp.Get<GameObject>(mm, "m_LeverObj").activeSelf);
     }
 
     [Fact]
     public void J19_buying_an_armour_from_the_craftman_dresses_the_diver_and_pays()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
-        LocalDataMgr.I.m_GameData.Dep = 99999;
+        Camp.Diver();
+        Game.Dep = 99999;
         var flow = Camp.Base();
         var craft = OpenCraftman(flow);
         Assert.True(craft.IsCurrentState(UiCraftman.State.Tutorial)); // first visit
         craft.PushedBuyButton();
         craft.PushedOkTutorial();
-        var stock = LocalDataMgr.I.m_BaseCampData.m_SellArmorList.ToList();
+        var stock = CampData.m_SellArmorList.ToList();
         Assert.Equal(5, stock.Count);
         craft.PushedNextButton();
         craft.PushedNextButton();
@@ -498,29 +501,29 @@ public class FacilityTests
     public void J19_the_stock_is_kept_until_flagged_and_a_short_purse_buys_nothing()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        Camp.Diver();
         LocalDataMgr.I.m_TutorialData.m_Armor = true;
         var flow = Camp.Base();
         var craft = OpenCraftman(flow);
-        var stock = LocalDataMgr.I.m_BaseCampData.m_SellArmorList;
-        LocalDataMgr.I.m_GameData.Dep = stock[0].m_Value - 1;
+        var stock = CampData.m_SellArmorList;
+        Game.Dep = stock[0].m_Value - 1;
         craft.PushedBuyButton();
         Assert.True(craft.IsCurrentState(UiCraftman.State.Wait));
         Assert.Equal(5, stock.Count);
         craft.CloseCraftman();
         Camp.Tap(PopUpState.State.PopCraftMan);
-        Assert.Same(stock, LocalDataMgr.I.m_BaseCampData.m_SellArmorList);
+        Assert.Same(stock, CampData.m_SellArmorList);
         craft.CloseCraftman();
-        LocalDataMgr.I.m_GameData.m_WillUpdateCraftman = true;
+        Game.m_WillUpdateCraftman = true;
         Camp.Tap(PopUpState.State.PopCraftMan);
-        Assert.NotSame(stock, LocalDataMgr.I.m_BaseCampData.m_SellArmorList);
-        Assert.False(LocalDataMgr.I.m_GameData.m_WillUpdateCraftman);
+        Assert.NotSame(stock, CampData.m_SellArmorList);
+        Assert.False(Game.m_WillUpdateCraftman);
     }
 
     static UiCraftman OpenCraftman(BaseMainFlow flow)
     {
         var craft = flow.BaseUi.m_UiCraftman;
-        Kit.Set(craft, "m_UpOrDownImage", ((UnityEngine.UI.Image[])Kit.Get(craft, "m_UpOrDownImage"))[..2]);
+        Kit.Set(craft, "m_UpOrDownImage", Camp.Get<Image[]>(craft, "m_UpOrDownImage")[..2]);
         Kit.Set(craft, "m_UpOrDownColor", new Color[2]);
         Camp.Tap(PopUpState.State.PopCraftMan);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.CraftMan));
@@ -531,7 +534,7 @@ public class FacilityTests
     public void J21_the_reward_TV_pays_its_rolled_reward_after_the_ad_and_hides_itself()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        Camp.Diver();
         var flow = Camp.Base();
         var tv = Camp.Make<UiRewardTv>();
         Engine.Step();
@@ -544,7 +547,7 @@ public class FacilityTests
         tv.PushedWatchButton();
         Engine.Steps(2);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
-        Assert.False(((GameObject)Kit.Get(flow, "m_RewardTv")).activeSelf);
+        Assert.False(Camp.Get<GameObject>(flow, "m_RewardTv").activeSelf);
         Assert.Empty(Engine.Exceptions);
 
         var saved = Camp.Saved();
@@ -558,7 +561,7 @@ public class FacilityTests
     public void J21_an_ad_that_did_not_load_pays_nothing_and_the_reward_waits_across_a_restart()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        Camp.Diver();
         var flow = Camp.Base();
         var tv = Camp.Make<UiRewardTv>();
         Engine.Step();
@@ -569,8 +572,8 @@ public class FacilityTests
         Engine.Steps(2);
         Assert.Contains("Could not receive the reward.", Camp.Dialog());
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
-        Assert.Equal(500, LocalDataMgr.I.m_GameData.Dep);
-        Assert.True(LocalDataMgr.I.m_GameData.m_CanGetRewardTv);
+        Assert.Equal(500, Game.Dep);
+        Assert.True(Game.m_CanGetRewardTv);
 
         Camp.Saved();
         tv = Camp.Make<UiRewardTv>();
@@ -607,8 +610,8 @@ public class FacilityTests
     public void J22_after_a_first_talk_the_dive_button_skips_the_talk_and_closing_goes_back()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
-        LocalDataMgr.I.m_BaseCampData.m_AlreadyEldersTalk = true;
+        Camp.Diver();
+        CampData.m_AlreadyEldersTalk = true;
         var flow = Camp.Base();
         var ui = Elder(flow);
         Engine.RegisterScene("Scene_DiveMap", () => { });
@@ -638,7 +641,7 @@ public class FacilityTests
     public void J23_the_ranking_shows_the_local_top_divers_and_reports_scores_and_achievements()
     {
         Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann");
+        Camp.Diver();
         var r = LocalDataMgr.I.m_RankingData;
         r.m_KillTop = 250;
         r.m_RankerDeepleParam.Add(new DeepleParamater { m_Name = "Cid", m_DeepScore = 300, m_TalentList = { 2 } });
@@ -647,7 +650,7 @@ public class FacilityTests
         Status(flow.BaseUi.m_DeepleStatusUi);
         var ui = flow.BaseUi.m_UiRanking;
         Camp.Tap(PopUpState.State.Ranking);
-        var rows = (RankSet[])Kit.Get(ui, "m_RankSet");
+        var rows = Camp.Get<RankSet[]>(ui, "m_RankSet");
         Assert.Equal(("Cid", "300 m"), (Camp.Text(rows[0], "m_NameText"), Camp.Text(rows[0], "m_DeepScoreText")));
         Assert.Equal("Dee", Camp.Text(rows[1], "m_NameText"));
         Assert.Equal("------", Camp.Text(rows[2], "m_NameText"));
@@ -657,7 +660,7 @@ public class FacilityTests
         ui.PushedStatsButton(1);
         Assert.True(ui.IsCurrentState(UiRanking.State.Detail));
         Assert.Equal("Dee", Camp.Text(flow.BaseUi.m_DeepleStatusUi, "m_NameText"));
-        Assert.False(((GameObject)Kit.Get(flow.BaseUi.m_DeepleStatusUi, "m_DismissButton")).activeSelf);
+        Assert.False(Camp.Get<GameObject>(flow.BaseUi.m_DeepleStatusUi, "m_DismissButton").activeSelf);
         flow.PushedCanselStats();
         Assert.True(ui.IsCurrentState(UiRanking.State.Wait));
 
@@ -773,7 +776,7 @@ public class FacilityTests
         sell.RcvLongTap();
         var item = MasterData.I.GetItemParamFromId(44);
         Assert.Equal((item.NameEn, "400", item.DetailEn), (Camp.Text(detail, "m_ItemNameText"), Camp.Text(detail, "m_SellValueText"), Camp.Text(detail, "m_DetailText")));
-        Assert.NotNull(((UnityEngine.UI.Image)Kit.Get(detail, "m_ItemIconImage")).sprite);
+        Assert.NotNull(Camp.Get<Image>(detail, "m_ItemIconImage").sprite);
 
         var stored = Camp.Make<UiButtonStorageItem>();
         stored.SetStorageButton(5, 1, false);
@@ -786,11 +789,11 @@ public class FacilityTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    static UnityEngine.UI.Slider Slider(SettingUI ui, string field) => (UnityEngine.UI.Slider)Kit.Get(ui, field);
+    static Slider Slider(SettingUI ui, string field) => Camp.Get<Slider>(ui, field);
 
     static void Status(DeepleStatusUi u)
     {
-        Kit.Set(u, "m_StatsBar", ((StatsBar[])Kit.Get(u, "m_StatsBar"))[..11]);
+        Kit.Set(u, "m_StatsBar", Camp.Get<StatsBar[]>(u, "m_StatsBar")[..11]);
         Kit.Set(u, "m_DifficultyColor", new Color[4]);
         Kit.Set(u, "m_TalentColor", new Color[2]);
     }
@@ -808,7 +811,7 @@ public class FacilityTests
     static BaseHireFlow MakeHire() => Camp.Make<BaseHireFlow>(h =>
     {
         Kit.Set(h, "m_TalentTextColor", new Color[2]);
-        Kit.Set(h, "m_RecommendButtons", ((RecommendDeepleButton[])Kit.Get(h, "m_RecommendButtons"))[..2]);
+        Kit.Set(h, "m_RecommendButtons", Camp.Get<RecommendDeepleButton[]>(h, "m_RecommendButtons")[..2]);
         h.m_RaritySeType = new SeType[5];
     });
 
@@ -897,7 +900,9 @@ static class Camp
         BaseMainFlow.I.RcvTap();
     }
 
-    public static string Text(Component c, string field) => ((UnityEngine.UI.Text)Kit.Get(c, field)).text;
+    public static T Get<T>(object o, string field) => (T)Kit.Get(o, field);
+
+    public static string Text(Component c, string field) => Get<Text>(c, field).text;
 
     /// <summary>A prefab holding a filled T, put into Resources at the path.</summary>
     public static T Prefab<T>(string path) where T : Component
@@ -910,7 +915,7 @@ static class Camp
     }
 
     /// <summary>A living diver in the slot, selected, with the backpack manager holding its backpack of the given items.</summary>
-    public static DeepleParamater Diver(DeepleNo no, string name, params uint[] items)
+    public static DeepleParamater Diver(DeepleNo no = DeepleNo.DEEPLE_01, string name = "Ann", params uint[] items)
     {
         var d = new DeepleParamater { IsDead = false, m_Name = name, m_TalentList = { 1, 11 } };
         GameArchive.I.SetDeepleParamater(no, d);

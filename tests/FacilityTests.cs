@@ -256,6 +256,7 @@ public class FacilityTests
         Assert.Equal(new uint[] { 5 }, saved.m_BackPack01.m_ItemList.Select(e => e.ItemId));
         Assert.Equal(new uint[] { 2 }, saved.m_Storage.m_ItemList.Select(e => e.ItemId));
         Assert.Equal(1, saved.m_Deeple01.m_ParamUpLevelNum[(int)PARAMATER_UP_TYPE.BackPackSlot]);
+        Assert.Equal(9, saved.m_BackPack01.m_MaxSlot);
         Assert.Equal(new[] { true, true, true, false, false }, saved.m_BaseCampData.m_SoldItem);
     }
 

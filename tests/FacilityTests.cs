@@ -11,7 +11,7 @@ public class FacilityTests
     [Fact]
     public void J06_hiring_pays_puts_a_new_diver_in_the_first_dead_slot_saves_and_reloads_the_camp()
     {
-        Camp.Boot();
+        FacilityCamp.Boot();
         var hire = OpenHire();
         Game.Dep = 1000;
         hire.RcvHireButton((int)HIRE_TYPE.Pro);
@@ -21,7 +21,7 @@ public class FacilityTests
         Assert.Empty(Engine.Exceptions);
         Assert.Equal(1, MasterData.I.GetTalentParamFromId(LocalDataMgr.I.m_Deeple01.m_TalentList[0]).Type);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.Equal(700, saved.m_GameData.Dep);
         var d = saved.m_Deeple01;
         Assert.False(d.IsDead);
@@ -35,7 +35,7 @@ public class FacilityTests
     [Fact]
     public void J06_recommended_divers_are_rolled_when_flagged_and_hiring_one_flags_a_new_roll()
     {
-        Camp.Boot();
+        FacilityCamp.Boot();
         var hire = OpenHire();
         Game.Dep = 99999;
         LocalDataMgr.I.m_Deeple01.IsDead = false;
@@ -51,7 +51,7 @@ public class FacilityTests
         Assert.True(Engine.RunUntil(() => hire.m_IsEndResult));
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.Equal(99999 - cost, saved.m_GameData.Dep);
         Assert.True(saved.m_GameData.m_WillUpdateRecommend);
         Assert.Equal(pick.m_Name, saved.m_Deeple02.m_Name);
@@ -61,20 +61,20 @@ public class FacilityTests
     [Fact]
     public void J06_hiring_short_of_Dep_is_refused_and_closing_goes_back_to_the_camp()
     {
-        Camp.Boot();
-        Camp.Diver();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
         Game.Dep = 299;
-        var flow = Camp.Base();
+        var flow = FacilityCamp.Base();
         var hire = MakeHire();
         Engine.Step();
-        Camp.Tap(PopUpState.State.PopHire);
+        FacilityCamp.Tap(PopUpState.State.PopHire);
         Assert.True(Engine.RunUntil(() => hire.IsCurrentState(BaseHireFlow.HireState.Wait)));
         hire.RcvHireButton((int)HIRE_TYPE.Pro);
         Assert.True(hire.IsCurrentState(BaseHireFlow.HireState.Wait));
         hire.PushedCloseButton();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.True(hire.IsCurrentState(BaseHireFlow.HireState.None));
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.Equal(299, saved.m_GameData.Dep);
         Assert.True(saved.m_Deeple02.IsDead);
     }
@@ -82,25 +82,25 @@ public class FacilityTests
     [Fact]
     public void J07_status_shows_the_selected_diver_and_dismissing_pays_200_empties_the_slot_and_reloads()
     {
-        Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_02, "Ann", 3, 12);
-        var flow = Camp.Base();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver(DeepleNo.DEEPLE_02, "Ann", 3, 12);
+        var flow = FacilityCamp.Base();
         var ui = flow.BaseUi.m_DeepleStatusUi;
         Status(ui);
         flow.PushedStats();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Stats));
-        Assert.Equal("Ann", Camp.Text(ui, "m_NameText"));
-        Assert.Equal("2", Camp.Text(ui, "m_ItemNumInBackpack"));
+        Assert.Equal("Ann", FacilityCamp.Text(ui, "m_NameText"));
+        Assert.Equal("2", FacilityCamp.Text(ui, "m_ItemNumInBackpack"));
         ui.OpenDismissPanel();
-        Assert.False(Camp.Get<bool>(ui, "m_WcallingDismissNow")); // still opening
+        Assert.False(FacilityCamp.Get<bool>(ui, "m_WcallingDismissNow")); // still opening
         Engine.RunSeconds(0.4f);
         ui.OpenDismissPanel();
-        Assert.True(Camp.Get<Button>(ui, "m_ButtonDismissOk").interactable);
+        Assert.True(FacilityCamp.Get<Button>(ui, "m_ButtonDismissOk").interactable);
         ui.PushedDismissButton();
         Assert.True(Engine.RunUntil(() => BaseMainFlow.I != flow && BaseMainFlow.I != null, 300)); // the camp reloads
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.Equal(300, saved.m_GameData.Dep);
         Assert.True(saved.m_Deeple02.IsDead);
         Assert.Empty(saved.m_BackPack02.m_ItemList);
@@ -109,15 +109,15 @@ public class FacilityTests
     [Fact]
     public void J07_dismiss_is_not_offered_short_of_200_Dep()
     {
-        Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Bob", 1);
+        FacilityCamp.Boot();
+        FacilityCamp.Diver(DeepleNo.DEEPLE_01, "Bob", 1);
         Game.Dep = 199;
-        var flow = Camp.Base();
+        var flow = FacilityCamp.Base();
         Status(flow.BaseUi.m_DeepleStatusUi);
         flow.PushedStats();
         Engine.RunSeconds(0.4f);
         flow.BaseUi.m_DeepleStatusUi.OpenDismissPanel();
-        Assert.False(Camp.Get<Button>(flow.BaseUi.m_DeepleStatusUi, "m_ButtonDismissOk").interactable);
+        Assert.False(FacilityCamp.Get<Button>(flow.BaseUi.m_DeepleStatusUi, "m_ButtonDismissOk").interactable);
         flow.PushedCanselStats();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
     }
@@ -125,17 +125,17 @@ public class FacilityTests
     [Fact]
     public void J09_setting_the_backpack_moves_items_between_storage_and_backpack_and_saves_both()
     {
-        Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann", 3);
+        FacilityCamp.Boot();
+        FacilityCamp.Diver(DeepleNo.DEEPLE_01, "Ann", 3);
         LocalDataMgr.I.m_Storage.m_ItemList.AddRange(new[] { new BackpackElement(7, 1), new BackpackElement(5, 1) });
-        Camp.Prefab<UiButtonStorageItem>("Prefab/Base/StorageItemButton");
-        var flow = Camp.Base();
+        FacilityCamp.Prefab<UiButtonStorageItem>("Prefab/Base/StorageItemButton");
+        var flow = FacilityCamp.Base();
         var ui = flow.BaseUi.m_UiSetBackPack;
         flow.PushedBackPackButton();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.SettingBackPack));
         var buttons = flow.GetComponentsInChildren<UiButtonStorageItem>();
         Assert.Equal(new uint[] { 3, 7, 5 }, buttons.Select(b => b.m_Id));
-        Assert.Equal("1", Camp.Get<Text>(ui, "m_BackpackNumText").text);
+        Assert.Equal("1", FacilityCamp.Get<Text>(ui, "m_BackpackNumText").text);
 
         ui.PushedSaveBackpack(); // refused while the first-use tutorial shows
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.SettingBackPack));
@@ -145,12 +145,12 @@ public class FacilityTests
 
         buttons[1].PushedButton(); // 7 into the backpack
         buttons[0].PushedButton(); // 3 into the storage
-        Assert.Equal("2", Camp.Get<Text>(ui, "m_StorageNumText").text);
+        Assert.Equal("2", FacilityCamp.Get<Text>(ui, "m_StorageNumText").text);
         ui.PushedSaveBackpack();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.Equal(new uint[] { 7 }, saved.m_BackPack01.m_ItemList.Select(e => e.ItemId));
         Assert.Equal(new uint[] { 3, 5 }, saved.m_Storage.m_ItemList.Select(e => e.ItemId));
         Assert.True(saved.m_TutorialData.m_BackPackInBase);
@@ -159,14 +159,14 @@ public class FacilityTests
     [Fact]
     public void J09_a_full_backpack_or_storage_refuses_the_move_and_cancel_keeps_both()
     {
-        Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann", 3);
+        FacilityCamp.Boot();
+        FacilityCamp.Diver(DeepleNo.DEEPLE_01, "Ann", 3);
         LocalDataMgr.I.m_BackPack01.m_MaxSlot = 1;
         LocalDataMgr.I.m_Storage.m_MaxNum = 1;
         LocalDataMgr.I.m_Storage.m_ItemList.Add(new BackpackElement(5, 1));
         LocalDataMgr.I.m_TutorialData.m_BackPackInBase = true;
-        Camp.Prefab<UiButtonStorageItem>("Prefab/Base/StorageItemButton");
-        var flow = Camp.Base();
+        FacilityCamp.Prefab<UiButtonStorageItem>("Prefab/Base/StorageItemButton");
+        var flow = FacilityCamp.Base();
         flow.PushedBackPackButton();
         var buttons = flow.GetComponentsInChildren<UiButtonStorageItem>();
         buttons[0].PushedButton();
@@ -182,15 +182,15 @@ public class FacilityTests
     [Fact]
     public void J10_holding_a_skill_and_dropping_it_on_a_slot_swaps_it_in_and_saves_the_diver()
     {
-        Camp.Boot();
-        var d = Camp.Diver();
+        FacilityCamp.Boot();
+        var d = FacilityCamp.Diver();
         d.m_LearnedSkillList.AddRange(new[] { new SkillStruct(5, 1), new SkillStruct(7, 1) });
         d.m_SetSkillList.AddRange(new[] { 5, 0, 7, 0 });
-        var flow = Camp.Base();
+        var flow = FacilityCamp.Base();
         var ui = flow.BaseUi.m_UiSetSkill;
-        Kit.Set(ui, "m_SkillButtonPrefab", Camp.Prefab<UiButtonSkill>(null).gameObject);
+        Kit.Set(ui, "m_SkillButtonPrefab", FacilityCamp.Prefab<UiButtonSkill>(null).gameObject);
         Kit.Set(ui, "m_UiCam", null);
-        var slots = Camp.Get<Image[]>(ui, "m_SettingSkillImages");
+        var slots = FacilityCamp.Get<Image[]>(ui, "m_SettingSkillImages");
         for (int i = 0; i < 4; i++) slots[i].transform.position = new Vector3(100 * i, 0, 0);
 
         flow.PushedSkillButton();
@@ -225,7 +225,7 @@ public class FacilityTests
         Engine.RunSeconds(0.4f);
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.Equal(new[] { 7, 0, 5, 0 }, saved.m_Deeple01.m_SetSkillList);
         Assert.True(saved.m_TutorialData.m_SetSkill);
     }
@@ -233,8 +233,8 @@ public class FacilityTests
     [Fact]
     public void J11_buying_puts_items_in_the_backpack_or_storage_raises_slots_and_pays()
     {
-        Camp.Boot();
-        Camp.Diver();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
         Game.Dep = 5000;
         Game.m_WillUpdateShop = false;
         CampData.m_SellItemIdList = new uint[] { 5, 2, 46, 4, 9 };
@@ -251,7 +251,7 @@ public class FacilityTests
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.Equal(5000 - 300 - 120 - 1500, saved.m_GameData.Dep);
         Assert.Equal(new uint[] { 5 }, saved.m_BackPack01.m_ItemList.Select(e => e.ItemId));
         Assert.Equal(new uint[] { 2 }, saved.m_Storage.m_ItemList.Select(e => e.ItemId));
@@ -263,8 +263,8 @@ public class FacilityTests
     [Fact]
     public void J11_the_stock_is_rerolled_when_flagged_and_buying_is_refused_short_of_Dep_or_room()
     {
-        Camp.Boot();
-        Camp.Diver().m_CurrentStage = 2; // away from a base: nothing into the backpack
+        FacilityCamp.Boot();
+        FacilityCamp.Diver().m_CurrentStage = 2; // away from a base: nothing into the backpack
         Game.Dep = 149;
         CampData.m_SoldItem[0] = true;
         LocalDataMgr.I.m_Storage.m_MaxNum = 0;
@@ -280,8 +280,8 @@ public class FacilityTests
         shop.PushedBuyItemButton(cheap);
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wcalling_BuyItem));
         var wcall = shop.m_WcallBuyItem;
-        Assert.False(Camp.Get<Button>(wcall, "m_BuyForBackpackButton").interactable);
-        Assert.False(Camp.Get<Button>(wcall, "m_BuyForStorageButton").interactable);
+        Assert.False(FacilityCamp.Get<Button>(wcall, "m_BuyForBackpackButton").interactable);
+        Assert.False(FacilityCamp.Get<Button>(wcall, "m_BuyForStorageButton").interactable);
         shop.PushCanselWcallItem();
         Assert.Equal(149, Game.Dep);
     }
@@ -289,13 +289,13 @@ public class FacilityTests
     [Fact]
     public void J12_selling_marked_items_adds_their_value_and_keeps_the_rest()
     {
-        Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_01, "Ann", 5, 44);
+        FacilityCamp.Boot();
+        FacilityCamp.Diver(DeepleNo.DEEPLE_01, "Ann", 5, 44);
         LocalDataMgr.I.m_Storage.m_ItemList.AddRange(new[] { new BackpackElement(45, 1), new BackpackElement(1, 1) });
         var shop = OpenShop();
         shop.PushedSellButton();
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Sell_Select));
-        var icons = Camp.Get<GameObject>(shop, "m_SellIconParent").GetComponentsInChildren<SellItemIcon>();
+        var icons = FacilityCamp.Get<GameObject>(shop, "m_SellIconParent").GetComponentsInChildren<SellItemIcon>();
         Assert.Equal(new uint[] { 5, 44, 45, 1 }, icons.Select(i => i.m_Id));
         icons[1].PushedButton(); // Silver Ring 400
         icons[2].PushedButton(); // Gold Idol 1000
@@ -306,7 +306,7 @@ public class FacilityTests
         Engine.RunSeconds(0.5f);
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.Equal(500 + 400 + 1000, saved.m_GameData.Dep);
         Assert.Equal(new uint[] { 5 }, saved.m_BackPack01.m_ItemList.Select(e => e.ItemId));
         Assert.Equal(new uint[] { 1 }, saved.m_Storage.m_ItemList.Select(e => e.ItemId));
@@ -315,19 +315,19 @@ public class FacilityTests
     [Fact]
     public void J13_watching_the_ad_flags_a_new_stock_and_reloads_the_camp()
     {
-        Camp.Boot();
-        Camp.Diver();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
         Game.m_WillUpdateRewardTv = false;
         var shop = OpenShop();
-        Camp.Ads();
+        FacilityCamp.Ads();
         var stock = CampData.m_SellItemIdList.ToArray();
         shop.PushedUpdateListButton();
         shop.PushedWatchVideo();
         Assert.True(Engine.RunUntil(() => UiShoppingFlow.I == null, 300)); // the camp reloads
-        Assert.Contains("Update goods in shop", Camp.Dialog());
+        Assert.Contains("Update goods in shop", FacilityCamp.Dialog());
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.True(saved.m_GameData.m_WillUpdateShop);
         Assert.True(saved.m_GameData.m_WillUpdateRecommend);
         Assert.False(saved.m_GameData.m_WillUpdateRewardTv);
@@ -336,15 +336,15 @@ public class FacilityTests
     [Fact]
     public void J13_an_ad_that_did_not_load_gives_no_new_stock()
     {
-        Camp.Boot();
-        Camp.Diver();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
         var shop = OpenShop();
-        Camp.Ads(failLoad: true);
+        FacilityCamp.Ads(failLoad: true);
         shop.PushedUpdateListButton();
         shop.PushedWatchVideo();
         Engine.Steps(2);
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));
-        Assert.Equal(new[] { "Sorry, It can't load Ad Video now.", "Could not receive the reward." }, Camp.Dialog());
+        Assert.Equal(new[] { "Sorry, It can't load Ad Video now.", "Could not receive the reward." }, FacilityCamp.Dialog());
         Assert.False(Game.m_WillUpdateShop);
         Assert.Empty(Engine.Exceptions);
     }
@@ -352,21 +352,21 @@ public class FacilityTests
     [Fact]
     public void J14_learning_the_skill_on_sale_adds_it_to_the_diver_and_pays_Dep()
     {
-        Camp.Boot();
-        Camp.Diver();
-        var flow = Camp.Base();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
+        var flow = FacilityCamp.Base();
         var master = flow.BaseUi.m_UiSkillMasterFlow;
         Assert.Equal(1, CampData.m_SellSkillId); // skill master level 0 sells Heal (400)
-        Camp.Tap(PopUpState.State.PopSkillMaster);
+        FacilityCamp.Tap(PopUpState.State.PopSkillMaster);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.LearnSkill));
-        Assert.True(Camp.Get<Button>(master.m_WcallLearnSkill, "m_LearnButton").interactable);
+        Assert.True(FacilityCamp.Get<Button>(master.m_WcallLearnSkill, "m_LearnButton").interactable);
         master.PushedLearnSkillButton(false);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
-        Camp.Tap(PopUpState.State.PopSkillMaster); // sold out
+        FacilityCamp.Tap(PopUpState.State.PopSkillMaster); // sold out
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.Equal(100, saved.m_GameData.Dep);
         Assert.Equal(1, saved.m_Deeple01.m_LearnedSkillList.Single(k => k.id == 1).level);
         Assert.True(saved.m_BaseCampData.m_SoldSkill);
@@ -375,14 +375,14 @@ public class FacilityTests
     [Fact]
     public void J14_learning_is_refused_away_from_a_base_at_max_level_or_short_of_Dep_or_crystals()
     {
-        Camp.Boot();
-        var d = Camp.Diver();
+        FacilityCamp.Boot();
+        var d = FacilityCamp.Diver();
         Game.m_HaveCrystal = 1;
-        var flow = Camp.Base();
+        var flow = FacilityCamp.Base();
         var master = flow.BaseUi.m_UiSkillMasterFlow;
-        var learn = Camp.Get<Button>(master.m_WcallLearnSkill, "m_LearnButton");
-        var crystal = Camp.Get<Button>(master, "m_CrystalButton");
-        bool Offer(Action set) { set(); master.PushCanselWcallSkill(); Camp.Tap(PopUpState.State.PopSkillMaster); return learn.interactable; }
+        var learn = FacilityCamp.Get<Button>(master.m_WcallLearnSkill, "m_LearnButton");
+        var crystal = FacilityCamp.Get<Button>(master, "m_CrystalButton");
+        bool Offer(Action set) { set(); master.PushCanselWcallSkill(); FacilityCamp.Tap(PopUpState.State.PopSkillMaster); return learn.interactable; }
 
         Assert.False(Offer(() => Game.Dep = 399));
         Assert.False(Offer(() => { Game.Dep = 400; d.m_CurrentStage = 2; }));
@@ -394,7 +394,7 @@ public class FacilityTests
 
         Game.m_HaveCrystal = 3;
         master.PushCanselWcallSkill();
-        Camp.Tap(PopUpState.State.PopSkillMaster);
+        FacilityCamp.Tap(PopUpState.State.PopSkillMaster);
         master.PushedLearnSkillButton(true);
         Assert.Equal(1, Game.m_HaveCrystal);
         Assert.Equal(400, Game.Dep);
@@ -404,15 +404,15 @@ public class FacilityTests
     [Fact]
     public void J18_pulling_the_lever_builds_a_robot_diver_in_the_dead_slot_from_the_memories_spent()
     {
-        Camp.Boot();
-        Camp.Diver();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
         Game.m_MemoryTalent = Game.m_MemorySkill = Game.m_MemoryItem = 10;
-        var flow = Camp.Base();
+        var flow = FacilityCamp.Base();
         MakeHire();
         var mm = flow.BaseUi.m_UiMemoryMachine;
         Kit.Set(mm, "m_UiCam", null);
         Kit.Set(mm, "m_LeverDownMaxPos", -100f);
-        Camp.Tap(PopUpState.State.PopMemoryMachine);
+        FacilityCamp.Tap(PopUpState.State.PopMemoryMachine);
         Assert.True(Engine.RunUntil(() => mm.IsCurrentState(UiMemoryMachine.State.Tutorial), 60));
         mm.CloseTuto();
         for (int i = 0; i < 3; i++) mm.PushedAddMemoryButton(0); // the third is short of memory
@@ -431,7 +431,7 @@ public class FacilityTests
         Assert.True(Engine.RunUntil(() => flow.IsCurrentState(BaseMainFlow.State.Wait), 60));
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         var d = saved.m_Deeple02;
         Assert.False(d.IsDead);
         Assert.Equal(DeepleDefine.RobotBodyNo, d.m_LooksArray[(int)DEEPLE_LOOKS_ELEMENT.Body]);
@@ -445,15 +445,15 @@ public class FacilityTests
     [Fact]
     public void J18_the_lever_needs_talent_memory_and_shows_only_with_a_dead_slot()
     {
-        Camp.Boot();
-        Camp.Diver();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
         LocalDataMgr.I.m_TutorialData.m_MemoryMachine = true;
-        var flow = Camp.Base();
+        var flow = FacilityCamp.Base();
         MakeHire();
         var mm = flow.BaseUi.m_UiMemoryMachine;
-        Camp.Tap(PopUpState.State.PopMemoryMachine);
+        FacilityCamp.Tap(PopUpState.State.PopMemoryMachine);
         Assert.True(Engine.RunUntil(() => mm.IsCurrentState(UiMemoryMachine.State.Wait), 60));
-        Assert.True(Camp.Get<GameObject>(mm, "m_LeverObj").activeSelf);
+        Assert.True(FacilityCamp.Get<GameObject>(mm, "m_LeverObj").activeSelf);
         mm.PushedAddMemoryButton(1);
         mm.PulledLever();
         Assert.True(mm.IsCurrentState(UiMemoryMachine.State.Wait));
@@ -463,17 +463,17 @@ public class FacilityTests
         Assert.Equal(5, Game.m_MemorySkill); // nothing spent without a pull
 
         LocalDataMgr.I.m_Deeple02.IsDead = LocalDataMgr.I.m_Deeple03.IsDead = false;
-        Camp.Tap(PopUpState.State.PopMemoryMachine);
-        Assert.False(Camp.Get<GameObject>(mm, "m_LeverObj").activeSelf);
+        FacilityCamp.Tap(PopUpState.State.PopMemoryMachine);
+        Assert.False(FacilityCamp.Get<GameObject>(mm, "m_LeverObj").activeSelf);
     }
 
     [Fact]
     public void J19_buying_an_armour_from_the_craftman_dresses_the_diver_and_pays()
     {
-        Camp.Boot();
-        Camp.Diver();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
         Game.Dep = 99999;
-        var flow = Camp.Base();
+        var flow = FacilityCamp.Base();
         var craft = OpenCraftman(flow);
         Assert.True(craft.IsCurrentState(UiCraftman.State.Tutorial)); // first visit
         craft.PushedBuyButton();
@@ -488,7 +488,7 @@ public class FacilityTests
         Engine.RunSeconds(0.4f);
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         var d = saved.m_Deeple01;
         Assert.Equal(stock[1].m_DurabilityMax, d.m_ArmorData.m_DurabilityMax);
         Assert.Equal(stock[1].m_ProtectionRatio, d.m_ArmorData.m_ProtectionRatio);
@@ -501,10 +501,10 @@ public class FacilityTests
     [Fact]
     public void J19_the_stock_is_kept_until_flagged_and_a_short_purse_buys_nothing()
     {
-        Camp.Boot();
-        Camp.Diver();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
         LocalDataMgr.I.m_TutorialData.m_Armor = true;
-        var flow = Camp.Base();
+        var flow = FacilityCamp.Base();
         var craft = OpenCraftman(flow);
         var stock = CampData.m_SellArmorList;
         Game.Dep = stock[0].m_Value - 1;
@@ -512,11 +512,11 @@ public class FacilityTests
         Assert.True(craft.IsCurrentState(UiCraftman.State.Wait));
         Assert.Equal(5, stock.Count);
         craft.CloseCraftman();
-        Camp.Tap(PopUpState.State.PopCraftMan);
+        FacilityCamp.Tap(PopUpState.State.PopCraftMan);
         Assert.Same(stock, CampData.m_SellArmorList);
         craft.CloseCraftman();
         Game.m_WillUpdateCraftman = true;
-        Camp.Tap(PopUpState.State.PopCraftMan);
+        FacilityCamp.Tap(PopUpState.State.PopCraftMan);
         Assert.NotSame(stock, CampData.m_SellArmorList);
         Assert.False(Game.m_WillUpdateCraftman);
     }
@@ -524,9 +524,9 @@ public class FacilityTests
     static UiCraftman OpenCraftman(BaseMainFlow flow)
     {
         var craft = flow.BaseUi.m_UiCraftman;
-        Kit.Set(craft, "m_UpOrDownImage", Camp.Get<Image[]>(craft, "m_UpOrDownImage")[..2]);
+        Kit.Set(craft, "m_UpOrDownImage", FacilityCamp.Get<Image[]>(craft, "m_UpOrDownImage")[..2]);
         Kit.Set(craft, "m_UpOrDownColor", new Color[2]);
-        Camp.Tap(PopUpState.State.PopCraftMan);
+        FacilityCamp.Tap(PopUpState.State.PopCraftMan);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.CraftMan));
         return craft;
     }
@@ -534,24 +534,24 @@ public class FacilityTests
     [Fact]
     public void J21_the_reward_TV_pays_its_rolled_reward_after_the_ad_and_hides_itself()
     {
-        Camp.Boot();
-        Camp.Diver();
-        var flow = Camp.Base();
-        var tv = Camp.Make<UiRewardTv>();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
+        var flow = FacilityCamp.Base();
+        var tv = FacilityCamp.Make<UiRewardTv>();
         Engine.Step();
         var type = (REWARD_FROM_TV)Kit.Get(tv, "m_CurrentRewardType");
         int value = (int)Kit.Get(tv, "m_CurrentRewardValue");
         Assert.Contains(value, type == REWARD_FROM_TV.DEP ? new[] { 200, 300, 400, 500 } : new[] { 1 });
-        Camp.Ads();
-        Camp.Tap(PopUpState.State.RewardTV);
+        FacilityCamp.Ads();
+        FacilityCamp.Tap(PopUpState.State.RewardTV);
         Assert.True(tv.IsCurrentState(UiRewardTv.State.Wait));
         tv.PushedWatchButton();
         Engine.Steps(2);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
-        Assert.False(Camp.Get<GameObject>(flow, "m_RewardTv").activeSelf);
+        Assert.False(FacilityCamp.Get<GameObject>(flow, "m_RewardTv").activeSelf);
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.Equal(500 + (type == REWARD_FROM_TV.DEP ? value : 0), saved.m_GameData.Dep);
         Assert.Equal(1 + (type == REWARD_FROM_TV.CRYSTAL ? 1 : 0), saved.m_GameData.m_HaveCrystal);
         Assert.False(saved.m_GameData.m_CanGetRewardTv);
@@ -561,23 +561,23 @@ public class FacilityTests
     [Fact]
     public void J21_an_ad_that_did_not_load_pays_nothing_and_the_reward_waits_across_a_restart()
     {
-        Camp.Boot();
-        Camp.Diver();
-        var flow = Camp.Base();
-        var tv = Camp.Make<UiRewardTv>();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
+        var flow = FacilityCamp.Base();
+        var tv = FacilityCamp.Make<UiRewardTv>();
         Engine.Step();
         var reward = (Kit.Get(tv, "m_CurrentRewardType"), Kit.Get(tv, "m_CurrentRewardValue"));
-        Camp.Ads(failLoad: true);
-        Camp.Tap(PopUpState.State.RewardTV);
+        FacilityCamp.Ads(failLoad: true);
+        FacilityCamp.Tap(PopUpState.State.RewardTV);
         tv.PushedWatchButton();
         Engine.Steps(2);
-        Assert.Contains("Could not receive the reward.", Camp.Dialog());
+        Assert.Contains("Could not receive the reward.", FacilityCamp.Dialog());
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Equal(500, Game.Dep);
         Assert.True(Game.m_CanGetRewardTv);
 
-        Camp.Saved();
-        tv = Camp.Make<UiRewardTv>();
+        FacilityCamp.Saved();
+        tv = FacilityCamp.Make<UiRewardTv>();
         Engine.Step();
         Assert.Equal(reward, (Kit.Get(tv, "m_CurrentRewardType"), Kit.Get(tv, "m_CurrentRewardValue")));
     }
@@ -585,23 +585,23 @@ public class FacilityTests
     [Fact]
     public void J22_after_the_elders_talk_the_diver_goes_on_an_endless_hard_dive_to_the_dive_map()
     {
-        Camp.Boot();
-        Camp.Diver(DeepleNo.DEEPLE_02, "Ann");
-        var flow = Camp.Base();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver(DeepleNo.DEEPLE_02, "Ann");
+        var flow = FacilityCamp.Base();
         var ui = Elder(flow);
         Engine.RegisterScene("Scene_DiveMap", () => { });
-        Camp.Tap(PopUpState.State.EndlessDive);
-        Assert.Equal("e0", Camp.Text(ui, "m_LogText"));
+        FacilityCamp.Tap(PopUpState.State.EndlessDive);
+        Assert.Equal("e0", FacilityCamp.Text(ui, "m_LogText"));
         Assert.False(ui.m_DiveButton.interactable); // not live before the last line
         ui.NextLog();
         Assert.True(ui.m_DiveButton.interactable);
         ui.PushedDIveButton();
-        Assert.Equal("a0", Camp.Text(ui, "m_LogText"));
+        Assert.Equal("a0", FacilityCamp.Text(ui, "m_LogText"));
         ui.NextLog();
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
         Assert.Empty(Engine.Exceptions);
 
-        var saved = Camp.Saved();
+        var saved = FacilityCamp.Saved();
         Assert.True(saved.m_Deeple02.m_IsEndlessDive);
         Assert.Equal(DIFFICULTY.Hard, saved.m_Deeple02.m_MyDifficulty);
         Assert.True(saved.m_BaseCampData.m_AlreadyEldersTalk);
@@ -610,20 +610,20 @@ public class FacilityTests
     [Fact]
     public void J22_after_a_first_talk_the_dive_button_skips_the_talk_and_closing_goes_back()
     {
-        Camp.Boot();
-        Camp.Diver();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
         CampData.m_AlreadyEldersTalk = true;
-        var flow = Camp.Base();
+        var flow = FacilityCamp.Base();
         var ui = Elder(flow);
         Engine.RegisterScene("Scene_DiveMap", () => { });
-        Camp.Tap(PopUpState.State.EndlessDive);
+        FacilityCamp.Tap(PopUpState.State.EndlessDive);
         ui.CloseMainPanel();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.False(LocalDataMgr.I.m_Deeple01.m_IsEndlessDive);
-        Camp.Tap(PopUpState.State.EndlessDive);
+        FacilityCamp.Tap(PopUpState.State.EndlessDive);
         Assert.True(ui.m_DiveButton.interactable);
         ui.PushedDIveButton();
-        Assert.Equal("skip", Camp.Text(ui, "m_LogText"));
+        Assert.Equal("skip", FacilityCamp.Text(ui, "m_LogText"));
         Assert.True(LocalDataMgr.I.m_Deeple01.m_IsEndlessDive);
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
     }
@@ -641,32 +641,32 @@ public class FacilityTests
     [Fact]
     public void J23_the_ranking_shows_the_local_top_divers_and_reports_scores_and_achievements()
     {
-        Camp.Boot();
-        Camp.Diver();
+        FacilityCamp.Boot();
+        FacilityCamp.Diver();
         var r = LocalDataMgr.I.m_RankingData;
         r.m_KillTop = 250;
         r.m_RankerDeepleParam.Add(new DeepleParamater { m_Name = "Cid", m_DeepScore = 300, m_TalentList = { 2 } });
         r.m_RankerDeepleParam.Add(new DeepleParamater { m_Name = "Dee", m_DeepScore = 120 });
-        var flow = Camp.Base(); // entering the camp reports the achievements
+        var flow = FacilityCamp.Base(); // entering the camp reports the achievements
         Status(flow.BaseUi.m_DeepleStatusUi);
         var ui = flow.BaseUi.m_UiRanking;
-        Camp.Tap(PopUpState.State.Ranking);
-        var rows = Camp.Get<RankSet[]>(ui, "m_RankSet");
-        Assert.Equal(("Cid", "300 m"), (Camp.Text(rows[0], "m_NameText"), Camp.Text(rows[0], "m_DeepScoreText")));
-        Assert.Equal("Dee", Camp.Text(rows[1], "m_NameText"));
-        Assert.Equal("------", Camp.Text(rows[2], "m_NameText"));
+        FacilityCamp.Tap(PopUpState.State.Ranking);
+        var rows = FacilityCamp.Get<RankSet[]>(ui, "m_RankSet");
+        Assert.Equal(("Cid", "300 m"), (FacilityCamp.Text(rows[0], "m_NameText"), FacilityCamp.Text(rows[0], "m_DeepScoreText")));
+        Assert.Equal("Dee", FacilityCamp.Text(rows[1], "m_NameText"));
+        Assert.Equal("------", FacilityCamp.Text(rows[2], "m_NameText"));
 
         ui.PushedStatsButton(2); // nobody there
         Assert.True(ui.IsCurrentState(UiRanking.State.Wait));
         ui.PushedStatsButton(1);
         Assert.True(ui.IsCurrentState(UiRanking.State.Detail));
-        Assert.Equal("Dee", Camp.Text(flow.BaseUi.m_DeepleStatusUi, "m_NameText"));
-        Assert.False(Camp.Get<GameObject>(flow.BaseUi.m_DeepleStatusUi, "m_DismissButton").activeSelf);
+        Assert.Equal("Dee", FacilityCamp.Text(flow.BaseUi.m_DeepleStatusUi, "m_NameText"));
+        Assert.False(FacilityCamp.Get<GameObject>(flow.BaseUi.m_DeepleStatusUi, "m_DismissButton").activeSelf);
         flow.PushedCanselStats();
         Assert.True(ui.IsCurrentState(UiRanking.State.Wait));
 
         ui.PushedSendHighScore();
-        Assert.Equal("ALREADY\nSENT", Camp.Text(ui, "m_SendScoreText"));
+        Assert.Equal("ALREADY\nSENT", FacilityCamp.Text(ui, "m_SendScoreText"));
         ui.PushedShowLeaderboard();
         ui.ClosePanel();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
@@ -685,7 +685,7 @@ public class FacilityTests
     [Fact]
     public void J23_a_ranked_diver_takes_its_place_in_the_top_five()
     {
-        Camp.Boot();
+        FacilityCamp.Boot();
         void Rank(params uint[] scores) { foreach (var v in scores) GameArchive.I.SetRankDeepleParam(new DeepleParamater { m_DeepScore = v }); }
         uint[] Scores() => LocalDataMgr.I.m_RankingData.m_RankerDeepleParam.Select(d => d.m_DeepScore).ToArray();
         Rank(90, 50, 70, 80);
@@ -693,14 +693,14 @@ public class FacilityTests
         Rank(10);
         Assert.Equal(new uint[] { 90, 80, 70, 50, 10 }, Scores());
         Rank(20, 5);
-        Assert.Equal(new uint[] { 90, 80, 70, 50, 20 }, Camp.Saved().m_RankingData.m_RankerDeepleParam.Select(d => d.m_DeepScore));
+        Assert.Equal(new uint[] { 90, 80, 70, 50, 20 }, FacilityCamp.Saved().m_RankingData.m_RankerDeepleParam.Select(d => d.m_DeepScore));
     }
 
     [Fact]
     public void J24_settings_save_the_volumes_and_the_post_process_choice()
     {
-        Camp.Boot();
-        var flow = Camp.Base();
+        FacilityCamp.Boot();
+        var flow = FacilityCamp.Base();
         var ui = flow.BaseUi.m_SettingUi;
         flow.PushedSettingButton();
         Assert.True(ui.IsCurrentState(SettingUI.State.Wait));
@@ -711,7 +711,7 @@ public class FacilityTests
         Slider(ui, "m_EnvSlider").value = 0f;
         ui.ChangedEnvVolByUser();
         ui.PushedQualityButton();
-        Assert.Equal("Quality-Low", Camp.Text(ui, "m_QualityButtonText"));
+        Assert.Equal("Quality-Low", FacilityCamp.Text(ui, "m_QualityButtonText"));
         ui.OpenCredit();
         ui.SaveSettingData(); // not while the credits show
         Assert.True(ui.IsCurrentState(SettingUI.State.Credit));
@@ -730,15 +730,15 @@ public class FacilityTests
     [Fact]
     public void J24_cancel_restores_the_volumes_and_a_new_language_restarts_the_game()
     {
-        Camp.Boot();
-        var flow = Camp.Base();
+        FacilityCamp.Boot();
+        var flow = FacilityCamp.Base();
         var ui = flow.BaseUi.m_SettingUi;
         flow.PushedSettingButton();
         Slider(ui, "m_BgmSlider").value = 0.1f;
         ui.ChangedBgmVolByUser();
         ui.PushedLanguageButton();
         Assert.Equal(REGION.JAPANESE, GameArchive.I.RegionCode);
-        Assert.Equal("Japanese", Camp.Text(ui, "m_LanguageButtonText"));
+        Assert.Equal("Japanese", FacilityCamp.Text(ui, "m_LanguageButtonText"));
         ui.CancelSetting();
         Assert.Equal(100, SoundMgr.I.m_BgmUserVol);
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_GameStart", 300));
@@ -750,10 +750,10 @@ public class FacilityTests
     [Fact]
     public void J24_a_tutorial_reset_deletes_the_tutorial_data_and_restarts_the_game()
     {
-        Camp.Boot();
+        FacilityCamp.Boot();
         LocalDataMgr.I.m_TutorialData.m_SetSkill = true;
         LocalDataMgr.I.Save(LOCAL_DATA.TUTORIAL_DATA);
-        var flow = Camp.Base();
+        var flow = FacilityCamp.Base();
         var ui = flow.BaseUi.m_SettingUi;
         flow.PushedSettingButton();
         ui.PushedTutorialAgain();
@@ -762,57 +762,57 @@ public class FacilityTests
         ui.SaveSettingData();
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_GameStart", 300));
         Assert.Empty(Engine.Exceptions);
-        var t = Camp.Saved().m_TutorialData;
+        var t = FacilityCamp.Saved().m_TutorialData;
         Assert.False(t.m_Base || t.m_SetSkill);
     }
 
     [Fact]
     public void J44_a_long_tap_on_an_item_shows_its_name_value_detail_and_icon()
     {
-        Camp.Boot();
-        var detail = Camp.Make<CommonItemDetail>();
+        FacilityCamp.Boot();
+        var detail = FacilityCamp.Make<CommonItemDetail>();
         Engine.Step();
-        var sell = Camp.Make<SellItemIcon>();
+        var sell = FacilityCamp.Make<SellItemIcon>();
         sell.SetItemIcon(ITEM_INSIDE.Storage, 44);
         sell.RcvLongTap();
         var item = MasterData.I.GetItemParamFromId(44);
-        Assert.Equal((item.NameEn, "400", item.DetailEn), (Camp.Text(detail, "m_ItemNameText"), Camp.Text(detail, "m_SellValueText"), Camp.Text(detail, "m_DetailText")));
-        Assert.NotNull(Camp.Get<Image>(detail, "m_ItemIconImage").sprite);
+        Assert.Equal((item.NameEn, "400", item.DetailEn), (FacilityCamp.Text(detail, "m_ItemNameText"), FacilityCamp.Text(detail, "m_SellValueText"), FacilityCamp.Text(detail, "m_DetailText")));
+        Assert.NotNull(FacilityCamp.Get<Image>(detail, "m_ItemIconImage").sprite);
 
-        var stored = Camp.Make<UiButtonStorageItem>();
+        var stored = FacilityCamp.Make<UiButtonStorageItem>();
         stored.SetStorageButton(5, 1, false);
         stored.RcvLongTap(); // ignored while the detail shows
-        Assert.Equal(item.NameEn, Camp.Text(detail, "m_ItemNameText"));
+        Assert.Equal(item.NameEn, FacilityCamp.Text(detail, "m_ItemNameText"));
         detail.ClosePanel();
         Engine.RunSeconds(0.4f);
         stored.RcvLongTap();
-        Assert.Equal(MasterData.I.GetItemParamFromId(5).NameEn, Camp.Text(detail, "m_ItemNameText"));
+        Assert.Equal(MasterData.I.GetItemParamFromId(5).NameEn, FacilityCamp.Text(detail, "m_ItemNameText"));
         Assert.Empty(Engine.Exceptions);
     }
 
-    static Slider Slider(SettingUI ui, string field) => Camp.Get<Slider>(ui, field);
+    static Slider Slider(SettingUI ui, string field) => FacilityCamp.Get<Slider>(ui, field);
 
     static void Status(DeepleStatusUi u)
     {
-        Kit.Set(u, "m_StatsBar", Camp.Get<StatsBar[]>(u, "m_StatsBar")[..11]);
+        Kit.Set(u, "m_StatsBar", FacilityCamp.Get<StatsBar[]>(u, "m_StatsBar")[..11]);
         Kit.Set(u, "m_DifficultyColor", new Color[4]);
         Kit.Set(u, "m_TalentColor", new Color[2]);
     }
 
     static UiShoppingFlow OpenShop()
     {
-        var flow = Camp.Base();
-        var shop = Camp.Make<UiShoppingFlow>(s => Kit.Set(s, "m_PrefabSellIcon", Camp.Prefab<SellItemIcon>(null).gameObject));
+        var flow = FacilityCamp.Base();
+        var shop = FacilityCamp.Make<UiShoppingFlow>(s => Kit.Set(s, "m_PrefabSellIcon", FacilityCamp.Prefab<SellItemIcon>(null).gameObject));
         Engine.Step();
         flow.PushedShopButton();
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wait));
         return shop;
     }
 
-    static BaseHireFlow MakeHire() => Camp.Make<BaseHireFlow>(h =>
+    static BaseHireFlow MakeHire() => FacilityCamp.Make<BaseHireFlow>(h =>
     {
         Kit.Set(h, "m_TalentTextColor", new Color[2]);
-        Kit.Set(h, "m_RecommendButtons", Camp.Get<RecommendDeepleButton[]>(h, "m_RecommendButtons")[..2]);
+        Kit.Set(h, "m_RecommendButtons", FacilityCamp.Get<RecommendDeepleButton[]>(h, "m_RecommendButtons")[..2]);
         h.m_RaritySeType = new SeType[5];
     });
 
@@ -827,7 +827,7 @@ public class FacilityTests
 }
 
 /// <summary>The scene's part shared by the facility tests.</summary>
-static class Camp
+static class FacilityCamp
 {
     /// <summary>A new game booted to the title, with the ground colours the camp scene sets and an empty camp scene.</summary>
     public static void Boot()

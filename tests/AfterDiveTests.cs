@@ -69,7 +69,7 @@ public class AfterDiveTests
     public void J39_base_arrival_pays_its_rewards_the_ad_unlocks_more_and_the_first_boss_scene_plays()
     {
         Rig.ToDive(stage: 3);
-        Rig.Ads();
+        Kit.Ads();
         var result = Rig.ReachGoal();
         Assert.True(DiveManager.I.m_ReachedBase);
         Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiDiveResult.State.SelectButton), 120));
@@ -101,9 +101,7 @@ public class AfterDiveTests
     public void J39_a_failed_ad_pays_nothing_more_full_storage_sells_items_and_a_seen_boss_scene_is_skipped()
     {
         Rig.ToDive(stage: 3);
-        Rig.Ads();
-        AdStandIn.FailNextLoad = true;
-        AdMobReward.I.AdRequestAndLoad();
+        Kit.Ads(failLoad: true);
         GameArchive.I.m_WatchedBossStep = 1;
         var storage = LocalDataMgr.I.m_Storage;
         while (storage.m_ItemList.Count < storage.m_MaxNum) storage.m_ItemList.Add(new BackpackElement(1, 1));
@@ -133,7 +131,7 @@ public class AfterDiveTests
     public void J40_every_fourth_dive_shows_an_interstitial_and_the_reset_count_is_saved()
     {
         Rig.ToDive(stage: 1, dives: 3);
-        Rig.Ads();
+        Kit.Ads();
         Assert.True(DiveManager.I.m_ViewAd);
         var result = Rig.ReachGoal();
         Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiDiveResult.State.SelectButton), 120));
@@ -152,7 +150,7 @@ public class AfterDiveTests
         Assert.Equal(2, Rig.Reload().m_GameData.m_CountDiveForInterStitial);
 
         Rig.ToDive(stage: 1, dives: 3);
-        Rig.Ads();
+        Kit.Ads();
         AdStandIn.FailNextLoad = true;
         Kit.Call(AdMobInterstitial.I, "RequestAdAndLoad");
         DiveMainFlow.I.StartGameOver();
@@ -224,7 +222,7 @@ public class AfterDiveTests
         Assert.True(Engine.RunUntil(() => sim.IsCurrentState(UiBaseSimulator.State.Wait), 60));
         sim.PushCoin30();
         Rig.ToSimulatorRun();
-        Rig.Ads();
+        Kit.Ads();
 
         for (int i = 0; i < 30; i++)
         {
@@ -261,7 +259,7 @@ public class AfterDiveTests
         DiveMainFlow.I.PushedSimulatorPause();
         Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.IntroSimulator));
         Rig.ToSimulatorRun();
-        Rig.Ads();
+        Kit.Ads();
         Assert.Equal(50, DiveManager.I.GetSimuratorGoalCount);
 
         DiveMainFlow.I.PushedSimulatorPause();
@@ -295,9 +293,7 @@ public class AfterDiveTests
         int dep = LocalDataMgr.I.m_GameData.Dep;
         Rig.OpenSimulator(UiBaseSimulator.State.Wait).PushCoin30();
         Rig.ToSimulatorRun();
-        Rig.Ads();
-        AdStandIn.FailNextLoad = true;
-        AdMobReward.I.AdRequestAndLoad();
+        Kit.Ads(failLoad: true);
         for (int i = 0; i < 30; i++)
         {
             Engine.Steps(6);
@@ -352,7 +348,6 @@ static class Rig
         LocalDataMgr.I.m_TutorialData.m_Dive = true;
         LocalDataMgr.I.m_GameData.m_AlreadyGetFirstClearBox = true;
         GameArchive.I.m_SelectedDeepleNo = DeepleNo.DEEPLE_01;
-        GameArchive.I.m_GroundColors = Enumerable.Range(0, 12).Select(i => new GroundColors()).ToArray();
         Engine.RegisterScene("Scene_Dive", BuildDive);
     }
 
@@ -381,20 +376,6 @@ static class Rig
         var intro = DiveMainFlow.I.DiveUi.m_UiSimulatorIntro;
         Assert.True(Engine.RunUntil(() => intro.GetComponent<Animator>().PlayedState == "SimulatorIntro", 300));
         intro.SimulatorStart();
-    }
-
-    /// <summary>
-    /// The ad SDK as a new process finds it: AdMobReward's "handlers set" flag and the SDK's one video object are
-    /// process-wide, so the restarts before this one left them bound to dead objects. Both ad units get an id.
-    /// </summary>
-    public static void Ads()
-    {
-        typeof(AdMobReward).GetField("rewardBasedEventHandlersSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-        foreach (var f in typeof(RewardBasedVideoAd).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            f.SetValue(RewardBasedVideoAd.Instance, null);
-        Kit.Set(AdMobReward.I, "m_RewardAdUnitId", "reward-unit");
-        AdMobReward.I.AdRequestAndLoad();
-        Kit.Set(AdMobInterstitial.I, "m_InterstitialAdUnitId", "interstitial-unit");
     }
 
     /// <summary>What the reach rewards add to: storage items, Dep, crystals, storage size.</summary>

@@ -9,8 +9,6 @@ static class Camp
 
     public static void Build()
     {
-        // GameArchive's scene-set ground colours (Scene_GameStart)
-        GameArchive.I.m_GroundColors = Enumerable.Range(0, 12).Select(i => new GroundColors { m_Color = new Color(i / 12f, 0.5f, 0.25f) }).ToArray();
         Kit.Make<BackPackManager>();
         Kit.Make<StorageMgr>();
         Kit.Make<BaseTutorial>();

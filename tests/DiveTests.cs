@@ -18,7 +18,6 @@ static class Dive
         Kit.NewGame();
         UnityEngine.Random.InitState(7);
         Kit.Boot_ToTitle();
-        GameArchive.I.m_GroundColors = Enumerable.Range(0, 12).Select(i => new GroundColors()).ToArray();
         GameArchive.I.m_SelectedDeepleNo = DeepleNo.DEEPLE_01;
         GameArchive.I.m_CurrentDiveType = DIVE_TYPE.NORMAL;
         Diver = LocalDataMgr.I.m_Deeple01;

@@ -319,7 +319,7 @@ public class FacilityTests
         FacilityCamp.Diver();
         Game.m_WillUpdateRewardTv = false;
         var shop = OpenShop();
-        FacilityCamp.Ads();
+        Kit.Ads();
         var stock = CampData.m_SellItemIdList.ToArray();
         shop.PushedUpdateListButton();
         shop.PushedWatchVideo();
@@ -339,7 +339,7 @@ public class FacilityTests
         FacilityCamp.Boot();
         FacilityCamp.Diver();
         var shop = OpenShop();
-        FacilityCamp.Ads(failLoad: true);
+        Kit.Ads(failLoad: true);
         shop.PushedUpdateListButton();
         shop.PushedWatchVideo();
         Engine.Steps(2);
@@ -542,7 +542,7 @@ public class FacilityTests
         var type = (REWARD_FROM_TV)Kit.Get(tv, "m_CurrentRewardType");
         int value = (int)Kit.Get(tv, "m_CurrentRewardValue");
         Assert.Contains(value, type == REWARD_FROM_TV.DEP ? new[] { 200, 300, 400, 500 } : new[] { 1 });
-        FacilityCamp.Ads();
+        Kit.Ads();
         FacilityCamp.Tap(PopUpState.State.RewardTV);
         Assert.True(tv.IsCurrentState(UiRewardTv.State.Wait));
         tv.PushedWatchButton();
@@ -567,7 +567,7 @@ public class FacilityTests
         var tv = FacilityCamp.Make<UiRewardTv>();
         Engine.Step();
         var reward = (Kit.Get(tv, "m_CurrentRewardType"), Kit.Get(tv, "m_CurrentRewardValue"));
-        FacilityCamp.Ads(failLoad: true);
+        Kit.Ads(failLoad: true);
         FacilityCamp.Tap(PopUpState.State.RewardTV);
         tv.PushedWatchButton();
         Engine.Steps(2);
@@ -835,7 +835,6 @@ static class FacilityCamp
         Kit.NewGame();
         Engine.RegisterScene("Scene_BaseCamp", () => { });
         Kit.Boot_ToTitle();
-        GameArchive.I.m_GroundColors = Enumerable.Range(0, 12).Select(_ => new GroundColors()).ToArray();
     }
 
     /// <summary>Kit.Make, with the component arrays a class sizes itself (new Text[5]) filled as well, in it and its filled children.</summary>
@@ -870,20 +869,6 @@ static class FacilityCamp
         SceneSelecter.I.ChangeScene(SCENE.BASE_CAMP);
         Assert.True(Engine.RunUntil(() => BaseMainFlow.I != null && BaseMainFlow.I.IsCurrentState(BaseMainFlow.State.Wait)));
         return BaseMainFlow.I;
-    }
-
-    /// <summary>
-    /// The rewarded ad as a device build has it: a unit id, and the SDK's events wired to this run's
-    /// AdMobReward (the SDK object and the wired flag are statics that a real restart would clear).
-    /// </summary>
-    public static void Ads(bool failLoad = false)
-    {
-        typeof(AdMobReward).GetField("rewardBasedEventHandlersSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-        foreach (var f in typeof(RewardBasedVideoAd).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(RewardBasedVideoAd.Instance, null);
-        Kit.Set(AdMobReward.I, "m_RewardAdUnitId", "unit");
-        AdStandIn.FailNextLoad = failLoad;
-        AdMobReward.I.AdRequestAndLoad();
     }
 
     /// <summary>The lines CommonDialog holds to show.</summary>

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Reflection;
 using UnityEngine;
+using GoogleMobileAds.Api;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
@@ -107,6 +108,22 @@ public static class Kit
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (f.IsPublic || f.IsDefined(typeof(SerializeField)))
                     yield return f;
+    }
+
+    /// <summary>
+    /// The ads as a device build has them: a unit id for each, and the ad SDK's events wired to this
+    /// run's AdMobReward (its "handlers set" flag and the SDK's video object are statics that a real
+    /// restart would clear). <paramref name="failLoad"/> makes the reward video fail to load.
+    /// </summary>
+    public static void Ads(bool failLoad = false)
+    {
+        typeof(AdMobReward).GetField("rewardBasedEventHandlersSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        foreach (var f in typeof(RewardBasedVideoAd).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(RewardBasedVideoAd.Instance, null);
+        Set(AdMobReward.I, "m_RewardAdUnitId", "reward-unit");
+        Set(AdMobInterstitial.I, "m_InterstitialAdUnitId", "interstitial-unit");
+        AdStandIn.FailNextLoad = failLoad;
+        AdMobReward.I.AdRequestAndLoad();
     }
 
     public static void Set(object target, string field, object value) => Boot.Fill(target, field, value);

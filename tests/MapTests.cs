@@ -333,7 +333,6 @@ static class MapKit
         Kit.NewGame();
         Kit.Boot_ToTitle();
         // the persistent object's parts Boot leaves out: the ground colours and the backpack manager
-        GameArchive.I.m_GroundColors = Enumerable.Range(0, 8).Select(_ => new GroundColors()).ToArray();
         GameArchive.I.gameObject.AddComponent<BackPackManager>();
         var diver = LocalDataMgr.I.m_Deeple01;
         diver.IsDead = false;

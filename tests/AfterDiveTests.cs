@@ -427,8 +427,6 @@ static class Rig
     /// <summary>Scene_Dive: the managers and UI the dive flow and its after-dive screens reach.</summary>
     public static void BuildDive()
     {
-        Kit.Make<BackPackManager>();
-        Kit.Make<StorageMgr>();
         Kit.Make<DeepleLight>();
         Kit.Make<DiveSkillManager>();
         Kit.Make<EnemyManager>();

@@ -9,8 +9,6 @@ static class Camp
 
     public static void Build()
     {
-        Kit.Make<BackPackManager>();
-        Kit.Make<StorageMgr>();
         Kit.Make<BaseTutorial>();
         Kit.Make<UiPleaseReview>();
         Kit.Make<PopUpState>();

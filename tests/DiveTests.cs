@@ -91,12 +91,10 @@ static class Dive
         });
         Add<SkillAndItemActivater>();
         Add<DiveSkillManager>();
-        Add<BackPackManager>();
         Add<DeepleLight>();
         Add<DiveTutorialUi>();
         Add<UiRewardEscape>();
         Add<UiSimulator>();
-        Add<StorageMgr>();
     }
 
     /// <summary>The bag's button and icon prefabs: a DiveItemButton, and an icon with its Num text and IconImage.</summary>

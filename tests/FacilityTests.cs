@@ -862,8 +862,6 @@ static class FacilityCamp
         t.m_Base = t.m_CtrlDeepleInBase = t.m_RescueDeeple = true;
         Engine.RegisterScene("Scene_BaseCamp", () =>
         {
-            Kit.Make<StorageMgr>();
-            Kit.Make<BackPackManager>();
             Make<BaseMainFlow>(depth: 3);
         });
         SceneSelecter.I.ChangeScene(SCENE.BASE_CAMP);
@@ -907,7 +905,6 @@ static class FacilityCamp
         GameArchive.I.SetDeepleParamater(no, d);
         GameArchive.I.m_SelectedDeepleNo = no;
         foreach (var id in items) GameArchive.I.GetBackPackData(no).m_ItemList.Add(new BackpackElement(id, 1));
-        if (BackPackManager.I == null) Kit.Make<BackPackManager>();
         BackPackManager.I.SetCurrentBackPack();
         return d;
     }

@@ -332,8 +332,6 @@ static class MapKit
     {
         Kit.NewGame();
         Kit.Boot_ToTitle();
-        // the persistent object's parts Boot leaves out: the ground colours and the backpack manager
-        GameArchive.I.gameObject.AddComponent<BackPackManager>();
         var diver = LocalDataMgr.I.m_Deeple01;
         diver.IsDead = false;
         diver.m_CurrentStage = stage;

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 
 /// <summary>
@@ -16,6 +17,7 @@ public static class Boot
         var archive = new GameObject("GameArchive");
         archive.SetActive(false);
         archive.AddComponent<GameArchive>().m_GroundColors = GroundColors();
+        archive.AddComponent<PostProcessVolume>();
         archive.AddComponent<MasterData>();
         archive.AddComponent<LocalDataMgr>();
         archive.AddComponent<SoundMgr>();

@@ -712,6 +712,7 @@ public class FacilityTests
         ui.ChangedEnvVolByUser();
         ui.PushedQualityButton();
         Assert.Equal("Quality-Low", FacilityCamp.Text(ui, "m_QualityButtonText"));
+        Assert.False(GameArchive.I.GetComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>().enabled);
         ui.OpenCredit();
         ui.SaveSettingData(); // not while the credits show
         Assert.True(ui.IsCurrentState(SettingUI.State.Credit));

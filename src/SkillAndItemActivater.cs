@@ -94,32 +94,7 @@ public class SkillAndItemActivater : MonoBehaviour
                 DiveManager.I.DiveUi.m_TransformItemsEffect.Play();
                 return;
 
-            // ItemAct* のプレハブで発動
-            case RESULT_TYPE.RecoveryHP:            // ItemActRecoveryHp
-            case RESULT_TYPE.RecoveryStamina:       // ItemActRecoveryStamina
-            case RESULT_TYPE.RecoverySkillCt:       // ItemActRecoveryCT
-            case RESULT_TYPE.LightAround:           // ItemActLightAround
-            case RESULT_TYPE.DeliItem:              // ItemActDeliItem
-            case RESULT_TYPE.CheckDeep:             // ItemActCheckDeep
-            case RESULT_TYPE.Bomb:                  // ItemActBomb
-            case RESULT_TYPE.Knife:                 // ItemActKnife
-            case RESULT_TYPE.Lightning:             // ItemActLightning
-            case RESULT_TYPE.EnemySpawnTimeRate:    // ItemActEnemySpawnRate
-            case RESULT_TYPE.NightVision:           // ItemActNightVision
-            case RESULT_TYPE.SendSellItemToBase:    // ItemActDeliDep
-            case RESULT_TYPE.Escape:                // ItemActEscape
-            case RESULT_TYPE.DeliDep:               // ItemActDeliDep
-            case RESULT_TYPE.LightningVolt:         // ItemActLightningVolt
-            case RESULT_TYPE.GetExp:                // ItemActGetExp
-            case RESULT_TYPE.Boomerang:             // ItemActBoomerang
-            case RESULT_TYPE.DefBack:               // ItemActDefBack
-            case RESULT_TYPE.FloatBomb:             // ItemActFloatBomb
-            case RESULT_TYPE.DummyDeeple:           // ItemActDummyDeeple
-            case RESULT_TYPE.Molotov:               // ItemActMolotov
-            case RESULT_TYPE.Missile:               // ItemActMissile
-            case RESULT_TYPE.SpiderWeb:             // ItemActSpiderWeb
-            case RESULT_TYPE.FireSpear:             // ItemActFireSpear
-            case RESULT_TYPE.Axe:                   // ItemActAxe
+            // それ以外は ItemAct* のプレハブ (PrefabName) で発動
             default:
                 break;
         }

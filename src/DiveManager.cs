@@ -1533,12 +1533,13 @@ public class DiveManager : MonoBehaviour
                 // 難易度が足りていて、救助対象が今通過したステージにいれば救助
                 if (!isCannotResqeDifficulty && lostDeeple.m_CurrentStage == DivingPlayerParam.m_CurrentStage - 1)
                 {
+                    DeepleNo lostDeepleNo = GameArchive.I.LostDeepleNo;
                     // 生存フラグをたてる
                     lostDeeple.IsLost = false;
                     // The rescued character comes back with a fraction of base HP, truncated.
                     // Example: base 10 with a rate of 0.5 gives 5.
                     lostDeeple.m_NowHp = (int)((float)lostDeeple.BaseParam.Hp * DiveDefine.RecoveryHpInRescueRate);
-                    LocalDataMgr.I.SaveDeepleData(GameArchive.I.LostDeepleNo);
+                    LocalDataMgr.I.SaveDeepleData(lostDeepleNo);
                     escapeRescueDeepleName = lostDeeple.m_Name;
                 }
             }

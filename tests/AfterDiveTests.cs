@@ -22,7 +22,7 @@ public class AfterDiveTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
         Assert.Empty(Engine.Exceptions);
 
-        var diver = Rig.Reload().m_Deeple01;
+        var diver = Kit.Reload().m_Deeple01;
         Assert.Equal(2, diver.m_Level);
         Assert.Equal(2u, diver.m_CurrentStage);
         Assert.Contains(diver.m_LearnedSkillList, s => s.id == 1 && s.level == 1);
@@ -44,7 +44,7 @@ public class AfterDiveTests
         result.SelectedParamCard(0);
         Assert.Empty(Engine.Exceptions);
 
-        var diver = Rig.Reload().m_Deeple01;
+        var diver = Kit.Reload().m_Deeple01;
         Assert.Equal(4, diver.m_Level);
         Assert.Equal(1, diver.m_ParamUpLevelNum[(int)PARAMATER_UP_TYPE.MaxHp]);
         Assert.True(diver.BaseParam.Hp > hp);
@@ -91,7 +91,7 @@ public class AfterDiveTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
         Assert.Empty(Engine.Exceptions);
 
-        Rig.Reload();
+        Kit.Reload();
         Rig.AssertPaid(before, rolled);
         Assert.Equal(1, GameArchive.I.m_WatchedBossStep);
         Assert.Equal(4u, LocalDataMgr.I.m_Deeple01.m_CurrentStage);
@@ -123,7 +123,7 @@ public class AfterDiveTests
         Assert.Null(((Animator)Kit.Get(UiBossAnim.I, "m_BossAnim")).PlayedState);
         Assert.Empty(Engine.Exceptions);
 
-        Rig.Reload();
+        Kit.Reload();
         Rig.AssertPaid(before, rolled.Take(1), storageFull: true);
     }
 
@@ -139,7 +139,7 @@ public class AfterDiveTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
         Assert.Empty(Engine.Exceptions);
 
-        Assert.Equal(0, Rig.Reload().m_GameData.m_CountDiveForInterStitial);
+        Assert.Equal(0, Kit.Reload().m_GameData.m_CountDiveForInterStitial);
     }
 
     [Fact]
@@ -147,7 +147,7 @@ public class AfterDiveTests
     {
         Rig.ToDive(stage: 1, dives: 1);
         Assert.False(DiveManager.I.m_ViewAd);
-        Assert.Equal(2, Rig.Reload().m_GameData.m_CountDiveForInterStitial);
+        Assert.Equal(2, Kit.Reload().m_GameData.m_CountDiveForInterStitial);
 
         Rig.ToDive(stage: 1, dives: 3);
         Kit.Ads();
@@ -156,7 +156,7 @@ public class AfterDiveTests
         DiveMainFlow.I.StartGameOver();
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 1500));
         Assert.Empty(Engine.Exceptions);
-        Assert.Equal(0, Rig.Reload().m_GameData.m_CountDiveForInterStitial);
+        Assert.Equal(0, Kit.Reload().m_GameData.m_CountDiveForInterStitial);
     }
 
     [Fact]
@@ -193,7 +193,7 @@ public class AfterDiveTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
         Assert.Empty(Engine.Exceptions);
 
-        var data = Rig.Reload().m_GameData;
+        var data = Kit.Reload().m_GameData;
         Assert.True(data.m_CleardMainDIve && data.m_EasyClear && data.m_NormalClear);
         Assert.False(data.m_HardClear);
         Assert.Equal(10, data.ReachLayer);
@@ -208,7 +208,7 @@ public class AfterDiveTests
         LocalDataMgr.I.m_Deeple01.m_MyDifficulty = DIFFICULTY.Hard;
         Kit.Call(DiveManager.I, "GoalFunc");
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Ending", 300));
-        var data = Rig.Reload().m_GameData;
+        var data = Kit.Reload().m_GameData;
         Assert.True(data.m_EasyClear && data.m_NormalClear && data.m_HardClear);
     }
 
@@ -243,7 +243,7 @@ public class AfterDiveTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
         Assert.Empty(Engine.Exceptions);
 
-        var data = Rig.Reload();
+        var data = Kit.Reload();
         Assert.Equal(time, data.m_RankingData.m_SimulaterHighScoreShort);
         Assert.Equal(dep + 30, data.m_GameData.Dep);
         Assert.True(data.m_TutorialData.m_SimDeeple);
@@ -280,7 +280,7 @@ public class AfterDiveTests
         DiveMainFlow.I.PushedQuit();
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
         Assert.Empty(Engine.Exceptions);
-        Assert.Equal(0, Rig.Reload().m_GameData.m_CountDiveForInterStitial);
+        Assert.Equal(0, Kit.Reload().m_GameData.m_CountDiveForInterStitial);
     }
 
     [Fact]
@@ -315,7 +315,7 @@ public class AfterDiveTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
         Assert.Empty(Engine.Exceptions);
 
-        var data = Rig.Reload();
+        var data = Kit.Reload();
         Assert.Equal(1f, data.m_RankingData.m_SimulaterHighScoreShort);
         Assert.Equal(dep, data.m_GameData.Dep);
     }
@@ -403,14 +403,6 @@ static class Rig
     /// <summary>The message is shown or queued by CommonDialog.</summary>
     public static bool Said(string text) =>
         ((System.Collections.IList)Kit.Get(CommonDialog.I, "m_Logs")).Cast<object>().Any(l => (string)Kit.Get(l, "m_Log") == text);
-
-    /// <summary>The program started again: the saved data as LocalDataMgr loads it.</summary>
-    public static LocalDataMgr Reload()
-    {
-        Kit.Restart();
-        Kit.Boot_ToTitle();
-        return LocalDataMgr.I;
-    }
 
     /// <summary>Kit.Make with fields set before the rest are filled.</summary>
     public static T Make<T>(Action<T> pre, int arrays = 3, int depth = 1) where T : Component

@@ -62,14 +62,6 @@ static class Camp
         Kit.Call(trigger, "OnTriggerEnter2D", Kit.Get(Flow.BaseUi.BaseDeeples[Flow.SelectedDeepleButtonNo], "m_Coll"));
         return trigger;
     }
-
-    /// <summary>The program started again and booted; the saved data as loaded.</summary>
-    public static LocalDataMgr Reload()
-    {
-        Kit.Restart();
-        Kit.Boot_ToTitle();
-        return LocalDataMgr.I;
-    }
 }
 
 public class BaseCampTests
@@ -91,7 +83,7 @@ public class BaseCampTests
         Assert.False(flow.BaseUi.BaseDeeples[1].gameObject.activeSelf);
         Assert.Contains("Bob", ((UnityEngine.UI.Text)Kit.Get(CommonDialog.I, "m_dialogText")).text);
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload();
+        var saved = Kit.Reload();
         Assert.True(saved.m_Deeple02.IsDead);
         Assert.Equal(0, saved.m_LostAndDeathData.m_EnemyNoKillWho);
         Assert.Equal(3, saved.m_Deeple01.m_NowHp);
@@ -161,7 +153,7 @@ public class BaseCampTests
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.END));
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload();
+        var saved = Kit.Reload();
         Assert.Equal(DIFFICULTY.Hard, saved.m_Deeple01.m_MyDifficulty);
         Assert.Equal((int)DIFFICULTY.Hard, PlayerPrefs.GetInt("DIFFICULTY"));
     }
@@ -200,7 +192,7 @@ public class BaseCampTests
         Kit.Make<MoveLayerButton>().PushedButton(3);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);
-        Assert.Equal(7u, Camp.Reload().m_Deeple01.m_CurrentStage);
+        Assert.Equal(7u, Kit.Reload().m_Deeple01.m_CurrentStage);
     }
 
     [Fact]
@@ -230,7 +222,7 @@ public class BaseCampTests
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.False(flow.m_DeepleController.m_IsLostDeeple);
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload();
+        var saved = Kit.Reload();
         Assert.Equal(4u, saved.m_Deeple01.m_CurrentStage);
         Assert.Empty(saved.m_BackPack01.m_ItemList);
     }
@@ -250,7 +242,7 @@ public class BaseCampTests
         Assert.False(tutorial.activeSelf);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload();
+        var saved = Kit.Reload();
         Assert.Equal(5, saved.m_BaseCampData.m_LevelShopMaster);
         Assert.Equal(2, saved.m_GameData.m_HaveCrystal);
         Assert.True(saved.m_TutorialData.m_UnlockSystem);
@@ -284,7 +276,7 @@ public class BaseCampTests
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.False(((Collider2D)Kit.Get(flow, "m_UnlockItemColl")).enabled);
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload();
+        var saved = Kit.Reload();
         Assert.Equal((41, 43, 0), (saved.m_BaseCampData.m_LevelShopMaster, saved.m_BaseCampData.m_LevelSkillMaster, saved.m_GameData.m_HaveCrystal));
         Assert.True(saved.m_GameData.m_UnlockAll);
     }
@@ -309,7 +301,7 @@ public class BaseCampTests
         Engine.RunSeconds(1.1f);
         Assert.Equal(0, crystals.childCount);
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload();
+        var saved = Kit.Reload();
         Assert.Equal((999, 0), (saved.m_GameData.m_HaveCrystal, saved.m_GameData.m_BaseCrystalPoint));
     }
 
@@ -323,7 +315,7 @@ public class BaseCampTests
         flow.BaseUi.m_UiAddStorage.PushedAddStorage();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload();
+        var saved = Kit.Reload();
         Assert.Equal((25u, 1), (saved.m_Storage.m_MaxNum, saved.m_GameData.m_HaveCrystal));
     }
 
@@ -366,7 +358,7 @@ public class BaseCampTests
         flow.RcvTap();
         Assert.False(sprites[0].enabled);
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload();
+        var saved = Kit.Reload();
         Assert.Equal(3000, saved.m_GameData.Dep);
         Assert.Equal(100, Assert.Single(saved.m_BaseCampData.m_PresentList).m_RewardValue);
     }
@@ -381,7 +373,7 @@ public class BaseCampTests
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Equal(DeepleNo.DEEPLE_01, GameArchive.I.m_SelectedDeepleNo);
         Assert.Empty(Engine.Exceptions);
-        Camp.Reload();
+        Kit.Reload();
         Assert.Equal(REVIEW_STATE.Never, GameArchive.I.NowReviewState);
         GameArchive.I.m_IsPleaseReview = true;
         Assert.True(Camp.Arrive().IsCurrentState(BaseMainFlow.State.Wait));
@@ -421,7 +413,7 @@ public class BaseCampTests
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Equal(DeepleNo.DEEPLE_01, GameArchive.I.m_SelectedDeepleNo);
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload().m_TutorialData;
+        var saved = Kit.Reload().m_TutorialData;
         Assert.True(saved.m_Base && saved.m_CtrlDeepleInBase && !saved.m_RescueDeeple);
     }
 
@@ -439,7 +431,7 @@ public class BaseCampTests
         BaseTutorial.I.PushedOkButton();
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload().m_TutorialData;
+        var saved = Kit.Reload().m_TutorialData;
         Assert.True(saved.m_RescueDeeple && !saved.m_CtrlDeepleInBase);
     }
 
@@ -468,7 +460,7 @@ public class BaseCampTests
         Engine.Step();
         Assert.Equal(Time.deltaTime, SelnobexTime.GetWorldSpeed(), 5);
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload();
+        var saved = Kit.Reload();
         Assert.Equal((2500, 20, 99, 2), (saved.m_GameData.Dep, saved.m_GameData.m_HaveCrystal, saved.m_GameData.m_MemorySkill, saved.m_GameData.ReachLayer));
         Assert.Equal(MasterData.I.GetAllSkillParam().param.Count - 1, saved.m_Deeple01.m_LearnedSkillList.Count);
     }
@@ -481,7 +473,7 @@ public class BaseCampTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Opening", 600));
         Assert.True(LocalDataMgr.I.m_Deeple01.IsDead);
         Assert.Empty(Engine.Exceptions);
-        var saved = Camp.Reload();
+        var saved = Kit.Reload();
         Assert.Equal(500, saved.m_GameData.Dep);
         Assert.True(saved.m_Deeple01.IsDead);
         Assert.False(saved.m_TutorialData.m_Base);

@@ -225,8 +225,7 @@ public class DiveTests
         Assert.True(((Transform)Kit.Get(StageManager.I, "m_BlockParentTransf")).childCount > 2);
         Assert.Null(Kit.Get(EnemyManager.I, "m_SpawnCoroutine"));  // spawning stops at the goal
         Assert.Empty(Engine.Exceptions);
-        Kit.Restart();
-        var saved = LocalDataMgr.I.m_Deeple01;
+        var saved = Kit.Reload().m_Deeple01;
         Assert.Equal(2u, saved.m_CurrentStage);
         Assert.Equal((2, 50, 1u), (saved.m_Level, saved.m_Exp, saved.m_KillEnemy));
         Assert.Equal(1, LocalDataMgr.I.m_GameData.m_CountDiveForInterStitial);
@@ -274,8 +273,7 @@ public class DiveTests
         Assert.NotEqual(before, (game.Dep, game.m_MemoryItem, Dive.Diver.m_ArmorData.m_Durability));
         Assert.Empty(Engine.Exceptions);
 
-        Kit.Restart();
-        Assert.Empty(LocalDataMgr.I.m_LostAndDeathData.m_DeathData);
+        Assert.Empty(Kit.Reload().m_LostAndDeathData.m_DeathData);
     }
 
     [Fact]
@@ -292,8 +290,7 @@ public class DiveTests
         int crystals = CommonDefine.GetAddCrystal(2);
         Assert.Empty(Engine.Exceptions);
 
-        Kit.Restart();
-        var saved = LocalDataMgr.I.m_Deeple01;
+        var saved = Kit.Reload().m_Deeple01;
         Assert.Equal((4u, saved.BaseParam.Hp), (saved.m_CurrentStage, saved.m_NowHp));
         var game = LocalDataMgr.I.m_GameData;
         Assert.Equal((2, 2, crystals, true), (game.ReachLayer, game.m_LastReachLayer, game.m_BaseCrystalPoint, game.m_CanGetRewardTv));
@@ -501,8 +498,7 @@ public class DiveTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 600));
         Assert.Empty(Engine.Exceptions);
 
-        Kit.Restart();
-        var saved = LocalDataMgr.I.m_Deeple01;
+        var saved = Kit.Reload().m_Deeple01;
         Assert.Equal((saved.BaseParam.Hp / 2, 1u, false, 2u), (saved.m_NowHp, saved.m_CountRewardEscape, saved.IsLost, saved.m_CurrentStage));
         Assert.False(LocalDataMgr.I.m_LostAndDeathData.m_ForceDeathFromLostData);
         Assert.Equal(saved.m_NowHp, DiveDefine.CompareHpNowAndTemp(DeepleNo.DEEPLE_01));  // the HP the base camp will take
@@ -532,8 +528,7 @@ public class DiveTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 1600));
         Assert.Empty(Engine.Exceptions);
 
-        Kit.Restart();
-        var lost = LocalDataMgr.I.m_Deeple01;
+        var lost = Kit.Reload().m_Deeple01;
         Assert.Equal((true, false, 0), (lost.IsLost, lost.IsDead, lost.m_NowHp));
         Assert.Equal(lost.m_Name, LocalDataMgr.I.m_LostAndDeathData.m_LostData.DeepleName);
         Assert.Equal((false, true), (LocalDataMgr.I.m_Deeple02.IsLost, LocalDataMgr.I.m_Deeple02.IsDead));
@@ -550,11 +545,11 @@ public class DiveTests
         Dive.Diver.m_DummyMyDifficulty = _rescuer;
         var lost = LocalDataMgr.I.m_Deeple02;
         (lost.IsDead, lost.IsLost, lost.m_NowHp, lost.m_Name, lost.m_CurrentStage, lost.m_DummyMyDifficulty) = (false, true, 0, "Lost", 1, DIFFICULTY.Normal);
+        LocalDataMgr.I.SaveDeepleData(DeepleNo.DEEPLE_02);
         Dive.Start(_downSpeed: 30f);
         Assert.True(Engine.RunUntil(() => DiveMainFlow.I.IsCurrentState(DiveFlowState.RESULT), 600));
         Assert.Equal(_rescued ? "Rescued Lost" : "", ((Text)Kit.Get(DiveManager.I.DiveUi.m_UiDiveResult, "m_RescueText")).text);
-        Kit.Restart();
-        lost = LocalDataMgr.I.m_Deeple02;
+        lost = Kit.Reload().m_Deeple02;
         Assert.Equal(_rescued ? (false, lost.BaseParam.Hp / 2) : (true, 0), (lost.IsLost, lost.m_NowHp));
     }
 
@@ -614,8 +609,8 @@ public class DiveTests
         Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.NONE));
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 600));
         Assert.Empty(Engine.Exceptions);
-        Kit.Restart();
-        Assert.Equal((6, false), (LocalDataMgr.I.m_Deeple01.m_NowHp, LocalDataMgr.I.m_Deeple01.IsLost));
+        var saved = Kit.Reload().m_Deeple01;
+        Assert.Equal((6, false), (saved.m_NowHp, saved.IsLost));
     }
 
     [Fact]
@@ -647,8 +642,7 @@ public class DiveTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_Ending", 600));
         Assert.Empty(Engine.Exceptions);
 
-        Kit.Restart();
-        var saved = LocalDataMgr.I.m_Deeple01;
+        var saved = Kit.Reload().m_Deeple01;
         Assert.Equal((true, 28u, 2), (saved.m_ClearedMainDive, saved.m_CurrentStage, saved.m_Level));
         var game = LocalDataMgr.I.m_GameData;
         Assert.Equal((true, true, false, 10), (game.m_CleardMainDIve, game.m_NormalClear, game.m_HardClear, game.ReachLayer));
@@ -703,8 +697,7 @@ public class DiveTests
         Assert.True(DiveManager.I.DiveUi.m_UiDiveResult.IsCurrentState(UiDiveResult.State.SelectButton));
         Assert.Empty(Engine.Exceptions);
 
-        Kit.Restart();
-        Assert.True(LocalDataMgr.I.m_TutorialData.m_Dive && LocalDataMgr.I.m_GameData.m_AlreadyGetFirstClearBox);
+        Assert.True(Kit.Reload().m_TutorialData.m_Dive && LocalDataMgr.I.m_GameData.m_AlreadyGetFirstClearBox);
         var present = Assert.Single(LocalDataMgr.I.m_BaseCampData.m_PresentList);
         Assert.Equal((REACH_REWARD.Dep, 2500), (present.m_RewardType, present.m_RewardValue));
     }

@@ -32,6 +32,14 @@ public static class Kit
     /// <summary>The program started again over the same saved data.</summary>
     public static void Restart() => Engine.Reset();
 
+    /// <summary>The program started again and booted to the title: the saved data as LocalDataMgr loads it.</summary>
+    public static LocalDataMgr Reload()
+    {
+        Restart();
+        Boot_ToTitle();
+        return LocalDataMgr.I;
+    }
+
     /// <summary>Scene_GameStart loaded; frames stepped until the title scene is active.</summary>
     public static void Boot_ToTitle()
     {

@@ -116,6 +116,8 @@ public class UiSkillMasterFlow : StateObjectBase<UiSkillMasterFlow, UiSkillMaste
         }
 
         m_WcallLearnSkill.SetWcallLearnSkill( LocalDataMgr.I.m_BaseCampData.m_SellSkillId );
+        m_CrystalButton.interactable            = m_CrystalButton.interactable && m_WcallLearnSkill.CanLearnByCrystal;
+        m_CrystalButtonShadow.enabled           = m_CrystalButton.interactable;
         ChangeState( State.Wcalling_Skill );
         return true;
     }
@@ -138,7 +140,7 @@ public class UiSkillMasterFlow : StateObjectBase<UiSkillMasterFlow, UiSkillMaste
             return;
         }
 
-        if( _boughtByCrystal && LocalDataMgr.I.m_GameData.m_HaveCrystal < m_CostCrystal )
+        if( _boughtByCrystal && ( ! m_WcallLearnSkill.CanLearnByCrystal || LocalDataMgr.I.m_GameData.m_HaveCrystal < m_CostCrystal ) )
         {//アイコンで防いでいるが、一応
             SoundMgr.I.PlaySe( SeType.Button_NoAct );
             return ;

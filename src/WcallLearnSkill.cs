@@ -15,6 +15,9 @@ public class WcallLearnSkill : MonoBehaviour
     [SerializeField] private Button m_LearnButton;
     [SerializeField] private Shadow m_LearnButtonShadow;
 
+    /// Depが足りない以外は習得できるか（クリスタルでの習得もこれに従う）
+    public bool CanLearnByCrystal { get; private set; }
+
 
     /// 購入wcallのステータス設定
     public void SetWcallLearnSkill(int _skillId)
@@ -49,6 +52,7 @@ public class WcallLearnSkill : MonoBehaviour
         /// 購入可能かどうかのチェック
         /// deepleパラメータ参照
         bool learnOk = true;
+        CanLearnByCrystal = false;
         DeepleParamater deeple = GameArchive.I.GetSelectedDeepleParam();
         Entity_StageParam.Param stageparam = MasterData.I.GetStageParamFromId(deeple.m_CurrentStage);
         /// ロスト。しんでるか  拠点ではないか
@@ -69,9 +73,10 @@ public class WcallLearnSkill : MonoBehaviour
                 SkillIsMaxLevel();
             }
             /// おかね足りないパーターン
-            else if (LocalDataMgr.I.m_GameData.Dep < param.BuyValue)
+            else
             {
-                learnOk = false;
+                CanLearnByCrystal = true;
+                learnOk = LocalDataMgr.I.m_GameData.Dep >= param.BuyValue;
             }
         }
 

@@ -401,6 +401,24 @@ public class FacilityTests
         Assert.Single(d.m_LearnedSkillList);
     }
 
+    [Theory]
+    [InlineData(1u, 3)]
+    [InlineData(2u, 0)]
+    public void J14_crystals_buy_no_skill_at_max_level_or_away_from_a_base(uint _stage, int _healLevel)
+    {
+        FacilityCamp.Boot();
+        var d = FacilityCamp.Diver();
+        d.m_CurrentStage = _stage;
+        if (_healLevel > 0) d.m_LearnedSkillList.Add(new SkillStruct(1, _healLevel));
+        Game.m_HaveCrystal = 10;
+        var master = FacilityCamp.Base().BaseUi.m_UiSkillMasterFlow;
+        FacilityCamp.Tap(PopUpState.State.PopSkillMaster);
+        Assert.False(FacilityCamp.Get<Button>(master, "m_CrystalButton").interactable);
+        master.PushedLearnSkillButton(true);
+        Assert.Equal(10, Game.m_HaveCrystal);
+        Assert.Equal(_healLevel, d.m_LearnedSkillList.Sum(k => k.level));
+    }
+
     [Fact]
     public void J18_pulling_the_lever_builds_a_robot_diver_in_the_dead_slot_from_the_memories_spent()
     {

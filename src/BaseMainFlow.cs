@@ -621,8 +621,7 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
                 }
                 break;
             case PopUpState.State.PopHire:
-                SoundMgr.I.PlaySe( SeType.OpenPanel );
-                ChangeState( State.Hire );
+                TriggerHireButton();
                 break;
             case PopUpState.State.PopMoveBase:
                 SoundMgr.I.PlaySe( SeType.OpenPanel );

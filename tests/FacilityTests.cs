@@ -80,6 +80,16 @@ public class FacilityTests
     }
 
     [Fact]
+    public void J06_the_hire_facility_stays_shut_while_every_slot_holds_a_living_diver()
+    {
+        FacilityCamp.Boot();
+        foreach (var no in new[] { DeepleNo.DEEPLE_01, DeepleNo.DEEPLE_02, DeepleNo.DEEPLE_03 }) FacilityCamp.Diver(no);
+        var flow = FacilityCamp.Base();
+        FacilityCamp.Tap(PopUpState.State.PopHire);
+        Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
+    }
+
+    [Fact]
     public void J07_status_shows_the_selected_diver_and_dismissing_pays_200_empties_the_slot_and_reloads()
     {
         FacilityCamp.Boot();

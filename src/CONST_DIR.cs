@@ -197,6 +197,8 @@ public static class GPGSIds
 	public const string achievement_kill_500_monsters = "ACHIEVEMENT_KILL_500_MONSTERS_ID";
 	public const string achievement_clear_normal_cave = "ACHIEVEMENT_CLEAR_NORMAL_CAVE_ID";
 	public const string leaderboard_kill_monsters = "LEADERBOARD_KILL_MONSTERS_ID";
+	public const string leaderboard_simulator_30_coins = "LEADERBOARD_SIMULATOR_30_COINS_ID";
+	public const string leaderboard_simulator_50_coins = "LEADERBOARD_SIMULATOR_50_COINS_ID";
 }
 
 /// <summary>

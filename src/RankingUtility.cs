@@ -52,9 +52,12 @@ public static class RankingUtility
             case LEADERBOARD.KillMonster:
                 Report(data.m_KillTop, GPGSIds.leaderboard_kill_monsters);
                 break;
-            default:
-                // シミュレータ (CoinShort, CoinMid) のリーダーボードは GPGSIds に ID が無い
-                Debug.LogWarning("リーダーボードの ID がありません : " + _type);
+            // シミュレータのベストタイム (秒) は、タイムのリーダーボードの単位のミリ秒で送る
+            case LEADERBOARD.CoinShort:
+                Report((long)System.Math.Round(data.m_SimulaterHighScoreShort * 1000.0), GPGSIds.leaderboard_simulator_30_coins);
+                break;
+            case LEADERBOARD.CoinMid:
+                Report((long)System.Math.Round(data.m_SimulaterHighScoreMid * 1000.0), GPGSIds.leaderboard_simulator_50_coins);
                 break;
         }
     }

@@ -243,6 +243,7 @@ public class AfterDiveTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 300));
         Assert.Empty(Engine.Exceptions);
 
+        UnityEngine.Social.LoadScores(GPGSIds.leaderboard_simulator_30_coins, s => Assert.Equal((long)Math.Round(time * 1000.0), Assert.Single(s).value));
         var data = Kit.Reload();
         Assert.Equal(time, data.m_RankingData.m_SimulaterHighScoreShort);
         Assert.Equal(dep + 30, data.m_GameData.Dep);

@@ -543,12 +543,15 @@ public class UiDiveResult : StateObjectBase<UiDiveResult, UiDiveResult.State>
     }
     public class StateLevelUp : State<UiDiveResult>
     {
+        bool m_Squashed;
+
         public StateLevelUp(UiDiveResult owner) : base(owner)
         {
         }
 
         public override void Enter()
         {
+            m_Squashed = false;
             // With no level-up there is no reward, so the flow goes straight to the buttons.
             if(!DiveManager.I.LevelUp)
             {
@@ -564,10 +567,11 @@ public class UiDiveResult : StateObjectBase<UiDiveResult, UiDiveResult.State>
 
         public override void Execute()
         {
-            // Once StateTimer passes 1.5, the banner squashes flat and its completion moves to
-            // GetReward.
-            if(Owner.StateTimer > 1.5f)
+            // Once StateTimer passes 1.5, the banner squashes flat once and its completion moves
+            // to GetReward.
+            if(!m_Squashed && Owner.StateTimer > 1.5f)
             {
+                m_Squashed = true;
                 Owner.m_LevelUpObj.transform.DOScaleX(2f , 0.2f).SetEase(Ease.OutBounce).SetUpdate(true);
                 Owner.m_LevelUpObj.transform.DOScaleY(0f , 0.2f).SetEase(Ease.OutBounce).SetUpdate(true)
                     .OnComplete(()=>{

@@ -29,6 +29,18 @@ public class AfterDiveTests
     }
 
     [Fact]
+    public void J38_the_skill_cards_are_drawn_once()
+    {
+        Rig.ToDive(stage: 1, exp: 50);
+        LocalDataMgr.I.m_BaseCampData.m_LevelSkillMaster = 10;
+        var result = Rig.ReachGoal();
+        Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiDiveResult.State.GetReward), 300));
+        var drawn = ((int[])Kit.Get(result, "m_SelectableSkillIds")).ToArray();
+        for (int i = 0; i < 30; i++) { Engine.Step(); Console.Error.WriteLine("DBG " + result.StateTimer + " " + string.Join(",", (int[])Kit.Get(result, "m_SelectableSkillIds")) + " " + MasterData.I.GetSkillListFromSkillMasterLevel().Count); }
+        Assert.Equal(drawn, (int[])Kit.Get(result, "m_SelectableSkillIds"));
+    }
+
+    [Fact]
     public void J38_every_fourth_level_offers_param_cards_and_a_pick_before_the_reward_step_is_ignored()
     {
         Rig.ToDive(stage: 1, exp: 300, level: 3);

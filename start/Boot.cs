@@ -23,8 +23,10 @@ public static class Boot
         archive.AddComponent<SoundMgr>();
         archive.AddComponent<BackPackManager>();
         archive.AddComponent<StorageMgr>();
-        archive.AddComponent<AdMobReward>();
-        archive.AddComponent<AdMobInterstitial>();
+        var reward = archive.AddComponent<AdMobReward>();
+        reward.m_AndroidAppId = "ANDROID_APP_ID";
+        Fill(reward, "m_AndroidRewardAdUnitId", "ANDROID_REWARD_AD_UNIT_ID");
+        Fill(archive.AddComponent<AdMobInterstitial>(), "m_AndroidInterstitialAdUnitId", "ANDROID_INTERSTITIAL_AD_UNIT_ID");
         var dialog = archive.AddComponent<CommonDialog>();
         Fill(dialog, "m_dialogText", Child<Text>(archive, "DialogText"));
         Fill(dialog, "m_PanelTransf", Child<RectTransform>(archive, "DialogPanel"));

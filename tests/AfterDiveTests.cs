@@ -81,7 +81,6 @@ public class AfterDiveTests
     public void J39_base_arrival_pays_its_rewards_the_ad_unlocks_more_and_the_first_boss_scene_plays()
     {
         Rig.ToDive(stage: 3);
-        Kit.Ads();
         var result = Rig.ReachGoal();
         Assert.True(DiveManager.I.m_ReachedBase);
         Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiDiveResult.State.SelectButton), 120));
@@ -113,7 +112,7 @@ public class AfterDiveTests
     public void J39_a_failed_ad_pays_nothing_more_full_storage_sells_items_and_a_seen_boss_scene_is_skipped()
     {
         Rig.ToDive(stage: 3);
-        Kit.Ads(failLoad: true);
+        Kit.FailAdLoad();
         GameArchive.I.m_WatchedBossStep = 1;
         var storage = LocalDataMgr.I.m_Storage;
         while (storage.m_ItemList.Count < storage.m_MaxNum) storage.m_ItemList.Add(new BackpackElement(1, 1));
@@ -143,7 +142,6 @@ public class AfterDiveTests
     public void J40_every_fourth_dive_shows_an_interstitial_and_the_reset_count_is_saved()
     {
         Rig.ToDive(stage: 1, dives: 3);
-        Kit.Ads();
         Assert.True(DiveManager.I.m_ViewAd);
         var result = Rig.ReachGoal();
         Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiDiveResult.State.SelectButton), 120));
@@ -162,7 +160,6 @@ public class AfterDiveTests
         Assert.Equal(2, Kit.Reload().m_GameData.m_CountDiveForInterStitial);
 
         Rig.ToDive(stage: 1, dives: 3);
-        Kit.Ads();
         AdStandIn.FailNextLoad = true;
         Kit.Call(AdMobInterstitial.I, "RequestAdAndLoad");
         DiveMainFlow.I.StartGameOver();
@@ -234,7 +231,6 @@ public class AfterDiveTests
         Assert.True(Engine.RunUntil(() => sim.IsCurrentState(UiBaseSimulator.State.Wait), 60));
         sim.PushCoin30();
         Rig.ToSimulatorRun();
-        Kit.Ads();
 
         for (int i = 0; i < 30; i++)
         {
@@ -272,7 +268,6 @@ public class AfterDiveTests
         DiveMainFlow.I.PushedSimulatorPause();
         Assert.True(DiveMainFlow.I.IsCurrentState(DiveFlowState.IntroSimulator));
         Rig.ToSimulatorRun();
-        Kit.Ads();
         Assert.Equal(50, DiveManager.I.GetSimuratorGoalCount);
 
         DiveMainFlow.I.PushedSimulatorPause();
@@ -306,7 +301,7 @@ public class AfterDiveTests
         int dep = LocalDataMgr.I.m_GameData.Dep;
         Rig.OpenSimulator(UiBaseSimulator.State.Wait).PushCoin30();
         Rig.ToSimulatorRun();
-        Kit.Ads(failLoad: true);
+        Kit.FailAdLoad();
         for (int i = 0; i < 30; i++)
         {
             Engine.Steps(6);

@@ -329,7 +329,6 @@ public class FacilityTests
         FacilityCamp.Diver();
         Game.m_WillUpdateRewardTv = false;
         var shop = OpenShop();
-        Kit.Ads();
         var stock = CampData.m_SellItemIdList.ToArray();
         shop.PushedUpdateListButton();
         shop.PushedWatchVideo();
@@ -349,7 +348,7 @@ public class FacilityTests
         FacilityCamp.Boot();
         FacilityCamp.Diver();
         var shop = OpenShop();
-        Kit.Ads(failLoad: true);
+        Kit.FailAdLoad();
         shop.PushedUpdateListButton();
         shop.PushedWatchVideo();
         Engine.Steps(2);
@@ -570,7 +569,6 @@ public class FacilityTests
         var type = (REWARD_FROM_TV)Kit.Get(tv, "m_CurrentRewardType");
         int value = (int)Kit.Get(tv, "m_CurrentRewardValue");
         Assert.Contains(value, type == REWARD_FROM_TV.DEP ? new[] { 200, 300, 400, 500 } : new[] { 1 });
-        Kit.Ads();
         FacilityCamp.Tap(PopUpState.State.RewardTV);
         Assert.True(tv.IsCurrentState(UiRewardTv.State.Wait));
         tv.PushedWatchButton();
@@ -595,7 +593,7 @@ public class FacilityTests
         var tv = FacilityCamp.Make<UiRewardTv>();
         Engine.Step();
         var reward = (Kit.Get(tv, "m_CurrentRewardType"), Kit.Get(tv, "m_CurrentRewardValue"));
-        Kit.Ads(failLoad: true);
+        Kit.FailAdLoad();
         FacilityCamp.Tap(PopUpState.State.RewardTV);
         tv.PushedWatchButton();
         Engine.Steps(2);

@@ -20,7 +20,7 @@ public static class Kit
     /// <summary>A new install: nothing saved, no objects, every scene but the first empty until a test builds it.</summary>
     public static void NewGame()
     {
-        Engine.Reset();
+        Restart();
         Engine.PlayerPrefsFolder = Directory.CreateTempSubdirectory("prefs").FullName;
         Engine.SystemLanguage = SystemLanguage.English;
         Random.InitState(1);
@@ -29,8 +29,18 @@ public static class Kit
         Engine.RegisterScene(Boot.FirstScene, Boot.BuildGameStart);
     }
 
-    /// <summary>The program started again over the same saved data.</summary>
-    public static void Restart() => Engine.Reset();
+    /// <summary>
+    /// The program started again over the same saved data. The ad SDK's process-wide state goes as a
+    /// real restart clears it: AdMobReward's "handlers set" flag and the SDK's video object's handlers.
+    /// </summary>
+    public static void Restart()
+    {
+        Engine.Reset();
+        typeof(AdMobReward).GetField("rewardBasedEventHandlersSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        foreach (var f in typeof(RewardBasedVideoAd).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(RewardBasedVideoAd.Instance, null);
+        AdStandIn.FailNextLoad = false;
+    }
 
     /// <summary>The program started again and booted to the title: the saved data as LocalDataMgr loads it.</summary>
     public static LocalDataMgr Reload()
@@ -118,19 +128,10 @@ public static class Kit
                     yield return f;
     }
 
-    /// <summary>
-    /// The ads as a device build has them: a unit id for each, and the ad SDK's events wired to this
-    /// run's AdMobReward (its "handlers set" flag and the SDK's video object are statics that a real
-    /// restart would clear). <paramref name="failLoad"/> makes the reward video fail to load.
-    /// </summary>
-    public static void Ads(bool failLoad = false)
+    /// <summary>The reward video fails to load: the next load fails and AdMobReward loads again.</summary>
+    public static void FailAdLoad()
     {
-        typeof(AdMobReward).GetField("rewardBasedEventHandlersSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-        foreach (var f in typeof(RewardBasedVideoAd).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(RewardBasedVideoAd.Instance, null);
-        Set(AdMobReward.I, "m_RewardAdUnitId", "reward-unit");
-        Set(AdMobInterstitial.I, "m_InterstitialAdUnitId", "interstitial-unit");
-        AdStandIn.FailNextLoad = failLoad;
+        AdStandIn.FailNextLoad = true;
         AdMobReward.I.AdRequestAndLoad();
     }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = clip != null; }
         public void PlayDelayed(float delay) { Play(); }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
         public void Stop() { isPlaying = false; time = 0f; }
     }
 }

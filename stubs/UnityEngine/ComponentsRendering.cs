@@ -38,7 +38,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
         public Color GetColor(string name) => m_Colors.TryGetValue(name, out Color c) ? c : Color.clear;
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) => m_Floats.TryGetValue(name, out float f) ? f : 0f;
     }
 
     public class Renderer : Component

@@ -1,4 +1,4 @@
-// Stand-ins for UnityEngine's coroutine types: Coroutine, YieldInstruction, WaitForSeconds (scaled time), WaitForSecondsRealtime, WaitForEndOfFrame, CustomYieldInstruction and AsyncOperation. The engine runs them (see Engine).
+// Stand-ins for UnityEngine's coroutine types: Coroutine, YieldInstruction, WaitForSeconds (scaled time) and AsyncOperation. The engine runs them (see Engine).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,7 +13,7 @@ namespace UnityEngine
         internal readonly List<IEnumerator> m_Stack = new List<IEnumerator>();   // nested IEnumerators, innermost last
         internal object m_Wait;
         internal double m_WakeTime;
-        internal int m_LastFrame = -1, m_EndOfFrame;
+        internal int m_LastFrame = -1;
         internal bool m_Done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -28,37 +28,6 @@ namespace UnityEngine
     {
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    // An IEnumerator the engine keeps stepping (one frame at a time) while keepWaiting is true.
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_WaitUntil = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0f) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup < m_WaitUntil;
-                if (!wait) Reset();
-                return wait;
-            }
-        }
-
-        public override void Reset() { m_WaitUntil = -1f; }
     }
 
     // A scene load: progress rises over a few frames, then the scene loads and isDone turns true.

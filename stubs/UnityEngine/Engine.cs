@@ -1,6 +1,6 @@
 // Stand-in for the Unity player itself (not Unity API): the host API that tests and the start program drive. Step runs one frame:
-// pending scene loads, destroys queued so far, Start of new behaviours, FixedUpdate, Update, Invoke and delayed-Destroy timers,
-// coroutines, LateUpdate, WaitForEndOfFrame coroutines, end-of-frame destroys. Lifecycle exceptions are logged (Debug.LogException,
+// pending scene loads, destroys queued so far, Start of new behaviours, Update, Invoke and delayed-Destroy timers,
+// coroutines, LateUpdate, end-of-frame destroys. Lifecycle exceptions are logged (Debug.LogException,
 // kept in Exceptions) and the frame goes on, as in Unity. While a scene builder runs, Awake/OnEnable wait until it returns,
 // as in a Unity scene load (serialized fields are set before Awake).
 using System;
@@ -42,7 +42,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_KeysNext = new HashSet<KeyCode>();
         static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>();
         static int s_Building;
-        static bool s_EndOfFrame;
 
         sealed class Timer
         {
@@ -64,14 +63,10 @@ namespace UnityEngine
             RunLoads();
             FlushDestroys();
             RunStarts();
-            if (Time.deltaTime > 0f) Pass(l => l.FixedUpdate);
             Pass(l => l.Update);
             RunTimers();
             RunCoroutines();
             Pass(l => l.LateUpdate);
-            s_EndOfFrame = true;
-            RunCoroutines();
-            s_EndOfFrame = false;
             FlushDestroys();
             s_KeysDown.Clear();
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
@@ -118,7 +113,6 @@ namespace UnityEngine
             s_KeysNext.Clear();
             s_KeysDown.Clear();
             s_Building = 0;
-            s_EndOfFrame = false;
             s_MouseButton0 = false;
             s_MousePosition = Vector3.zero;
             s_ActiveScene = new SceneData("Untitled");
@@ -422,8 +416,7 @@ namespace UnityEngine
 
         static bool Ready(Coroutine c)
         {
-            if (c.m_Wait is WaitForEndOfFrame) return s_EndOfFrame && Time.frameCount >= c.m_EndOfFrame;
-            if (s_EndOfFrame || Time.frameCount <= c.m_LastFrame) return false;
+            if (Time.frameCount <= c.m_LastFrame) return false;
             switch (c.m_Wait)
             {
                 case WaitForSeconds _: return Time.s_Time >= c.m_WakeTime - 1e-6;
@@ -463,7 +456,6 @@ namespace UnityEngine
                 }
                 c.m_Wait = y;
                 if (y is WaitForSeconds w) c.m_WakeTime = Time.s_Time + w.m_Seconds;
-                if (y is WaitForEndOfFrame) c.m_EndOfFrame = s_EndOfFrame ? Time.frameCount + 1 : Time.frameCount;
                 return;
             }
         }
@@ -471,7 +463,7 @@ namespace UnityEngine
         // The lifecycle methods of a behaviour type, found over its whole class hierarchy (any access), most derived first.
         internal sealed class Life
         {
-            public Func<Behaviour, object> Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy;
+            public Func<Behaviour, object> Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy;
             static readonly Dictionary<Type, Life> s_Cache = new Dictionary<Type, Life>();
 
             public static Life For(Type t)
@@ -480,7 +472,7 @@ namespace UnityEngine
                 return s_Cache[t] = new Life
                 {
                     Awake = Bind(t, "Awake"), OnEnable = Bind(t, "OnEnable"), Start = Bind(t, "Start"),
-                    FixedUpdate = Bind(t, "FixedUpdate"), Update = Bind(t, "Update"), LateUpdate = Bind(t, "LateUpdate"),
+                    Update = Bind(t, "Update"), LateUpdate = Bind(t, "LateUpdate"),
                     OnDisable = Bind(t, "OnDisable"), OnDestroy = Bind(t, "OnDestroy"),
                 };
             }

@@ -4,7 +4,6 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.s_KeysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => Engine.s_KeysDown.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && Engine.s_MouseButton0;
         public static Vector3 mousePosition => Engine.s_MousePosition;
     }

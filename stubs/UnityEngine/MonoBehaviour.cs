@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour: the game's scripts. The engine calls Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable and OnDestroy (see Engine); coroutines and Invoke.
+// Stand-in for UnityEngine.MonoBehaviour: the game's scripts. The engine calls Awake, OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy (see Engine); coroutines and Invoke.
 using System.Collections;
 
 namespace UnityEngine
@@ -20,11 +20,7 @@ namespace UnityEngine
             }
         }
 
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
         // Calls the method (of any access) after time seconds of scaled time, even while disabled.
         public void Invoke(string methodName, float time) => Engine.AddTimer(this, methodName, time);
-
-        public void CancelInvoke() => Engine.CancelTimers(this);
     }
 }

@@ -1,6 +1,4 @@
 // Stand-ins for UnityEngine.UI (Graphic, Image, RawImage, Text, Selectable, Button, Slider, ScrollRect, CanvasScaler, Shadow, Outline) and TextAnchor. Nothing is drawn or laid out: the components hold their values.
-using UnityEngine.Events;
-
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -51,12 +49,7 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
     }
 
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
 
     public class Slider : Selectable
     {

@@ -441,7 +441,7 @@ public class DiveManager : MonoBehaviour
             // Fallback of every enemy number except NONE at 0. Example: NONE plus 10 values gives
             // length 10 holding ids 1..10, with the boss slot left 0.
             int enumNum = System.Enum.GetValues(typeof(EnemyNo)).Length - 1;
-            m_EnemyList = new uint[enumNum];//-1は、カントリースライムを抜くよう
+            m_EnemyList = new uint[enumNum];//-1は、NONEを抜くよう (ボスのTheHoleは下で飛ばす)
 
             for (int i = 1; i <= enumNum; i++)//enemyNoは１オリジンな上に、enum0はNONE
             {

@@ -545,7 +545,7 @@ public class EnemyManager : MonoBehaviour
                 // こんままにしておきたい座標入力がわからないから
                 case SPAWN_POS_KIND.FREE:
                 default:
-                    // Free and unknown kinds take y from the DISTANCE point and a uniform x within
+                    // Free and unknown kinds take y from the FREE point and a uniform x within
                     // plus or minus EnemySpawnVectMaxX.
                     spawnPos.y = m_SpawnPoses[(int)SPAWN_POS.FREE].position.y;
 

@@ -73,7 +73,7 @@ public class UiRewardTv : StateObjectBase<UiRewardTv, UiRewardTv.State>
         m_CurrentRewardValue = PlayerPrefs.GetInt(m_RewardValueFromTvKey, 0);
 
         // A new reward is rolled after one was claimed, or when nothing usable is stored (type
-        // NONE or value 0).
+        // RANDOM or value 0).
         bool shouldUpdate = LocalDataMgr.I.m_GameData.m_WillUpdateRewardTv || m_CurrentRewardType == REWARD_FROM_TV.RANDOM || m_CurrentRewardValue == 0;
 
         // The rate is a percentage. A rate of 10 gives a crystal on about 10% of rolls and DEP on

@@ -20,11 +20,15 @@ public class StartAndSaveTests
         Kit.Boot_ToTitle();
         var opening = Kit.Make<OpeningAnim>();
         Kit.Call(opening, "PlayBgm");
+        var bgm = (AudioSource)Kit.Get(Kit.Get(SoundMgr.I, "m_Bgm"), "m_Source");
+        Assert.True(bgm.isPlaying);
+        Assert.EndsWith(bgm.clip.name, SoundDefine.GetBgmPath(BgmType.DangerDive));
         opening.ChangeTimeScale();
         Assert.Equal(0.2f, Time.timeScale);
-        opening.PlaySe(SeType.Missile);
-        opening.PlayRopeSe();
+        var sort = (UnityEngine.Rendering.SortingGroup)Kit.Get(opening, "m_RescuredDeepleSort");
+        sort.sortingOrder = 5;
         opening.GoBackSort();
+        Assert.Equal(0, sort.sortingOrder);
         opening.EndOpeningAnim();
         opening.SkipTitle();
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_BaseCamp", 600));

@@ -45,9 +45,13 @@ public class AdmobBanner : MonoBehaviour
 
 	public void Start()
 	{
-		// The unit id comes from the Android field. It is read in RequestAndLoadBanner, so Start
+		// The unit id comes from the platform's field. It is read in RequestAndLoadBanner, so Start
 		// must run first.
+#if UNITY_IPHONE
+		m_BannerAdUnitId = m_IosBannerAdUnitId;
+#else
 		m_BannerAdUnitId = m_AndroidBannerAdUnitId;
+#endif
 	}
 
 	/// <summary>
@@ -55,11 +59,12 @@ public class AdmobBanner : MonoBehaviour
 	/// </summary>
 	public void RequestAndLoadBanner()
 	{
+		// A banner from an earlier call is destroyed before its reference is replaced.
+		DestroyBanner();
+
 		//バナーリクエストリード
 		bannerView = new BannerView(m_BannerAdUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 
-		// Each call builds a new BannerView and replaces the reference; DestroyBanner reaches only
-		// the latest one.
 		this.bannerView.OnAdLoaded += HandleOnAdLoaded;
 		this.bannerView.OnAdFailedToLoad += HandleOnAdFailedToLoad;
 		this.bannerView.OnAdOpening += HandleOnAdOpened;

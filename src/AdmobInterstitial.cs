@@ -48,7 +48,11 @@ public class AdMobInterstitial : MonoBehaviour
 
 	private void Start()
 	{
+#if UNITY_IPHONE
+		m_InterstitialAdUnitId = m_IosInterstitialAdUnitId;
+#else
 		m_InterstitialAdUnitId = m_AndroidInterstitialAdUnitId;
+#endif
 		
 		// Loads an ad at start so Show can usually display at once. AdMobReward.I must exist by
 		// now.

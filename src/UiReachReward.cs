@@ -204,7 +204,7 @@ public partial class UiReachReward : StateObjectBase<UiReachReward, UiReachRewar
             // boxes.
             bool isWatchedReward = i >= m_NormalRewardNum ? true : false;
 
-            GameObject effectObj = new GameObject();
+            GameObject effectObj = null;
             switch (rwType)
             {
                 // CommonItem and Dep both use the common effect.

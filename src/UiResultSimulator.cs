@@ -302,7 +302,7 @@ public class UiResultSimulator : StateObjectBase<UiResultSimulator, UiResultSimu
         GameArchive.I.ResetStockDep();                    //ストックしたのをリセットする
 
         m_StockDepText.text = "x " + GameArchive.I.StockDep.ToString();
-        m_StockImageDepText.text = "x " + GameArchive.I.StockDep.ToString();
+        m_StockImageDepText.text = GameArchive.I.StockDep.ToString();
 
         CommonDialog.I.AddText(str, 3.0f);
     }

@@ -83,7 +83,7 @@ public class UiSimulator : MonoBehaviour {
         m_CoinText.text = _coin.ToString();
 
         //コイン10枚ごとにパンチスケールアニメーション
-        m_CoinText.transform.DOKill();
+        m_CoinText.transform.DOKill(true);
         if(_coin % 10 == 0)
         {
             m_CoinText.transform.DOPunchScale(Vector3.one * 0.3f, 1.0f, 10, 1.0f).SetUpdate(true);

@@ -350,9 +350,6 @@ public class InMapShopFlow : StateObjectBase<InMapShopFlow, InMapShopFlow.State>
 
     public void PushedBuyItemButton(int _itemNo)
     {
-        // 選ばれたアイテムスロットの番号
-        m_PushedItemNo = _itemNo;
-
         if (!IsCurrentState(State.Wait)) { return; }
 
         if (_itemNo >= m_SellItemImages.Length)
@@ -379,6 +376,8 @@ public class InMapShopFlow : StateObjectBase<InMapShopFlow, InMapShopFlow.State>
         // The confirmation opens only when current DEP covers the price.
         if (LocalDataMgr.I.m_GameData.Dep >= param.BuyValue)
         {
+            // 選ばれたアイテムスロットの番号
+            m_PushedItemNo = _itemNo;
             m_WcallBuyItem.SetWcallItem((uint)param.Id);
             ChangeState(State.Wcalling_BuyItem);
         }

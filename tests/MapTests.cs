@@ -128,6 +128,20 @@ public class MapTests
     }
 
     [Fact]
+    public void J30_another_item_pressed_while_the_purchase_is_confirmed_does_not_change_what_is_bought()
+    {
+        MapKit.Enter(MapKit.Diver(2), DiveStageType.Merchant, () => InMapShopFlow.I.IsCurrentState(InMapShopFlow.State.Wait));
+        var shop = InMapShopFlow.I;
+        uint[] stock = (uint[])Kit.Get(shop, "m_BuyItemArray");
+        shop.PushedBuyItemButton(0);
+        shop.PushedBuyItemButton(1);    // ignored: the confirmation shows item 0
+        shop.PushedBuyItemForBp();
+        MapKit.Reboot();
+        Assert.Equal(new uint[] { stock[0] }, LocalDataMgr.I.m_BackPack01.m_ItemList.Select(e => e.ItemId));
+        Assert.Equal(500 - MasterData.I.GetItemParamFromId(stock[0]).BuyValue, LocalDataMgr.I.m_GameData.Dep);
+    }
+
+    [Fact]
     public void Merchant_refuses_a_purchase_without_Dep_a_sale_over_the_allowance_and_closing_during_a_purchase()
     {
         var diver = MapKit.Diver(2);

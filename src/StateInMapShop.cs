@@ -48,6 +48,7 @@ public class StateInMapShopWcallItem : State<InMapShopFlow>
     public override void Enter()
     {
         UITweener.OpenUiUnscaledTime(Owner.m_WcallBuyItem.transform, 0);
+        Owner.m_WcallBackFilter.DOKill();
         // Alpha is reset to zero before enabling, so the fade always starts transparent.
         Owner.m_WcallBackFilter.color = new Vector4(0, 0, 0, 0);
         Owner.m_WcallBackFilter.enabled = true;

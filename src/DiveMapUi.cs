@@ -604,7 +604,7 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
             //画像を戻して救出
             CommonDialog.I.AddText(mes, 3f);
             m_LostDeepleRect.transform.rotation = Quaternion.Euler(0, 0, 0);
-            m_LostDeepleRect.anchoredPosition += new Vector2(0, 0);
+            m_LostDeepleRect.anchoredPosition += new Vector2(0, 150);
         }
     }
 
@@ -1191,8 +1191,8 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
                 if (list[i].isLost)
                 {
                     m_LostDeepleRect = m_OtherDeepleSpriteSetter[setCnt].GetComponent<RectTransform>();
-                    // Lost deeples are drawn lying down and shifted 150 down. CheckRescue resets
-                    // the rotation when they are rescued.
+                    // Lost deeples are drawn lying down and shifted 150 down. CheckRescue undoes
+                    // both when they are rescued.
                     m_OtherDeepleSpriteSetter[setCnt].transform.rotation = Quaternion.Euler(0, 0, -90);
 
                     m_LostDeepleRect.anchoredPosition += new Vector2(0, -150);

@@ -484,13 +484,13 @@ public static class CommonDefine
     public static string GetSceneString(SCENE _scene)
     {
         // These strings are the scene asset names, so renaming a scene means changing them here.
-        // NONE and unknown values log an error and still return a name.
+        // NONE and unknown values log an error and return the start scene's name.
         switch (_scene)
         {
             case SCENE.NONE:
             default:
                 Debug.LogError("存在しないシーンが渡されました");
-                return "SceneGameStart";
+                return "Scene_GameStart";
             case SCENE.GAME_START:
                 return "Scene_GameStart";
             case SCENE.DIVE:

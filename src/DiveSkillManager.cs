@@ -67,8 +67,11 @@ public class DiveSkillManager : MonoBehaviour
     /// </summary>
     public void InitSkill()
     {
-        // Rebuilt on every call, so entry i always belongs to equipped slot i.
+        // Rebuilt on every call, so entry i always belongs to equipped slot i; the random slot and
+        // its candidates are set again below only if the random skill is still equipped.
         m_SkillData = new List<DiveSkillData>();
+        m_RandomSkillIndex = -1;
+        m_ActiveSkillListForRandom.Clear();
 
         // 冷却アイコンの見た目を変える
         DiveManager.I.DiveUi.m_UiSkillPanel.SetIcon();
@@ -311,6 +314,8 @@ public class DiveSkillManager : MonoBehaviour
             // スキル封印のエフェクト適応
             for (int i = 0; i < m_PreventTransf.Length; i++)
             {
+                // A hide tween still running would deactivate the seal when it completes.
+                m_PreventTransf[i].DOKill();
                 // Starting from zero scale lets the elastic ease pop the seal in. SetUpdate(false)
                 // ties both tweens to scaled time.
                 m_PreventTransf[i].localScale = Vector2.zero;
@@ -377,8 +382,8 @@ public class DiveSkillManager : MonoBehaviour
     /// </summary>
     private void UpdateMask(int _skillNo)
     {
-        // CTの割合で
-        float rate = 1 - (m_SkillTimer[_skillNo] /
+        // CTの割合で (a timer at 0, also that of a skill with no CT, shows a full mask)
+        float rate = m_SkillTimer[_skillNo] <= 0 ? 1 : 1 - (m_SkillTimer[_skillNo] /
                           (m_SkillData[_skillNo].CT / DiveManager.I.m_NowParam.CoolTimeRate));
 
         // 冷却開始

@@ -467,6 +467,15 @@ public class DiveTests
         DiveSkillManager.I.PushedSkillButton(2);
         Assert.Equal(skills[2].CT, timers[2]);
         Assert.Contains(MasterData.I.GetAllSkillParam().param, p => p.SkillType == 1 && (RESULT_TYPE)p.EffectType == skills[2].Type && p.CoolTime1 == skills[2].CT);
+
+        // Set up again with Heal in the random skill's slot, that slot keeps Heal after use.
+        Dive.Diver.m_SetSkillList = new List<int> { 0, 0, 1, 0 };
+        DiveSkillManager.I.InitSkill();
+        DiveSkillManager.I.RecovCT(99);
+        DiveSkillManager.I.PushedSkillButton(2);
+        skills = (List<DiveSkillData>)Kit.Get(DiveSkillManager.I, "m_SkillData");
+        var heal = MasterData.I.GetSkillParamFromId(1);
+        Assert.Equal(((RESULT_TYPE)heal.EffectType, heal.CoolTime1), (skills[2].Type, timers[2]));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -168,6 +168,8 @@ public class BuffMgr : MonoBehaviour
                     //効果エフェクトのオン
                     DiveMainFlow.I.DiveUi.m_PreventItemEffect.Play();
                     //表示用のアイコンのアニメーション
+                    // A hide tween still running would deactivate the icon when it completes.
+                    DiveMainFlow.I.DiveUi.m_PreventItemIcon.DOKill();
                     DiveMainFlow.I.DiveUi.m_PreventItemIcon.localScale = Vector2.zero;
                     DiveMainFlow.I.DiveUi.m_PreventItemIcon.gameObject.SetActive(true);
                     // The icon starts at scale 0 and springs to 1 over 2 seconds. SetUpdate(true)
@@ -265,8 +267,13 @@ public class BuffMgr : MonoBehaviour
             case BUFF_TYPE.SeeEnemy:
                 //敵を通常時に見えない場所に戻す
                 DiveManager.I.m_EnemySpriteOrderInLayer = DiveDefine.ENEMY_SPRITE_ORDER_DEFAULT;
-                // Only the shared order value is reset. Unlike the grant, enemies already on
-                // screen are not re-sorted here.
+                // As at the grant, enemies already on screen are re-sorted with the order value.
+                List<EnemyTransfData> tempList = EnemyManager.I.GetEnemyTransfList();
+                for (int i = 0; i < tempList.Count; ++i)
+                {
+                    EnemyCommonParam enemyCommonParam = tempList[i].m_Transf.GetComponent<EnemyCommonParam>();
+                    if (enemyCommonParam) enemyCommonParam.SetOrderInLayer();
+                }
                 break;
             case BUFF_TYPE.DownSpeed:
                 DiveManager.I.m_NowParam.DownSpeedRate = DiveManager.I.m_PassiveSkilledParam.DownSpeedRate;

@@ -297,6 +297,22 @@ public class DiveTests
     }
 
     [Fact]
+    public void J34_enemies_on_screen_are_shown_while_the_see_enemy_buff_lasts_and_hidden_when_it_ends()
+    {
+        Dive.Boot(2);
+        Dive.Enemies();
+        Dive.Start(_downSpeed: 0);
+        var spawned = EnemyManager.I.GetEnemyTransfList();
+        Assert.True(Engine.RunUntil(() => spawned.Count > 0, 1900));
+        var sort = (UnityEngine.Rendering.SortingGroup)Kit.Get(spawned[0].m_Transf.GetComponent<EnemyCommonParam>(), "m_SortingGroup");
+        BuffMgr.I.GetBuff(BUFF_TYPE.SeeEnemy, BUFF_DEBUFF.Buff, 0, 1);
+        Assert.Equal(DiveDefine.ENEMY_SPRITE_ORDER_SEE_ENEMY, sort.sortingOrder);
+        Engine.RunSeconds(2);
+        Assert.Equal(DiveDefine.ENEMY_SPRITE_ORDER_DEFAULT, sort.sortingOrder);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void J35_using_an_item_from_the_backpack_removes_one_and_runs_its_act()
     {
         Dive.Boot(2);

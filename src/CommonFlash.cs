@@ -30,6 +30,8 @@ public class CommonFlash : MonoBehaviour
     /// </summary>
     public void DoFlash(float _time = 0.3f)
     {
+        // An earlier fade still running would disable the image mid-way through this one.
+        m_FlashImage.DOKill();
         m_FlashImage.color = Color.white;
         m_FlashImage.enabled = true;
         m_FlashImage.DOFade(0f, _time).SetUpdate(true).OnComplete(() =>

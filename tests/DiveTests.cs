@@ -297,6 +297,22 @@ public class DiveTests
     }
 
     [Fact]
+    public void J34_enemies_on_screen_are_shown_while_the_see_enemy_buff_lasts_and_hidden_when_it_ends()
+    {
+        Dive.Boot(2);
+        Dive.Enemies();
+        Dive.Start(_downSpeed: 0);
+        var spawned = EnemyManager.I.GetEnemyTransfList();
+        Assert.True(Engine.RunUntil(() => spawned.Count > 0, 1900));
+        var sort = (UnityEngine.Rendering.SortingGroup)Kit.Get(spawned[0].m_Transf.GetComponent<EnemyCommonParam>(), "m_SortingGroup");
+        BuffMgr.I.GetBuff(BUFF_TYPE.SeeEnemy, BUFF_DEBUFF.Buff, 0, 1);
+        Assert.Equal(DiveDefine.ENEMY_SPRITE_ORDER_SEE_ENEMY, sort.sortingOrder);
+        Engine.RunSeconds(2);
+        Assert.Equal(DiveDefine.ENEMY_SPRITE_ORDER_DEFAULT, sort.sortingOrder);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void J35_using_an_item_from_the_backpack_removes_one_and_runs_its_act()
     {
         Dive.Boot(2);
@@ -467,6 +483,15 @@ public class DiveTests
         DiveSkillManager.I.PushedSkillButton(2);
         Assert.Equal(skills[2].CT, timers[2]);
         Assert.Contains(MasterData.I.GetAllSkillParam().param, p => p.SkillType == 1 && (RESULT_TYPE)p.EffectType == skills[2].Type && p.CoolTime1 == skills[2].CT);
+
+        // Set up again with Heal in the random skill's slot, that slot keeps Heal after use.
+        Dive.Diver.m_SetSkillList = new List<int> { 0, 0, 1, 0 };
+        DiveSkillManager.I.InitSkill();
+        DiveSkillManager.I.RecovCT(99);
+        DiveSkillManager.I.PushedSkillButton(2);
+        skills = (List<DiveSkillData>)Kit.Get(DiveSkillManager.I, "m_SkillData");
+        var heal = MasterData.I.GetSkillParamFromId(1);
+        Assert.Equal(((RESULT_TYPE)heal.EffectType, heal.CoolTime1), (skills[2].Type, timers[2]));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -345,10 +345,6 @@ public class DiveManager : MonoBehaviour
                 m_BossHp = m_BossHpMax;
             }
 
-            // コンチョモドキで倒せる数値（demo）
-            m_BossHpMax = DiveDefine.BossHP(stageParam.Layer);
-            m_BossHp = m_BossHpMax;
-
             // ライトを取り払う
             DeepleLight.I.DeleteDarkSprite();
         }
@@ -430,7 +426,7 @@ public class DiveManager : MonoBehaviour
 
             for (int i = 0; i < defaultEnemyList.Count; i++)
             {
-                if (i == (int)EnemyNo.TheHole)
+                if (defaultEnemyList[i] == (uint)EnemyNo.TheHole)
                 { continue; }
 
                 m_EnemyList[i + stageEnemyList.Count] = defaultEnemyList[i];

@@ -649,6 +649,17 @@ public class DiveTests
     }
 
     [Fact]
+    public void J43_a_hard_diver_meets_the_boss_with_its_hard_hp_and_no_boss_among_the_spawned_enemies()
+    {
+        Dive.Boot(30);
+        Dive.Diver.m_MyDifficulty = DIFFICULTY.Hard;
+        ((Entity_EnemyGroupParam)Kit.Get(MasterData.I, "m_EnemyGroupParam")).param[0].Eid02 = (int)EnemyNo.TheHole;  // the default group lists the boss
+        Dive.Start(_downSpeed: 0);
+        Assert.Equal((int)(DiveDefine.BossHP(10) * 1.3f), Kit.Get(DiveManager.I, "m_BossHpMax"));
+        Assert.DoesNotContain((uint)EnemyNo.TheHole, DiveManager.I.EnemyList);
+    }
+
+    [Fact]
     public void J43_the_spawn_cycle_brings_enemies_a_kill_counts_and_pays_its_drop_and_enemies_left_far_above_go()
     {
         Dive.Boot(2);

@@ -170,8 +170,12 @@ public static class EndlessDefine
         int layer = LayerInEndless(_stageNo);
         int maxId = MasterData.I.GetAllStageParam().param.Count;
         int maxLayer = MasterData.I.GetStageParamFromId((uint)(maxId - 1)).Layer;
-        // The layer wraps into 0 to maxLayer - 1. Layer maxLayer + 1 maps to 1.
+        // The layer wraps into 1 to maxLayer. Layer maxLayer + 1 maps to 1, and maxLayer stays.
         layer = (layer + maxLayer) % maxLayer;
+        if (layer == 0)
+        {
+            layer = maxLayer;
+        }
         // The search starts at id 1 and takes the first row on that layer. With no match it falls
         // back to id 1.
         for(uint i = 1; i < maxId; i++)

@@ -654,6 +654,16 @@ public class FacilityTests
         Assert.True(Engine.RunUntil(() => Kit.ActiveScene == "Scene_DiveMap", 300));
     }
 
+    [Fact]
+    public void J22_an_endless_dive_on_the_tenth_layer_dives_the_deepest_layer()
+    {
+        Dive.Boot();
+        (Dive.Diver.m_IsEndlessDive, Dive.Diver.m_CurrentEndlessStage) = (true, 90);
+        Dive.Start(_downSpeed: 0);
+        Assert.Equal(10, DiveManager.I.GetDeepLayer());
+        Assert.Empty(Engine.Exceptions);
+    }
+
     static UiEndlessDive Elder(BaseMainFlow flow)
     {
         var ui = flow.BaseUi.m_UiEndlessDive;

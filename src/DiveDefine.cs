@@ -115,11 +115,11 @@ public static class DiveDefine
                                                                 "StarEffect"};
     public static GameObject GetStageEffectFromLayerNo(int _layerNo)
     {
-        GameObject effect = new GameObject();
+        GameObject effect = null;
         // Layers past the table get an empty GameObject instead of an effect.
         if (_layerNo > StageEffectArray.Length - 1)
         {
-            return effect;
+            return new GameObject();
         }
 
         // The layer maps to an effect type, and that type's integer value then picks the resource

@@ -550,10 +550,13 @@ public class StageManager : MonoBehaviour
                 yield return null;
             }
 
-            //次に生成するブロックが最後のブロックを超えていたら、コルーチンを終了
+            //次に生成するブロックが最後のブロックを超えていたら、コルーチンを終了 (ボス戦・シミュレータは続ける)
             if (_nextBlock > m_BlockNum)
             {
-                StopCoroutine(LoopCheckStageBlock());
+                if (!DiveManager.I.IsBossBattle && !GameArchive.I.m_IsDivingSimulator)
+                {
+                    yield break;
+                }
                 yield return null;
             }
             else

@@ -16,6 +16,7 @@ public class UiBossAttack : MonoBehaviour
         m_BossAttackTextRect.transform.localScale = Vector3.one * 10f;
         m_BossAttackTextRect.anchoredPosition = new Vector3(0f, -700f, 0f);
         m_BossAttackTextRect.gameObject.SetActive(true);
+        m_GlassTransf.localScale = Vector3.one;     // undo the last run's squash
         //Shout
         m_BossAttackTextRect.DOAnchorPos(new Vector2(0f , -170f), 1f)
         .SetEase(Ease.Linear);

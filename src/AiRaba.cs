@@ -52,6 +52,7 @@ public class AiRaba : StateObjectBase<AiRaba, AiRaba.State>
     int m_MoveX;    //見た目上のX方向(追尾開始時、ターゲットの方向を向くのにつかう)
     int m_MoveY;    //見た目上のY方向(追尾開始時、ターゲットのほうを向くのに使う)
     float m_RotateZ;    //回転時のZ方向
+    Tween m_DelayCall;  //次のステートへの遅延呼び出し
 
     /// <summary>
     /// Without EnemyCommonParam the object is destroyed before any state exists, so it never moves.
@@ -138,7 +139,8 @@ public class AiRaba : StateObjectBase<AiRaba, AiRaba.State>
         }
 
         // Re-entering Rotate applies the escape direction, since StartTarget skips the random pick
-        // while m_EscapeNow is set.
+        // while m_EscapeNow is set. The pending delayed change of the old state is cancelled first.
+        m_DelayCall.Kill();
         ChangeState(State.Rotate);
     }
 
@@ -210,7 +212,7 @@ public class AiRaba : StateObjectBase<AiRaba, AiRaba.State>
         m_MyTransf.DOLocalRotateQuaternion(Quaternion.Euler(0, 0, m_RotateZ), m_RotateTime);
 
         // Move starts only after the rotate time. SetUpdate(false) keeps the delay on scaled time.
-        DOVirtual.DelayedCall(m_RotateTime, () => {
+        m_DelayCall = DOVirtual.DelayedCall(m_RotateTime, () => {
 
             ChangeState(State.Move);
         }).SetUpdate(false);
@@ -242,10 +244,15 @@ public class AiRaba : StateObjectBase<AiRaba, AiRaba.State>
 
         // After 1 second of moving it rotates again and picks a new random direction. While
         // escaping it keeps the same one.
-        DOVirtual.DelayedCall(1, () => {
+        m_DelayCall = DOVirtual.DelayedCall(1, () => {
 
             ChangeState(State.Rotate);
         }).SetUpdate(false);
+    }
+
+    void OnDestroy()
+    {
+        m_DelayCall.Kill();
     }
 
     public class AiRabaRotate : State<AiRaba>

@@ -614,6 +614,29 @@ public class DiveTests
     }
 
     [Fact]
+    public void J43_a_raba_that_steals_drops_its_old_turn_and_one_gone_off_the_side_turns_no_more()
+    {
+        Dive.Boot();
+        Dive.Start(_downSpeed: 0);
+        var raba = Kit.Make<AiRaba>(r => { Kit.Set(r, "m_MyTransf", r.transform); Kit.Set(r, "m_RotateTime", 2f); Kit.Set(r, "m_AnimName", new[] { "A", "B" }); });
+        raba.gameObject.AddComponent<EnemyCommonParam>();
+        Engine.Step();
+        // A steal 1 s into the 2 s turn turns again: it moves 2 s after the steal, not 1.
+        Engine.RunSeconds(1);
+        BackPackManager.I.AddItemToBackpack(41);
+        raba.GetSteal();
+        Engine.RunSeconds(1.5f);
+        Assert.True(raba.IsCurrentState(AiRaba.State.Rotate));
+        // Gone past the side while moving: no turn starts a second later.
+        Assert.True(Engine.RunUntil(() => raba.IsCurrentState(AiRaba.State.Move), 100));
+        raba.transform.position = new Vector3(19, 0);
+        Engine.Step();
+        Engine.RunSeconds(2);
+        Assert.Equal("B", ((Animator)Kit.Get(raba, "m_Anim")).PlayedState);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void J43_the_boss_of_the_last_stage_acts_is_beaten_by_the_souls_of_its_ghosts_and_the_goal_leads_to_the_ending()
     {
         Dive.Boot(30);

@@ -26,6 +26,9 @@ public class AiEnemyCloud : SelnobexMonoBehaviour
     [SerializeField]
     private float m_TimeDebuff = 7f;
 
+    // 次の ChangeMoveX の遅延呼び出し
+    private Tween m_DelayCall;
+
     private void Start()
     {
         // This must be set before ChangeMoveX, which reads its position.
@@ -94,7 +97,12 @@ public class AiEnemyCloud : SelnobexMonoBehaviour
 
         DOTween.To(() => moveX, (num) => moveX = num, newMoveX, 0.5f);
         // The method reschedules itself, so the single call in Start keeps changing the drift
-        // every m_TimeUpdateMoveX seconds.
-        DOVirtual.DelayedCall(m_TimeUpdateMoveX, () => { ChangeMoveX(); }, true).SetUpdate(false);
+        // every m_TimeUpdateMoveX seconds until OnDestroy kills the pending call.
+        m_DelayCall = DOVirtual.DelayedCall(m_TimeUpdateMoveX, () => { ChangeMoveX(); }, true).SetUpdate(false);
+    }
+
+    private void OnDestroy()
+    {
+        m_DelayCall.Kill();
     }
 }

@@ -637,6 +637,19 @@ public class DiveTests
     }
 
     [Fact]
+    public void J43_a_destroyed_cloud_changes_its_drift_no_more()
+    {
+        Dive.Boot();
+        Dive.Start(_downSpeed: 0);
+        var cloud = Kit.Make<AiEnemyCloud>();
+        Engine.RunSeconds(1);
+        object drift = Kit.Get(cloud, "moveX");
+        Object.Destroy(cloud.gameObject);
+        Engine.RunSeconds(3);
+        Assert.Equal(drift, Kit.Get(cloud, "moveX"));
+    }
+
+    [Fact]
     public void J43_the_boss_of_the_last_stage_acts_is_beaten_by_the_souls_of_its_ghosts_and_the_goal_leads_to_the_ending()
     {
         Dive.Boot(30);

@@ -108,8 +108,8 @@ public class AiRocket : StateObjectBase<AiRocket, AiRocket.State>
         m_SensorColl.enabled = false;
         // This flag lets the Wait state call CountDown.
         m_Counting = true;
-        // The shake is stopped by DOKill when the countdown reaches zero.
-        m_SpriteR.transform.DOShakePosition(-1f, 1f, 10);
+        // The shake loops until DOKill stops it when the countdown reaches zero.
+        m_SpriteR.transform.DOShakePosition(1f, 1f, 10, 90f, false, false).SetLoops(-1);
     }
 
     public void CountDown()

@@ -31,8 +31,8 @@ public class ItemActFireSpear : ItemActBase
         m_FireEffect[0] = m_FireEffectBase;
 
         // The first fire appears at once; FireLoop then adds one every 0.3 s of scaled time.
-        InstantiaceFire();
         m_FireCor = StartCoroutine(FireLoop());
+        InstantiaceFire();
         base.SetParam(_value, _timer);
     }
 

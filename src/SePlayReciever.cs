@@ -26,7 +26,7 @@ public class SePlayReciever : MonoBehaviour
 
 		}
 
-		SoundMgr.I.PlaySe(_type, 1.0f, pitch);
+		SoundMgr.I.PlaySe(_type, volume, pitch);
 
 	}
 

@@ -192,10 +192,10 @@ public class _2dxFX_Distortion : MonoBehaviour{
     void OnDestroy()
     {
         if (m_Image && m_Image == null) { m_Image = gameObject.GetComponent<Image>(); }
+        if (tempMaterial != null) { DestroyImmediate(tempMaterial); }
         // Restore
         if (!Application.isPlaying && Application.isEditor)
         {
-            if (tempMaterial != null) { DestroyImmediate(tempMaterial); }
             if (gameObject.activeSelf && defaultMaterial != null)
             {
                 if (m_SpriteR)
@@ -242,6 +242,7 @@ public class _2dxFX_Distortion : MonoBehaviour{
         if (ForceMaterial == null)
         {
             ActiveChange = true;
+            if (tempMaterial != null) { DestroyImmediate(tempMaterial); }
             tempMaterial = new Material(Shader.Find(shader));
 
             #if UNITY_EDITOR

@@ -33,8 +33,8 @@ public class UiMoveToBase : MonoBehaviour
 
     private void Start()
     {
-        // Buttons are collected in hierarchy order, so child i stands for layer i.
-        m_SelectBaseButton = m_ButtonsParent.GetComponentsInChildren<Button>();
+        // Buttons are collected in hierarchy order, inactive ones too, so child i stands for layer i.
+        m_SelectBaseButton = m_ButtonsParent.GetComponentsInChildren<Button>(true);
     }
 
     /// <summary>
@@ -45,7 +45,7 @@ public class UiMoveToBase : MonoBehaviour
         // Collects the buttons again if this is called before Start filled the array.
         if (m_SelectBaseButton.Length <= 0)
         {
-            m_SelectBaseButton = m_ButtonsParent.GetComponentsInChildren<Button>();
+            m_SelectBaseButton = m_ButtonsParent.GetComponentsInChildren<Button>(true);
         }
 
         bool lost = GameArchive.I.GetSelectedDeepleParam().IsLost;

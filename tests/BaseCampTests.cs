@@ -187,8 +187,12 @@ public class BaseCampTests
     public void J08_moving_a_diver_at_camp_to_a_reached_layer_puts_it_on_that_layers_base()
     {
         var flow = Camp.Enter(d => d.m_GameData.ReachLayer = 3);
+        var parent = (GameObject)Kit.Get(flow.BaseUi.m_UiMoveToBase, "m_ButtonsParent");
+        var layers = Enumerable.Range(0, 4).Select(i => Boot.Child<UnityEngine.UI.Button>(parent, "Layer" + i)).ToArray();
+        layers[0].gameObject.SetActive(false); // kept inactive in the scene
         Camp.Touch(PopUpState.State.PopMoveBase);
         flow.RcvTap();
+        Assert.Equal(new[] { false, true, true, false }, layers.Select(b => b.gameObject.activeSelf));
         Kit.Make<MoveLayerButton>().PushedButton(3);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Wait));
         Assert.Empty(Engine.Exceptions);

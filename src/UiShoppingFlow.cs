@@ -306,10 +306,6 @@ public class UiShoppingFlow : StateObjectBase<UiShoppingFlow, UiShoppingFlow.Sta
 
     public void PushedBuyItemButton( int _itemNo )
     {
-        // Stored before any check. The buy-for-backpack, buy-for-storage and payment steps all
-        // read this index.
-        m_PushedItemNo                          = _itemNo ;
-
         if( ! IsCurrentState( State.Wait ) )
         {
             return;
@@ -333,6 +329,9 @@ public class UiShoppingFlow : StateObjectBase<UiShoppingFlow, UiShoppingFlow.Sta
         // With too little DEP, only the act sound plays and the state stays Wait.
         if( LocalDataMgr.I.m_GameData.Dep >= ItemParam.BuyValue )
         {
+            // Stored only when the confirm opens. The buy-for-backpack, buy-for-storage and
+            // payment steps all read this index.
+            m_PushedItemNo                      = _itemNo ;
             m_WcallBuyItem.SetWcallItem( (uint)ItemParam.Id );
             ChangeState( State.Wcalling_BuyItem );
         }

@@ -252,6 +252,7 @@ public class FacilityTests
 
         shop.PushedBuyItemButton(0);
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wcalling_BuyItem));
+        shop.PushedBuyItemButton(2); // another slot pressed behind the confirm: ignored
         shop.PushedBuyItemForBp();
         shop.PushedBuyItemButton(1);
         shop.PushedBuyItemForStorage();

@@ -98,7 +98,8 @@ public class WcallBuyItem : MonoBehaviour
             }
             else
             {
-                backpackBuyOk = true;
+                // A bag takes no slot, so only the lost, dead and away refusals still apply.
+                backpackBuyOk = !deeple.IsLost && !deeple.IsDead && stageparam.Level == 1;
             }
 
             // 倉庫送りはダメー

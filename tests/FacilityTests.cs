@@ -298,6 +298,19 @@ public class FacilityTests
     }
 
     [Fact]
+    public void J11_a_bag_is_not_offered_for_the_backpack_of_a_diver_away_from_a_base()
+    {
+        FacilityCamp.Boot();
+        FacilityCamp.Diver().m_CurrentStage = 2;
+        Game.Dep = 5000;
+        Game.m_WillUpdateShop = false;
+        CampData.m_SellItemIdList = new uint[] { 5, 2, 46, 4, 9 };
+        var shop = OpenShop();
+        shop.PushedBuyItemButton(2); // Big Bag
+        Assert.False(FacilityCamp.Get<Button>(shop.m_WcallBuyItem, "m_BuyForBackpackButton").interactable);
+    }
+
+    [Fact]
     public void J12_selling_marked_items_adds_their_value_and_keeps_the_rest()
     {
         FacilityCamp.Boot();

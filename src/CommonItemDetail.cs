@@ -90,6 +90,9 @@ public class CommonItemDetail : StateObjectBase<CommonItemDetail, CommonItemDeta
         m_CancelFilter.enabled = true;
         // Taps are blocked from the start of the fade-in, not only after it.
         m_CancelFilter.raycastTarget = true;
+        // A fade-out still running from ClosePanel is stopped, so its completion does not disable
+        // the filter while the view is open.
+        m_CancelFilter.DOKill();
         m_CancelFilter.DOFade(0.8f, 0.3f).SetUpdate(true);
 
         /// 表示

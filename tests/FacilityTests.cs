@@ -828,6 +828,10 @@ public class FacilityTests
         Engine.RunSeconds(0.4f);
         stored.RcvLongTap();
         Assert.Equal(MasterData.I.GetItemParamFromId(5).NameEn, FacilityCamp.Text(detail, "m_ItemNameText"));
+        detail.ClosePanel();
+        stored.RcvLongTap(); // reopened before the fade-out ends
+        Engine.RunSeconds(0.4f);
+        Assert.True(FacilityCamp.Get<Image>(detail, "m_CancelFilter").enabled);
         Assert.Empty(Engine.Exceptions);
     }
 

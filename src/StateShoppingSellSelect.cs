@@ -14,6 +14,9 @@ public class StateShoppingSellSelect : State<UiShoppingFlow>
         Owner.m_CanselButton.enabled = true;
         Owner.SetSellItemUI();
         Owner.m_SellMainPanel.gameObject.SetActive( true );
+        // A scale-out still running from the last Exit is stopped, so its completion does not
+        // hide the reopened list.
+        Owner.m_SellMainPanel.DOKill( false );
         // Scrolling is turned on only after the 0.3 s scale-in ends, on unscaled time.
         Owner.m_SellMainPanel.DOScale( 1 , 0.3f ).SetUpdate( true ).OnComplete( () =>
         {

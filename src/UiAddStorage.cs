@@ -48,6 +48,7 @@ public class UiAddStorage : StateObjectBase<UiAddStorage, UiAddStorage.State>
     public void SetAddStorage()
     {
         m_CanAdd = true;
+        m_BuyShadow.enabled = true;
 
         uint now_max = StorageMgr.I.MyStaroge.m_MaxNum;
 

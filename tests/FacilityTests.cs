@@ -252,6 +252,7 @@ public class FacilityTests
 
         shop.PushedBuyItemButton(0);
         Assert.True(shop.IsCurrentState(UiShoppingFlow.State.Wcalling_BuyItem));
+        shop.PushedBuyItemButton(2); // another slot pressed behind the confirm: ignored
         shop.PushedBuyItemForBp();
         shop.PushedBuyItemButton(1);
         shop.PushedBuyItemForStorage();
@@ -294,6 +295,19 @@ public class FacilityTests
         Assert.False(FacilityCamp.Get<Button>(wcall, "m_BuyForStorageButton").interactable);
         shop.PushCanselWcallItem();
         Assert.Equal(149, Game.Dep);
+    }
+
+    [Fact]
+    public void J11_a_bag_is_not_offered_for_the_backpack_of_a_diver_away_from_a_base()
+    {
+        FacilityCamp.Boot();
+        FacilityCamp.Diver().m_CurrentStage = 2;
+        Game.Dep = 5000;
+        Game.m_WillUpdateShop = false;
+        CampData.m_SellItemIdList = new uint[] { 5, 2, 46, 4, 9 };
+        var shop = OpenShop();
+        shop.PushedBuyItemButton(2); // Big Bag
+        Assert.False(FacilityCamp.Get<Button>(shop.m_WcallBuyItem, "m_BuyForBackpackButton").interactable);
     }
 
     [Fact]
@@ -824,6 +838,10 @@ public class FacilityTests
         Engine.RunSeconds(0.4f);
         stored.RcvLongTap();
         Assert.Equal(MasterData.I.GetItemParamFromId(5).NameEn, FacilityCamp.Text(detail, "m_ItemNameText"));
+        detail.ClosePanel();
+        stored.RcvLongTap(); // reopened before the fade-out ends
+        Engine.RunSeconds(0.4f);
+        Assert.True(FacilityCamp.Get<Image>(detail, "m_CancelFilter").enabled);
         Assert.Empty(Engine.Exceptions);
     }
 

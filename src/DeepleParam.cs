@@ -180,11 +180,12 @@ public class DeepleParamater
 				break;
 
 			case PASSIVE_TYPE.AddEscape:
-				this.m_CountRewardEscape += (uint)nowTalentValue;
+				// Added signed, so a removal subtracts the value, down to 0 at the least.
+				this.m_CountRewardEscape = (uint)System.Math.Max(0f, this.m_CountRewardEscape + nowTalentValue);
 				break;
 
 			case PASSIVE_TYPE.DeadlyPoison:
-				this.m_HaveDeadlyPoison = true;
+				this.m_HaveDeadlyPoison = !_delete;
 				break;
 		}
 	}

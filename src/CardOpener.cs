@@ -14,7 +14,7 @@ public class CardOpener : MonoBehaviour
     [SerializeField]
     private CanvasGroup m_CanvasGroup;
     private Vector2 m_BasePos;
-    private Vector2 m_BaseScale;
+    private Vector3 m_BaseScale;
     // Start is called before the first frame update
     void Start()
     {

@@ -165,6 +165,7 @@ public class MapTests
         var diver = MapKit.Diver(2);
         diver.m_NowHp = 5;
         var camp = MapKit.Enter(diver, DiveStageType.Camp, () => MapBinder.I.m_UiCamp.IsCurrentState(UiCamp.State.Wait)).m_UiCamp;
+        Assert.Equal(Vector3.one, ((CardOpener[])Kit.Get(camp, "m_CardOpener"))[1].transform.localScale);    // InitCard restores the whole scale
 
         camp.SelectedCard(0);
         camp.SelectedCard(1);    // one card only

@@ -440,7 +440,7 @@ public class UiDiveResult : StateObjectBase<UiDiveResult, UiDiveResult.State>
                 {
                     if(g != 0 )
                     {
-                        if(0 <= System.Array.IndexOf(m_ResultParamUpType , (PARAMATER_UP_TYPE)i))
+                        if(0 <= System.Array.IndexOf(m_ResultParamUpType , (PARAMATER_UP_TYPE)i , 0 , g))
                         {
                             continue;
                         }

@@ -63,6 +63,19 @@ public class AfterDiveTests
     }
 
     [Fact]
+    public void J38_with_max_HP_and_one_other_stat_left_both_param_cards_show()
+    {
+        Rig.ToDive(stage: 1, exp: 300, level: 3);
+        var d = LocalDataMgr.I.m_Deeple01;
+        for (int i = 2; i < d.m_ParamUpLevelNum.Length; i++) d.m_ParamUpLevelNum[i] = DeepleDefine.PARAM_UP_LEVEL_MAX;
+        UnityEngine.Random.InitState(3);    // card 0 then draws MaxStamina
+        var result = Rig.ReachGoal();
+        Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiDiveResult.State.GetReward), 300));
+        Assert.True(((ParamUpCard[])Kit.Get(result, "m_ParamUpCard"))[1].gameObject.activeSelf);
+        Assert.Equal(new[] { PARAMATER_UP_TYPE.MaxStamina, PARAMATER_UP_TYPE.MaxHp }, (PARAMATER_UP_TYPE[])Kit.Get(result, "m_ResultParamUpType"));
+    }
+
+    [Fact]
     public void J38_without_a_level_up_the_buttons_come_at_once_and_go_base_leaves_once()
     {
         Rig.ToDive(stage: 1);

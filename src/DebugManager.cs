@@ -108,11 +108,11 @@ public class DebugManager : MonoBehaviour
             settingData.Add(new SkillStruct(i, tempMaxLevel));
         }
 
-        // All three deeples get the same list object, so a later change to one deeple's skill list
-        // shows in the others. The same holds in PushedLearnAllSkillLevelMax.
+        // Each deeple gets its own copy, so a later change to one deeple's skills stays its own.
+        // The same holds in PushedLearnAllSkillLevelMax.
         LocalDataMgr.I.m_Deeple01.m_LearnedSkillList = settingData;
-        LocalDataMgr.I.m_Deeple02.m_LearnedSkillList = settingData;
-        LocalDataMgr.I.m_Deeple03.m_LearnedSkillList = settingData;
+        LocalDataMgr.I.m_Deeple02.m_LearnedSkillList = settingData.ConvertAll(s => new SkillStruct(s.id, s.level));
+        LocalDataMgr.I.m_Deeple03.m_LearnedSkillList = settingData.ConvertAll(s => new SkillStruct(s.id, s.level));
 
         //セーブ
         //スキルだけ変えたので
@@ -133,8 +133,8 @@ public class DebugManager : MonoBehaviour
         }
 
         LocalDataMgr.I.m_Deeple01.m_LearnedSkillList = settingData;
-        LocalDataMgr.I.m_Deeple02.m_LearnedSkillList = settingData;
-        LocalDataMgr.I.m_Deeple03.m_LearnedSkillList = settingData;
+        LocalDataMgr.I.m_Deeple02.m_LearnedSkillList = settingData.ConvertAll(s => new SkillStruct(s.id, s.level));
+        LocalDataMgr.I.m_Deeple03.m_LearnedSkillList = settingData.ConvertAll(s => new SkillStruct(s.id, s.level));
 
         //セーブ
         //スキルだけ変えたので

@@ -25,10 +25,10 @@ public class Entity_SkillParam : ScriptableObject
 		public float	CoolTime1;
 		public float	Value2;
 		public int		Timer2;
-		public int		CoolTime2;
+		public float	CoolTime2;
 		public float	Value3;
 		public int		Timer3;
-		public int		CoolTime3;
+		public float	CoolTime3;
 		public string	IconName;
 		public string	PrefabName;
 		public string	DetailJp;

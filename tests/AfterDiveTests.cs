@@ -36,7 +36,7 @@ public class AfterDiveTests
         var result = Rig.ReachGoal();
         Assert.True(Engine.RunUntil(() => result.IsCurrentState(UiDiveResult.State.GetReward), 300));
         var drawn = ((int[])Kit.Get(result, "m_SelectableSkillIds")).ToArray();
-        for (int i = 0; i < 30; i++) { Engine.Step(); Console.Error.WriteLine("DBG " + result.StateTimer + " " + string.Join(",", (int[])Kit.Get(result, "m_SelectableSkillIds")) + " " + MasterData.I.GetSkillListFromSkillMasterLevel().Count); }
+        for (int i = 0; i < 30; i++) Engine.Step();
         Assert.Equal(drawn, (int[])Kit.Get(result, "m_SelectableSkillIds"));
     }
 

@@ -11,7 +11,7 @@ using Color = UnityEngine.Color;
 /// </summary>
 public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
 {
-    private float DOUBLE_STAGE_RATE;
+    private float DOUBLE_STAGE_RATE = 50;
     private int TREASURE_NEXT_DANGER_RATE = 80;
     private int DANGER_MUTATE_DEATH_RATE = 10;
 

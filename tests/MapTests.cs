@@ -14,6 +14,9 @@ public class MapTests
         Assert.Equal(4, saved.GetLength(0));    // layer 1 has 3 levels: start row, 2 rows, the deep row
         Assert.Equal(6, saved.GetLength(1));
         Assert.True(diver.m_LookedMap);
+        // after row 1 a column pair may open a stage on both sides
+        Assert.Contains(Enumerable.Range(0, 10).Select(_ => map.GenerateDiveMapArray(1)),
+            m => Enumerable.Range(0, 3).Any(p => m[2, 2 * p] > 0 && m[2, 2 * p + 1] > 0));
 
         var icon = MapKit.Icons().First(i => i.m_LevelNo == 1);
         Assert.True(icon.GetComponent<Button>().interactable);

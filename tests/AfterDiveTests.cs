@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class AfterDiveTests
 {
     [Fact]
-    public void J38_a_level_up_at_the_goal_offers_skill_cards_and_the_picked_skill_is_saved()
+    public void A_level_up_at_the_goal_offers_skill_cards_and_the_picked_skill_is_saved()
     {
         Rig.ToDive(stage: 1, exp: 50);
         var result = Rig.ReachGoal();
@@ -29,7 +29,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J38_the_skill_cards_are_drawn_once()
+    public void The_skill_cards_are_drawn_once()
     {
         Rig.ToDive(stage: 1, exp: 50);
         LocalDataMgr.I.m_BaseCampData.m_LevelSkillMaster = 10;
@@ -41,7 +41,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J38_every_fourth_level_offers_param_cards_and_a_pick_before_the_reward_step_is_ignored()
+    public void Every_fourth_level_offers_param_cards_and_a_pick_before_the_reward_step_is_ignored()
     {
         Rig.ToDive(stage: 1, exp: 300, level: 3);
         var d = LocalDataMgr.I.m_Deeple01;
@@ -63,7 +63,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J38_with_max_HP_and_one_other_stat_left_both_param_cards_show()
+    public void With_max_HP_and_one_other_stat_left_both_param_cards_show()
     {
         Rig.ToDive(stage: 1, exp: 300, level: 3);
         var d = LocalDataMgr.I.m_Deeple01;
@@ -76,7 +76,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J38_without_a_level_up_the_buttons_come_at_once_and_go_base_leaves_once()
+    public void Without_a_level_up_the_buttons_come_at_once_and_go_base_leaves_once()
     {
         Rig.ToDive(stage: 1);
         var result = Rig.ReachGoal();
@@ -91,7 +91,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J39_base_arrival_pays_its_rewards_the_ad_unlocks_more_and_the_first_boss_scene_plays()
+    public void Base_arrival_pays_its_rewards_the_ad_unlocks_more_and_the_first_boss_scene_plays()
     {
         Rig.ToDive(stage: 3);
         var result = Rig.ReachGoal();
@@ -122,7 +122,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J39_a_failed_ad_pays_nothing_more_full_storage_sells_items_and_a_seen_boss_scene_is_skipped()
+    public void A_failed_ad_pays_nothing_more_full_storage_sells_items_and_a_seen_boss_scene_is_skipped()
     {
         Rig.ToDive(stage: 3);
         Kit.FailAdLoad();
@@ -152,7 +152,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J40_every_fourth_dive_shows_an_interstitial_and_the_reset_count_is_saved()
+    public void Every_fourth_dive_shows_an_interstitial_and_the_reset_count_is_saved()
     {
         Rig.ToDive(stage: 1, dives: 3);
         Assert.True(DiveManager.I.m_ViewAd);
@@ -166,7 +166,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J40_earlier_dives_only_count_and_a_game_over_with_an_ad_due_goes_to_base_even_when_no_ad_loads()
+    public void Earlier_dives_only_count_and_a_game_over_with_an_ad_due_goes_to_base_even_when_no_ad_loads()
     {
         Rig.ToDive(stage: 1, dives: 1);
         Assert.False(DiveManager.I.m_ViewAd);
@@ -182,7 +182,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J41_clearing_the_last_stage_saves_the_clear_and_the_ending_skips_to_the_base_camp()
+    public void Clearing_the_last_stage_saves_the_clear_and_the_ending_skips_to_the_base_camp()
     {
         Rig.ToDive(stage: 30);
         LocalDataMgr.I.m_Deeple01.m_MyDifficulty = DIFFICULTY.Normal;
@@ -224,7 +224,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J41_a_hard_clear_also_marks_the_easier_clears()
+    public void A_hard_clear_also_marks_the_easier_clears()
     {
         Rig.ToDive(stage: 30);
         LocalDataMgr.I.m_Deeple01.m_MyDifficulty = DIFFICULTY.Hard;
@@ -235,7 +235,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J26_the_simulator_counts_coins_to_the_goal_saves_the_best_time_and_pays_the_stock_after_an_ad()
+    public void The_simulator_counts_coins_to_the_goal_saves_the_best_time_and_pays_the_stock_after_an_ad()
     {
         Rig.NewDiver(stage: 1);
         int dep = LocalDataMgr.I.m_GameData.Dep;
@@ -272,7 +272,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J26_pause_holds_time_resume_goes_on_retry_reloads_and_quit_shows_the_due_ad()
+    public void Pause_holds_time_resume_goes_on_retry_reloads_and_quit_shows_the_due_ad()
     {
         Rig.NewDiver(stage: 1, dives: 3);
         LocalDataMgr.I.m_TutorialData.m_SimDeeple = true;
@@ -305,7 +305,7 @@ public class AfterDiveTests
     }
 
     [Fact]
-    public void J26_a_slower_time_is_not_saved_a_failed_ad_pays_nothing_and_quitting_asks_before_dropping_the_stock()
+    public void A_slower_time_is_not_saved_a_failed_ad_pays_nothing_and_quitting_asks_before_dropping_the_stock()
     {
         Rig.NewDiver(stage: 1);
         LocalDataMgr.I.m_TutorialData.m_SimDeeple = true;

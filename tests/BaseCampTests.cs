@@ -67,7 +67,7 @@ static class Camp
 public class BaseCampTests
 {
     [Fact]
-    public void J03_entering_the_base_camp_applies_pending_deaths_sets_up_the_camp_and_waits()
+    public void Entering_the_base_camp_applies_pending_deaths_sets_up_the_camp_and_waits()
     {
         var flow = Camp.Enter(d =>
         {
@@ -90,7 +90,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J04_selecting_a_diver_and_walking_it_into_a_facility_then_tapping_opens_that_facility()
+    public void Selecting_a_diver_and_walking_it_into_a_facility_then_tapping_opens_that_facility()
     {
         var flow = Camp.Enter(d => d.m_Deeple02 = new DeepleParamater { IsDead = false, m_Name = "Bob" });
         flow.BaseUi.m_DeepleButton[1].pushed();
@@ -142,7 +142,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J05_a_new_diver_chooses_a_difficulty_at_the_dive_entrance_and_goes_to_the_dive_map()
+    public void A_new_diver_chooses_a_difficulty_at_the_dive_entrance_and_goes_to_the_dive_map()
     {
         var flow = Camp.Enter();
         Camp.Touch(PopUpState.State.PopDive);
@@ -184,7 +184,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J08_moving_a_diver_at_camp_to_a_reached_layer_puts_it_on_that_layers_base()
+    public void Moving_a_diver_at_camp_to_a_reached_layer_puts_it_on_that_layers_base()
     {
         var flow = Camp.Enter(d => d.m_GameData.ReachLayer = 3);
         var parent = (GameObject)Kit.Get(flow.BaseUi.m_UiMoveToBase, "m_ButtonsParent");
@@ -232,7 +232,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J15_unlocking_the_next_shop_item_pays_crystals_raises_the_shop_level_and_teaches_the_unlock_once()
+    public void Unlocking_the_next_shop_item_pays_crystals_raises_the_shop_level_and_teaches_the_unlock_once()
     {
         var flow = Camp.Enter(d => d.m_GameData.m_HaveCrystal = 3);
         Camp.Touch(PopUpState.State.UnlockItem);
@@ -286,7 +286,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J16_mining_a_crystal_adds_one_up_to_999_uses_up_a_crystal_point_and_removes_the_crystal_after_a_second()
+    public void Mining_a_crystal_adds_one_up_to_999_uses_up_a_crystal_point_and_removes_the_crystal_after_a_second()
     {
         var flow = Camp.Enter(d => d.m_GameData.m_BaseCrystalPoint = 2);
         var crystals = ((GameObject)Kit.Get(flow, "m_CrystralParent")).transform;
@@ -310,7 +310,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J17_expanding_the_storage_pays_three_crystals_for_five_more_slots()
+    public void Expanding_the_storage_pays_three_crystals_for_five_more_slots()
     {
         var flow = Camp.Enter(d => d.m_GameData.m_HaveCrystal = 4);
         Camp.Touch(PopUpState.State.AddStorage);
@@ -347,7 +347,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J20_the_present_box_shows_at_arrival_and_tapping_it_pays_the_first_present()
+    public void The_present_box_shows_at_arrival_and_tapping_it_pays_the_first_present()
     {
         var flow = Camp.Enter(d =>
         {
@@ -368,7 +368,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J25_the_review_prompt_opens_at_arrival_and_review_opens_the_store_and_never_asks_again()
+    public void The_review_prompt_opens_at_arrival_and_review_opens_the_store_and_never_asks_again()
     {
         var flow = Camp.Enter(d => GameArchive.I.m_IsPleaseReview = true);
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.PleaseReview));
@@ -399,7 +399,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J27_the_base_tutorials_show_on_the_first_arrival_and_with_the_first_diver_and_are_saved_as_seen()
+    public void The_base_tutorials_show_on_the_first_arrival_and_with_the_first_diver_and_are_saved_as_seen()
     {
         var flow = Camp.Enter(d => { d.m_Deeple01 = new DeepleParamater(); d.m_TutorialData = new TutorialData(); });
         Assert.True(flow.IsCurrentState(BaseMainFlow.State.Tutorial));
@@ -440,7 +440,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J28_the_debug_panel_adds_money_crystals_memories_skills_and_layers_and_saves_them()
+    public void The_debug_panel_adds_money_crystals_memories_skills_and_layers_and_saves_them()
     {
         var flow = Camp.Enter(d => d.m_GameData.m_HaveCrystal = 0);
         var debug = Kit.Make<DebugManager>();
@@ -470,7 +470,7 @@ public class BaseCampTests
     }
 
     [Fact]
-    public void J28_deleting_the_data_from_the_debug_panel_wipes_it_and_restarts_at_the_game_start()
+    public void Deleting_the_data_from_the_debug_panel_wipes_it_and_restarts_at_the_game_start()
     {
         Camp.Enter(d => d.m_GameData.Dep = 900);
         Kit.Make<DebugManager>().PushedDeleteData();

@@ -194,7 +194,7 @@ static class Dive
 public class DiveTests
 {
     [Fact]
-    public void J34_diving_a_stage_builds_it_moves_the_player_and_the_goal_saves_the_next_stage()
+    public void Diving_a_stage_builds_it_moves_the_player_and_the_goal_saves_the_next_stage()
     {
         Dive.Boot();
         Dive.Enemies();
@@ -233,7 +233,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J34_coins_item_points_wonders_and_fallen_divers_memories_pay_out_when_touched()
+    public void Coins_item_points_wonders_and_fallen_divers_memories_pay_out_when_touched()
     {
         Dive.Boot(20);
         Dive.Asset<StageItemPoint>("Prefab/Dive/StageItemPoint");
@@ -277,7 +277,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J34_the_goal_of_a_layers_last_level_reaches_the_next_base_with_full_hp_and_crystals()
+    public void The_goal_of_a_layers_last_level_reaches_the_next_base_with_full_hp_and_crystals()
     {
         Dive.Boot(3);
         Dive.Diver.m_NowHp = 3;
@@ -297,7 +297,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J34_enemies_on_screen_are_shown_while_the_see_enemy_buff_lasts_and_hidden_when_it_ends()
+    public void Enemies_on_screen_are_shown_while_the_see_enemy_buff_lasts_and_hidden_when_it_ends()
     {
         Dive.Boot(2);
         Dive.Enemies();
@@ -313,7 +313,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J35_using_an_item_from_the_backpack_removes_one_and_runs_its_act()
+    public void Using_an_item_from_the_backpack_removes_one_and_runs_its_act()
     {
         Dive.Boot(2);
         Dive.BagPrefabs();
@@ -341,7 +341,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J35_every_usable_items_result_type_reaches_its_act()
+    public void Every_usable_items_result_type_reaches_its_act()
     {
         Dive.Boot(2);
         Dive.Diver.m_NowHp = 4;
@@ -382,7 +382,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J35_the_bag_refuses_when_empty_or_sealed_and_drop_cancel_and_close_lead_back()
+    public void The_bag_refuses_when_empty_or_sealed_and_drop_cancel_and_close_lead_back()
     {
         Dive.Boot();
         Dive.BagPrefabs();
@@ -423,7 +423,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J36_an_active_skill_acts_when_its_cooldown_is_over_and_the_cooldown_restarts_and_ticks()
+    public void An_active_skill_acts_when_its_cooldown_is_over_and_the_cooldown_restarts_and_ticks()
     {
         Dive.Boot(2);
         Dive.Asset<ItemActRecoveryHp>("Prefab/ItemAct/ItemActRecvHp");
@@ -453,7 +453,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J36_skills_are_refused_while_sealed_or_paused_passives_apply_at_the_start_and_the_random_skill_rerolls()
+    public void Skills_are_refused_while_sealed_or_paused_passives_apply_at_the_start_and_the_random_skill_rerolls()
     {
         Dive.Boot(2);
         Dive.Diver.m_NowHp = 4;
@@ -496,7 +496,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J37_hits_break_the_armour_then_take_hp_and_at_zero_an_ad_lets_the_diver_escape_with_half_hp()
+    public void Hits_break_the_armour_then_take_hp_and_at_zero_an_ad_lets_the_diver_escape_with_half_hp()
     {
         Dive.Boot(2);
         Dive.Diver.m_NowHp = 2;
@@ -532,7 +532,7 @@ public class DiveTests
     [Theory]
     [InlineData(2u)]
     [InlineData(0u)]
-    public void J37_declining_the_escape_or_having_none_left_loses_the_diver_and_the_earlier_lost_one_dies(uint _escapes)
+    public void Declining_the_escape_or_having_none_left_loses_the_diver_and_the_earlier_lost_one_dies(uint _escapes)
     {
         Dive.Boot(2);
         Dive.Diver.m_NowHp = 1;
@@ -564,7 +564,7 @@ public class DiveTests
     [Theory]
     [InlineData(DIFFICULTY.Hard, true)]
     [InlineData(DIFFICULTY.Easy, false)]
-    public void J37_passing_the_stage_of_a_lost_diver_rescues_them_unless_the_rescuer_dives_easier(DIFFICULTY _rescuer, bool _rescued)
+    public void Passing_the_stage_of_a_lost_diver_rescues_them_unless_the_rescuer_dives_easier(DIFFICULTY _rescuer, bool _rescued)
     {
         Dive.Boot(1);
         Dive.Diver.m_DummyMyDifficulty = _rescuer;
@@ -579,7 +579,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J43_every_enemy_ai_registers_its_states_and_acts_on_frames()
+    public void Every_enemy_ai_registers_its_states_and_acts_on_frames()
     {
         Dive.Boot(20);
         var ais = new Dictionary<EnemyNo, Type>
@@ -639,7 +639,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J43_a_raba_that_steals_drops_its_old_turn_and_one_gone_off_the_side_turns_no_more()
+    public void A_raba_that_steals_drops_its_old_turn_and_one_gone_off_the_side_turns_no_more()
     {
         Dive.Boot();
         Dive.Start(_downSpeed: 0);
@@ -662,7 +662,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J43_a_destroyed_cloud_changes_its_drift_no_more()
+    public void A_destroyed_cloud_changes_its_drift_no_more()
     {
         Dive.Boot();
         Dive.Start(_downSpeed: 0);
@@ -675,7 +675,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J43_the_boss_of_the_last_stage_acts_is_beaten_by_the_souls_of_its_ghosts_and_the_goal_leads_to_the_ending()
+    public void The_boss_of_the_last_stage_acts_is_beaten_by_the_souls_of_its_ghosts_and_the_goal_leads_to_the_ending()
     {
         Dive.Boot(30);
         Dive.Enemies();
@@ -710,7 +710,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J43_a_hard_diver_meets_the_boss_with_its_hard_hp_and_no_boss_among_the_spawned_enemies()
+    public void A_hard_diver_meets_the_boss_with_its_hard_hp_and_no_boss_among_the_spawned_enemies()
     {
         Dive.Boot(30);
         Dive.Diver.m_MyDifficulty = DIFFICULTY.Hard;
@@ -721,7 +721,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J43_the_spawn_cycle_brings_enemies_a_kill_counts_and_pays_its_drop_and_enemies_left_far_above_go()
+    public void The_spawn_cycle_brings_enemies_a_kill_counts_and_pays_its_drop_and_enemies_left_far_above_go()
     {
         Dive.Boot(2);
         Dive.Enemies();
@@ -749,7 +749,7 @@ public class DiveTests
     }
 
     [Fact]
-    public void J27_the_first_dive_shows_the_tutorial_pages_and_the_first_clear_adds_the_present()
+    public void The_first_dive_shows_the_tutorial_pages_and_the_first_clear_adds_the_present()
     {
         Dive.Boot(1, _tutorialSeen: false);
         Dive.Start(_downSpeed: 30f);

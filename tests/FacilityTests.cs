@@ -9,7 +9,7 @@ public class FacilityTests
     static BaseCampData CampData => LocalDataMgr.I.m_BaseCampData;
 
     [Fact]
-    public void J06_hiring_pays_puts_a_new_diver_in_the_first_dead_slot_saves_and_reloads_the_camp()
+    public void Hiring_pays_puts_a_new_diver_in_the_first_dead_slot_saves_and_reloads_the_camp()
     {
         FacilityCamp.Boot();
         var hire = OpenHire();
@@ -33,7 +33,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J06_recommended_divers_are_rolled_when_flagged_and_hiring_one_flags_a_new_roll()
+    public void Recommended_divers_are_rolled_when_flagged_and_hiring_one_flags_a_new_roll()
     {
         FacilityCamp.Boot();
         var hire = OpenHire();
@@ -59,7 +59,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J06_hiring_short_of_Dep_is_refused_and_closing_goes_back_to_the_camp()
+    public void Hiring_short_of_Dep_is_refused_and_closing_goes_back_to_the_camp()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -80,7 +80,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J06_the_hire_facility_stays_shut_while_every_slot_holds_a_living_diver()
+    public void The_hire_facility_stays_shut_while_every_slot_holds_a_living_diver()
     {
         FacilityCamp.Boot();
         foreach (var no in new[] { DeepleNo.DEEPLE_01, DeepleNo.DEEPLE_02, DeepleNo.DEEPLE_03 }) FacilityCamp.Diver(no);
@@ -90,7 +90,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J07_status_shows_the_selected_diver_and_dismissing_pays_200_empties_the_slot_and_reloads()
+    public void Status_shows_the_selected_diver_and_dismissing_pays_200_empties_the_slot_and_reloads()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver(DeepleNo.DEEPLE_02, "Ann", 3, 12);
@@ -117,7 +117,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J07_dismiss_is_not_offered_short_of_200_Dep()
+    public void Dismiss_is_not_offered_short_of_200_Dep()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver(DeepleNo.DEEPLE_01, "Bob", 1);
@@ -133,7 +133,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J09_setting_the_backpack_moves_items_between_storage_and_backpack_and_saves_both()
+    public void Setting_the_backpack_moves_items_between_storage_and_backpack_and_saves_both()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver(DeepleNo.DEEPLE_01, "Ann", 3);
@@ -167,7 +167,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J09_a_full_backpack_or_storage_refuses_the_move_and_cancel_keeps_both()
+    public void A_full_backpack_or_storage_refuses_the_move_and_cancel_keeps_both()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver(DeepleNo.DEEPLE_01, "Ann", 3);
@@ -190,7 +190,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J10_holding_a_skill_and_dropping_it_on_a_slot_swaps_it_in_and_saves_the_diver()
+    public void Holding_a_skill_and_dropping_it_on_a_slot_swaps_it_in_and_saves_the_diver()
     {
         FacilityCamp.Boot();
         var d = FacilityCamp.Diver();
@@ -241,7 +241,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J11_buying_puts_items_in_the_backpack_or_storage_raises_slots_and_pays()
+    public void Buying_puts_items_in_the_backpack_or_storage_raises_slots_and_pays()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -272,7 +272,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J11_the_stock_is_rerolled_when_flagged_and_buying_is_refused_short_of_Dep_or_room()
+    public void The_stock_is_rerolled_when_flagged_and_buying_is_refused_short_of_Dep_or_room()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver().m_CurrentStage = 2; // away from a base: nothing into the backpack
@@ -298,7 +298,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J11_a_bag_is_not_offered_for_the_backpack_of_a_diver_away_from_a_base()
+    public void A_bag_is_not_offered_for_the_backpack_of_a_diver_away_from_a_base()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver().m_CurrentStage = 2;
@@ -311,7 +311,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J12_selling_marked_items_adds_their_value_and_keeps_the_rest()
+    public void Selling_marked_items_adds_their_value_and_keeps_the_rest()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver(DeepleNo.DEEPLE_01, "Ann", 5, 44);
@@ -337,7 +337,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J13_watching_the_ad_flags_a_new_stock_and_reloads_the_camp()
+    public void Watching_the_ad_flags_a_new_stock_and_reloads_the_camp()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -357,7 +357,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J13_an_ad_that_did_not_load_gives_no_new_stock()
+    public void An_ad_that_did_not_load_gives_no_new_stock()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -373,7 +373,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J14_learning_the_skill_on_sale_adds_it_to_the_diver_and_pays_Dep()
+    public void Learning_the_skill_on_sale_adds_it_to_the_diver_and_pays_Dep()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -396,7 +396,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J14_learning_is_refused_away_from_a_base_at_max_level_or_short_of_Dep_or_crystals()
+    public void Learning_is_refused_away_from_a_base_at_max_level_or_short_of_Dep_or_crystals()
     {
         FacilityCamp.Boot();
         var d = FacilityCamp.Diver();
@@ -427,7 +427,7 @@ public class FacilityTests
     [Theory]
     [InlineData(1u, 3)]
     [InlineData(2u, 0)]
-    public void J14_crystals_buy_no_skill_at_max_level_or_away_from_a_base(uint _stage, int _healLevel)
+    public void Crystals_buy_no_skill_at_max_level_or_away_from_a_base(uint _stage, int _healLevel)
     {
         FacilityCamp.Boot();
         var d = FacilityCamp.Diver();
@@ -443,7 +443,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J18_pulling_the_lever_builds_a_robot_diver_in_the_dead_slot_from_the_memories_spent()
+    public void Pulling_the_lever_builds_a_robot_diver_in_the_dead_slot_from_the_memories_spent()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -484,7 +484,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J18_the_lever_needs_talent_memory_and_shows_only_with_a_dead_slot()
+    public void The_lever_needs_talent_memory_and_shows_only_with_a_dead_slot()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -509,7 +509,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J19_buying_an_armour_from_the_craftman_dresses_the_diver_and_pays()
+    public void Buying_an_armour_from_the_craftman_dresses_the_diver_and_pays()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -540,7 +540,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J19_the_stock_is_kept_until_flagged_and_a_short_purse_buys_nothing()
+    public void The_stock_is_kept_until_flagged_and_a_short_purse_buys_nothing()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -573,7 +573,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J21_the_reward_TV_pays_its_rolled_reward_after_the_ad_and_hides_itself()
+    public void The_reward_TV_pays_its_rolled_reward_after_the_ad_and_hides_itself()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -599,7 +599,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J21_an_ad_that_did_not_load_pays_nothing_and_the_reward_waits_across_a_restart()
+    public void An_ad_that_did_not_load_pays_nothing_and_the_reward_waits_across_a_restart()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -623,7 +623,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J22_after_the_elders_talk_the_diver_goes_on_an_endless_hard_dive_to_the_dive_map()
+    public void After_the_elders_talk_the_diver_goes_on_an_endless_hard_dive_to_the_dive_map()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver(DeepleNo.DEEPLE_02, "Ann");
@@ -648,7 +648,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J22_after_a_first_talk_the_dive_button_skips_the_talk_and_closing_goes_back()
+    public void After_a_first_talk_the_dive_button_skips_the_talk_and_closing_goes_back()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -669,7 +669,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J22_an_endless_dive_on_the_tenth_layer_dives_the_deepest_layer()
+    public void An_endless_dive_on_the_tenth_layer_dives_the_deepest_layer()
     {
         Dive.Boot();
         (Dive.Diver.m_IsEndlessDive, Dive.Diver.m_CurrentEndlessStage) = (true, 90);
@@ -689,7 +689,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J23_the_ranking_shows_the_local_top_divers_and_reports_scores_and_achievements()
+    public void The_ranking_shows_the_local_top_divers_and_reports_scores_and_achievements()
     {
         FacilityCamp.Boot();
         FacilityCamp.Diver();
@@ -733,7 +733,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J23_a_ranked_diver_takes_its_place_in_the_top_five()
+    public void A_ranked_diver_takes_its_place_in_the_top_five()
     {
         FacilityCamp.Boot();
         void Rank(params uint[] scores) { foreach (var v in scores) GameArchive.I.SetRankDeepleParam(new DeepleParamater { m_DeepScore = v }); }
@@ -747,7 +747,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J24_settings_save_the_volumes_and_the_post_process_choice()
+    public void Settings_save_the_volumes_and_the_post_process_choice()
     {
         FacilityCamp.Boot();
         var flow = FacilityCamp.Base();
@@ -779,7 +779,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J24_cancel_restores_the_volumes_and_a_new_language_restarts_the_game()
+    public void Cancel_restores_the_volumes_and_a_new_language_restarts_the_game()
     {
         FacilityCamp.Boot();
         var flow = FacilityCamp.Base();
@@ -799,7 +799,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J24_a_tutorial_reset_deletes_the_tutorial_data_and_restarts_the_game()
+    public void A_tutorial_reset_deletes_the_tutorial_data_and_restarts_the_game()
     {
         FacilityCamp.Boot();
         LocalDataMgr.I.m_TutorialData.m_SetSkill = true;
@@ -818,7 +818,7 @@ public class FacilityTests
     }
 
     [Fact]
-    public void J44_a_long_tap_on_an_item_shows_its_name_value_detail_and_icon()
+    public void A_long_tap_on_an_item_shows_its_name_value_detail_and_icon()
     {
         FacilityCamp.Boot();
         var detail = FacilityCamp.Make<CommonItemDetail>();

@@ -5,7 +5,7 @@ using Random = UnityEngine.Random;
 public class MapTests
 {
     [Fact]
-    public void J29_the_map_is_generated_and_saved_and_a_tapped_dive_stage_loads_Scene_Dive()
+    public void The_map_is_generated_and_saved_and_a_tapped_dive_stage_loads_Scene_Dive()
     {
         var diver = MapKit.Diver(1);
         var map = MapKit.Open();
@@ -95,7 +95,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J30_the_merchant_sells_an_item_for_Dep_and_buys_back_within_the_allowance_then_the_map_goes_on()
+    public void The_merchant_sells_an_item_for_Dep_and_buys_back_within_the_allowance_then_the_map_goes_on()
     {
         var diver = MapKit.Diver(2);
         LocalDataMgr.I.m_BackPack01.m_ItemList.AddRange(new[] { new BackpackElement(2, 1), new BackpackElement(2, 1) });
@@ -131,7 +131,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J30_another_item_pressed_while_the_purchase_is_confirmed_does_not_change_what_is_bought()
+    public void Another_item_pressed_while_the_purchase_is_confirmed_does_not_change_what_is_bought()
     {
         MapKit.Enter(MapKit.Diver(2), DiveStageType.Merchant, () => InMapShopFlow.I.IsCurrentState(InMapShopFlow.State.Wait));
         var shop = InMapShopFlow.I;
@@ -177,7 +177,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J31_the_camp_heals_30_percent_of_base_HP_and_the_OK_button_returns_to_the_map_one_stage_on()
+    public void The_camp_heals_30_percent_of_base_HP_and_the_OK_button_returns_to_the_map_one_stage_on()
     {
         var diver = MapKit.Diver(2);
         diver.m_NowHp = 5;
@@ -233,7 +233,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J32_a_treasure_skill_card_teaches_the_diver_the_skill_and_OK_returns_to_the_map_one_stage_on()
+    public void A_treasure_skill_card_teaches_the_diver_the_skill_and_OK_returns_to_the_map_one_stage_on()
     {
         var diver = MapKit.Diver(2);
         var treasure = MapKit.Enter(diver, DiveStageType.Treasure, () => MapBinder.I.m_UiTreasure.IsCurrentState(UiTreasure.State.Wait)).m_UiTreasure;
@@ -276,7 +276,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J33_a_big_treasure_skill_card_gives_the_skill_to_every_future_hire_and_leaves_a_small_treasure_on_the_map()
+    public void A_big_treasure_skill_card_gives_the_skill_to_every_future_hire_and_leaves_a_small_treasure_on_the_map()
     {
         var diver = MapKit.Diver(2);
         var big = MapKit.Enter(diver, DiveStageType.BigTreasure, () => MapBinder.I.m_UiBigTreasure.IsCurrentState(UiBigTreasure.State.Wait)).m_UiBigTreasure;
@@ -323,7 +323,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J27_the_map_tutorial_shows_first_and_its_OK_saves_it_as_done_and_hands_the_map_over()
+    public void The_map_tutorial_shows_first_and_its_OK_saves_it_as_done_and_hands_the_map_over()
     {
         MapKit.Diver(1, mapTutorialDone: false);
         var map = MapKit.Open(toWait: false);

@@ -1,10 +1,10 @@
 using UnityEngine;
 
-/// <summary>J01 boot, J02 title, J42 saved data, and the rules the start rests on.</summary>
+/// <summary>Boot, title, saved data, and the rules the start rests on.</summary>
 public class StartAndSaveTests
 {
     [Fact]
-    public void J01_boot_reaches_the_title_with_the_master_data_loaded()
+    public void Boot_reaches_the_title_with_the_master_data_loaded()
     {
         Kit.NewGame();
         Kit.Boot_ToTitle();
@@ -14,7 +14,7 @@ public class StartAndSaveTests
     }
 
     [Fact]
-    public void J02_the_opening_end_and_skip_change_to_the_base_camp_once()
+    public void The_opening_end_and_skip_change_to_the_base_camp_once()
     {
         Kit.NewGame();
         Kit.Boot_ToTitle();
@@ -37,7 +37,7 @@ public class StartAndSaveTests
     }
 
     [Fact]
-    public void J42_every_slot_survives_a_restart_and_deleting_clears_what_it_names()
+    public void Every_slot_survives_a_restart_and_deleting_clears_what_it_names()
     {
         Kit.NewGame();
         Kit.Boot_ToTitle();

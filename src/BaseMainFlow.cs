@@ -191,7 +191,7 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
 
         SetRewardTv();
 
-        int num = LocalDataMgr.I.m_GameData.ReachLayer;
+        int reachLayer = LocalDataMgr.I.m_GameData.ReachLayer;
 
         // Switchers below ReachLayer are turned on, the one at ReachLayer is turned off, and
         // higher ones are left as they are. For example, ReachLayer 3 turns on 0–2, turns off 3
@@ -203,11 +203,11 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
                 continue;
             }
 
-            if ( i < num)
+            if ( i < reachLayer)
             {
                 m_ObjSwitcher[ i ].ObjSwitch( true );
             }
-            else if( i == num)
+            else if( i == reachLayer)
             {
                 m_ObjSwitcher[ i ].ObjSwitch( false );
             }
@@ -285,11 +285,11 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
             // are found, the colour stays white and the ground sprites keep their current colour.
             uint id = (uint)MasterData.I.GetStageParamFromLayer( LocalDataMgr.I.m_GameData.m_LastReachLayer, 1 ).Id;
 
-            Entity_StageParam.Param p = MasterData.I.GetStageParamFromId( id );
+            Entity_StageParam.Param stageParam = MasterData.I.GetStageParamFromId( id );
 
-            if ( p != null )
+            if ( stageParam != null )
             {
-                color = GameArchive.I.m_GroundColors[ p.GroundColor ].m_Color;
+                color = GameArchive.I.m_GroundColors[ stageParam.GroundColor ].m_Color;
 
                 for ( int i = 0; i < m_GroundSprite.Length; i++ )
                 {
@@ -297,8 +297,7 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
                     {
                         // The first ground sprite is lifted 10% toward white. For example, (0.5,
                         // 0.2, 0.0) becomes (0.55, 0.28, 0.1).
-                        Color c = Color.Lerp( color, Color.white, 0.1f );
-                        m_GroundSprite[ i ].color = c;
+                        m_GroundSprite[ i ].color = Color.Lerp( color, Color.white, 0.1f );
                     }
                     else
                     {
@@ -431,11 +430,11 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
         }
 
         // Progress is a percentage of 500 kills. For example, 250 kills gives 50.
-        float kill500 = (float)LocalDataMgr.I.m_RankingData.m_KillTop / 5.0f;
+        float kill500 = LocalDataMgr.I.m_RankingData.m_KillTop / 5.0f;
         RankingUtility.ReportProgress( ACHIEVEMENT.Kill_500, kill500 );
 
         // Progress is a percentage of 1000 kills. For example, 250 kills gives 25.
-        float kill1000 = (float)LocalDataMgr.I.m_RankingData.m_KillTop / 10.0f;
+        float kill1000 = LocalDataMgr.I.m_RankingData.m_KillTop / 10.0f;
         RankingUtility.ReportProgress( ACHIEVEMENT.Kill_1000, kill1000 );
 
         // 全てアンロックしているか
@@ -472,9 +471,7 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
 
         if( freeOrderNo != DeepleNo.NONE )
         {
-            int selectDeeple = (int)( freeOrderNo - 1 );
-
-            PushedDeeple( selectDeeple, true );
+            PushedDeeple( (int)( freeOrderNo - 1 ), true );
         }
         else
         {
@@ -512,9 +509,9 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
             vect.x = Random.Range( -m_CrystalLimitVect.x, m_CrystalLimitVect.x );
             vect.y = Random.Range( -m_CrystalLimitVect.y, m_CrystalLimitVect.y );
 
-            GameObject obj = Instantiate( m_CrystalPrefab, m_CrystralParent.transform, false );
+            GameObject crystal = Instantiate( m_CrystalPrefab, m_CrystralParent.transform, false );
 
-            obj.transform.localPosition = vect;
+            crystal.transform.localPosition = vect;
         }
     }
 
@@ -563,12 +560,12 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
             }
 
             SelectedDeepleButtonNo = _deepleButtonNo;
-            Entity_StageParam.Param p = MasterData.I.GetStageParamFromId( deepleParam.m_CurrentStage );
+            Entity_StageParam.Param stageParam = MasterData.I.GetStageParamFromId( deepleParam.m_CurrentStage );
 
             // A deeple counts as away from camp when its stage is not level 1, it is on an endless
             // dive, it has a challenge stage (index > -1), it has looked at the map, or it is
             // lost. Only a deeple at camp gets the camera follow and the selection highlight.
-            if ( p.Level != 1 || deepleParam.m_IsEndlessDive || deepleParam.m_ChallengeStageArrayNo > -1 || deepleParam.m_LookedMap )
+            if ( stageParam.Level != 1 || deepleParam.m_IsEndlessDive || deepleParam.m_ChallengeStageArrayNo > -1 || deepleParam.m_LookedMap )
             {
                 m_DeepleController.m_IsLostDeeple = true;
             }
@@ -922,9 +919,9 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
 
         // Destroy is deferred to the end of the frame, so the old children still exist during this
         // call.
-        foreach ( Transform token in m_StorageItemParent.transform )
+        foreach ( Transform child in m_StorageItemParent.transform )
         {
-            Destroy( token.gameObject );
+            Destroy( child.gameObject );
         }
 
         m_ItemButtonList.Clear();
@@ -932,22 +929,22 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
 
         for ( int i = 0; i < BackPackManager.I.m_CurrentBackPack.m_ItemList.Count; i++ )
         {
-            GameObject obj = GameObject.Instantiate( prefab, m_StorageItemParent.transform, false );
-            UiButtonStorageItem bs = obj.GetComponent<UiButtonStorageItem>();
+            GameObject buttonObj = GameObject.Instantiate( prefab, m_StorageItemParent.transform, false );
+            UiButtonStorageItem itemButton = buttonObj.GetComponent<UiButtonStorageItem>();
 
-            bs.SetStorageButton( BackPackManager.I.m_CurrentBackPack.m_ItemList[ i ].ItemId, 1, true );
+            itemButton.SetStorageButton( BackPackManager.I.m_CurrentBackPack.m_ItemList[ i ].ItemId, 1, true );
 
-            m_ItemButtonList.Add( bs );
+            m_ItemButtonList.Add( itemButton );
         }
 
         for ( int i = 0; i < StorageMgr.I.MyStaroge.m_ItemList.Count; i++ )
         {
-            GameObject obj = GameObject.Instantiate( prefab, m_StorageItemParent.transform, false );
-            UiButtonStorageItem bs = obj.GetComponent<UiButtonStorageItem>();
+            GameObject buttonObj = GameObject.Instantiate( prefab, m_StorageItemParent.transform, false );
+            UiButtonStorageItem itemButton = buttonObj.GetComponent<UiButtonStorageItem>();
 
-            bs.SetStorageButton( StorageMgr.I.MyStaroge.m_ItemList[ i ].ItemId, 1, false );
+            itemButton.SetStorageButton( StorageMgr.I.MyStaroge.m_ItemList[ i ].ItemId, 1, false );
 
-            m_ItemButtonList.Add( bs );
+            m_ItemButtonList.Add( itemButton );
         }
     }
 
@@ -956,30 +953,30 @@ public class BaseMainFlow : StateObjectBase<BaseMainFlow, BaseMainFlow.State>
     /// </summary>
     public uint CountBackPackNow()
     {
-        uint num = 0;
+        uint count = 0;
         for ( int i = 0 ; i < m_ItemButtonList.Count ; i++ )
         {
             if ( m_ItemButtonList[ i ].m_IsOn )
             {
-                num++;
+                count++;
             }
         }
 
-        return num;
+        return count;
     }
 
     public uint CountStorangeNow()
     {
-        uint num = 0;
+        uint count = 0;
         for ( int i = 0 ; i < m_ItemButtonList.Count ; i++ )
         {
             if ( !m_ItemButtonList[ i ].m_IsOn )
             {
-                num++;
+                count++;
             }
         }
 
-        return num;
+        return count;
     }
 
     public void PushedSkillButton()

@@ -330,7 +330,7 @@ public class BaseHireFlow : StateObjectBase<BaseHireFlow, BaseHireFlow.HireState
         {
             // HIRE_TYPE value 5 gets no cost text; every other value writes into m_CostText at the
             // same index.
-            if (i == 5)
+            if (i == (int)HIRE_TYPE.Recommnend)
             {
                 continue;
             }
@@ -536,12 +536,12 @@ public class BaseHireFlow : StateObjectBase<BaseHireFlow, BaseHireFlow.HireState
         }
 
         // レアリティ登録
-        int tmpRariry = (int)newDeeple.m_Rariry;
+        int rarityIndex = (int)newDeeple.m_Rariry;
         // Only the object at the rarity's index is shown. Per the inspector header, index 0 is a
         // fallback and 1 to 4 are real rarities.
         for (int i = 0; i < m_RarityObjs.Length; i++)
         {
-            if (i == tmpRariry)
+            if (i == rarityIndex)
             {
                 m_RarityObjs[i].SetActive(true);
                 continue;
@@ -549,7 +549,7 @@ public class BaseHireFlow : StateObjectBase<BaseHireFlow, BaseHireFlow.HireState
             m_RarityObjs[i].SetActive(false);
         }
 
-        m_CurrentRaritySe = m_RaritySeType[tmpRariry];
+        m_CurrentRaritySe = m_RaritySeType[rarityIndex];
 
         // 持ち物生成
         BackPack newBackPack = new BackPack();
@@ -638,12 +638,10 @@ public class BaseHireFlow : StateObjectBase<BaseHireFlow, BaseHireFlow.HireState
         newDeeple.IsDead = false;
 
         // 名前と性別
-        string newName = GetRandamName();
-        newDeeple.m_Name = newName;
+        newDeeple.m_Name = GetRandamName();
         newDeeple.m_Gender = m_Gender;
 
-        int[] addLooks = GetRandomLooks(m_Gender);
-        newDeeple.m_LooksArray = addLooks;
+        newDeeple.m_LooksArray = GetRandomLooks(m_Gender);
 
         // Colour index runs from 1 to Length − 1; entry 0 is never drawn.
         newDeeple.m_BackPackColor = UnityEngine.Random.Range(1, GameArchive.I.m_GroundColors.Length);
@@ -670,7 +668,7 @@ public class BaseHireFlow : StateObjectBase<BaseHireFlow, BaseHireFlow.HireState
         }
 
         // スキルを学ぶ //
-        if (_HireType != 0 && _fromMemoryMachine == false)
+        if (_HireType != HIRE_TYPE.volunteer && _fromMemoryMachine == false)
         {
             // 永続スキルの末尾にランダムスキルが続くように☆
             // IDリスト
@@ -780,7 +778,7 @@ public class BaseHireFlow : StateObjectBase<BaseHireFlow, BaseHireFlow.HireState
             // 女性には選ばせない頭部のナンバー
             int witchHat = 6;
 
-            List<int> witchHatList = new List<int>();
+            List<int> headList = new List<int>();
             for (int i = 0; i < m_LooksListNum[3]; i++)
             {
                 if (i == witchHat)
@@ -788,11 +786,11 @@ public class BaseHireFlow : StateObjectBase<BaseHireFlow, BaseHireFlow.HireState
                     continue;
                 }
 
-                witchHatList.Add(i);
+                headList.Add(i);
             }
 
-            witchHatList.Remove(witchHat);
-            looksArray[3] = witchHatList[ UnityEngine.Random.Range(0, witchHatList.Count)];
+            headList.Remove(witchHat);
+            looksArray[3] = headList[ UnityEngine.Random.Range(0, headList.Count)];
         }
         else
         {

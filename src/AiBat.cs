@@ -32,21 +32,21 @@ public class AiBat : StateObjectBase<AiBat, BatState>
 
         // Easy makes the bat 10% slower and Normal keeps it unchanged. Hard rolls once per bat,
         // giving 2.2 to 2.6 at the default speed of 2. Other difficulties keep 1.
-        float speed = 1f;
+        float speedRate = 1f;
         switch(DiveManager.I.DivingPlayerParam.m_MyDifficulty)
         {
             case DIFFICULTY.Easy:
-                speed = 0.9f;
+                speedRate = 0.9f;
                 break;
             case DIFFICULTY.Normal:
                 break;
             case DIFFICULTY.Hard:
-                speed = UnityEngine.Random.Range(1.1f, 1.3f);
+                speedRate = UnityEngine.Random.Range(1.1f, 1.3f);
                 break;
         }
 
 
-        m_MoveSpeed *= speed;
+        m_MoveSpeed *= speedRate;
 
         ChangeState(BatState.Move);
     }

@@ -28,28 +28,27 @@ public class AiFaker : StateObjectBase<AiFaker, AiFaker.State>
 
         // Difficulty scales the mimic's size rather than its speed: 0.9x on Easy and a random 1.1x
         // to 1.2x on Hard.
-        float addPos = 1f;
+        float scaleRate = 1f;
         switch (DiveManager.I.DivingPlayerParam.m_MyDifficulty)
         {
             // イージー
             case DIFFICULTY.Easy:
-                addPos = 0.9f;
+                scaleRate = 0.9f;
                 break;
 
             // ハード
             case DIFFICULTY.Hard:
-                addPos = Random.Range(1.1f, 1.2f);
+                scaleRate = Random.Range(1.1f, 1.2f);
                 break;
         }
         Vector3 _localScale = transform.localScale;
-        _localScale *= addPos;
+        _localScale *= scaleRate;
         transform.localScale = _localScale;
 
         // The sprite is the stage colour moved 20% toward black, so a (0.5, 0.5, 0.5) stage gives
         // (0.4, 0.4, 0.4).
-        Color m_backColor = StageManager.I.m_CurrentStageColor;
-        Color calcColor = Color.Lerp(m_backColor, Color.black, 0.2f);
-        m_SpriteR.color = calcColor;
+        Color stageColor = StageManager.I.m_CurrentStageColor;
+        m_SpriteR.color = Color.Lerp(stageColor, Color.black, 0.2f);
     }
 
     // プレイヤー近い

@@ -50,11 +50,11 @@ public class AiFrame : MonoBehaviour
         m_HeadObj.transform.localPosition = new Vector3(0f, newChain, 0f);
 
         // 逆サイドからスポーン
-        int forSpawnX = Random.Range(0, 2);
-        // forSpawnX ends up as -1 or 1. It sets the spin direction, and -1 also flips the head.
-        if( forSpawnX == 0 )
+        int spinDir = Random.Range(0, 2);
+        // spinDir ends up as -1 or 1. It sets the spin direction, and -1 also flips the head.
+        if( spinDir == 0 )
         {
-            forSpawnX = -1;
+            spinDir = -1;
             m_HeadObj.transform.localRotation = Quaternion.Euler(0, 0, 180);
         }
          
@@ -64,7 +64,7 @@ public class AiFrame : MonoBehaviour
         if( isGuraG )
         {
             m_FrameEffect[0].SetActive(true);
-            m_RotateParts.transform.DOLocalRotate(new Vector3(0, 0, -360 * forSpawnX), m_TimeCompleteRotate, RotateMode.WorldAxisAdd).SetEase(Ease.InOutQuad).SetLoops(-1);
+            m_RotateParts.transform.DOLocalRotate(new Vector3(0, 0, -360 * spinDir), m_TimeCompleteRotate, RotateMode.WorldAxisAdd).SetEase(Ease.InOutQuad).SetLoops(-1);
         }
         else
         {

@@ -56,9 +56,9 @@ public class AiKuncho : SelnobexMonoBehaviour
         float randomChange = Random.Range(0f, 30f);
         for (int i = 0; i < m_RootObjTransf.Length; i++) 
         {
-            Vector3 newSpawnTransf = m_RootObjTransf[i].position;
-            newSpawnTransf -= new Vector3(randomChange, 0, 0);
-            m_RootObjTransf[i].position = newSpawnTransf;
+            Vector3 newSpawnPos = m_RootObjTransf[i].position;
+            newSpawnPos -= new Vector3(randomChange, 0, 0);
+            m_RootObjTransf[i].position = newSpawnPos;
         }
        
         m_BaseTransform = this.transform;

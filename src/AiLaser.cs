@@ -23,19 +23,19 @@ public class AiLaser : StateObjectBase<AiLaser, AiLaser.State>
 
     private void Start()
     {
-        float satduraX = 1f;
+        float idleTimeRate = 1f;
         switch (DiveManager.I.DivingPlayerParam.m_MyDifficulty)
         {
             case DIFFICULTY.Easy:
-                satduraX = 1.1f;
+                idleTimeRate = 1.1f;
                 break;
 
             case DIFFICULTY.Hard:
-                satduraX = 0.9f;
+                idleTimeRate = 0.9f;
                 break;
         }
         // Scales the wait between shots. Easy lengthens 2s to 2.2s and Hard shortens it to 1.8s.
-        TimeIdle *= satduraX;
+        TimeIdle *= idleTimeRate;
 
         stateList.Add(new StateLaserIdle(this));
         stateList.Add(new StateLaserAttack(this));

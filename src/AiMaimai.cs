@@ -50,19 +50,19 @@ public class AiMaimai : StateObjectBase<AiMaimai, MaimaiState>
     public void Start()
     {
         // Difficulty scales body size, not speed: 0.9x on Easy and a random 1.1x to 1.2x on Hard.
-        float satduraX = 1f;
+        float scaleRate = 1f;
         switch (DiveManager.I.DivingPlayerParam.m_MyDifficulty)
         {
             case DIFFICULTY.Easy:
-                satduraX = 0.9f;
+                scaleRate = 0.9f;
                 break;
 
             case DIFFICULTY.Hard:
-                satduraX = Random.Range(1.1f, 1.2f);
+                scaleRate = Random.Range(1.1f, 1.2f);
                 break;
         }
         Vector3 _localScale = m_Transform.localScale;
-        _localScale *= satduraX;
+        _localScale *= scaleRate;
         m_Transform.localScale = _localScale;
 
 
@@ -87,8 +87,7 @@ public class AiMaimai : StateObjectBase<AiMaimai, MaimaiState>
     // アニメーション取得
     public void PlayAnim(AiMaimai.ANIM_STATE _anim)
     {
-        string animName = this.AnimName[(int)_anim];
-        m_Animator.Play(animName);
+        m_Animator.Play(this.AnimName[(int)_anim]);
     }
 }
 

@@ -92,8 +92,8 @@ public class AiRocket : StateObjectBase<AiRocket, AiRocket.State>
         m_TargetPos.y = m_Transform.position.y + m_SensorColl.radius;
         m_TargetPos.x = UnityEngine.Random.Range(-EnemyDefine.EnemySpawnVectMaxX, EnemyDefine.EnemySpawnVectMaxX);
 
-        Vector3 v = m_TargetPos - m_Transform.position;
-        float angleZ = Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg;
+        Vector3 toTarget = m_TargetPos - m_Transform.position;
+        float angleZ = Mathf.Atan2(toTarget.y, toTarget.x) * Mathf.Rad2Deg;
         // Atan2 measures from +X, and subtracting 90 points local up at the target, since Moving
         // flies along local up. A target straight above gives 0 degrees.
         m_Transform.localRotation = Quaternion.AngleAxis(angleZ - 90, Vector3.forward); //関数0をロケットのあたま（上下）に合わせる

@@ -131,8 +131,8 @@ public class AiSlime : StateObjectBase<AiSlime, AiSlime.State>
         if (m_CloseNow)
         {
             // Up to 1 unit of offset on each axis.
-            Vector3 v = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0);
-            m_TargetPos = DiveManager.I.GetDummyPlayerTransf().position + v;
+            Vector3 offset = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0);
+            m_TargetPos = DiveManager.I.GetDummyPlayerTransf().position + offset;
             //近付いている時に調整
             m_CloseNow = false;
         }

@@ -113,10 +113,10 @@ public class BackPackManager : MonoBehaviour
         SoundMgr.I.PlaySe(SeType.GetItem, 1F, 1F, 0);
 
         //アイテムマスターから参照して、バックパックに格納
-        BackpackElement tempBackpackElement = new BackpackElement(_itemId, _num);
+        BackpackElement newElement = new BackpackElement(_itemId, _num);
 
         //バックパックに入れる(クランプしない)
-        m_CurrentBackPack.m_ItemList.Add(tempBackpackElement);
+        m_CurrentBackPack.m_ItemList.Add(newElement);
 
         // The element was appended without merging, so the same id picked up twice takes two
         // slots; only _num groups a stack.
@@ -143,7 +143,7 @@ public class BackPackManager : MonoBehaviour
             return 0;
         }
 
-        int tempIndex = 0;
+        int stolenIndex = 0;
         uint itemId = 0;
 
         //愛の蜂蜜を優先的に取得するパターン
@@ -156,7 +156,7 @@ public class BackPackManager : MonoBehaviour
             {
                 if (m_CurrentBackPack.m_ItemList[i].ItemId == 3)
                 {
-                    tempIndex = i;
+                    stolenIndex = i;
                     itemId = 3;
                     hitItem = true;
                     break;
@@ -169,12 +169,12 @@ public class BackPackManager : MonoBehaviour
         if (!hitItem)
         {
             //該当するアイテムがない場合は、ランダムで取得
-            tempIndex = Random.Range(0, m_CurrentBackPack.m_ItemList.Count);
-            itemId = m_CurrentBackPack.m_ItemList[tempIndex].ItemId;
+            stolenIndex = Random.Range(0, m_CurrentBackPack.m_ItemList.Count);
+            itemId = m_CurrentBackPack.m_ItemList[stolenIndex].ItemId;
         }
 
         //バックパックから削除
-        m_CurrentBackPack.m_ItemList.RemoveAt(tempIndex);
+        m_CurrentBackPack.m_ItemList.RemoveAt(stolenIndex);
 
         //リストに変更があったので更新フラグ設定
         m_NeedUpdateBackPack = true;
@@ -191,7 +191,7 @@ public class BackPackManager : MonoBehaviour
     /// <summary> バックパック内の全のアイテムをランダムで変換する </summary>
     public void TransformAllItems()
     {
-        List<uint> tempRandom = new List<uint>();
+        List<uint> candidateIds = new List<uint>();
 
         // Id 0 is never a candidate, because the loop starts at 1 and stops before the param
         // count.
@@ -204,20 +204,19 @@ public class BackPackManager : MonoBehaviour
             }
 
             //リザインカウント
-            if (MasterData.I.GetItemParamFromId(i).ResultType == 36)
+            if (MasterData.I.GetItemParamFromId(i).ResultType == (int)RESULT_TYPE.TransformItems)
             {
                 continue;
             }
 
             // Only ids with GetInStage nonzero and ResultType other than 36 reach the pool.
-            tempRandom.Add(i);
+            candidateIds.Add(i);
         }
 
         // Only ItemId changes. Each element keeps its Num, and the element count stays the same.
         for (int i = 0; i < m_CurrentBackPack.m_ItemList.Count; ++i)
         {
-            uint id = tempRandom[Random.Range(0, tempRandom.Count)];
-            m_CurrentBackPack.m_ItemList[i].ItemId = id;
+            m_CurrentBackPack.m_ItemList[i].ItemId = candidateIds[Random.Range(0, candidateIds.Count)];
         }
 
         m_NeedUpdateBackPack = true;
@@ -277,8 +276,7 @@ public class BackPackManager : MonoBehaviour
             {
                 // Unity's null test also treats a destroyed object as missing, so a destroyed
                 // cache is reloaded here.
-                string tempPath = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.DIVE_ITEM_BUTTON);
-                m_DiveItemButtonRsc = LoadResource.LoadAt<GameObject>(tempPath);
+                m_DiveItemButtonRsc = LoadResource.LoadAt<GameObject>(ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.DIVE_ITEM_BUTTON));
 
                 //読み込めてなかったら
                 if (!m_DiveItemButtonRsc)
@@ -303,8 +301,7 @@ public class BackPackManager : MonoBehaviour
             //データがなかったら
             if (!m_DiveItemIconRsc)
             {
-                string tempPath = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.ITEM_ICON_PREFAB);
-                m_DiveItemIconRsc = LoadResource.LoadAt<GameObject>(tempPath);
+                m_DiveItemIconRsc = LoadResource.LoadAt<GameObject>(ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.ITEM_ICON_PREFAB));
 
                 //読み込めてなかったら
                 if (!m_DiveItemIconRsc)
@@ -321,7 +318,7 @@ public class BackPackManager : MonoBehaviour
     /// <summary> バックパックをアイテムIDで並び替え。 </summary>
     public void SortBackPack(DeepleNo _deepleNo)
     {
-        BackPack tempBackPack = new BackPack();
+        BackPack deepleBackPack = new BackPack();
 
         switch (_deepleNo)
         {
@@ -330,18 +327,18 @@ public class BackPackManager : MonoBehaviour
                 // NONE or unknown returns before sorting or saving.
                 return;
             case DeepleNo.DEEPLE_01:
-                tempBackPack = LocalDataMgr.I.m_BackPack01;
+                deepleBackPack = LocalDataMgr.I.m_BackPack01;
                 break;
             case DeepleNo.DEEPLE_02:
-                tempBackPack = LocalDataMgr.I.m_BackPack02;
+                deepleBackPack = LocalDataMgr.I.m_BackPack02;
                 break;
             case DeepleNo.DEEPLE_03:
-                tempBackPack = LocalDataMgr.I.m_BackPack03;
+                deepleBackPack = LocalDataMgr.I.m_BackPack03;
                 break;
         }
 
         //データを並び替え
-        tempBackPack.m_ItemList.Sort(CompareByItemID);
+        deepleBackPack.m_ItemList.Sort(CompareByItemID);
 
         //やったのでセーブ
         LocalDataMgr.I.SaveDeepleData(_deepleNo, false, true);

@@ -106,12 +106,12 @@ public class BuffMgr : MonoBehaviour
                     //敵全員を見えるように変える
                     DiveManager.I.m_EnemySpriteOrderInLayer = DiveDefine.ENEMY_SPRITE_ORDER_SEE_ENEMY;
                     // Enemies already spawned are re-sorted here with the new order value.
-                    List<EnemyTransfData> tempList = EnemyManager.I.GetEnemyTransfList();
-                    if (tempList.Count > 0)
+                    List<EnemyTransfData> enemyList = EnemyManager.I.GetEnemyTransfList();
+                    if (enemyList.Count > 0)
                     {
-                        for (int i = 0; i < tempList.Count; ++i)
+                        for (int i = 0; i < enemyList.Count; ++i)
                         {
-                            EnemyCommonParam enemyCommonParam = tempList[i].m_Transf.GetComponent<EnemyCommonParam>();
+                            EnemyCommonParam enemyCommonParam = enemyList[i].m_Transf.GetComponent<EnemyCommonParam>();
                             if (enemyCommonParam)
                             {
                                 //レイヤーを並び変える
@@ -268,10 +268,10 @@ public class BuffMgr : MonoBehaviour
                 //敵を通常時に見えない場所に戻す
                 DiveManager.I.m_EnemySpriteOrderInLayer = DiveDefine.ENEMY_SPRITE_ORDER_DEFAULT;
                 // As at the grant, enemies already on screen are re-sorted with the order value.
-                List<EnemyTransfData> tempList = EnemyManager.I.GetEnemyTransfList();
-                for (int i = 0; i < tempList.Count; ++i)
+                List<EnemyTransfData> enemyList = EnemyManager.I.GetEnemyTransfList();
+                for (int i = 0; i < enemyList.Count; ++i)
                 {
-                    EnemyCommonParam enemyCommonParam = tempList[i].m_Transf.GetComponent<EnemyCommonParam>();
+                    EnemyCommonParam enemyCommonParam = enemyList[i].m_Transf.GetComponent<EnemyCommonParam>();
                     if (enemyCommonParam) enemyCommonParam.SetOrderInLayer();
                 }
                 break;

@@ -62,17 +62,17 @@ public class AdMobReward : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        string tempAppId = string.Empty;
+        string appId = string.Empty;
 
 #if UNITY_IPHONE
-        tempAppId = m_IosAppId;
+        appId = m_IosAppId;
         m_RewardAdUnitId = m_IosRewardAdUnitId;
 #elif UNITY_ANDROID
-        tempAppId = m_AndroidAppId;
+        appId = m_AndroidAppId;
         m_RewardAdUnitId = m_AndroidRewardAdUnitId;
 #endif
         //広告SDKを初期化
-        MobileAds.Initialize(tempAppId);
+        MobileAds.Initialize(appId);
 
         //使用する広告タイプ
         this.rewardBasedVideo = RewardBasedVideoAd.Instance;

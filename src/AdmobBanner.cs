@@ -72,14 +72,14 @@ public class AdmobBanner : MonoBehaviour
 		this.bannerView.OnAdLeavingApplication += HandleOnAdLeftApplication;
 		
 		// Test device ids are read from AdMobReward.I, which must already exist.
-		AdRequest m_AdRequest = new AdRequest.Builder()
+		AdRequest adRequest = new AdRequest.Builder()
 			.AddTestDevice(AdRequest.TestDeviceSimulator)
 			.AddTestDevice(AdMobReward.I.m_TextDeviceId01)
 			.AddTestDevice(AdMobReward.I.m_TextDeviceId02)
 			.Build();
 
 		//バナーロード
-		this.bannerView.LoadAd(m_AdRequest);
+		this.bannerView.LoadAd(adRequest);
 
 		//バナー表示
 		this.bannerView.Show();

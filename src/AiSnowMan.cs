@@ -109,19 +109,19 @@ public class AiSnowMan : StateObjectBase<AiSnowMan, AiSnowMan.State>
         m_SnowBallRigid.transform.position = m_MouthTransf.position;
         m_SnowBallRigid.gameObject.SetActive(true);
 
-        float DirX = 0;
+        float dirX = 0;
         // Side.Left throws toward +X and Side.Right toward -X.
         if (m_CurrentSide == Side.Left)
         {
-            DirX = 1f;
+            dirX = 1f;
         }
         else
         {
-            DirX = -1f;
+            dirX = -1f;
         }
 
         // An impulse of 7 changes the velocity by 7 divided by the body's mass.
-        m_SnowBallRigid.AddForce(new Vector2(DirX, 0) * 7, ForceMode2D.Impulse);
+        m_SnowBallRigid.AddForce(new Vector2(dirX, 0) * 7, ForceMode2D.Impulse);
     }
 
     public void MoveUp()

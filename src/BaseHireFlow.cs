@@ -328,7 +328,7 @@ public class BaseHireFlow : StateObjectBase<BaseHireFlow, BaseHireFlow.HireState
     {
         for (int i = 0; i < System.Enum.GetValues(typeof(HIRE_TYPE)).Length; ++i)
         {
-            // HIRE_TYPE value 5 gets no cost text; every other value writes into m_CostText at the
+            // HIRE_TYPE.Recommnend gets no cost text; every other value writes into m_CostText at the
             // same index.
             if (i == (int)HIRE_TYPE.Recommnend)
             {

@@ -59,7 +59,7 @@ public static class CommonDefine
 
         // The layer share is 5 per layer, and then Normal adds 10 and Hard adds 20. Layer 3 on
         // Normal gives 30 + 15 + 10 = 55.
-        int rateByLayer = ((int)(10 * _layerNo) / 2);
+        int rateByLayer = ((10 * _layerNo) / 2);
         switch (_difficulty)
         {
             case DIFFICULTY.Easy:
@@ -137,22 +137,22 @@ public static class CommonDefine
 
     public static int GetReachRewardNumFromLayer(int layer)
     {
-        int num = 1;
+        int rewardNum = 1;
         // One more reward every 3 layers. Layer 0 gives 1, layer 7 gives 3, and layer 12 or deeper
         // stays at 5.
-        num += layer / 3;
-        num = Mathf.Clamp(num, 1, 5);
-        return num;
+        rewardNum += layer / 3;
+        rewardNum = Mathf.Clamp(rewardNum, 1, 5);
+        return rewardNum;
     }
 
     public static int GetWatchReachRewardNumFromLayer(int layer)
     {
-        int num = 2;
+        int rewardNum = 2;
         // This is one more than the plain count at each layer and is capped at 7, which is reached
         // from layer 15.
-        num += layer / 3;
-        num = Mathf.Clamp(num, 1, 7);
-        return num;
+        rewardNum += layer / 3;
+        rewardNum = Mathf.Clamp(rewardNum, 1, 7);
+        return rewardNum;
     }
     //deeple解雇時に得られるdep数
     public static int COST_DISMISS_DEEPLE
@@ -377,11 +377,11 @@ public static class CommonDefine
         {
             // A new array is built on every read, so a caller can change its copy without
             // affecting other callers.
-            HIRE_TYPE[] array = new HIRE_TYPE[] {   HIRE_TYPE.Genius,
+            HIRE_TYPE[] types = new HIRE_TYPE[] {   HIRE_TYPE.Genius,
                                                     HIRE_TYPE.Master,
                                                     HIRE_TYPE.Pro,
                                                     HIRE_TYPE.volunteer};
-            return array;
+            return types;
         }
     }
 
@@ -394,12 +394,12 @@ public static class CommonDefine
         get
         {
             // This is also rebuilt on every read, so changes by one caller never leak to the next.
-            float[] array = new float[]{
+            float[] rates = new float[]{
                 5f,
                 10f,
                 20f
             };
-            return array;
+            return rates;
         }
     }
 

@@ -25,7 +25,7 @@ public class DeepleParamater
 {
 	// 基礎パラメーター
 	[SerializeField]
-	private DeepleParam m_BaseParam = new DeepleParam(DeepleDefine.DEFAULT_HP,100,1,1,1,1,1,0,1,1,1,1,1,0,1);
+	private DeepleParam m_BaseParam = new DeepleParam(DeepleDefine.DEFAULT_HP,DeepleDefine.DEFAULT_STAMINA,1,1,1,1,1,0,1,1,1,1,1,0,1);
 
 	public string m_Name = "Dalvedex";							// 名前
 	public GENDER m_Gender;										// 性別
@@ -126,19 +126,19 @@ public class DeepleParamater
 				break;
 
 			case PASSIVE_TYPE.DOWN_SPEED:
-				this.m_BaseParam.DownSpeedRate += (float)nowTalentValue;
+				this.m_BaseParam.DownSpeedRate += nowTalentValue;
 				break;
 
 			case PASSIVE_TYPE.UP_SPEED:
-				this.m_BaseParam.UpSpeedRate += (float)nowTalentValue;
+				this.m_BaseParam.UpSpeedRate += nowTalentValue;
 				break;
 
 			case PASSIVE_TYPE.TURN_SPEED:
-				this.m_BaseParam.TurnSpeedRate += (float)nowTalentValue;
+				this.m_BaseParam.TurnSpeedRate += nowTalentValue;
 				break;
 
 			case PASSIVE_TYPE.COOL_TIME:
-				this.m_BaseParam.CoolTimeRate += (float)nowTalentValue;
+				this.m_BaseParam.CoolTimeRate += nowTalentValue;
 				break;
 
 			case PASSIVE_TYPE.AddBackpackSlot:
@@ -146,23 +146,23 @@ public class DeepleParamater
 				break;
 
 			case PASSIVE_TYPE.ITEM_DROP_RATE:
-				this.m_BaseParam.AddDropItemRate += (float)nowTalentValue;
+				this.m_BaseParam.AddDropItemRate += nowTalentValue;
 				break;
 
 			case PASSIVE_TYPE.NightViewSize:
-				this.m_BaseParam.NightViewSize += (float)nowTalentValue;
+				this.m_BaseParam.NightViewSize += nowTalentValue;
 				break;
 
 			case PASSIVE_TYPE.AddRateExp:
-				this.m_BaseParam.AddRateExp += (float)nowTalentValue;
+				this.m_BaseParam.AddRateExp += nowTalentValue;
 				break;
 
 			case PASSIVE_TYPE.AddPunchLength:
-				this.m_BaseParam.AddPunchLength += (float)nowTalentValue;
+				this.m_BaseParam.AddPunchLength += nowTalentValue;
 				break;
 
 			case PASSIVE_TYPE.AddSellValueRate:
-				this.m_BaseParam.AddSellValueRate += (float)nowTalentValue;
+				this.m_BaseParam.AddSellValueRate += nowTalentValue;
 				break;
 
 			// Blacksmith and Medic go into this object's per-dive recovery fields, not into the
@@ -176,7 +176,7 @@ public class DeepleParamater
 				break;
 
 			case PASSIVE_TYPE.RopeTech:
-				this.m_BaseParam.RopeTech += (float)nowTalentValue;
+				this.m_BaseParam.RopeTech += nowTalentValue;
 				break;
 
 			case PASSIVE_TYPE.AddEscape:

@@ -56,8 +56,7 @@ public static class DeepleDefine
     /// </summary>
     public static int GetHireCost(HIRE_TYPE _type)
     {
-        int cost = HIRE_COST[(int)_type];
-        return cost;
+        return HIRE_COST[(int)_type];
     }
 
 
@@ -135,8 +134,7 @@ public static class DeepleDefine
                 break;
         }
 
-        TalentNumData outData = new TalentNumData(talentNum, goodNum);
-        return outData;
+        return new TalentNumData(talentNum, goodNum);
     }
 
 

@@ -78,8 +78,7 @@ public class DeepleMemoryObj : MonoBehaviour
 				continue;
 			}
 
-			Sprite s = LoadResource.LoadAt<Sprite>(ResourcePath.GetDeepleLooksSpritePath((DEEPLE_LOOKS_ELEMENT)i,_memory.LooksList[i]));
-			m_LooksSprite[i].sprite = s;
+			m_LooksSprite[i].sprite = LoadResource.LoadAt<Sprite>(ResourcePath.GetDeepleLooksSpritePath((DEEPLE_LOOKS_ELEMENT)i,_memory.LooksList[i]));
 		}
 	}
 

@@ -100,12 +100,12 @@ public class DebugManager : MonoBehaviour
     {
         List<SkillStruct> settingData = new List<SkillStruct>();
 
-        int tempMaxLevel = 1;
+        int skillLevel = 1;
 
         // Skill id 0 is skipped. Ids 1 up to count-1 are learned at level 1.
         for (int i = 1; i < MasterData.I.GetAllSkillParam().param.Count; ++i)
         {
-            settingData.Add(new SkillStruct(i, tempMaxLevel));
+            settingData.Add(new SkillStruct(i, skillLevel));
         }
 
         // Each deeple gets its own copy, so a later change to one deeple's skills stays its own.

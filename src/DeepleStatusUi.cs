@@ -117,7 +117,7 @@ public class DeepleStatusUi : MonoBehaviour
 
 
         // 難易度
-        switch ( (DIFFICULTY) _deepleParam.m_DummyMyDifficulty )
+        switch ( _deepleParam.m_DummyMyDifficulty )
         {
             case DIFFICULTY.Easy:
                 m_DifficultyText.text = "E";
@@ -147,12 +147,12 @@ public class DeepleStatusUi : MonoBehaviour
         /// 両項目の割合を取れば…！　小数第三点まで取れるよね？
         int currentLvstartExp = MasterData.I.GetLevelParamFromLevel(_deepleParam.m_Level - 1).NextExp;
         int nextLvstartExp = MasterData.I.GetLevelParamFromLevel(_deepleParam.m_Level).NextExp;
-        // posNumer is float, so the division below is not integer division.
-        float posNumer = _deepleParam.m_Exp - currentLvstartExp;
-        float posDenom = posNumer / (nextLvstartExp - currentLvstartExp);
+        // expInLevel is float, so the division below is not integer division.
+        float expInLevel = _deepleParam.m_Exp - currentLvstartExp;
+        float expRate = expInLevel / (nextLvstartExp - currentLvstartExp);
 
         // Image.fillAmount clamps to 0..1, so values outside that range show an empty or full bar.
-        m_ExpBar.fillAmount = posDenom;
+        m_ExpBar.fillAmount = expRate;
 
         // にくたい
         m_NowHpText.text = _deepleParam.m_NowHp.ToString();

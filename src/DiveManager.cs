@@ -329,19 +329,19 @@ public class DiveManager : MonoBehaviour
             m_BossObj.SetActive(false); // ボス戦では隠す
 
             // ボスのヘッドをパラメータから調整する
-            float hp = DiveDefine.GetBossHpRate(DivingPlayerParam.m_MyDifficulty);
+            float bossHpRate = DiveDefine.GetBossHpRate(DivingPlayerParam.m_MyDifficulty);
 
             if (m_DiveMode == DIVE_MODE.ENDLESS)
             {
                 // Endless boss HP uses the layer shifted by 4.
                 int layer = EndlessDefine.LayerInEndless(DivingPlayerParam.m_CurrentEndlessStage);
                 layer += 4;
-                m_BossHpMax = (int)(DiveDefine.BossHP(layer) * hp);
+                m_BossHpMax = (int)(DiveDefine.BossHP(layer) * bossHpRate);
                 m_BossHp = m_BossHpMax;
             }
             else
             {
-                m_BossHpMax = (int)(DiveDefine.BossHP(stageParam.Layer) * hp);
+                m_BossHpMax = (int)(DiveDefine.BossHP(stageParam.Layer) * bossHpRate);
                 m_BossHp = m_BossHpMax;
             }
 
@@ -915,7 +915,7 @@ public class DiveManager : MonoBehaviour
         {
             // Clamped to 0..1 so overkill shows as empty. Example: 30 / 120 = 0.25, and −5 HP
             // shows as 0.
-            float rate = (float)m_BossHp / (float)m_BossHpMax;
+            float rate = (float)m_BossHp / m_BossHpMax;
 
             rate = Mathf.Clamp(rate, 0.0f, 1.0f);
 
@@ -999,13 +999,13 @@ public class DiveManager : MonoBehaviour
 
             GameObject go = Instantiate(prefab, createPos, Quaternion.identity);
 
-            DeepleMemoryObj componentGo = go.GetComponent<DeepleMemoryObj>();
+            DeepleMemoryObj memoryObj = go.GetComponent<DeepleMemoryObj>();
 
             // An instance without the memory component is discarded.
-            if (!componentGo)
+            if (!memoryObj)
             { Destroy(go); continue; }
 
-            componentGo.SetDeepleSoul(deepleDeathLists[i]);
+            memoryObj.SetDeepleSoul(deepleDeathLists[i]);
         }
     }
 
@@ -1241,9 +1241,7 @@ public class DiveManager : MonoBehaviour
 
 
         // 配布方法決定
-        int num = type_List[Random.Range(0, type_List.Count)];
-
-        type = (WONDER_TYPE)num;
+        type = (WONDER_TYPE)type_List[Random.Range(0, type_List.Count)];
 
         // 配布処理
         switch (type)
@@ -1534,7 +1532,7 @@ public class DiveManager : MonoBehaviour
                     lostDeeple.IsLost = false;
                     // The rescued character comes back with a fraction of base HP, truncated.
                     // Example: base 10 with a rate of 0.5 gives 5.
-                    lostDeeple.m_NowHp = (int)((float)lostDeeple.BaseParam.Hp * DiveDefine.RecoveryHpInRescueRate);
+                    lostDeeple.m_NowHp = (int)(lostDeeple.BaseParam.Hp * DiveDefine.RecoveryHpInRescueRate);
                     LocalDataMgr.I.SaveDeepleData(lostDeepleNo);
                     escapeRescueDeepleName = lostDeeple.m_Name;
                 }
@@ -1763,9 +1761,9 @@ public class DiveManager : MonoBehaviour
         }
         else
         {
-            int ram = Random.Range(0, 3);
+            int voiceNo = Random.Range(0, 3);
 
-            switch (ram)
+            switch (voiceNo)
             {
                 case 0:
                 default:
@@ -2015,11 +2013,11 @@ public class DiveManager : MonoBehaviour
     {
         // Adds how far into the stage the player got, limited to the stage length. Example: y =
         // −37.6 adds 37.
-        float nowDep = -GetNowDeepInStage();
-        nowDep = Mathf.Clamp(nowDep, 0, -m_GoalDeepInStage);
-        int gain_i = (int)nowDep;
+        float nowDeep = -GetNowDeepInStage();
+        nowDeep = Mathf.Clamp(nowDeep, 0, -m_GoalDeepInStage);
+        int gainDeep = (int)nowDeep;
 
-        m_DivingPlayerParam.m_DeepScore += (uint)Mathf.Floor(gain_i);
+        m_DivingPlayerParam.m_DeepScore += (uint)Mathf.Floor(gainDeep);
 
         // ランキング登録
         GameArchive.I.SetRankDeepleParam(DivingPlayerParam);
@@ -2155,11 +2153,11 @@ public class DiveManager : MonoBehaviour
         string tx = string.Empty;
         // Only some of the 20 rolls have their own line. Japanese uses 0..6 for 7 lines and the
         // rest share a default; English uses only 1.
-        int ran = Random.Range(0, 20);
+        int lineNo = Random.Range(0, 20);
 
         if (GameArchive.I.RegionCode == REGION.JAPANESE)
         {
-            switch (ran)
+            switch (lineNo)
             {
                 case 0:
                     tx = _data.DeepleName + "だろうか\n\n原型を留めていなかった";
@@ -2189,7 +2187,7 @@ public class DiveManager : MonoBehaviour
         }
         else
         {
-            switch (ran)
+            switch (lineNo)
             {
                 case 1:
                     tx = "It is engraved on the wall.\n\n" + _data.DeepleName + " was here.";

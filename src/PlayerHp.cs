@@ -30,7 +30,7 @@ public class PlayerHp : MonoBehaviour
         float value;
         // Float division keeps the fraction, so 30 of 120 gives 0.25. fillAmount clamps to 0..1,
         // so HP above max shows a full bar.
-        value = (float)nowHp / (float)maxHp;
+        value = (float)nowHp / maxHp;
         m_HpBarImage.fillAmount = value;
 
         return;

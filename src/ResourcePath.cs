@@ -77,7 +77,7 @@ public static class ResourcePath
     {
         // The block number is clamped against GetAllBlockInResource before the name is built. For
         // example, 3 gives "Prefab/StageBlock/Block/Block_3".
-        _blockNo = SelnobexCheck.Clamp(_blockNo, (int)0, DiveDefine.GetAllBlockInResource(), true, 1);
+        _blockNo = SelnobexCheck.Clamp(_blockNo, 0, DiveDefine.GetAllBlockInResource(), true, 1);
         var path = ResourcePath.GetPath(RESOURCE_TYPE.PREFAB_STAGE_BLOCK) + "Block_" + _blockNo;
         return path;
     }

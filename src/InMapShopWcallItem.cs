@@ -30,8 +30,7 @@ public class InMapShopWcallItem : MonoBehaviour
         }
 
         string loadPath = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.ITEM_ICON) + param.IconFileName; // <-必要 
-        Sprite outLoad = LoadResource.LoadAt<Sprite>(loadPath);
-        m_ItemIcon.sprite = outLoad;
+        m_ItemIcon.sprite = LoadResource.LoadAt<Sprite>(loadPath);
         if ( GameArchive.I.RegionCode == REGION.JAPANESE )
         {
             m_ItemName.text = param.NameJp;

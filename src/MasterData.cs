@@ -186,8 +186,7 @@ public class MasterData : MonoBehaviour
         Entity_SkillParam.Param skillParam = this.GetSkillParamFromId(_skillId);
         // A null row reports a max level of 1.
         if (skillParam == null) return 1;
-        var returnValue = skillParam.Max_Lv;
-        return returnValue;
+        return skillParam.Max_Lv;
     }
 
     public List<int> GetShopItemListFromShopMasterLevel()

@@ -21,8 +21,7 @@ public class RectFollowTransform : SelnobexMonoBehaviour
 	/// <returns></returns>
 	public Vector3 CheckInUiPos()
 	{
-		Vector3 pos = ConvertTransfToCameraRect(m_TargetTransform, m_worldCamera, m_UiCamera, m_Canves);
-		return pos;
+		return ConvertTransfToCameraRect(m_TargetTransform, m_worldCamera, m_UiCamera, m_Canves);
 	}
 
 	public void SetTarget(Transform _target)

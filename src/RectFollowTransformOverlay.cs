@@ -20,8 +20,7 @@ public class RectFollowTransformOverlay : SelnobexMonoBehaviour
 	{
 		// Screen pixels from Camera.main go straight into anchoredPosition, so the anchor must sit
 		// at the screen's bottom-left.
-		Vector3 pos = RectTransformUtility.WorldToScreenPoint(Camera.main, m_TargetTransform.position);
-		return pos;
+		return RectTransformUtility.WorldToScreenPoint(Camera.main, m_TargetTransform.position);
 	}
 
 	public void SetTarget(Transform _target)

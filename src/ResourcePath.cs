@@ -78,15 +78,13 @@ public static class ResourcePath
         // The block number is clamped against GetAllBlockInResource before the name is built. For
         // example, 3 gives "Prefab/StageBlock/Block/Block_3".
         _blockNo = SelnobexCheck.Clamp(_blockNo, 0, DiveDefine.GetAllBlockInResource(), true, 1);
-        var path = ResourcePath.GetPath(RESOURCE_TYPE.PREFAB_STAGE_BLOCK) + "Block_" + _blockNo;
-        return path;
+        return ResourcePath.GetPath(RESOURCE_TYPE.PREFAB_STAGE_BLOCK) + "Block_" + _blockNo;
     }
 
     public static string GetStageBlockGoalPath()
     {
         // The goal block uses the fixed name "Block_Goal" instead of a number.
-        var path = ResourcePath.GetPath(RESOURCE_TYPE.PREFAB_STAGE_BLOCK) + "Block_Goal";
-        return path;
+        return ResourcePath.GetPath(RESOURCE_TYPE.PREFAB_STAGE_BLOCK) + "Block_Goal";
     }
 
     public static string GetEnemyPath( uint _eneId )
@@ -94,8 +92,7 @@ public static class ResourcePath
         // Needs MasterData.I loaded. The prefab name comes from the enemy table row at _eneId, and
         // an id past the table end throws there.
         var _prefabName = MasterData.I.GetEnemyParamFromId( _eneId ).PrefabName;
-        var path = ResourcePath.GetPath( RESOURCE_TYPE.PREFAB_ENEMY ) + _prefabName;
-        return path;
+        return ResourcePath.GetPath( RESOURCE_TYPE.PREFAB_ENEMY ) + _prefabName;
     }
 
     /// <summary>

@@ -41,8 +41,7 @@ public class SellItemIcon : MonoBehaviour
 			case SELL_OR_STAY.Stay:
 				if(m_IsMapShop)
 				{
-					bool ret = InMapShopFlow.I.CheckMerchantBag();
-					if(!ret)
+					if(!InMapShopFlow.I.CheckMerchantBag())
 					{
 						SoundMgr.I.PlaySe(SeType.Button_NoAct);
 						return;

@@ -47,8 +47,7 @@ public class SkillCard : MonoBehaviour
         // An unknown id leaves the previous icon and texts in place.
         if (_itemparam == null) { return; }
 
-        Sprite _sprite = SkillDefine.GetSkillSprite(_skillId);
-        m_SkillIconImage.sprite = _sprite;
+        m_SkillIconImage.sprite = SkillDefine.GetSkillSprite(_skillId);
 
         if (GameArchive.I.RegionCode == REGION.JAPANESE)
         {

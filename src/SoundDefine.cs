@@ -38,14 +38,12 @@ public static class SoundDefine
     /// </summary>
     public static string GetBgmPath(BgmType _type)
     {
-        string path = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.BgmClip) + 
+        return ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.BgmClip) + 
             BgmClipNames[(int)_type];
-        return path;
     }
 
     public static string GetEnvClipPath(EnvSoundType _type)
     {
-        string path = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.EnvSeClip) + EnvSeClipNames[(int)_type];
-        return path;
+        return ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.EnvSeClip) + EnvSeClipNames[(int)_type];
     }
 }

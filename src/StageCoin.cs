@@ -21,8 +21,7 @@ public class StageCoin : MonoBehaviour
             DiveManager.I.GetCoin();
 
             //エフェクト表示
-            Transform thisTrans = transform;
-            EffectManager.I.PlayEffect(DIVE_EFFECT.Coin, thisTrans.position);
+            EffectManager.I.PlayEffect(DIVE_EFFECT.Coin, transform.position);
 
             //削除
             gameObject.SetActive(false);

@@ -50,8 +50,8 @@ public class InMapShopWcallItem : MonoBehaviour
         bool canBuy = true;
 
 
-        DeepleParamater param2 = GameArchive.I.GetSelectedDeepleParam();
-        Entity_StageParam.Param stageParam = MasterData.I.GetStageParamFromId(param2.m_CurrentStage);
+        DeepleParamater deepleParam = GameArchive.I.GetSelectedDeepleParam();
+        Entity_StageParam.Param stageParam = MasterData.I.GetStageParamFromId(deepleParam.m_CurrentStage);
         // 満杯チェック
         if (BackPackManager.I.m_CurrentBackPack.m_ItemList.Count >= slotMax)
         {

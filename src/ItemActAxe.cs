@@ -13,24 +13,24 @@ public class ItemActAxe : ItemActBase
         //手を離した位置、方向によっても変える
         SIDE _side = PlayerController.I.GetDeepleVect();
         int _x = 0;
-        int _d = 0;
-        // The sign of _d sets the spin: negative z turns clockwise when thrown right, positive
+        int _rot = 0;
+        // The sign of _rot sets the spin: negative z turns clockwise when thrown right, positive
         // turns anticlockwise when thrown left.
         if (_side == SIDE.RIGHT)
         {
             _x = 1;
-            _d = -360;
+            _rot = -360;
         }
         else
         {
             _x = -1;
-            _d = 360;
+            _rot = 360;
         }
         transform.localScale = new Vector3(_value, _value, _value);
 
         m_Rigid.AddForce(new Vector2(_x, 0)*15, ForceMode2D.Impulse);
         // One full turn every 0.7 s, looping until the object is gone.
-        transform.DOLocalRotate(new Vector3(0, 0, _d), 0.7f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
+        transform.DOLocalRotate(new Vector3(0, 0, _rot), 0.7f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
 
         // Removed after 3 s whatever the item timer is.
         Destroy(gameObject, 3);

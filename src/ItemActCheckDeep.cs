@@ -24,31 +24,31 @@ public class ItemActCheckDeep : ItemActBase
         m_Deep = Mathf.Floor(m_Deep);
         m_Deep = m_Deep / 10;
 
-        string _strin;
+        string _message;
         // In a boss battle the distance is never shown, only a fixed line.
         if (!DiveManager.I.IsBossBattle)
         {
             if (GameArchive.I.RegionIsJapan())
             {
-                _strin = "あと" + m_Deep + "ｍくらいか・・・";
+                _message = "あと" + m_Deep + "ｍくらいか・・・";
             }
             else
             {
-                _strin = "About " + m_Deep + "m ....";
+                _message = "About " + m_Deep + "m ....";
             }
         }
         else
         {
             if (GameArchive.I.RegionIsJapan())
             {
-                _strin = "底は闇に包まれ距離を把握できない！";
+                _message = "底は闇に包まれ距離を把握できない！";
             }
             else
             {
-                _strin = "The bottom is wrapped in darkness\nand can not measure the distance!";
+                _message = "The bottom is wrapped in darkness\nand can not measure the distance!";
             }
         }
-        CommonDialog.I.AddText(_strin,3);
+        CommonDialog.I.AddText(_message,3);
 
         Destroy(gameObject);
     }

@@ -30,8 +30,8 @@ public class ItemActDefBack : ItemActBase
 
         m_BlinkAnim.Kill();
         // Blinking starts 3 s before the timer ends, e.g. a 10 s timer blinks from 7 s.
-        float _t = _timer - 3.0f;
-        Invoke("StartBlink",_t);
+        float _blinkDelay = _timer - 3.0f;
+        Invoke("StartBlink",_blinkDelay);
 
         base.SetParam(_value, _timer);
     }

@@ -7,9 +7,9 @@ public class ItemActGetExp : ItemActBase {
 		SoundMgr.I.PlaySe(SeType.ActWonderItem);	// セーフならSE鳴らす
 
 		// 現在レベルを取得
-		int l_period = GameArchive.I.GetSelectedDeepleParam().m_Level;
-		int l_prevNextExp = MasterData.I.GetLevelParamFromLevel(l_period - 1).NextExp;
-		int l_nowNextExp = MasterData.I.GetLevelParamFromLevel(l_period).NextExp;
+		int l_level = GameArchive.I.GetSelectedDeepleParam().m_Level;
+		int l_prevNextExp = MasterData.I.GetLevelParamFromLevel(l_level - 1).NextExp;
+		int l_nowNextExp = MasterData.I.GetLevelParamFromLevel(l_level).NextExp;
 		int l_differenceNextExp = l_nowNextExp - l_prevNextExp;
 		// Gives _value percent of the exp between the previous and the current level; thresholds
 		// 100 and 160 with _value 50 give 30, truncated to int.

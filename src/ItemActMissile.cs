@@ -62,7 +62,7 @@ public class ItemActMissile : ItemActBase {
 		// 検知した敵がいなかったら終了
 		if( l_enemys.Length <= 0 ) return;
 
-		int l_minNum = 0;
+		int l_minIndex = 0;
 		// The large start value makes sure the first enemy checked always becomes the nearest so
 		// far.
 		float l_minRange = 1000000000f;
@@ -72,10 +72,10 @@ public class ItemActMissile : ItemActBase {
 			if( l_dis < l_minRange)  
 			{
 				l_minRange = l_dis;		// 最短距離を更新
-				l_minNum = i;	// 番目を更新
+				l_minIndex = i;	// 番目を更新
 			}
 		}
-		m_TargetTransf = l_enemys[l_minNum].transform;
+		m_TargetTransf = l_enemys[l_minIndex].transform;
 	}
 
 	/// <summary>

@@ -27,10 +27,10 @@ public class ItemActMolotov : ItemActBase {
 
 		// デープルの向き方向に入射させる
 		SIDE side = PlayerController.I.GetDeepleVect();
-		int l_g = 0;
-		if( side == SIDE.RIGHT ) l_g = 1;
-		else l_g = -1;
-		m_Rigid.AddForce( new Vector2(l_g,0.5f)	* 20.0f, ForceMode2D.Impulse );
+		int l_dir = 0;
+		if( side == SIDE.RIGHT ) l_dir = 1;
+		else l_dir = -1;
+		m_Rigid.AddForce( new Vector2(l_dir,0.5f)	* 20.0f, ForceMode2D.Impulse );
 
 		m_SensorColl.enabled = true;
 
@@ -84,10 +84,10 @@ public class ItemActMolotov : ItemActBase {
 		m_FireTimer = 5.0f;
 		for( int i = 0; i < m_FireNum; ++i )
 		{
-			float l_val = i/5.0f;
+			float l_delay = i/5.0f;
 			// Fires turn on one at a time, 0.2 s apart, and each call moves to the next slot; 3
 			// fires light at 0, 0.2 and 0.4 s.
-			Invoke("SetActiveFire",l_val);
+			Invoke("SetActiveFire",l_delay);
 		}
 	}
 
@@ -100,8 +100,8 @@ public class ItemActMolotov : ItemActBase {
 		m_ControllNo = 0;
 		for( int i = 0; i < m_FireNum; ++i )
 		{
-			float l_val = i/5.0f;
-			Invoke("SetActiveFireFalse",l_val);
+			float l_delay = i/5.0f;
+			Invoke("SetActiveFireFalse",l_delay);
 		}
 	}
 

@@ -13,11 +13,11 @@ public class ItemIcon : MonoBehaviour
     public void Instance(uint _ItemId, uint _ItemNum, GameObject _parent)
     {
         //プレハブ経由で作成
-        GameObject _icon = BackPackManager.I.DiveItemIconRsc;
-        GameObject _obj = Instantiate(_icon, _parent.transform, false);
+        GameObject _iconPrefab = BackPackManager.I.DiveItemIconRsc;
+        GameObject _iconObj = Instantiate(_iconPrefab, _parent.transform, false);
 
-        Text _text = (_obj.transform.Find("Num")).GetComponent<Text>();
-        Image _image = (_obj.transform.Find("IconImage")).GetComponent<Image>();
+        Text _text = (_iconObj.transform.Find("Num")).GetComponent<Text>();
+        Image _image = (_iconObj.transform.Find("IconImage")).GetComponent<Image>();
 
 
         // Counts of 0 or 1 show no number.
@@ -33,11 +33,11 @@ public class ItemIcon : MonoBehaviour
         string FilePath = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.ITEM_ICON) + MasterData.I.GetItemParamFromId(_ItemId).IconFileName;
 
         //動的ロード
-        Sprite _Tex = LoadResource.LoadAt<Sprite>(FilePath);
+        Sprite _sprite = LoadResource.LoadAt<Sprite>(FilePath);
         // A missing sprite logs an error and keeps the prefab's image.
-        if (_Tex)
+        if (_sprite)
         {
-            _image.sprite = _Tex;
+            _image.sprite = _sprite;
         }
         else
         {

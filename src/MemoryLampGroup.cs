@@ -11,14 +11,14 @@ public class MemoryLampGroup : MonoBehaviour
 	/// <summary>
 	/// 現在の水色の数を設定
 	/// </summary>
-	public void SetLamp(int _num)
+	public void SetLamp(int _litCount)
     {
 		// At most four lamps light. With more images, the rest stay gray.
-		_num = Mathf.Clamp(_num, 0, 4);
+		_litCount = Mathf.Clamp(_litCount, 0, 4);
 
 		for(int i = 0; i < m_LampImage.Length; i++)
         {
-			if(i < _num)
+			if(i < _litCount)
 			{
 				m_LampImage[i].color = Color.green;
             }

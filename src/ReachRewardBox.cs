@@ -67,8 +67,8 @@ public class ReachRewardBox : MonoBehaviour
 
         // _rareEffect must not be null, since Instantiate throws on it. m_RareEffect stays null
         // when the prefab has no ParticleSystem.
-        GameObject _obj = Instantiate(_rareEffect, m_RareEffectParent, false);
-        m_RareEffect = _obj.GetComponent<ParticleSystem>();
+        GameObject _effectObj = Instantiate(_rareEffect, m_RareEffectParent, false);
+        m_RareEffect = _effectObj.GetComponent<ParticleSystem>();
     }
 
     /// <summary>

@@ -13,9 +13,9 @@ public class RecommendDeepleButton : MonoBehaviour
         // なまえ
         m_NameText.text = _param.m_Name;
         // 見た目
-        for (int num = 0; num < System.Enum.GetValues(typeof(DEEPLE_LOOKS_ELEMENT)).Length; num++)
+        for (int i = 0; i < System.Enum.GetValues(typeof(DEEPLE_LOOKS_ELEMENT)).Length; i++)
         {
-            m_looksImages[num].sprite = LoadResource.LoadAt<Sprite>(ResourcePath.GetDeepleLooksSpritePath((DEEPLE_LOOKS_ELEMENT)num,_param.m_LooksArray[num]));
+            m_looksImages[i].sprite = LoadResource.LoadAt<Sprite>(ResourcePath.GetDeepleLooksSpritePath((DEEPLE_LOOKS_ELEMENT)i,_param.m_LooksArray[i]));
         }
         // バックパック
         if(m_BackPackImage)
@@ -24,25 +24,25 @@ public class RecommendDeepleButton : MonoBehaviour
             m_BackPackImage.color = GameArchive.I.m_GroundColors[_param.m_BackPackColor].m_Color;
         }
         // 才能
-        for (int num = 0; num < m_Talent.Length; num++)
+        for (int i = 0; i < m_Talent.Length; i++)
         {
-            if(num >= _param.m_TalentList.Count)
+            if(i >= _param.m_TalentList.Count)
             {
-                m_Talent[num].gameObject.SetActive(false);
+                m_Talent[i].gameObject.SetActive(false);
                 continue;
             }
-            Entity_TalentParam.Param talentParam = MasterData.I.GetTalentParamFromId(_param.m_TalentList[num]);
+            Entity_TalentParam.Param talentParam = MasterData.I.GetTalentParamFromId(_param.m_TalentList[i]);
             // Japanese names are used only for the Japanese region. Every other region gets the
             // English name.
             if (GameArchive.I.RegionCode == REGION.JAPANESE)
             {
-                m_Talent[num].text = talentParam.NameJp;
+                m_Talent[i].text = talentParam.NameJp;
             }
             else
             {
-                m_Talent[num].text = talentParam.NameEn;
+                m_Talent[i].text = talentParam.NameEn;
             }
-            m_Talent[num].gameObject.SetActive(true);
+            m_Talent[i].gameObject.SetActive(true);
         }
 
     }

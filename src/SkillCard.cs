@@ -43,31 +43,31 @@ public class SkillCard : MonoBehaviour
             return; 
         }
 
-        var _itemparam = MasterData.I.GetSkillParamFromId(_skillId);
+        var _skillParam = MasterData.I.GetSkillParamFromId(_skillId);
         // An unknown id leaves the previous icon and texts in place.
-        if (_itemparam == null) { return; }
+        if (_skillParam == null) { return; }
 
         m_SkillIconImage.sprite = SkillDefine.GetSkillSprite(_skillId);
 
         if (GameArchive.I.RegionCode == REGION.JAPANESE)
         {
-            m_SkillNameText.text = _itemparam.NameJp;
-            m_SkillDetailText.text = _itemparam.DetailJp;
+            m_SkillNameText.text = _skillParam.NameJp;
+            m_SkillDetailText.text = _skillParam.DetailJp;
         }
         else
         {
-            m_SkillNameText.text = _itemparam.NameEn;
-            m_SkillDetailText.text = _itemparam.DetailEn;
+            m_SkillNameText.text = _skillParam.NameEn;
+            m_SkillDetailText.text = _skillParam.DetailEn;
         }
 
         // SkillType 2 is passive and has no cool time. Every other type shows CoolTime1.
-        if (_itemparam.SkillType == 2)//パッシブスキルの時
+        if (_skillParam.SkillType == 2)//パッシブスキルの時
         {
             m_SkillCtText.text = "PASSIVE";
         }
         else
         {
-            m_SkillCtText.text = "CT : " + _itemparam.CoolTime1;
+            m_SkillCtText.text = "CT : " + _skillParam.CoolTime1;
         }
     }
 

@@ -331,10 +331,10 @@ public class StageManager : MonoBehaviour
     public void SetWonderInStage()
     {
         // One wonder point per 12 blocks, rounded down: 50 blocks give 4, fewer than 12 give none.
-        int _oneSixBlock = m_BlockNum / 12;
+        int _wonderNum = m_BlockNum / 12;
         float _goalDeep = DiveManager.I.GetGoalDeepInStage();
         float _top = -50f;
-        for (int _itemLoop = 0; _itemLoop < _oneSixBlock; _itemLoop++)
+        for (int _itemLoop = 0; _itemLoop < _wonderNum; _itemLoop++)
         {
             float _spawnY = Random.Range(_goalDeep, _top);
             float _spawnX = 0f;

@@ -61,7 +61,7 @@ public class SkillCard : MonoBehaviour
         }
 
         // SkillType 2 is passive and has no cool time. Every other type shows CoolTime1.
-        if (_skillParam.SkillType == 2)//パッシブスキルの時
+        if (_skillParam.SkillType == (int)SKILL_TYPE.Passive)//パッシブスキルの時
         {
             m_SkillCtText.text = "PASSIVE";
         }

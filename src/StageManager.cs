@@ -295,7 +295,7 @@ public class StageManager : MonoBehaviour
                     break;
             }
             // The pool must not be empty while items remain to place, or index 0 is out of range.
-            int _rndItemId = (int)_itemList[Random.Range(0, _itemList.Count)];
+            uint _rndItemId = _itemList[Random.Range(0, _itemList.Count)];
             GameObject _stageItemPoint = LoadResource.LoadAt<GameObject>(ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.Prefab_StageItemPoint));
             if (!_stageItemPoint)
             {
@@ -322,7 +322,7 @@ public class StageManager : MonoBehaviour
                 Debug.LogError("アイテム生成時にエラー！");
                 return;
             }
-            _pointCompo.SetItemId((uint)_rndItemId);
+            _pointCompo.SetItemId(_rndItemId);
         }
     }
     /// <summary>

@@ -30,8 +30,7 @@ public class InMapShopWcallItem : MonoBehaviour
         }
 
         string loadPath = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.ITEM_ICON) + param.IconFileName; // <-必要 
-        Sprite outLoad = LoadResource.LoadAt<Sprite>(loadPath);
-        m_ItemIcon.sprite = outLoad;
+        m_ItemIcon.sprite = LoadResource.LoadAt<Sprite>(loadPath);
         if ( GameArchive.I.RegionCode == REGION.JAPANESE )
         {
             m_ItemName.text = param.NameJp;
@@ -51,8 +50,8 @@ public class InMapShopWcallItem : MonoBehaviour
         bool canBuy = true;
 
 
-        DeepleParamater param2 = GameArchive.I.GetSelectedDeepleParam();
-        Entity_StageParam.Param stageParam = MasterData.I.GetStageParamFromId(param2.m_CurrentStage);
+        DeepleParamater deepleParam = GameArchive.I.GetSelectedDeepleParam();
+        Entity_StageParam.Param stageParam = MasterData.I.GetStageParamFromId(deepleParam.m_CurrentStage);
         // 満杯チェック
         if (BackPackManager.I.m_CurrentBackPack.m_ItemList.Count >= slotMax)
         {

@@ -295,7 +295,7 @@ public class StageManager : MonoBehaviour
                     break;
             }
             // The pool must not be empty while items remain to place, or index 0 is out of range.
-            int _rndItemId = (int)_itemList[Random.Range(0, _itemList.Count)];
+            uint _rndItemId = _itemList[Random.Range(0, _itemList.Count)];
             GameObject _stageItemPoint = LoadResource.LoadAt<GameObject>(ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.Prefab_StageItemPoint));
             if (!_stageItemPoint)
             {
@@ -322,7 +322,7 @@ public class StageManager : MonoBehaviour
                 Debug.LogError("アイテム生成時にエラー！");
                 return;
             }
-            _pointCompo.SetItemId((uint)_rndItemId);
+            _pointCompo.SetItemId(_rndItemId);
         }
     }
     /// <summary>
@@ -331,10 +331,10 @@ public class StageManager : MonoBehaviour
     public void SetWonderInStage()
     {
         // One wonder point per 12 blocks, rounded down: 50 blocks give 4, fewer than 12 give none.
-        int _oneSixBlock = m_BlockNum / 12;
+        int _wonderNum = m_BlockNum / 12;
         float _goalDeep = DiveManager.I.GetGoalDeepInStage();
         float _top = -50f;
-        for (int _itemLoop = 0; _itemLoop < _oneSixBlock; _itemLoop++)
+        for (int _itemLoop = 0; _itemLoop < _wonderNum; _itemLoop++)
         {
             float _spawnY = Random.Range(_goalDeep, _top);
             float _spawnX = 0f;

@@ -188,7 +188,7 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
     {
         // Starts at zero scale with a clear filter. SetUpdate(true) runs the tweens on unscaled
         // time, so they play even when timeScale is 0.
-        m_MachineTransf.transform.localScale = (Vector2)Vector2.zero;
+        m_MachineTransf.transform.localScale = Vector2.zero;
         m_CancelFilter.color = new Vector4(0, 0, 0, 0);
         m_CancelFilter.enabled = true;
         m_CancelFilter.DOFade(0.8f, 0.3f).SetUpdate(true);
@@ -348,11 +348,11 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
         float probability = 0.0f;
         // The roll is in [0, 100). The first entry whose running total exceeds it wins. For
         // example, weights 50, 30, 20 with a roll of 65 pick entry 1.
-        float getNum = Random.Range(0.0f, 100.0f);
+        float roll = Random.Range(0.0f, 100.0f);
         for (int i = 0; i < CommonDefine.MemoryMachineHireTypeRateBase.Length; i++)
         {  
             probability += probabilityTable[i];
-            if (getNum < probability)
+            if (roll < probability)
             {
                 getHireType = CommonDefine.SelectHireTypeArray[i];
                 Debug.Log(getHireType + "が当たりました！");
@@ -395,17 +395,17 @@ public class UiMemoryMachine : StateObjectBase<UiMemoryMachine, UiMemoryMachine.
                 // gains a level instead.
                 SkillStruct newLearnSkill = new SkillStruct(getAbleSkillList[Random.Range(0, getAbleSkillList.Count)], 1);
                 addedSkillList.Add(newLearnSkill);
-                bool findSkill = true;
+                bool isNewSkill = true;
                 for (int j = 0; j < newParamater.m_LearnedSkillList.Count; j++)
                 {
                     if (newParamater.m_LearnedSkillList[j].id == newLearnSkill.id)
                     {
-                        findSkill = false;
+                        isNewSkill = false;
                         newParamater.m_LearnedSkillList[j].level += 1;
                         break;
                     }
                 }
-                if (findSkill)
+                if (isNewSkill)
                 {
                     newParamater.m_LearnedSkillList.Add(newLearnSkill);
 

@@ -87,7 +87,7 @@ public class UiDiveResult : StateObjectBase<UiDiveResult, UiDiveResult.State>
     /// endless mode. Any other level shows its sector number. An empty rescue name hides the rescue
     /// text. Regions other than JAPANESE and OTHER leave all texts unchanged.
     /// </summary>
-    public void SetGoalText(int _layernum, int _levelNum ,bool _isNewLayer = false , string _rescueName = "" ,int gecCoin = 0)
+    public void SetGoalText(int _layernum, int _levelNum ,bool _isNewLayer = false , string _rescueName = "" ,int _getCoin = 0)
     { 
         // Level 1 is a base, so the continue-dive button is hidden there.
         if(_levelNum == 1)
@@ -121,7 +121,7 @@ public class UiDiveResult : StateObjectBase<UiDiveResult, UiDiveResult.State>
                 m_RescueText.text = _rescueName;
                 m_RescueText.gameObject.SetActive(false);
             }
-            m_SellInfoText.text = "x " + gecCoin;
+            m_SellInfoText.text = "x " + _getCoin;
             break;
             case REGION.OTHER:
             if(_layernum == 0 && DiveManager.I.GetDiveMode() == DIVE_MODE.MAIN)
@@ -147,7 +147,7 @@ public class UiDiveResult : StateObjectBase<UiDiveResult, UiDiveResult.State>
                 m_RescueText.text = _rescueName;
                 m_RescueText.gameObject.SetActive(false);
             }
-            m_SellInfoText.text = "x " + gecCoin;
+            m_SellInfoText.text = "x " + _getCoin;
             break;
         }
 
@@ -271,7 +271,7 @@ public class UiDiveResult : StateObjectBase<UiDiveResult, UiDiveResult.State>
     private bool SetSelectSkill()
     {
         //スキル列取得
-        List<int> tempSkillCardList = MasterData.I.GetSkillListFromSkillMasterLevel();
+        List<int> candidateSkillList = MasterData.I.GetSkillListFromSkillMasterLevel();
         //ディープレの上げたスキル取得
         for (int i = 0; i < DiveManager.I.DivingPlayerParam.m_LearnedSkillList.Count; i++)
         {
@@ -279,19 +279,19 @@ public class UiDiveResult : StateObjectBase<UiDiveResult, UiDiveResult.State>
             int maxLv = MasterData.I.GetSkillMaxLvFromId(DiveManager.I.DivingPlayerParam.m_LearnedSkillList[i].id);
             if(skillLv >= maxLv)
             {
-                tempSkillCardList.Remove(DiveManager.I.DivingPlayerParam.m_LearnedSkillList[i].id);
+                candidateSkillList.Remove(DiveManager.I.DivingPlayerParam.m_LearnedSkillList[i].id);
             }
         }
-        if(tempSkillCardList.Count <= 0)
+        if(candidateSkillList.Count <= 0)
         {
             return false;
         }else{
             for (int i = 0; i < m_SelectableSkillIds.Length; i++)
             {
-                if(tempSkillCardList.Count > 0)
+                if(candidateSkillList.Count > 0)
                 {
-                    m_SelectableSkillIds[i] = tempSkillCardList[Random.Range(0 , tempSkillCardList.Count)];
-                    tempSkillCardList.Remove(m_SelectableSkillIds[i]);
+                    m_SelectableSkillIds[i] = candidateSkillList[Random.Range(0 , candidateSkillList.Count)];
+                    candidateSkillList.Remove(m_SelectableSkillIds[i]);
                 }
             }
             // m_SkillCard is indexed into the three-slot id array, so it must have at most three
@@ -433,7 +433,7 @@ public class UiDiveResult : StateObjectBase<UiDiveResult, UiDiveResult.State>
     {
         for(int g = 0; g < 2; g++)
         {
-            List<int> cantLvUpParamList = new List<int>();
+            List<int> canLvUpParamList = new List<int>();
             for (int i = 0; i < System.Enum.GetValues(typeof(PARAMATER_UP_TYPE)).Length; i++)
             {
                 if(GameArchive.I.GetSelectedDeepleParam().m_ParamUpLevelNum[i] < DeepleDefine.PARAM_UP_LEVEL_MAX)
@@ -445,17 +445,17 @@ public class UiDiveResult : StateObjectBase<UiDiveResult, UiDiveResult.State>
                             continue;
                         }
                     }
-                    cantLvUpParamList.Add(i);
+                    canLvUpParamList.Add(i);
 
                 }
             }
-            if(cantLvUpParamList.Count <= 0)
+            if(canLvUpParamList.Count <= 0)
             {
                 m_ParamUpCard[g].gameObject.SetActive(false);
                 if(g == 0) return false;
             }
             else{
-                m_ResultParamUpType[g] =  (PARAMATER_UP_TYPE)cantLvUpParamList[Random.Range(0 , cantLvUpParamList.Count)];
+                m_ResultParamUpType[g] =  (PARAMATER_UP_TYPE)canLvUpParamList[Random.Range(0 , canLvUpParamList.Count)];
                 m_ParamUpCard[g].SetParamCard(m_ResultParamUpType[g]);  
             }
         }

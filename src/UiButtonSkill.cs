@@ -25,20 +25,16 @@ public class UiButtonSkill : MonoBehaviour, IPointerDownHandler, IPointerExitHan
         // but leaves the icon and level text unchanged.
         m_SkillData = _data;
 
-        Entity_SkillParam.Param pa = MasterData.I.GetSkillParamFromId(_data.id);
+        Entity_SkillParam.Param skillParam = MasterData.I.GetSkillParamFromId(_data.id);
 
-        if (pa == null)
+        if (skillParam == null)
         {
             return;
         }
-        Sprite icon_spr = SkillDefine.GetSkillSprite(_data.id);
-
-        m_SkillIconImage.sprite = icon_spr;
-
-        int max_lv = pa.Max_Lv;
+        m_SkillIconImage.sprite = SkillDefine.GetSkillSprite(_data.id);
 
         // A level at or above Max_Lv shows "Max" in place of a number.
-        if (_data.level >= max_lv)
+        if (_data.level >= skillParam.Max_Lv)
         {
             m_SkillLevelText.text = "Max";
         }

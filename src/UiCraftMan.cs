@@ -165,13 +165,13 @@ public class UiCraftman: StateObjectBase<UiCraftman, UiCraftman.State> {
 
 		// 現在の防具にスキルが付いていたら、設定しているスキルを反映させる
 		if (data.m_ArmorSkill.Count > 0) {
-			var data2 = MasterData.I.GetSkillParamFromId(data.m_ArmorSkill[0].id);
+			var skillParam = MasterData.I.GetSkillParamFromId(data.m_ArmorSkill[0].id);
 			m_SkillImage.sprite = SkillDefine.GetSkillSprite(data.m_ArmorSkill[0].id);
 			m_skillLevelText.text = "Lv." + data.m_ArmorSkill[0].level;
 			if (GameArchive.I.RegionCode == REGION.JAPANESE) {
-				m_SkillDetailText.text = data2.DetailJp;
+				m_SkillDetailText.text = skillParam.DetailJp;
 			} else {
-				m_SkillDetailText.text = data2.DetailEn;
+				m_SkillDetailText.text = skillParam.DetailEn;
 			}
 			m_SkillImage.gameObject.SetActive(true);
 			m_SkillIconObj.SetActive(true);

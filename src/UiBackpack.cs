@@ -39,8 +39,8 @@ public class UiBackpack : MonoBehaviour
         
         for (int i = 0; i < _backpack.m_ItemList.Count; i++)
         {
-            GameObject _obj = Instantiate(_prefab, m_ItemListParent.transform, false); //生成したGameObjectを取得
-            var _button = _obj.GetComponent<DiveItemButton>();
+            GameObject _buttonObj = Instantiate(_prefab, m_ItemListParent.transform, false); //生成したGameObjectを取得
+            var _button = _buttonObj.GetComponent<DiveItemButton>();
             // If the prefab has no DiveItemButton, the list stops at the first instance.
             if (!_button) break;
 

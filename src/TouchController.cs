@@ -13,7 +13,7 @@ public class TouchController : SelnobexTouchControllerBase
     private PlayerController m_PlayerController = null;
 
     // タップとみなす最大移動距離
-    private float m_IsTapMax = 25;
+    private float m_TapMaxDistance = 25;
     /// <summary>
     /// 離したときの処理
     /// </summary>
@@ -30,7 +30,7 @@ public class TouchController : SelnobexTouchControllerBase
         // hold is released either way.
         var _distance = Vector2.Distance(m_TouchStartPos, m_TouchReleasePos);
         // 移動距離がタップ判定距離以下なら処理
-        if (_distance <= m_IsTapMax)
+        if (_distance <= m_TapMaxDistance)
         {
                 m_PlayerController.RcvOneTouch();
         }

@@ -144,10 +144,10 @@ public partial class UiReachReward : StateObjectBase<UiReachReward, UiReachRewar
 
         // On Easy every rate is scaled by 0.9, which lowers the cumulative total. For example, if
         // the rates sum to 100, a roll above 90 matches no type and stays Dep.
-        var diff = 1.0f;
+        var difficultyRate = 1.0f;
         if(GameArchive.I.GetSelectedDeepleParam().m_MyDifficulty == DIFFICULTY.Easy)
         {
-            diff = 0.9f;
+            difficultyRate = 0.9f;
         }
 
         for (int i = 0; i < makeRewardNum; i++)
@@ -164,8 +164,7 @@ public partial class UiReachReward : StateObjectBase<UiReachReward, UiReachRewar
 
             for (int j = 0; j < System.Enum.GetValues(typeof(REACH_REWARD)).Length; j ++)
             {
-                float tmpRate = CommonDefine.GetReachRewardRate((REACH_REWARD)j) * diff;
-                nowPer += tmpRate;
+                nowPer += CommonDefine.GetReachRewardRate((REACH_REWARD)j) * difficultyRate;
 
                 if(rnd <= nowPer)
                 {
@@ -348,7 +347,7 @@ public partial class UiReachReward : StateObjectBase<UiReachReward, UiReachRewar
                 break;
             case REACH_REWARD.Rescue:
                 // A LostDeepleNo of 0 means no character is lost.
-                if ((int)GameArchive.I.LostDeepleNo == 0 || m_AlreadyRescue)
+                if (GameArchive.I.LostDeepleNo == 0 || m_AlreadyRescue)
                 {
                     isInvalid = true;
                 }
@@ -625,7 +624,7 @@ public partial class UiReachReward : StateObjectBase<UiReachReward, UiReachRewar
     {
         DeepleNo lostDeepleNo = GameArchive.I.LostDeepleNo;
 
-        if ((int)lostDeepleNo != 0)
+        if (lostDeepleNo != 0)
         {
             DeepleParamater lostDeepleParam = GameArchive.I.GetLostDeepleParamater();
             lostDeepleParam.IsLost = false;
@@ -834,17 +833,17 @@ public partial class UiReachReward : StateObjectBase<UiReachReward, UiReachRewar
     /// </summary>
     void ChangeButtonText()
     {
-        string log = string.Empty;
+        string buttonText = string.Empty;
         if (GameArchive.I.RegionCode == REGION.JAPANESE)
         {
-            log = "拠点へ";
+            buttonText = "拠点へ";
             
         }
         else
         {
-            log = "Go to\nBaseCamp";
+            buttonText = "Go to\nBaseCamp";
         }
-        m_OpenButtonText.text = log;
+        m_OpenButtonText.text = buttonText;
     }
 
     /// <summary>

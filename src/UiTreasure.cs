@@ -102,11 +102,11 @@ public class UiTreasure : StateObjectBase<UiTreasure, UiTreasure.State>
 
 
         // カードを初期化
-        for (int int_card = 0; int_card < m_CardOpener.Length; int_card++)
+        for (int cardNo = 0; cardNo < m_CardOpener.Length; cardNo++)
         {
-            m_CardOpener[int_card].InitCard();
+            m_CardOpener[cardNo].InitCard();
 
-            m_CanSelectCard[int_card] = true;   // 基本true
+            m_CanSelectCard[cardNo] = true;   // 基本true
         }
 
 
@@ -155,9 +155,9 @@ public class UiTreasure : StateObjectBase<UiTreasure, UiTreasure.State>
         }
 
         // カードを伏せる
-        for (int int_card = 0; int_card < m_CardOpener.Length; int_card++)
+        for (int cardNo = 0; cardNo < m_CardOpener.Length; cardNo++)
         {
-            m_CardOpener[int_card].SetClose();
+            m_CardOpener[cardNo].SetClose();
         }
 
 
@@ -390,8 +390,7 @@ public class UiTreasure : StateObjectBase<UiTreasure, UiTreasure.State>
 
 
         // 特性の引き直しチェック
-        float r = UnityEngine.Random.Range(0f, 100f);
-        m_ResultTalentSuccess = r <= CommonDefine.CHANGE_TALENT_SUCCESS_RATE;   // 成功率
+        m_ResultTalentSuccess = UnityEngine.Random.Range(0f, 100f) <= CommonDefine.CHANGE_TALENT_SUCCESS_RATE;   // 成功率
 
 
         // 抽選に失敗したら次の抽選は行わない
@@ -437,7 +436,7 @@ public class UiTreasure : StateObjectBase<UiTreasure, UiTreasure.State>
         // 追加なので、今のTargetは持ってはならない
         if (!exist)
         {
-            List<int> nowTalentIdList = new List<int>();
+            List<int> nowTalentTargetList = new List<int>();
             List<uint> characterTargetTalentIdList = new List<uint>();
 
 
@@ -445,14 +444,14 @@ public class UiTreasure : StateObjectBase<UiTreasure, UiTreasure.State>
             for (int i = 0; i < currentDeeple.m_TalentList.Count; i++)
             {
                 Entity_TalentParam.Param currentParam = MasterData.I.GetTalentParamFromId(currentDeeple.m_TalentList[i]);
-                nowTalentIdList.Add(currentParam.Target);
+                nowTalentTargetList.Add(currentParam.Target);
             }
 
 
             // 全特性から今もっているTarget以外を回収
-            for (uint int_id = 1; int_id < MasterData.I.GetAllTalentParam().param.Count; int_id++)
+            for (uint talentId = 1; talentId < MasterData.I.GetAllTalentParam().param.Count; talentId++)
             {
-                Entity_TalentParam.Param currentParam = MasterData.I.GetTalentParamFromId((uint)int_id);
+                Entity_TalentParam.Param currentParam = MasterData.I.GetTalentParamFromId(talentId);
 
                 // マイナス系はここで抽選させない
                 if (currentParam.Type == (int)TALENT_TYPE.Bad)
@@ -461,12 +460,12 @@ public class UiTreasure : StateObjectBase<UiTreasure, UiTreasure.State>
                 }
 
                 // もってるものかどうか
-                if (nowTalentIdList.Contains(currentParam.Target))
+                if (nowTalentTargetList.Contains(currentParam.Target))
                 {
                     continue;
                 }
 
-                characterTargetTalentIdList.Add(int_id);
+                characterTargetTalentIdList.Add(talentId);
             }
 
 

@@ -106,8 +106,7 @@ public class UiSetSkill : StateObjectBase<UiSetSkill, UiSetSkill.SetSkillState>
             return;
         }
 
-        Sprite skillSprite = SkillDefine.GetSkillSprite(_skillData.id);
-        m_SkillIcon.sprite = skillSprite;
+        m_SkillIcon.sprite = SkillDefine.GetSkillSprite(_skillData.id);
 
         if(GameArchive.I.RegionCode == REGION.JAPANESE)
         {
@@ -120,7 +119,7 @@ public class UiSetSkill : StateObjectBase<UiSetSkill, UiSetSkill.SetSkillState>
 
         float timeCt = 0;
         // SkillType 2 is shown as Passive, with no cooldown.
-        if(data.SkillType == 2)
+        if(data.SkillType == (int)SKILL_TYPE.Passive)
         {
             m_SkillCT.text = "Passive";
         }
@@ -225,10 +224,10 @@ public class UiSetSkill : StateObjectBase<UiSetSkill, UiSetSkill.SetSkillState>
         DeepleParamater par = GameArchive.I.GetSelectedDeepleParam();
         for (int i = 0; i < par.m_LearnedSkillList.Count; i++)
         {
-            GameObject obj = Instantiate(m_SkillButtonPrefab, m_SkillButtonParent, false);
-            UiButtonSkill bSkil = obj.GetComponent<UiButtonSkill>();
-            m_ButtonSkill.Add(bSkil);
-            bSkil.SetSkillButton(par.m_LearnedSkillList[i]);
+            GameObject buttonObj = Instantiate(m_SkillButtonPrefab, m_SkillButtonParent, false);
+            UiButtonSkill skillButton = buttonObj.GetComponent<UiButtonSkill>();
+            m_ButtonSkill.Add(skillButton);
+            skillButton.SetSkillButton(par.m_LearnedSkillList[i]);
         }
 
         //既に使用しているスキルの設定
@@ -243,8 +242,7 @@ public class UiSetSkill : StateObjectBase<UiSetSkill, UiSetSkill.SetSkillState>
             else
             {
                 //装備しているスキルの画像設定
-                Sprite skillSprite = SkillDefine.GetSkillSprite(par.m_SetSkillList[i]);
-                m_SettingSkillImages[i].sprite = skillSprite;
+                m_SettingSkillImages[i].sprite = SkillDefine.GetSkillSprite(par.m_SetSkillList[i]);
                 m_SettingSkillImages[i].enabled = true;
 
             }
@@ -334,8 +332,7 @@ public class UiSetSkill : StateObjectBase<UiSetSkill, UiSetSkill.SetSkillState>
 
     public void ChangeIconSprite()
     {
-        Sprite skillSprite = SkillDefine.GetSkillSprite(m_HoldingSkillId);
-        m_HoldingIcon.sprite = skillSprite;
+        m_HoldingIcon.sprite = SkillDefine.GetSkillSprite(m_HoldingSkillId);
     }
 
     public Vector2 ConvertToUiPos(Vector2 _targetPos)
@@ -431,8 +428,7 @@ public class UiSetSkill : StateObjectBase<UiSetSkill, UiSetSkill.SetSkillState>
                 if (par.m_SetSkillList[_setNo] != 0)
                 {
                     //被りスキルのある箇所と入れ替えてみる
-                    Sprite skillSprite = SkillDefine.GetSkillSprite(par.m_SetSkillList[i]);
-                    m_SettingSkillImages[i].sprite = skillSprite;
+                    m_SettingSkillImages[i].sprite = SkillDefine.GetSkillSprite(par.m_SetSkillList[i]);
                 }
                 else
                 {
@@ -448,8 +444,7 @@ public class UiSetSkill : StateObjectBase<UiSetSkill, UiSetSkill.SetSkillState>
         // Saved after the slot change and before the images and marks are updated.
         LocalDataMgr.I.SaveDeepleData(GameArchive.I.m_SelectedDeepleNo, true, true);
 
-        Sprite skillSprite2 = SkillDefine.GetSkillSprite(m_HoldingSkillId);
-        m_SettingSkillImages[_setNo].sprite = skillSprite2;
+        m_SettingSkillImages[_setNo].sprite = SkillDefine.GetSkillSprite(m_HoldingSkillId);
         m_SettingSkillImages[_setNo].enabled = true;
 
         CheckSettingSkill();

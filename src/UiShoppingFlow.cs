@@ -129,15 +129,15 @@ public class UiShoppingFlow : StateObjectBase<UiShoppingFlow, UiShoppingFlow.Sta
 
         for( int i = 0 ; i < BackPackManager.I.m_CurrentBackPack.m_ItemList.Count ; ++i )
         {
-            GameObject ObjectA              = Instantiate( m_PrefabSellIcon, m_SellIconParent.transform, false );
-            SellItemIcon ItemIcon           = ObjectA.GetComponent<SellItemIcon>();
+            GameObject IconObj              = Instantiate( m_PrefabSellIcon, m_SellIconParent.transform, false );
+            SellItemIcon ItemIcon           = IconObj.GetComponent<SellItemIcon>();
             ItemIcon.SetItemIcon( ITEM_INSIDE.BackPack , BackPackManager.I.m_CurrentBackPack.m_ItemList[ i ].ItemId );
             m_ItemIconList.Add( ItemIcon );
         }
         for( int i = 0 ; i < StorageMgr.I.MyStaroge.m_ItemList.Count ; ++i )
         {
-            GameObject ObjectA              = Instantiate( m_PrefabSellIcon, m_SellIconParent.transform, false );
-            SellItemIcon ItemIcon           = ObjectA.GetComponent<SellItemIcon>();
+            GameObject IconObj              = Instantiate( m_PrefabSellIcon, m_SellIconParent.transform, false );
+            SellItemIcon ItemIcon           = IconObj.GetComponent<SellItemIcon>();
             ItemIcon.SetItemIcon( ITEM_INSIDE.Storage , StorageMgr.I.MyStaroge.m_ItemList[ i ].ItemId );
             m_ItemIconList.Add( ItemIcon );
         }
@@ -275,8 +275,7 @@ public class UiShoppingFlow : StateObjectBase<UiShoppingFlow, UiShoppingFlow.Sta
                 continue;
             }
             var Path                            = ResourcePath.GetPath( ResourcePath.RESOURCE_TYPE.ITEM_ICON ) + ItemParam.IconFileName;
-            var Sprite                          = LoadResource.LoadAt<Sprite>( Path );
-            m_SellItemImages[ i ].sprite        = Sprite;
+            m_SellItemImages[ i ].sprite        = LoadResource.LoadAt<Sprite>( Path );
             m_SellItemValues[ i ].text          = ItemParam.BuyValue.ToString();
             m_SoldItemImage[ i ].SetActive( LocalDataMgr.I.m_BaseCampData.m_SoldItem[ i ] );
         }
@@ -374,7 +373,7 @@ public class UiShoppingFlow : StateObjectBase<UiShoppingFlow, UiShoppingFlow.Sta
 
         // Type 3 adds backpack slots instead of an item, one per EffectValue. For example,
         // EffectValue 2 adds two slots.
-        if( ItemParam.ItemType == 3 ) //ブランクだった場合は
+        if( ItemParam.ItemType == (int)ITEM_TYPE.BackPack ) //ブランクだった場合は
         {
             for( int i = 0 ; i < ItemParam.EffectValue ; ++i )
             {
@@ -384,8 +383,8 @@ public class UiShoppingFlow : StateObjectBase<UiShoppingFlow, UiShoppingFlow.Sta
         }
         else//BP内にアイテムを受け入れる余裕がない場合でも、送ってはじかれる。
         {
-            var blank                           = new BackpackElement( LocalDataMgr.I.m_BaseCampData.m_SellItemIdList[ m_PushedItemNo ] , 1 );
-            BackPackManager.I.m_CurrentBackPack.m_ItemList.Add( blank );
+            var element                         = new BackpackElement( LocalDataMgr.I.m_BaseCampData.m_SellItemIdList[ m_PushedItemNo ] , 1 );
+            BackPackManager.I.m_CurrentBackPack.m_ItemList.Add( element );
             // The new element is appended at the end, then the backpack is sorted before saving.
             BackPackManager.I.SortBackPack( GameArchive.I.m_SelectedDeepleNo );
             LocalDataMgr.I.SaveDeepleData( GameArchive.I.m_SelectedDeepleNo , false , true );

@@ -31,14 +31,14 @@ public class UiSelectItemAct : MonoBehaviour
         m_DropButtonObj.SetActive( false );
 
         //アイテムが消費かアイテム消費だったらUSEを表示
-        if ( param.ItemType == 1 )
+        if ( param.ItemType == (int)ITEM_TYPE.ConsumeDive )
         {
             // Only ItemType 1 gets a use button.
             m_UseButton.SetActive( true );
         }
 
         //ドロップ不可だったらドロップボタンを非表示
-        if ( param.ItemType != 3 )
+        if ( param.ItemType != (int)ITEM_TYPE.BackPack )
         {
             // Every type except 3 gets a drop button.
             m_DropButtonObj.SetActive(true);

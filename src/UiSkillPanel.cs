@@ -30,7 +30,7 @@ public class UiSkillPanel : MonoBehaviour
             var param = MasterData.I.GetSkillParamFromId( setList[i] );
 
             // SkillType 2 icons are tinted gray; all others are reset to white.
-            if ( 2 == param.SkillType )
+            if ( (int)SKILL_TYPE.Passive == param.SkillType )
             {
                 m_SkillIconImages[i].color = Color.gray;
             }
@@ -63,7 +63,7 @@ public class UiSkillPanel : MonoBehaviour
         }
         var param = MasterData.I.GetSkillParamFromId( _id );
 
-        if ( 2 == param.SkillType )
+        if ( (int)SKILL_TYPE.Passive == param.SkillType )
         {
             m_SkillIconImages[_index].color = Color.gray;
         }

@@ -108,16 +108,16 @@ public class UiResultSimulator : StateObjectBase<UiResultSimulator, UiResultSimu
         m_ResultTimeText.text = timer.ToString();
 
         // Coin50 stocks 50 Dep; every other mode stocks 30.
-        int deleteDep = 30;
+        int addStockDep = 30;
         if ( GameArchive.I.m_CurrentSimulatorMode == SIMULATOR_MODE.Coin50 )
         {
-            deleteDep = 50;
+            addStockDep = 50;
         }
         else
         {
-            deleteDep = 30;
+            addStockDep = 30;
         }
-        GameArchive.I.AddStockDep(deleteDep);           //Depストック増やす
+        GameArchive.I.AddStockDep(addStockDep);           //Depストック増やす
 
         // ストックデップテキストのアップデート
         m_StockDepText.text = "x " + GameArchive.I.StockDep.ToString();

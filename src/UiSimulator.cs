@@ -67,14 +67,14 @@ public class UiSimulator : MonoBehaviour {
 
     public void UpdateTimerText()
     {
-        float _t = DiveManager.I.GetSimulatorTImer;
+        float _time = DiveManager.I.GetSimulatorTImer;
         // Floors to two decimals, e.g. 12.3456 → 1234.56 → 1234 → 12.34. ToString drops trailing
         // zeros, so 12.30 shows as "12.3".
-        _t *= 100;
-        _t = Mathf.Floor(_t);
-        _t = _t / 100;
+        _time *= 100;
+        _time = Mathf.Floor(_time);
+        _time = _time / 100;
 
-        m_TimerText.text = _t.ToString();
+        m_TimerText.text = _time.ToString();
     }
 
     public void UpdateCoinText()

@@ -53,8 +53,7 @@ public class UiSelectDifficulty : StateObjectBase<UiSelectDifficulty, UiSelectDi
 
         // The last chosen difficulty comes back from PlayerPrefs. It is written only when a dive
         // starts.
-        int diff = PlayerPrefs.GetInt(m_DifficultyKey, 2);
-        m_CurrentDifficulty = (DIFFICULTY)diff;
+        m_CurrentDifficulty = (DIFFICULTY)PlayerPrefs.GetInt(m_DifficultyKey, (int)DIFFICULTY.Normal);
 
         SetDifficulty();
 
@@ -112,13 +111,13 @@ public class UiSelectDifficulty : StateObjectBase<UiSelectDifficulty, UiSelectDi
 
     void SetDifficulty()
     {
-        int v = (int)m_CurrentDifficulty;
+        int difficultyIndex = (int)m_CurrentDifficulty;
 
         // The colour changes only when the array has an entry for this value. The rate arrays
         // below have no such check and need one entry per value.
-        if(v < m_DifficultyButtonColors.Length)
+        if(difficultyIndex < m_DifficultyButtonColors.Length)
         {
-            m_DifficultyButtonImage.color = m_DifficultyButtonColors[v];
+            m_DifficultyButtonImage.color = m_DifficultyButtonColors[difficultyIndex];
         }
         // Rates are stored as fractions, so 1.5 is shown as "150%".
         m_EnemyRateText.text = (CommonDefine.SpawnEnemyRateFromDifficulty[(int)m_CurrentDifficulty] * 100f).ToString() + "%";

@@ -44,12 +44,12 @@ public class UiSkillExp : MonoBehaviour
         int currentExp = DiveManager.I.DivingPlayerParam.m_Exp + _earnedExpInStage;     //現在の経験値
 
         // 現在の経験値から割合を出す
-        float currentExpEx = currentExp - lowerExp;
-        // currentExpEx is a float, so this is a float division, not an integer one.
-        float currentRate = currentExpEx / ( nextExp - lowerExp );
+        float expInLevel = currentExp - lowerExp;
+        // expInLevel is a float, so this is a float division, not an integer one.
+        float currentRate = expInLevel / ( nextExp - lowerExp );
 
         // ゲージを伸ばす
-        DOTween.To( ()=> Rate, num => Rate = num, currentRate, 0.5f );
+        DOTween.To( ()=> Rate, x => Rate = x, currentRate, 0.5f );
     }
 
     /// <summary>

@@ -90,10 +90,9 @@ public class UiSkillMasterFlow : StateObjectBase<UiSkillMasterFlow, UiSkillMaste
             m_CrystalButton.interactable        = true ;
         }
         
-        var Filled                              = LocalDataMgr.I.m_BaseCampData.m_SoldSkill;
-        var Sprite                              = SkillDefine.GetSkillSprite( SkillParam.Id );
-        m_SkillImage.sprite                     = Sprite;
-        m_SoldSkillImage.SetActive( Filled );
+        var Sold                                = LocalDataMgr.I.m_BaseCampData.m_SoldSkill;
+        m_SkillImage.sprite                     = SkillDefine.GetSkillSprite( SkillParam.Id );
+        m_SoldSkillImage.SetActive( Sold );
     }
 
     /// <summary>

@@ -31,8 +31,7 @@ public class WcallBuyItem : MonoBehaviour
 
         // アイコン画像取得
         string path = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.ITEM_ICON) + (param.IconFileName);
-        Sprite m_Sprite = LoadResource.LoadAt<Sprite>(path);
-        m_ItemIcon.sprite = m_Sprite;
+        m_ItemIcon.sprite = LoadResource.LoadAt<Sprite>(path);
 
         // 言語設定 名前、詳細
         if (GameArchive.I.RegionCode == REGION.JAPANESE)

@@ -30,8 +30,7 @@ public class WcallLearnSkill : MonoBehaviour
 
         /// カテゴリ別ですね。未習得、習得済み、MAXですね
         // アイコン画像取得
-        Sprite m_Sprite = SkillDefine.GetSkillSprite(_skillId);
-        m_SkillIcon.sprite = m_Sprite;
+        m_SkillIcon.sprite = SkillDefine.GetSkillSprite(_skillId);
 
         // 言語設定 名前、詳細
         if (GameArchive.I.RegionCode == REGION.JAPANESE)

@@ -18,17 +18,17 @@ public class WeaponRange : MonoBehaviour
         if (_coll.tag == "EnemyWeak")
         {
             EnemyCommonParam _param = _coll.GetComponent<EnemyCommonParam>();
-            Transform _t = _coll.transform;
+            Transform _trans = _coll.transform;
             // Walks up the parents until one has EnemyCommonParam. It returns with no damage if
             // the root is passed without finding one.
             while (!_param)
             {
-                _t = _t.transform.parent;
-                if (!_t)
+                _trans = _trans.transform.parent;
+                if (!_trans)
                 {
                     return;
                 }
-                _param = _t.GetComponent<EnemyCommonParam>();
+                _param = _trans.GetComponent<EnemyCommonParam>();
             }
             if (_param)
             {

@@ -25,7 +25,7 @@ public class ZakoAi : StateObjectBase<ZakoAi, ZakoState>
     /// </summary>
     public void Start()
     {
-        float randomRate = 1;
+        float speedRate = 1;
 
         // Easy scales speed to 0.9 and Hard to a random 1.1 to 1.2. Other difficulties keep 1, so
         // the default 2.0 becomes 1.8 on Easy.
@@ -33,17 +33,17 @@ public class ZakoAi : StateObjectBase<ZakoAi, ZakoState>
         {
             case DIFFICULTY.Easy:
                 {
-                    randomRate = 0.9f;
+                    speedRate = 0.9f;
                 }
                 break;
             case DIFFICULTY.Hard:
                 {
-                    randomRate = Random.Range(1.1f, 1.2f);
+                    speedRate = Random.Range(1.1f, 1.2f);
                 }
                 break;
         }
 
-        m_MoveSpeed *= randomRate;
+        m_MoveSpeed *= speedRate;
 
         // Entries go in ZakoState order, so the list index matches the enum value. Only Move has
         // real behaviour; Idle, Attack and Death hold NoneState.

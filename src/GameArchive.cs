@@ -141,7 +141,7 @@ public class GameArchive : MonoBehaviour
         DOTween.Init();
 
         //レビュー画面の状態をセーブから取得
-        m_ReviewPanelState = (REVIEW_STATE)PlayerPrefs.GetInt(REVIEW_STATE_KEY, 1);
+        m_ReviewPanelState = (REVIEW_STATE)PlayerPrefs.GetInt(REVIEW_STATE_KEY, (int)REVIEW_STATE.Later);
 
         //スクリーンサイズ初期化
         var _width = Screen.width;
@@ -151,7 +151,7 @@ public class GameArchive : MonoBehaviour
         // 720x1280.
         if (_height > m_Width)
         {
-            float _screenRatio = (float)_height / (float)_width;
+            float _screenRatio = (float)_height / _width;
 
             _width = m_Width;
             _height = (int)(m_Width * _screenRatio);
@@ -375,7 +375,7 @@ public class GameArchive : MonoBehaviour
                 continue;
             }
 
-            if (_param.ItemType != 2)
+            if (_param.ItemType != (int)ITEM_TYPE.OnlySell)
             {
                 continue;
             }
@@ -417,46 +417,46 @@ public class GameArchive : MonoBehaviour
     {
         // Returns the stored object itself, so edits to it change the saved state. For NONE, a
         // fresh default object is returned after a log.
-        DeepleParamater m_Val = new DeepleParamater();
+        DeepleParamater _param = new DeepleParamater();
         switch (m_SelectedDeepleNo)
         {
             case DeepleNo.DEEPLE_01:
-                m_Val = LocalDataMgr.I.m_Deeple01;
+                _param = LocalDataMgr.I.m_Deeple01;
                 break;
             case DeepleNo.DEEPLE_02:
-                m_Val = LocalDataMgr.I.m_Deeple02;
+                _param = LocalDataMgr.I.m_Deeple02;
                 break;
             case DeepleNo.DEEPLE_03:
-                m_Val = LocalDataMgr.I.m_Deeple03;
+                _param = LocalDataMgr.I.m_Deeple03;
                 break;
 
             default:
                 Debug.Log("Deepleのデータがありません！");
                 break;
         }
-        return m_Val;
+        return _param;
     }
 
     public DeepleParamater GetDeepleParamater(DeepleNo _no)
     {
-        DeepleParamater m_Val = new DeepleParamater();
+        DeepleParamater _param = new DeepleParamater();
         switch (_no)
         {
             case DeepleNo.DEEPLE_01:
-                m_Val = LocalDataMgr.I.m_Deeple01;
+                _param = LocalDataMgr.I.m_Deeple01;
                 break;
             case DeepleNo.DEEPLE_02:
-                m_Val = LocalDataMgr.I.m_Deeple02;
+                _param = LocalDataMgr.I.m_Deeple02;
                 break;
             case DeepleNo.DEEPLE_03:
-                m_Val = LocalDataMgr.I.m_Deeple03;
+                _param = LocalDataMgr.I.m_Deeple03;
                 break;
 
             default:
                 Debug.Log("Deepleのデータがありません！");
                 break;
         }
-        return m_Val;
+        return _param;
     }
 
 
@@ -494,24 +494,24 @@ public class GameArchive : MonoBehaviour
     public DeepleParamater GetLostDeepleParamater()
     {
         // Returns null when nobody is lost.
-        DeepleParamater m_Val = new DeepleParamater();
+        DeepleParamater _param = new DeepleParamater();
         switch (LostDeepleNo)
         {
             case DeepleNo.DEEPLE_01:
-                m_Val = LocalDataMgr.I.m_Deeple01;
+                _param = LocalDataMgr.I.m_Deeple01;
                 break;
             case DeepleNo.DEEPLE_02:
-                m_Val = LocalDataMgr.I.m_Deeple02;
+                _param = LocalDataMgr.I.m_Deeple02;
                 break;
             case DeepleNo.DEEPLE_03:
-                m_Val = LocalDataMgr.I.m_Deeple03;
+                _param = LocalDataMgr.I.m_Deeple03;
                 break;
 
             default:
                 Debug.Log("行方不明のDeepleはいません");
                 return null;
         }
-        return m_Val;
+        return _param;
     }
 
     /// <summary>
@@ -599,7 +599,7 @@ public class GameArchive : MonoBehaviour
                 continue;
             }
 
-            if (_param.SkillType == 2)
+            if (_param.SkillType == (int)SKILL_TYPE.Passive)
             {
                 l_List.Add(i);
             }
@@ -820,12 +820,12 @@ public class GameArchive : MonoBehaviour
             }
 
             //具体消費アイテムかどうかチェック
-            if (_param.ItemType == 1)
+            if (_param.ItemType == (int)ITEM_TYPE.ConsumeDive)
             {
                 //ランダム効果系を除去する場合
                 if (_delRandomEffect)
                 {
-                    if (_param.ResultType == 14)
+                    if (_param.ResultType == (int)RESULT_TYPE.RandomEffect)
                     {
                         continue;
                     }
@@ -1041,13 +1041,13 @@ public class GameArchive : MonoBehaviour
         List<BackpackElement> _itemList = I.GetBackPackData(_deepleNo).m_ItemList;
         for (int i = 0; i < _itemList.Count; i++)
         {
-            var _param2 = MasterData.I.GetItemParamFromId(_itemList[i].ItemId);
+            var _itemParam = MasterData.I.GetItemParamFromId(_itemList[i].ItemId);
 
-            if (_param2 == null)
+            if (_itemParam == null)
             {
                 continue;
             }
-            _itemValue += _param2.BuyValue;
+            _itemValue += _itemParam.BuyValue;
         }
 
         int _itemMemory = _itemValue / CommonDefine.ItemCostToMemory;
@@ -1086,10 +1086,10 @@ public class GameArchive : MonoBehaviour
     public void ForceDeathFromLost()
     {
         // With nobody lost, only the pending flag is cleared and saved.
-        DeepleNo _val = I.LostDeepleNo;
+        DeepleNo _lostNo = I.LostDeepleNo;
 
         //リストに行方不明になっている人が発見できなかったらリターン
-        if (_val == DeepleNo.NONE)
+        if (_lostNo == DeepleNo.NONE)
         {
             LocalDataMgr.I.m_LostAndDeathData.m_ForceDeathFromLostData = false;
             LocalDataMgr.I.Save(LOCAL_DATA.LOST_AND_DEATH_DATA);
@@ -1117,13 +1117,13 @@ public class GameArchive : MonoBehaviour
         LocalDataMgr.I.m_LostAndDeathData.m_DeathData.Add(LocalDataMgr.I.m_LostAndDeathData.m_LostData);
 
         //いろいろ消す
-        BackPack _backpackdata = I.GetBackPackData(_val);
+        BackPack _backpackdata = I.GetBackPackData(_lostNo);
         _backpackdata.m_ItemList.Clear();
 
         LocalDataMgr.I.m_LostAndDeathData.m_ForceDeathFromLostData = false;
 
         //セーブ
-        LocalDataMgr.I.SaveDeepleData(_val, true, true);
+        LocalDataMgr.I.SaveDeepleData(_lostNo, true, true);
         LocalDataMgr.I.Save(LOCAL_DATA.LOST_AND_DEATH_DATA);
     }
 

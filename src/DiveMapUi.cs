@@ -231,8 +231,8 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
                 is_open_secret = true;    //隠しフラグを持っていたらtrueに
                 //アイコンのスプライトを上書き
                 Sprite revial_sprite = m_TypeSprite[m_Mapdata[_stageIcon.m_LevelNo, _stageIcon.m_ArrayXNo]]; //タイプスプライトの取得
-                bool is_godbird = m_Mapdata[_stageIcon.m_LevelNo, _stageIcon.m_ArrayXNo] == 7;             //死線ステージかどうかの判定
-                _stageIcon.OpenSecretSprite(revial_sprite, is_godbird);
+                bool is_nightmare = m_Mapdata[_stageIcon.m_LevelNo, _stageIcon.m_ArrayXNo] == (int)DiveStageType.NightmareDive;             //死線ステージかどうかの判定
+                _stageIcon.OpenSecretSprite(revial_sprite, is_nightmare);
             }
 
             if(m_isLastLevel)
@@ -576,29 +576,29 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
         if (deepleParam.m_IsEndlessDive)
             return;
 
-        DeepleParamater lD = GameArchive.I.GetLostDeepleParamater();
-        if (lD == null)
+        DeepleParamater lostParam = GameArchive.I.GetLostDeepleParamater();
+        if (lostParam == null)
             return;
         // A lost deeple on a higher difficulty than this deeple's dummy difficulty cannot be
         // rescued by it.
-        if (deepleParam.m_DummyMyDifficulty < lD.m_MyDifficulty)
+        if (deepleParam.m_DummyMyDifficulty < lostParam.m_MyDifficulty)
             return;
 
         // Rescue happens only when both deeples are on the same stage.
-        if (deepleParam.m_CurrentStage == lD.m_CurrentStage)
+        if (deepleParam.m_CurrentStage == lostParam.m_CurrentStage)
         {
-            DeepleNo id = GameArchive.I.LostDeepleNo;
-            lD.IsLost = false;
-            LocalDataMgr.I.SaveDeepleData(id, true, true);
+            DeepleNo lostNo = GameArchive.I.LostDeepleNo;
+            lostParam.IsLost = false;
+            LocalDataMgr.I.SaveDeepleData(lostNo, true, true);
 
             string mes = string.Empty;
             if (GameArchive.I.RegionCode == REGION.JAPANESE)
             {
-                mes = lD.m_Name + "を救出！";
+                mes = lostParam.m_Name + "を救出！";
             }
             else
             {
-                mes = "Rescued " + lD.m_Name + "!";
+                mes = "Rescued " + lostParam.m_Name + "!";
             }
 
             //画像を戻して救出
@@ -634,7 +634,7 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
         int WidthMass = 6;
 
         //大宝箱を引き当てたか
-        bool brottery = false;
+        bool hasBigTreasure = false;
 
         //難易度と階層から大宝箱の出現率を求める
         int difficultyNo = (int)GameArchive.I.GetSelectedDeepleParam().m_MyDifficulty;
@@ -647,7 +647,7 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
         if (deepleLevel > 1 && GameArchive.I.GetSelectedDeepleParam().m_MyDifficulty != DIFFICULTY.Easy && Random.Range(0f, 100f) <= bigTreasureRate)
         {
             Debug.Log("お宝発見！");
-            brottery = true;
+            hasBigTreasure = true;
         }
 
         // The map has level + 1 rows of six columns. Row 0 is the start and stays None, rows 1 to
@@ -667,7 +667,7 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
             else
             {
                 //大宝箱は最後の行に置く
-                if (brottery && height == level - 1)
+                if (hasBigTreasure && height == level - 1)
                 {
                     int randToBTreasure = Random.Range(0, WidthMass);
                     resultArray[height, randToBTreasure] = (int)DiveStageType.BigTreasure;
@@ -676,22 +676,22 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
                 // stage on a random side or, after row 1, possibly both.
                 for (int width = 0; width < WidthMass; width+=2)
                 {
-                    int l_rand = 1;
+                    int l_stageCount = 1;
                     // Row 1 is always a single stage per pair, and GetRandomStageType returns type
                     // 1 there.
                     if(height != 1 && Random.Range(0f, 100f) <= DOUBLE_STAGE_RATE)
                     {
-                        l_rand = 2;
+                        l_stageCount = 2;
                     }
 
-                    switch (l_rand)
+                    switch (l_stageCount)
                     {
                         //1つのみ
                         case 1:
                         default:
                             //左右どちらを開くか
-                            int oneOrTwo = Random.Range(0, 2);
-                            if(oneOrTwo == 0)
+                            int leftOrRight = Random.Range(0, 2);
+                            if(leftOrRight == 0)
                             {
                                 // If the partner cell already holds the big treasure, the pair is
                                 // left as is. The treasure then stays the only stage in that pair.
@@ -731,7 +731,7 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
     {
         if(_level == 1)
         {
-            return 1;
+            return (int)DiveStageType.dive;
         }
         else
         {
@@ -855,7 +855,7 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
     {
         // Deeple number 0 means none is selected, so the map cannot be built and the scene returns
         // to base.
-        if (GameArchive.I.m_SelectedDeepleNo == 0)
+        if (GameArchive.I.m_SelectedDeepleNo == DeepleNo.NONE)
         {
             SceneSelecter.I.ChangeScene(SCENE.BASE_CAMP);
             return;
@@ -915,8 +915,8 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
             //マスを足して互換性を保つ
             if(LocalDataMgr.I.m_MapDataList.m_MapDataList.Count <= l_stageParamFromId.Layer)
             {
-                int something = l_stageParamFromId.Layer - LocalDataMgr.I.m_MapDataList.m_MapDataList.Count + 1;
-                for(int i = 0; i < something; ++i)
+                int missingCount = l_stageParamFromId.Layer - LocalDataMgr.I.m_MapDataList.m_MapDataList.Count + 1;
+                for(int i = 0; i < missingCount; ++i)
                 {
                     // An empty 0x0 entry has GetLength(0) of 0, which triggers regeneration below.
                     LocalDataMgr.I.m_MapDataList.m_MapDataList.Add(new int[0,0]);
@@ -1073,10 +1073,10 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
                         //子のステージタイプが0でない
                         if (m_Mapdata[childLevel, childRetu] != 0)
                         {
-                            Vector2 a = new Vector2(this.m_StageIconPosX[retsu], this.m_StageIconPosY[height]);
-                            Vector2 b = new Vector2(this.m_StageIconPosX[childRetu], this.m_StageIconPosY[childLevel]);
+                            Vector2 stagePos = new Vector2(this.m_StageIconPosX[retsu], this.m_StageIconPosY[height]);
+                            Vector2 childPos = new Vector2(this.m_StageIconPosX[childRetu], this.m_StageIconPosY[childLevel]);
 
-                            GenerateWayObj(a, b);
+                            GenerateWayObj(stagePos, childPos);
                         }
                     }
                 }
@@ -1089,8 +1089,8 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
             //0以外は処理
             if (m_Mapdata[1, retu] != 0)
             {
-                Vector2 a = new Vector2(this.m_StageIconPosX[retu], this.m_StageIconPosY[1]);
-                GenerateWayObj(m_CurrentBaseRect.anchoredPosition, a);
+                Vector2 stagePos = new Vector2(this.m_StageIconPosX[retu], this.m_StageIconPosY[1]);
+                GenerateWayObj(m_CurrentBaseRect.anchoredPosition, stagePos);
             }
         }
 
@@ -1115,8 +1115,8 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
             //0以外は処理
             if (m_Mapdata[m_Mapdata.GetLength(0) - 2, retu] != 0)
             {
-                Vector2 a = new Vector2(this.m_StageIconPosX[retu], this.m_StageIconPosY[m_Mapdata.GetLength(0) - 2]);
-                this.GenerateWayObj(a, m_LastDiveRect.anchoredPosition);
+                Vector2 stagePos = new Vector2(this.m_StageIconPosX[retu], this.m_StageIconPosY[m_Mapdata.GetLength(0) - 2]);
+                this.GenerateWayObj(stagePos, m_LastDiveRect.anchoredPosition);
             }
         }
 
@@ -1168,11 +1168,11 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
                 if(GameArchive.I.GetSelectedDeepleParam().m_MyDifficulty < list[i].m_MyDifficulty)
                     continue;
 
-                DeepleParamater param2 = GameArchive.I.GetDeepleParamater(list[i].m_DeepleNo);
+                DeepleParamater otherParam = GameArchive.I.GetDeepleParamater(list[i].m_DeepleNo);
 
                 // 表示
                 m_OtherDeepleSpriteSetter[setCnt].gameObject.SetActive(true);
-                m_OtherDeepleSpriteSetter[setCnt].SetSprite(param2.m_LooksArray, param2.m_BackPackColor);
+                m_OtherDeepleSpriteSetter[setCnt].SetSprite(otherParam.m_LooksArray, otherParam.m_BackPackColor);
 
                 Vector2 pos;
                 if (list[i].m_CurrrentLevel == 1)
@@ -1223,8 +1223,6 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
         }
         else
         {
-            int levelTu = level;
-
             // Otherwise only the up to three cells adjacent to the last chosen column are enabled,
             // matching the lines drawn between rows.
             for (int i = -1; i < 2; i++)
@@ -1235,9 +1233,9 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
                 if (posRetu < 0 || posRetu >= m_Mapdata.GetLength(1))
                     continue;
 
-                if (m_Mapdata[levelTu, posRetu] != 0)
+                if (m_Mapdata[level, posRetu] != 0)
                 {
-                    stageIconArr[levelTu, posRetu].ActivateButton();
+                    stageIconArr[level, posRetu].ActivateButton();
                 }
             }
         }
@@ -1267,8 +1265,8 @@ public class DiveMapUi : StateObjectBase<DiveMapUi, DiveMapUi.State>
         float distance = Vector2.Distance(_myPos, _nextPos);
 
         //ゲームオブジェクトを生成
-        GameObject obj = Instantiate(m_WayObj, m_WayParent, false);
-        RectTransform rect = obj.GetComponent<RectTransform>();
+        GameObject wayObj = Instantiate(m_WayObj, m_WayParent, false);
+        RectTransform rect = wayObj.GetComponent<RectTransform>();
 
         //ラインに長さを代入
         rect.sizeDelta = new Vector2(32, distance*2 - 200f);

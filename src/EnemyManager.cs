@@ -272,19 +272,19 @@ public class EnemyManager : MonoBehaviour
             DANGER_DIVE_ENEMY_RATIO = DiveDefine.DANGER_DIVE_ENEMY_RATE;
         }
 
-        uint[] upEnemyArray = DiveManager.I.EnemyList;
+        uint[] enemyIds = DiveManager.I.EnemyList;
 
         // Only ids whose prefab loads enter the pool; InstanceEnemy logs an error for the rest.
         m_EnemyObjPool.Clear();
         // 生成するエネミーの抽選
-        for (int i = 0; i < upEnemyArray.Length; i++)
+        for (int i = 0; i < enemyIds.Length; i++)
         {
-            string path = ResourcePath.GetEnemyPath(upEnemyArray[i]);
-            GameObject result = LoadResource.LoadAt<GameObject>(path);
+            string path = ResourcePath.GetEnemyPath(enemyIds[i]);
+            GameObject enemyPrefab = LoadResource.LoadAt<GameObject>(path);
 
-            if (result)
+            if (enemyPrefab)
             {
-                m_EnemyObjPool.Add(new EnemyObj(upEnemyArray[i], result));
+                m_EnemyObjPool.Add(new EnemyObj(enemyIds[i], enemyPrefab));
             }
         }
 
@@ -316,7 +316,7 @@ public class EnemyManager : MonoBehaviour
 
             // Id 0 plans an empty slot that InstanceEnemy skips, so the first two slots never
             // spawn.
-            uint enemyIndex = 0;
+            uint enemyId = 0;
             // 最初は何も出ないように(最初から壁で詰まることを防ぐため)
             if (i == 0 || i == 1)
             {
@@ -324,19 +324,19 @@ public class EnemyManager : MonoBehaviour
             else
             {
                 // 生成するエネミー
-                enemyIndex = upEnemyArray[UnityEngine.Random.Range(0, upEnemyArray.Length)];
+                enemyId = enemyIds[UnityEngine.Random.Range(0, enemyIds.Length)];
                 // ヤモリだったら確定でもう一回振らせることで出現率を下げる
-                if (enemyIndex == (int)EnemyNo.Crawler_00)
+                if (enemyId == (int)EnemyNo.Crawler_00)
                 {
                     // The re-roll happens only after a Crawler_00, so its chance is squared. For
                     // example, 1 in 4 ids becomes 1 in 16.
-                    enemyIndex = upEnemyArray[UnityEngine.Random.Range(0, upEnemyArray.Length)];
+                    enemyId = enemyIds[UnityEngine.Random.Range(0, enemyIds.Length)];
                 }
             }
 
             // The item is rolled even for empty slots.
-            uint itemId = SetHaveItem(enemyIndex);
-            m_SpawnEnemyList.Add(new EnemySpawnData(posY, enemyIndex, itemId));
+            uint itemId = SetHaveItem(enemyId);
+            m_SpawnEnemyList.Add(new EnemySpawnData(posY, enemyId, itemId));
         }
         
         // 大きい順に使われるので並べ替えておく
@@ -408,11 +408,11 @@ public class EnemyManager : MonoBehaviour
         CheckNearEnemy(enemyParam.m_EnumyNo, enemy.transform);
 
         // スポーンされた敵の位置と種類を記録する
-        EnemyTransfData e = new EnemyTransfData();
-        e.m_Transf = enemy.transform;
-        e.m_EnemyNo = enemyParam.m_EnumyNo;
+        EnemyTransfData spawnedData = new EnemyTransfData();
+        spawnedData.m_Transf = enemy.transform;
+        spawnedData.m_EnemyNo = enemyParam.m_EnumyNo;
 
-        m_SpawnedEnemyTransforms.Add(e);
+        m_SpawnedEnemyTransforms.Add(spawnedData);
     }
 
     /// <summary>
@@ -619,28 +619,28 @@ public class EnemyManager : MonoBehaviour
     {
         // 対象敵じゃないから終了
         float chackRange = 0;
-        // Only these four kinds are spaced; others return at once. posRate is minus the range, so
+        // Only these four kinds are spaced; others return at once. posOffset is minus the range, so
         // a new enemy within range below one of its kind is pushed a full range below it. For
         // example, a Laser at -50 and a new one at -53 moves the new one to -57.
-        float posRate = 0;
+        float posOffset = 0;
         switch (_eneNo)
         {
             default: return;
             case EnemyNo.Kuncho:
                 chackRange = 10;
-                posRate = -10;
+                posOffset = -10;
                 break;
             case EnemyNo.Laser:
                 chackRange = 7;
-                posRate = -7;
+                posOffset = -7;
                 break;
             case EnemyNo.Crawler_00:
                 chackRange = 4;
-                posRate = -4;
+                posOffset = -4;
                 break;
             case EnemyNo.Crawler_01:
                 chackRange = 6;
-                posRate = -6;
+                posOffset = -6;
                 break;
         }
 
@@ -660,7 +660,7 @@ public class EnemyManager : MonoBehaviour
                 if (enemyPosY <= _eneTransf.position.y + chackRange)
                 {
                     Vector3 newPos = _eneTransf.position;
-                    newPos.y = enemyPosY + posRate;
+                    newPos.y = enemyPosY + posOffset;
                     _eneTransf.position = newPos;
                 }
             }
@@ -674,7 +674,7 @@ public class EnemyManager : MonoBehaviour
     private uint SetHaveItem(uint _enemyId)
     {
         // 0に初期化する(NULLをなくす)
-        int dropUpItem = 0;
+        int dropItemId = 0;
         Entity_EnemyParam.Param enemyData =
             MasterData.I.GetEnemyParamFromId(_enemyId);
 
@@ -682,32 +682,32 @@ public class EnemyManager : MonoBehaviour
         float random = UnityEngine.Random.Range(0.0f, 100.0f);
 
         float[] RATE = new float[3];
-        float drop = DiveManager.I.m_NowParam.AddDropItemRate;
+        float dropRate = DiveManager.I.m_NowParam.AddDropItemRate;
 
-        RATE[0] = CommonDefine.GetDropRate(DROP_ITEM_RARITY.SRARE) * drop;
-        RATE[1] = CommonDefine.GetDropRate(DROP_ITEM_RARITY.RARE) * drop + RATE[0];
+        RATE[0] = CommonDefine.GetDropRate(DROP_ITEM_RARITY.SRARE) * dropRate;
+        RATE[1] = CommonDefine.GetDropRate(DROP_ITEM_RARITY.RARE) * dropRate + RATE[0];
         // For example, rates 1, 4 and 10 with AddDropItemRate 1.5 give thresholds 1.5, 7.5 and
         // 22.5, so a roll of 20 drops the common item.
-        RATE[2] = CommonDefine.GetDropRate(DROP_ITEM_RARITY.COMMON) * drop + RATE[1];
+        RATE[2] = CommonDefine.GetDropRate(DROP_ITEM_RARITY.COMMON) * dropRate + RATE[1];
 
         if (random < RATE[0])
         {
-            dropUpItem = enemyData.SRareItem;
+            dropItemId = enemyData.SRareItem;
         }
         else if (random < RATE[1])
         {
-            dropUpItem = enemyData.RareItem;
+            dropItemId = enemyData.RareItem;
         }
         else if (random < RATE[2])
         {
-            dropUpItem = enemyData.CommonItem;
+            dropItemId = enemyData.CommonItem;
         }
         else
         {
-            dropUpItem = 0;
+            dropItemId = 0;
         }
 
-        return (uint)dropUpItem;
+        return (uint)dropItemId;
     }
 
     #endregion

@@ -106,7 +106,7 @@ public class DiveSkillManager : MonoBehaviour
                     if (param.EffectTypePassive == (int)PASSIVE_TYPE.RandomSkill)
                     {
                         // ランダム再設定に必要な情報を記録
-                        int activeNum = (int) SKILL_TYPE.Active;
+                        int activeType = (int) SKILL_TYPE.Active;
                         m_RandomSkillIndex = i;
 
                         // Every active skill in the master data is a candidate, and the roll below
@@ -115,20 +115,20 @@ public class DiveSkillManager : MonoBehaviour
                         {
                             // アクティブスキルなら使用候補のリストにいれる
                             if (MasterData.I.GetAllSkillParam().param[j].SkillType ==
-                                activeNum)
+                                activeType)
                             {
                                 m_ActiveSkillListForRandom.Add(j);
                             }
                         }
 
-                        int random = m_ActiveSkillListForRandom[
+                        int randomSkillId = m_ActiveSkillListForRandom[
                             UnityEngine.Random.Range(0, m_ActiveSkillListForRandom.Count)];
                         // From here on param is the rolled skill, so prefab, values and Max_Lv
                         // come from it. The level is still read for the equipped passive.
-                        param = MasterData.I.GetSkillParamFromId(random);
+                        param = MasterData.I.GetSkillParamFromId(randomSkillId);
 
                         // アイコンの設定
-                        DiveManager.I.DiveUi.m_UiSkillPanel.SetIconIndex(random, i);
+                        DiveManager.I.DiveUi.m_UiSkillPanel.SetIconIndex(randomSkillId, i);
 
                         // 効果のタイプ
                         skillData.Type = (RESULT_TYPE)param.EffectType;
@@ -200,16 +200,16 @@ public class DiveSkillManager : MonoBehaviour
     private void RandomSkillChange(int _index)
     {
         // Rolls again from the same candidate list, so the same skill may come up again.
-        int random = 0;
+        int randomSkillId = 0;
 
         // 効果ランダムで再設定
-        random = m_ActiveSkillListForRandom[UnityEngine.Random.Range(0, m_ActiveSkillListForRandom.Count)];
+        randomSkillId = m_ActiveSkillListForRandom[UnityEngine.Random.Range(0, m_ActiveSkillListForRandom.Count)];
 
         DiveSkillData skillData = new DiveSkillData();
 
         // データ取得
         Entity_SkillParam.Param param =
-            MasterData.I.GetSkillParamFromId(random);
+            MasterData.I.GetSkillParamFromId(randomSkillId);
 
         skillData.Type = (RESULT_TYPE)param.EffectType;
 
@@ -248,7 +248,7 @@ public class DiveSkillManager : MonoBehaviour
         m_SkillData[_index] = skillData;
 
         // アイコンの設定
-        DiveManager.I.DiveUi.m_UiSkillPanel.SetIconIndex(random, _index);
+        DiveManager.I.DiveUi.m_UiSkillPanel.SetIconIndex(randomSkillId, _index);
 
         // スキルのCTを始める
         ResetSkillTimer(_index);
@@ -331,10 +331,10 @@ public class DiveSkillManager : MonoBehaviour
             {
                 // A copy per iteration is needed: a lambda capturing the for variable i would see
                 // m_PreventTransf.Length by the time it completes.
-                int num = i;
-                m_PreventTransf[num].DOScale(0, 0.3f).SetUpdate(false).OnComplete(() =>
+                int index = i;
+                m_PreventTransf[index].DOScale(0, 0.3f).SetUpdate(false).OnComplete(() =>
                 {
-                    m_PreventTransf[num].gameObject.SetActive(false);
+                    m_PreventTransf[index].gameObject.SetActive(false);
                 });
             }
 

@@ -128,13 +128,13 @@ public class InMapShopFlow : StateObjectBase<InMapShopFlow, InMapShopFlow.State>
         // BackPack内のアイテムの種類Listの長さイコールItemIconの個数
         BackPackManager.I.SetCurrentBackPack();
         // Creates one sell icon per backpack element.
-        for (int itemIcon = 0; itemIcon < BackPackManager.I.m_CurrentBackPack.m_ItemList.Count; itemIcon++)
+        for (int itemIndex = 0; itemIndex < BackPackManager.I.m_CurrentBackPack.m_ItemList.Count; itemIndex++)
         {
-            GameObject temp = Instantiate(m_PrefabSellIcon, m_SellIconParent.transform, false);
-            SellItemIcon temp2 = temp.GetComponent<SellItemIcon>();
-            temp2.m_IsMapShop = true;
-            temp2.SetItemIcon(ITEM_INSIDE.BackPack, BackPackManager.I.m_CurrentBackPack.m_ItemList[itemIcon].ItemId);
-            m_ItemIconList.Add(temp2);
+            GameObject iconObj = Instantiate(m_PrefabSellIcon, m_SellIconParent.transform, false);
+            SellItemIcon sellIcon = iconObj.GetComponent<SellItemIcon>();
+            sellIcon.m_IsMapShop = true;
+            sellIcon.SetItemIcon(ITEM_INSIDE.BackPack, BackPackManager.I.m_CurrentBackPack.m_ItemList[itemIndex].ItemId);
+            m_ItemIconList.Add(sellIcon);
         }
         // The working copy starts from the committed allowance each time the sell list opens.
         m_DummyCanSellItem = m_CanSellItem;
@@ -273,9 +273,9 @@ public class InMapShopFlow : StateObjectBase<InMapShopFlow, InMapShopFlow.State>
             // Random.Range with ints excludes the max, so any index is valid. At least five
             // candidates are needed, or indexing an emptied list fails. Remove drops only the
             // first match, so duplicate ids could fill two slots.
-            int randamNum = itemList[Random.Range(0, itemList.Count)];  // 販売リストからランダムに売ってる商品を決める
-            m_BuyItemArray[j] = (uint)randamNum;
-            itemList.Remove(randamNum);  // 決まった商品は残りに入れない
+            int randomItemId = itemList[Random.Range(0, itemList.Count)];  // 販売リストからランダムに売ってる商品を決める
+            m_BuyItemArray[j] = (uint)randomItemId;
+            itemList.Remove(randomItemId);  // 決まった商品は残りに入れない
         }
 
         // Each new stock clears all sold marks.
@@ -289,9 +289,9 @@ public class InMapShopFlow : StateObjectBase<InMapShopFlow, InMapShopFlow.State>
         {
             Entity_ItemParam.Param param = MasterData.I.GetItemParamFromId(m_BuyItemArray[itemSlot]);
             string loadPath = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.ITEM_ICON) + param.IconFileName;
-            Sprite outLoad = LoadResource.LoadAt<Sprite>(loadPath);
+            Sprite iconSprite = LoadResource.LoadAt<Sprite>(loadPath);
 
-            m_SellItemImages[itemSlot].sprite = outLoad;
+            m_SellItemImages[itemSlot].sprite = iconSprite;
             m_SellItemValues[itemSlot].text = param.BuyValue.ToString();
         }
         UpdateBackPackInfo();

@@ -63,8 +63,7 @@ public static class EndlessDefine
     public static int ITEM_NUM_ENDLESS_DIVE(int _stageNo)
     {
         // The stage number is ignored, and every endless stage gets 3.
-        int num = 3;
-        return num;
+        return 3;
     }
 
 
@@ -119,10 +118,10 @@ public static class EndlessDefine
         else
         {
             hp = DiveDefine.BossHP(CommonDefine.LAST_LAYER_NO);
-            int hpAdd = layer - CommonDefine.LAST_LAYER_NO;
+            int layerAdd = layer - CommonDefine.LAST_LAYER_NO;
             // Each layer past the last adds 25 HP, and the clamp holds the result between 150 and
             // 500.
-            int addHp = hpAdd * 25;
+            int addHp = layerAdd * 25;
             hp += addHp;
 
             hp = Mathf.Clamp(hp, 150, 500);
@@ -141,9 +140,9 @@ public static class EndlessDefine
         int lastStageId = MasterData.I.GetAllStageParam().param.Count - 1;
         // The experience comes from the stage at half the last id. If that row is missing, the
         // default of 50 is kept.
-        uint lastStageNo = (uint)lastStageId / 2;
+        uint middleStageId = (uint)lastStageId / 2;
 
-        Entity_StageParam.Param param = MasterData.I.GetStageParamFromId(lastStageNo);
+        Entity_StageParam.Param param = MasterData.I.GetStageParamFromId(middleStageId);
         if (param != null)
         {
             exp = param.ExpPerEnemy;

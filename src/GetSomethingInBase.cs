@@ -40,8 +40,7 @@ public class GetSomethingInBase : SelnobexMonoBehaviour
 	/// <returns></returns>
 	public Vector3 CheckInUiPos()
 	{
-		Vector3 pos = ConvertTransfToCameraRect(m_TargetTransform, m_worldCamera, m_UiCamera, m_Canves);
-		return pos;
+		return ConvertTransfToCameraRect(m_TargetTransform, m_worldCamera, m_UiCamera, m_Canves);
 	}
 
 	public void SetTarget(Transform _target)

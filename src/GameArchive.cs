@@ -32,7 +32,7 @@ public class GameArchive : MonoBehaviour
 
     public DIVE_TYPE m_CurrentDiveType = DIVE_TYPE.NONE;
 
-    private DeepleNo m_IsLostDeepleNo = DeepleNo.NONE;
+    private DeepleNo m_LostDeepleNo = DeepleNo.NONE;
     public GroundColors[] m_GroundColors;
 
     //言語設定のデータセーブ用キー
@@ -280,7 +280,7 @@ public class GameArchive : MonoBehaviour
         m_Region = REGION.NONE;
         m_SelectedDeepleNo = DeepleNo.NONE;
         m_CurrentDiveType = DIVE_TYPE.NONE;
-        m_IsLostDeepleNo = DeepleNo.NONE;
+        m_LostDeepleNo = DeepleNo.NONE;
 
         //バックパック削除
         BackPackManager.I.ResetMe();
@@ -468,23 +468,23 @@ public class GameArchive : MonoBehaviour
         get
         {
             // Recomputed on every read. If several divers are lost, the lowest slot wins.
-            m_IsLostDeepleNo = DeepleNo.NONE;
+            m_LostDeepleNo = DeepleNo.NONE;
 
             //全てのデプルの失踪フラグをチェック
             if (LocalDataMgr.I.m_Deeple01.IsLost)
             {
-                m_IsLostDeepleNo = DeepleNo.DEEPLE_01;
+                m_LostDeepleNo = DeepleNo.DEEPLE_01;
             }
             else if (LocalDataMgr.I.m_Deeple02.IsLost)
             {
-                m_IsLostDeepleNo = DeepleNo.DEEPLE_02;
+                m_LostDeepleNo = DeepleNo.DEEPLE_02;
             }
             else if (LocalDataMgr.I.m_Deeple03.IsLost)
             {
-                m_IsLostDeepleNo = DeepleNo.DEEPLE_03;
+                m_LostDeepleNo = DeepleNo.DEEPLE_03;
             }
 
-            return m_IsLostDeepleNo;
+            return m_LostDeepleNo;
         }
     }
 

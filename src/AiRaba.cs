@@ -107,7 +107,7 @@ public class AiRaba : StateObjectBase<AiRaba, AiRaba.State>
         }
 
         // An ID of 0 means nothing was taken, and the enemy keeps its normal pattern.
-        uint getID = BackPackManager.I.wasStoleItem(true);
+        uint getID = BackPackManager.I.StealItem(true);
         if(getID == 0)
         {
             return;

@@ -134,7 +134,7 @@ public class BackPackManager : MonoBehaviour
     }
 
     /// <summary> バックパックからアイテムを盗まれる処理 </summary>
-    public uint wasStoleItem(bool _loveHoney = true)
+    public uint StealItem(bool _loveHoney = true)
     {
         // バックパックに一つもアイテムがなかったらやめる
         if (m_CurrentBackPack.m_ItemList.Count <= 0)

@@ -649,7 +649,7 @@ public class DiveManager : MonoBehaviour
             else
             {
                 // デーブルのスキルだったらレベル入力
-                skillLevel = GameArchive.I.SelectedDeepleSkills(haveSkillList[skilListIndex]);
+                skillLevel = GameArchive.I.GetSelectedDeepleSkillLevel(haveSkillList[skilListIndex]);
             }
 
             // Levels other than 2 and 3 fall back to Value1.

@@ -152,7 +152,7 @@ public class DiveSkillManager : MonoBehaviour
                 skillData.PrefabName = param.PrefabName;
 
                 // スキルレベル
-                lv = GameArchive.I.SelectedDeepleSkills(
+                lv = GameArchive.I.GetSelectedDeepleSkillLevel(
                     DiveManager.I.DivingPlayerParam.m_SetSkillList[i]);
 
                 // The level belongs to the passive, so it is clamped to the rolled skill's range.
@@ -217,7 +217,7 @@ public class DiveSkillManager : MonoBehaviour
         skillData.PrefabName = param.PrefabName;
 
         // スキルレベルがmaxを超えないようにする
-        int lv = GameArchive.I.SelectedDeepleSkills(
+        int lv = GameArchive.I.GetSelectedDeepleSkillLevel(
             DiveManager.I.DivingPlayerParam.m_SetSkillList[_index]);
 
         // ランダムスキルなため

@@ -729,7 +729,7 @@ public class GameArchive : MonoBehaviour
     /// <summary>
     /// Returns the learned level of the skill for the selected diver, or 0 if it is not learned.
     /// </summary>
-    public int SelectedDeepleSkills(int _skillid)
+    public int GetSelectedDeepleSkillLevel(int _skillid)
     {
         DeepleParamater _deepleparam = GetSelectedDeepleParam();
 
@@ -995,7 +995,7 @@ public class GameArchive : MonoBehaviour
     {
         DeepleMemoryData _DeepleMemoryData = new DeepleMemoryData();
 
-        // Selecting this diver is required first, because SelectedDeepleSkills below reads the
+        // Selecting this diver is required first, because GetSelectedDeepleSkillLevel below reads the
         // selected diver's skill levels.
         I.m_SelectedDeepleNo = _deepleNo;
 
@@ -1029,7 +1029,7 @@ public class GameArchive : MonoBehaviour
 
             // Each equipped skill adds BuyValue times its learned level. A skill that is not
             // learned adds 0.
-            int _plusValue = ((_skillParam.BuyValue) * I.SelectedDeepleSkills(_skillList[i]));
+            int _plusValue = ((_skillParam.BuyValue) * I.GetSelectedDeepleSkillLevel(_skillList[i]));
             _skillMemory += _plusValue;
         }
         _skillMemory = _skillMemory / CommonDefine.SkillCostToMemory;

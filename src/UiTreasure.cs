@@ -312,7 +312,7 @@ public class UiTreasure : StateObjectBase<UiTreasure, UiTreasure.State>
         for (int i = learnableSkillIdList.Count - 1; i >= 0; i--)
         {
             // 隊員が覚えた数
-            int numCurrentDeepleSkillLv = GameArchive.I.SelectedDeepleSkills(learnableSkillIdList[i]);
+            int numCurrentDeepleSkillLv = GameArchive.I.GetSelectedDeepleSkillLevel(learnableSkillIdList[i]);
             int numSkillMaxLv = MasterData.I.GetSkillMaxLvFromId(learnableSkillIdList[i]);
 
             // Skills already at their max level are left out of the draw.

@@ -61,7 +61,7 @@ public class WcallLearnSkill : MonoBehaviour
         }
         else
         {
-            int level = GameArchive.I.SelectedDeepleSkills(_skillId);
+            int level = GameArchive.I.GetSelectedDeepleSkillLevel(_skillId);
 
             /// 最大レベルならでけませーん
             if ( level >= param.Max_Lv )

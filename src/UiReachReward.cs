@@ -347,7 +347,7 @@ public partial class UiReachReward : StateObjectBase<UiReachReward, UiReachRewar
                 break;
             case REACH_REWARD.Rescue:
                 // A LostDeepleNo of 0 means no character is lost.
-                if (GameArchive.I.LostDeepleNo == 0 || m_AlreadyRescue)
+                if (GameArchive.I.LostDeepleNo == DeepleNo.NONE || m_AlreadyRescue)
                 {
                     isInvalid = true;
                 }
@@ -624,7 +624,7 @@ public partial class UiReachReward : StateObjectBase<UiReachReward, UiReachRewar
     {
         DeepleNo lostDeepleNo = GameArchive.I.LostDeepleNo;
 
-        if (lostDeepleNo != 0)
+        if (lostDeepleNo != DeepleNo.NONE)
         {
             DeepleParamater lostDeepleParam = GameArchive.I.GetLostDeepleParamater();
             lostDeepleParam.IsLost = false;
